@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Alvotia;
+using Alvotia.UserInterface;
+using Alvotia.Analytics;
+using Alvotia.Audio;
+
+namespace Beldabex
+{
+    /// <summary>
+    /// Adds no behaviour beyond ButtonHandler.
+    /// </summary>
+    public class ArrangementDoneButton : ButtonHandler
+    {
+    }
+}

@@ -1,0 +1,64 @@
+using Alvotia;
+using Alvotia.Tutorials;
+
+namespace Beldabex
+{
+    /// <summary>
+    /// Passes when the greenhouse count of one id lies within min and max; -1 leaves a bound open.
+    /// </summary>
+    public class GTC_GreenhouseCount : ITutorialCondition
+    {
+        private readonly string m_id;
+        private readonly int m_min;
+        private readonly int m_max;
+
+        private GTC_GreenhouseCount()
+        {}
+
+        public GTC_GreenhouseCount(string id, int min, int max)
+        {
+            m_id = id;
+            m_min = min;
+            m_max = max;
+        }
+
+        public static GTC_GreenhouseCount CreateWithMin(string id, int min)
+        {
+            return new GTC_GreenhouseCount(id, min, -1);
+        }
+
+        public static GTC_GreenhouseCount CreateWithMax(string id, int max)
+        {
+            return new GTC_GreenhouseCount(id, -1, max);
+        }
+
+        public bool Evaluate()
+        {
+            if(Singleton<PlayerManager>.Instance == null)
+            {
+                return false;
+            }
+
+            if(Singleton<PlayerManager>.Instance.LocalPlayer == null)
+            {
+                return false;
+            }
+
+            int count = 0;            
+            // A missing id leaves count at 0, so a max-only check passes for an item never owned.
+            Singleton<PlayerManager>.Instance.LocalPlayer.Greenhouse.TryGetCount(m_id, out count);
+            // Both bounds at -1 never pass.
+            if(m_min < 0)
+            {
+                return (count <= m_max);
+            }
+            
+            if(m_max < 0)
+            {
+                return (count >= m_min);
+            }
+            
+            return (count <= m_max && count >= m_min);
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+using Alvotia;
+using Alvotia.UI;
+using Beldabex.UI;
+
+namespace Beldabex
+{
+    [System.Serializable]
+	public class TransformList
+	{
+		/// <summary>
+		/// FormerlySerializedAs keeps data saved under the old field name "Values" loading into
+		/// m_values.
+		/// </summary>
+		[SerializeField]
+        [UnityEngine.Serialization.FormerlySerializedAsAttribute("Values")]
+		private List< Transform > m_values;
+		
+		public IList< Transform > Values { get { return m_values.AsReadOnly(); } }
+	}
+}
