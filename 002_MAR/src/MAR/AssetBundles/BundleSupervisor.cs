@@ -18,10 +18,6 @@ namespace MAR.AssetBundles
     {
         #region Types
 
-        /// <summary>
-        /// Define a delegate for the progress of downloading the AssetBundle.
-        /// </summary>
-        public delegate void BundleDownloadProgressCallback(float progress, string bundleName);
 
         #endregion
         #region Variables
@@ -355,8 +351,8 @@ namespace MAR.AssetBundles
         string ParseWWWForManifestHash(WWW www)
         {
             StringReader stringReader = new StringReader(www.text);
-            EventReader eventReader = new EventReader(new Parser(stringReader));
-            Deserializer deserializer = new Deserializer(null, null, true);
+            IParser eventReader = new Parser(stringReader);
+            IDeserializer deserializer = new DeserializerBuilder().IgnoreUnmatchedProperties().Build();
             m_YamlManifest = deserializer.Deserialize<YamlBundleManifest>(eventReader);
 
             // Throws if the manifest has no Hashes section; a manifest without an AssetFileHash

@@ -188,7 +188,7 @@ namespace MAR.Catalogs
                 // is left to VerifyAvailability.
                 if (GetBundleStatus(element.bundleName) == DownloadStatus.Complete)
                 {
-                    return MARHub.bundleLoader.GetSpriteFromBundle(element);
+                    return MARHub.bundleLoader.GetSpriteFromBundle(element, null);
                 }
                 else
                 {

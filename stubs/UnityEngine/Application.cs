@@ -1,0 +1,181 @@
+// Stand-in for Unity's Application, written for this project's build. The platform, version,
+// identifier and persistent data path come from settings (environment variables UNITY_PLATFORM,
+// UNITY_APP_VERSION, UNITY_APP_IDENTIFIER and UNITY_PERSISTENT_DATA_PATH), so a host or test
+// points them where it wants.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13,
+        LinuxEditor = 16,
+        WebGLPlayer = 17,
+        TizenPlayer = 23
+    }
+
+    public enum NetworkReachability
+    {
+        NotReachable = 0,
+        ReachableViaCarrierDataNetwork = 1,
+        ReachableViaLocalAreaNetwork = 2
+    }
+
+    public enum SystemLanguage
+    {
+        English = 10,
+        Unknown = 42
+    }
+
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        private static string s_persistentDataPath;
+
+        public static event LogCallback logMessageReceived;
+
+        internal static void RaiseLog(string condition, string stackTrace, LogType type)
+        {
+            LogCallback handler = logMessageReceived;
+            if (handler != null)
+            {
+                handler(condition, stackTrace, type);
+            }
+        }
+
+        private static string Setting(string name, string fallback)
+        {
+            string value = Environment.GetEnvironmentVariable(name);
+            return string.IsNullOrEmpty(value) ? fallback : value;
+        }
+
+        public static RuntimePlatform platform
+        {
+            get { return (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), Setting("UNITY_PLATFORM", "LinuxPlayer")); }
+        }
+
+        public static bool isEditor
+        {
+            get { return platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.LinuxEditor; }
+        }
+
+        public static bool isMobilePlatform
+        {
+            get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; }
+        }
+
+        public static bool isPlaying
+        {
+            get { return true; }
+        }
+
+        public static bool isFocused
+        {
+            get { return true; }
+        }
+
+        public static string version
+        {
+            get { return Setting("UNITY_APP_VERSION", "1.0.0"); }
+        }
+
+        public static string identifier
+        {
+            get { return Setting("UNITY_APP_IDENTIFIER", "com.example.game"); }
+        }
+
+        public static string bundleIdentifier
+        {
+            get { return identifier; }
+        }
+
+        public static string productName
+        {
+            get { return Setting("UNITY_PRODUCT_NAME", "Game"); }
+        }
+
+        public static string companyName
+        {
+            get { return Setting("UNITY_COMPANY_NAME", "Company"); }
+        }
+
+        public static string unityVersion
+        {
+            get { return "5.6.0f3"; }
+        }
+
+        public static SystemLanguage systemLanguage
+        {
+            get { return SystemLanguage.English; }
+        }
+
+        public static NetworkReachability internetReachability
+        {
+            get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
+        }
+
+        public static int targetFrameRate { get; set; }
+
+        public static bool runInBackground { get; set; }
+
+        public static string persistentDataPath
+        {
+            get
+            {
+                if (s_persistentDataPath == null)
+                {
+                    s_persistentDataPath = Setting("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "unity-standin-data"));
+                    Directory.CreateDirectory(s_persistentDataPath);
+                }
+                return s_persistentDataPath;
+            }
+        }
+
+        internal static void ResetPaths()
+        {
+            s_persistentDataPath = null;
+        }
+
+        public static string temporaryCachePath
+        {
+            get { return Path.Combine(persistentDataPath, "cache"); }
+        }
+
+        public static string dataPath
+        {
+            get { return AppContext.BaseDirectory; }
+        }
+
+        public static string streamingAssetsPath
+        {
+            get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
+        }
+
+        public static void Quit()
+        {
+            PlayerLoop.Broadcast("OnApplicationQuit");
+            PlayerLoop.QuitRequested = true;
+        }
+
+        public static void OpenURL(string url)
+        {
+            Debug.Log("Application.OpenURL: " + url);
+        }
+
+        public static void CaptureScreenshot(string filename)
+        {
+        }
+
+        public static void CaptureScreenshot(string filename, int superSize)
+        {
+        }
+    }
+}

@@ -1,0 +1,235 @@
+// Stand-in for Unity's Input, written for this project's build. There is no device: the host
+// (or a test) queues key presses and pointer taps and drags, and each frame of the player loop
+// takes the next queued step, so GetKeyDown, GetMouseButton*, mousePosition and the touches read
+// as they would on a device for that frame.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None = 0,
+        Escape = 27,
+        Alpha0 = 48,
+        Alpha1 = 49,
+        Alpha2 = 50,
+        Alpha3 = 51,
+        Alpha4 = 52,
+        Alpha5 = 53,
+        Alpha6 = 54,
+        Alpha7 = 55,
+        Alpha8 = 56,
+        Alpha9 = 57,
+        UpArrow = 273,
+        DownArrow = 274,
+        F1 = 282,
+        F2 = 283,
+        F3 = 284,
+        F4 = 285,
+        RightControl = 305,
+        LeftControl = 306
+    }
+
+    public enum TouchPhase
+    {
+        Began = 0,
+        Moved = 1,
+        Stationary = 2,
+        Ended = 3,
+        Canceled = 4
+    }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+
+        public Vector2 position { get; set; }
+
+        public Vector2 deltaPosition { get; set; }
+
+        public float deltaTime { get; set; }
+
+        public int tapCount { get; set; }
+
+        public TouchPhase phase { get; set; }
+    }
+
+    public static class Input
+    {
+        private sealed class Step
+        {
+            public KeyCode[] keysDown = new KeyCode[0];
+            public KeyCode[] keysHeld = new KeyCode[0];
+            public Vector2? pointer;
+            public TouchPhase phase;
+        }
+
+        private static readonly Queue<Step> s_queue = new Queue<Step>();
+        private static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> s_up = new HashSet<KeyCode>();
+        private static Touch[] s_touches = new Touch[0];
+        private static Vector3 s_mousePosition;
+
+        /// <summary>Presses the keys together for one frame (for example LeftControl with F1).</summary>
+        public static void QueueKeys(params KeyCode[] keys)
+        {
+            KeyCode[] modifiers = keys.Take(keys.Length - 1).ToArray();
+            if (modifiers.Length > 0)
+            {
+                s_queue.Enqueue(new Step { keysDown = modifiers, keysHeld = modifiers });
+            }
+            s_queue.Enqueue(new Step { keysDown = new[] { keys[keys.Length - 1] }, keysHeld = keys });
+        }
+
+        /// <summary>A tap at a screen point: down on one frame, up on the next.</summary>
+        public static void QueueTap(Vector2 position)
+        {
+            s_queue.Enqueue(new Step { pointer = position, phase = TouchPhase.Began });
+            s_queue.Enqueue(new Step { pointer = position, phase = TouchPhase.Ended });
+        }
+
+        /// <summary>A one-finger drag from one screen point to another over the given frames.</summary>
+        public static void QueueDrag(Vector2 from, Vector2 to, int frames)
+        {
+            s_queue.Enqueue(new Step { pointer = from, phase = TouchPhase.Began });
+            for (int i = 1; i <= frames; ++i)
+            {
+                s_queue.Enqueue(new Step { pointer = Vector2.Lerp(from, to, (float)i / frames), phase = TouchPhase.Moved });
+            }
+            s_queue.Enqueue(new Step { pointer = to, phase = TouchPhase.Ended });
+        }
+
+        internal static void BeginFrame()
+        {
+            if (s_queue.Count == 0)
+            {
+                return;
+            }
+            Step step = s_queue.Dequeue();
+            foreach (KeyCode k in step.keysDown)
+            {
+                s_down.Add(k);
+            }
+            foreach (KeyCode k in step.keysHeld)
+            {
+                s_held.Add(k);
+            }
+            if (step.pointer.HasValue)
+            {
+                Vector2 previous = s_mousePosition;
+                s_mousePosition = step.pointer.Value;
+                Touch touch = new Touch();
+                touch.fingerId = 0;
+                touch.position = step.pointer.Value;
+                touch.deltaPosition = step.phase == TouchPhase.Began ? Vector2.zero : step.pointer.Value - previous;
+                touch.deltaTime = Time.deltaTime;
+                touch.tapCount = 1;
+                touch.phase = step.phase;
+                s_touches = new[] { touch };
+                if (step.phase == TouchPhase.Began)
+                {
+                    s_down.Add(KeyCode.None);
+                }
+            }
+        }
+
+        internal static void EndFrame()
+        {
+            s_down.Clear();
+            s_up.Clear();
+            if (s_touches.Length > 0 && (s_touches[0].phase == TouchPhase.Ended || s_touches[0].phase == TouchPhase.Canceled))
+            {
+                s_touches = new Touch[0];
+            }
+            else if (s_touches.Length > 0)
+            {
+                Touch t = s_touches[0];
+                t.phase = TouchPhase.Stationary;
+                t.deltaPosition = Vector2.zero;
+                s_touches = new[] { t };
+            }
+            if (s_queue.Count == 0 || s_queue.Peek().keysHeld.Length == 0)
+            {
+                foreach (KeyCode k in s_held)
+                {
+                    s_up.Add(k);
+                }
+                s_held.Clear();
+            }
+        }
+
+        internal static void Reset()
+        {
+            s_queue.Clear();
+            s_down.Clear();
+            s_held.Clear();
+            s_up.Clear();
+            s_touches = new Touch[0];
+            s_mousePosition = Vector3.zero;
+        }
+
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return key != KeyCode.None && s_down.Contains(key);
+        }
+
+        public static bool GetKey(KeyCode key)
+        {
+            return key != KeyCode.None && s_held.Contains(key);
+        }
+
+        public static bool GetKeyUp(KeyCode key)
+        {
+            return s_up.Contains(key);
+        }
+
+        public static bool anyKey
+        {
+            get { return s_held.Count > 0 || s_touches.Length > 0; }
+        }
+
+        public static bool anyKeyDown
+        {
+            get { return s_down.Count > 0; }
+        }
+
+        public static Vector3 mousePosition
+        {
+            get { return s_mousePosition; }
+        }
+
+        public static bool GetMouseButtonDown(int button)
+        {
+            return button == 0 && s_touches.Length > 0 && s_touches[0].phase == TouchPhase.Began;
+        }
+
+        public static bool GetMouseButton(int button)
+        {
+            return button == 0 && s_touches.Length > 0;
+        }
+
+        public static bool GetMouseButtonUp(int button)
+        {
+            return button == 0 && s_touches.Length > 0 && s_touches[0].phase == TouchPhase.Ended;
+        }
+
+        public static int touchCount
+        {
+            get { return s_touches.Length; }
+        }
+
+        public static Touch[] touches
+        {
+            get { return (Touch[])s_touches.Clone(); }
+        }
+
+        public static Touch GetTouch(int index)
+        {
+            return s_touches[index];
+        }
+
+        public static bool multiTouchEnabled { get; set; }
+    }
+}

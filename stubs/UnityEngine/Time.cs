@@ -1,0 +1,65 @@
+// Stand-in for Unity's Time, written for this project's build. Each frame of the stand-in's
+// player loop advances time by one fixed step, so runs are repeatable.
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public const float Step = 1.0f / 60.0f;
+
+        private static float s_timeScale = 1.0f;
+
+        public static float time { get; private set; }
+
+        public static float deltaTime { get; private set; }
+
+        public static float unscaledTime { get; private set; }
+
+        public static float unscaledDeltaTime { get; private set; }
+
+        public static float realtimeSinceStartup
+        {
+            get { return unscaledTime; }
+        }
+
+        public static float timeSinceLevelLoad
+        {
+            get { return time; }
+        }
+
+        public static float smoothDeltaTime
+        {
+            get { return deltaTime; }
+        }
+
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+
+        public static float fixedTime
+        {
+            get { return time; }
+        }
+
+        public static int frameCount { get; private set; }
+
+        public static float timeScale
+        {
+            get { return s_timeScale; }
+            set { s_timeScale = value; }
+        }
+
+        internal static void Advance()
+        {
+            frameCount++;
+            unscaledDeltaTime = Step;
+            unscaledTime += Step;
+            deltaTime = Step * s_timeScale;
+            time += deltaTime;
+        }
+
+        internal static void Reset()
+        {
+            time = deltaTime = unscaledTime = unscaledDeltaTime = 0.0f;
+            frameCount = 0;
+            s_timeScale = 1.0f;
+        }
+    }
+}
