@@ -1,7 +1,8 @@
 // Part of the Unity stand-in, written for this project's build: the player loop. It keeps the
 // live objects, sends the lifecycle messages (Awake, OnEnable, Start, Update, LateUpdate,
-// OnDisable, OnDestroy), resumes coroutines on their yield instructions, runs Invoke timers and
-// destroys objects at the end of the frame. An exception in one callback is logged, as Unity
+// OnDisable, OnDestroy), resumes coroutines on their yield instructions, runs Invoke timers, sends
+// the 2D trigger messages, moves animators, audio and particles on, and destroys objects at the
+// end of the frame. An exception in one callback is logged, as Unity
 // logs it, and the loop goes on. The host (or a test) drives it frame by frame.
 using System;
 using System.Collections;
@@ -103,6 +104,7 @@ namespace UnityEngine
                     CallMessage(mb, "Start");
                 }
             }
+            Physics2D.Simulate();
             foreach (MonoBehaviour mb in Behaviours())
             {
                 if (mb.m_started && mb.isActiveAndEnabled)
@@ -112,6 +114,7 @@ namespace UnityEngine
             }
             RunTimers();
             ResumeRoutines(false);
+            AdvanceEngineComponents();
             foreach (MonoBehaviour mb in Behaviours())
             {
                 if (mb.m_started && mb.isActiveAndEnabled)
@@ -168,6 +171,7 @@ namespace UnityEngine
             QuitRequested = false;
             Time.Reset();
             Input.Reset();
+            Physics2D.Reset();
             SceneManagement.SceneManager.Reset();
         }
 
@@ -189,6 +193,37 @@ namespace UnityEngine
                 }
             }
             return list;
+        }
+
+        /// <summary>The engine's own per-frame work after Update: animators, audio sources and
+        /// particle systems on active objects move on.</summary>
+        private static void AdvanceEngineComponents()
+        {
+            foreach (GameObject go in s_gameObjects.ToArray())
+            {
+                if (!go.activeInHierarchy)
+                {
+                    continue;
+                }
+                foreach (Component c in go.ComponentList.ToArray())
+                {
+                    Animator animator = c as Animator;
+                    AudioSource audio = c as AudioSource;
+                    ParticleSystem particles = c as ParticleSystem;
+                    if (animator != null && animator.enabled)
+                    {
+                        animator.Update(Time.deltaTime);
+                    }
+                    else if (audio != null && audio.enabled)
+                    {
+                        audio.Advance(Time.unscaledDeltaTime);
+                    }
+                    else if (particles != null)
+                    {
+                        particles.Advance(Time.deltaTime);
+                    }
+                }
+            }
         }
 
         //

@@ -75,6 +75,12 @@ namespace UnityEngine
             set { height = value - y; }
         }
 
+        /// <summary>Whether the point lies inside; the min edges count as inside, the max edges don't.</summary>
+        public bool Contains(Vector2 point)
+        {
+            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
+        }
+
         public override string ToString()
         {
             return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
