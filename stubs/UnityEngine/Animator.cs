@@ -3,7 +3,7 @@
 // whose time runs with the player loop (normalizedTime = time in the state / the state's length).
 // A controller, when one is set, lists the states (name and length; the first is the default) and
 // the transitions that parameters, triggers or the end of a state take. Play, like the engine's,
-// takes effect on the Animator's next update.
+// takes effect on the Animator's next update; disabling the Animator or its object resets it.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -320,6 +320,16 @@ namespace UnityEngine
                 Enter(StringToHash(taken.to));
                 m_stateTime = Math.Max(0.0f, carried);
             }
+        }
+
+        /// <summary>On disable the engine drops the Animator's state and parameters; it starts
+        /// afresh when enabled again.</summary>
+        internal override void EngineDisabled()
+        {
+            m_parameters.Clear();
+            m_triggers.Clear();
+            m_hasState = false;
+            m_hasPending = false;
         }
 
         private bool CanTake(RuntimeAnimatorController.Transition t)

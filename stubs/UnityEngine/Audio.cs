@@ -1,7 +1,7 @@
 // Stand-in for Unity's AudioSource and UnityEngine.Audio's AudioMixer and AudioMixerGroup, written
 // for this project's build. Nothing is heard: a source keeps its clip and settings, Play makes it
 // play and the player loop runs its time, so it stops by itself at the end of the clip unless it
-// loops. A mixer keeps the values set on its parameters.
+// loops; disabling it stops it. A mixer keeps the values set on its parameters.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -70,6 +70,12 @@ namespace UnityEngine
             m_playing = false;
             m_time = 0.0f;
             m_oneShots.Clear();
+        }
+
+        /// <summary>A disabled source stops.</summary>
+        internal override void EngineDisabled()
+        {
+            Stop();
         }
 
         /// <summary>Called by the player loop: audio runs in real time, at the source's pitch.</summary>

@@ -16,6 +16,11 @@ namespace UnityEngine
             m_gameObject = go;
         }
 
+        /// <summary>The engine's own work when the component or its object is disabled.</summary>
+        internal virtual void EngineDisabled()
+        {
+        }
+
         public GameObject gameObject
         {
             get { return m_gameObject; }

@@ -91,6 +91,11 @@ namespace UnityEngine
             get { return m_lines; }
         }
 
+        public int lineCount
+        {
+            get { return m_lines.Count; }
+        }
+
         /// <summary>Breaks the text into lines: at each newline and, when wrapping, at the last
         /// space that keeps a line within the width (a word wider than the line is cut).</summary>
         public bool Populate(string str, TextGenerationSettings settings)

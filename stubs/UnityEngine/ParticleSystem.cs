@@ -101,6 +101,14 @@ namespace UnityEngine
             return withChildren ? gameObject.GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
         }
 
+        /// <summary>A system whose object is disabled stops; it plays on awake again when enabled.</summary>
+        internal override void EngineDisabled()
+        {
+            m_awoken = false;
+            m_playing = false;
+            m_particles.Clear();
+        }
+
         /// <summary>Called by the player loop for a system on an active object.</summary>
         internal void Advance(float deltaTime)
         {

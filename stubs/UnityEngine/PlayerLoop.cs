@@ -359,6 +359,10 @@ namespace UnityEngine
                 }
                 foreach (Component c in t.gameObject.ComponentList.ToArray())
                 {
+                    if (!nowActive)
+                    {
+                        c.EngineDisabled();
+                    }
                     MonoBehaviour mb = c as MonoBehaviour;
                     if (mb == null || !Object.IsAlive(mb))
                     {
@@ -391,6 +395,10 @@ namespace UnityEngine
 
         internal static void EnabledChanged(Behaviour b)
         {
+            if (!b.enabled)
+            {
+                b.EngineDisabled();
+            }
             MonoBehaviour mb = b as MonoBehaviour;
             if (mb == null || b.gameObject == null || !b.gameObject.activeInHierarchy)
             {
