@@ -1,6 +1,7 @@
 // Stand-in for Unity's UnityEngine.UI graphics (Graphic, MaskableGraphic, Image, RawImage),
 // written for this project's build. Nothing is drawn: a graphic keeps its colour, sprite or
 // texture and its settings, so the game's code reads back what it set.
+using System.Collections;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -10,6 +11,7 @@ namespace UnityEngine.UI
     {
         [SerializeField] private Color m_Color = Color.white;
         [SerializeField] private bool m_RaycastTarget = true;
+        private Coroutine m_Fade;
 
         public virtual Color color
         {
@@ -26,6 +28,55 @@ namespace UnityEngine.UI
         public RectTransform rectTransform
         {
             get { return (RectTransform)transform; }
+        }
+
+        /// <summary>The nearest canvas above the graphic.</summary>
+        public Canvas canvas
+        {
+            get { return GetComponentInParent<Canvas>(); }
+        }
+
+        public CanvasRenderer canvasRenderer
+        {
+            get
+            {
+                CanvasRenderer r = GetComponent<CanvasRenderer>();
+                return r != null ? r : gameObject.AddComponent<CanvasRenderer>();
+            }
+        }
+
+        /// <summary>Fades the canvas renderer's alpha to alpha over duration seconds.</summary>
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
+        {
+            if (m_Fade != null)
+            {
+                StopCoroutine(m_Fade);
+                m_Fade = null;
+            }
+            CanvasRenderer r = canvasRenderer;
+            if (duration <= 0.0f || !isActiveAndEnabled)
+            {
+                r.SetAlpha(alpha);
+                return;
+            }
+            m_Fade = StartCoroutine(FadeAlpha(r, alpha, duration, ignoreTimeScale));
+        }
+
+        private IEnumerator FadeAlpha(CanvasRenderer r, float target, float duration, bool ignoreTimeScale)
+        {
+            float start = r.GetAlpha();
+            for (float t = 0.0f; t < duration; )
+            {
+                t += ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+                r.SetAlpha(Mathf.Lerp(start, target, t / duration));
+                yield return null;
+            }
+        }
+
+        /// <summary>Fills the mesh the graphic draws; nothing is drawn here, so it stays empty.</summary>
+        protected virtual void OnPopulateMesh(VertexHelper vh)
+        {
+            vh.Clear();
         }
 
         public virtual void SetAllDirty()
@@ -124,11 +175,18 @@ namespace UnityEngine.UI
     public class RawImage : MaskableGraphic
     {
         [SerializeField] private Texture m_Texture;
+        [SerializeField] private Rect m_UVRect = new Rect(0.0f, 0.0f, 1.0f, 1.0f);
 
         public Texture texture
         {
             get { return m_Texture; }
             set { m_Texture = value; }
+        }
+
+        public Rect uvRect
+        {
+            get { return m_UVRect; }
+            set { m_UVRect = value; }
         }
     }
 }

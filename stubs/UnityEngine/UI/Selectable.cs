@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.UI.Selectable and Button, written for this project's build.
 // A Button's onClick keeps its listeners; Press() (what a click does) calls them when the
-// button is active and interactable.
+// button is active and interactable, and the canvas groups above it allow interaction.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -64,7 +64,7 @@ namespace UnityEngine.UI
 
         public virtual bool IsInteractable()
         {
-            return m_Interactable && isActiveAndEnabled;
+            return m_Interactable && isActiveAndEnabled && CanvasGroup.Allows(transform, true);
         }
 
         public virtual void Select()
@@ -77,7 +77,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Button : Selectable
+    public class Button : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent
@@ -99,6 +99,11 @@ namespace UnityEngine.UI
             {
                 m_OnClick.Invoke();
             }
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            Press();
         }
     }
 }
