@@ -34,12 +34,6 @@ namespace UnityEngine
         }
     }
 
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
-    }
-
     public static class StaticBatchingUtility
     {
         /// <summary>Merges the static meshes under root for drawing; nothing is drawn here, so
