@@ -1,5 +1,3 @@
-using UnityEngine.Serialization;
-
 namespace Alvotia
 {
 	public class GameInfo

@@ -1,7 +1,3 @@
-using Alvotia.Parsing;
-
-using SimpleJSON;
-
 using System.Collections.Generic;
 
 namespace Alvotia

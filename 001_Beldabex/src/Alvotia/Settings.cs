@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Alvotia.Parsing;
 using UnityEngine;
 
 using WELRIVEX;

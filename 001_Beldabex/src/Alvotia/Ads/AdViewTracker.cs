@@ -1,6 +1,5 @@
 namespace Alvotia.Ads
 {
-    using SimpleJSON;
     using System;
     using System.Collections.Generic;
 

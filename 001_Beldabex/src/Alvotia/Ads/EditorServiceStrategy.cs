@@ -2,7 +2,6 @@ namespace Alvotia.Ads
 {
     using System.Collections;
     using UnityEngine;
-    using UnityEngine.UI;
 
     public class EditorServiceStrategy : MonoBehaviour, IServiceStrategy
     {

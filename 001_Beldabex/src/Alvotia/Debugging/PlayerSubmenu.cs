@@ -164,7 +164,7 @@ namespace Alvotia.Debugging
 			Beldabex.Player localPlayer = Beldabex.PlayerManager.Instance.LocalPlayer;
 
 			localPlayer.ClearCustomContent();				
-			localPlayer.MarkComponentDirty(Alvotia.Beldabex.Player.PlayerComponent.CustomContent);
+			localPlayer.MarkComponentDirty(Beldabex.Player.PlayerComponent.CustomContent);
 		}
 
 		public void OnUnlockEverythingSelected()
@@ -208,10 +208,10 @@ namespace Alvotia.Debugging
 			}
 
 			// Each changed component is flagged before saving so the save includes it.
-			localPlayer.MarkComponentDirty(Alvotia.Beldabex.Player.PlayerComponent.Profile);
-			localPlayer.MarkComponentDirty(Alvotia.Beldabex.Player.PlayerComponent.Inventory);
-			localPlayer.MarkComponentDirty(Alvotia.Beldabex.Player.PlayerComponent.World);
-			localPlayer.MarkComponentDirty(Alvotia.Beldabex.Player.PlayerComponent.GameState);
+			localPlayer.MarkComponentDirty(Beldabex.Player.PlayerComponent.Profile);
+			localPlayer.MarkComponentDirty(Beldabex.Player.PlayerComponent.Inventory);
+			localPlayer.MarkComponentDirty(Beldabex.Player.PlayerComponent.World);
+			localPlayer.MarkComponentDirty(Beldabex.Player.PlayerComponent.GameState);
 
 			SaveChanges();
 		}

@@ -1,7 +1,6 @@
 using UnityEngine;
 using SimpleJSON;
 using Alvotia.DataManagement;
-using Alvotia.Parsing;
 
 namespace Alvotia.Inventory
 {

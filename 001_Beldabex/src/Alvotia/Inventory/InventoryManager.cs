@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Linq;
 using Alvotia.Inventory;
-using Alvotia.Parsing;
 
 namespace Alvotia.Inventory 
 {

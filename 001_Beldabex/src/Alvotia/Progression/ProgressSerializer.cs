@@ -1,5 +1,4 @@
 using UnityEngine;
-using TinyJSON;
 
 namespace Alvotia.Progression
 {

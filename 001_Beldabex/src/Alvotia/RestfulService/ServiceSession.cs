@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UniRx;
-using SimpleJSON;
 
 namespace Alvotia.RestfulService
 {
@@ -83,7 +82,7 @@ namespace Alvotia.RestfulService
         /// The request is wrapped as an enumerator and only starts when the pump reaches it; cancel
         /// through the returned token, including before it starts.
         /// </summary>
-        public static RequestCancelToken AddRequest<T>(UniRx.IObservable<T> request, Action<T> onResult, Action<Exception> onError)
+        public static RequestCancelToken AddRequest<T>(IObservable<T> request, Action<T> onResult, Action<Exception> onError)
         {
             RequestCancelToken cancelToken = new RequestCancelToken();
             CancellationToken token = new CancellationToken(cancelToken);

@@ -96,7 +96,7 @@ namespace Alvotia.RestfulService
 			m_errorCallback = errorCallback;
 		}
 
-		public override void Execute(Action completionHandler)
+		public override void Execute(System.Action completionHandler)
 		{
 			// The null check guarantees the handler is present, so the later checks inside the
 			// delegates always pass.

@@ -89,7 +89,7 @@ namespace Alvotia.RestfulService
             m_errorCallback = errorCallback;
 		}
 
-		public override void Execute(Action completionHandler)
+		public override void Execute(System.Action completionHandler)
 		{
 			if (completionHandler == null)
 				throw new ArgumentNullException("completionHandler");

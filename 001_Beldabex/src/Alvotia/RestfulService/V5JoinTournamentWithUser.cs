@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UniRx;
-using SimpleJSON;
 
 namespace Alvotia.RestfulService
 {
@@ -77,7 +76,7 @@ namespace Alvotia.RestfulService
 			m_errorCallback = errorCallback;
 		}
 
-		public override void Execute(Action completionHandler)
+		public override void Execute(System.Action completionHandler)
 		{
 			if (completionHandler == null)
 				throw new ArgumentNullException("completionHandler");

@@ -36,7 +36,7 @@ namespace Alvotia.RestfulService
                     return waiting || !(m_requestQueue.Count > 0);
                 });
 
-                Action completionHandler = () =>
+                System.Action completionHandler = () =>
                 {
                     waiting = false;
                 };
@@ -52,6 +52,6 @@ namespace Alvotia.RestfulService
 
     public abstract class V5Request
     {
-        public abstract void Execute(Action completionHandler);
+        public abstract void Execute(System.Action completionHandler);
     }
 }

@@ -19,7 +19,7 @@ namespace Alvotia.RestfulService
 		/// The handler is required. The completion handler runs before the caller's callback in
 		/// both the success and the error paths.
 		/// </summary>
-		public override void Execute(Action completionHandler)
+		public override void Execute(System.Action completionHandler)
 		{
 			if (completionHandler == null)
 			{

@@ -93,7 +93,7 @@ namespace Alvotia.RestfulService
 			m_errorCallback = errorCallback;
 		}
 
-		public override void Execute(Action completionHandler)
+		public override void Execute(System.Action completionHandler)
 		{
 			if (completionHandler == null)
 				throw new ArgumentNullException("completionHandler");

@@ -23,9 +23,9 @@ namespace Alvotia.Social
 		/// </summary>
 		protected List<ISocialUser> m_friends = new List<ISocialUser>();
 
-		public Action OnLogIn = null;
-		public Action OnLogOut = null;
-		public Action OnLogInCancelled = null;
+		public System.Action OnLogIn = null;
+		public System.Action OnLogOut = null;
+		public System.Action OnLogInCancelled = null;
 		public Action<string> OnLogInFailed = null;
 
 		private struct ProfilePicDownload

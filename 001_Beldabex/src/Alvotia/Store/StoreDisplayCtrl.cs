@@ -1,8 +1,6 @@
-using Alvotia.Inventory.Analytics;
 using Alvotia.Inventory;
 using Alvotia.Player;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Alvotia.Store
 {

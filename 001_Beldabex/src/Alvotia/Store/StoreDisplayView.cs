@@ -1,10 +1,8 @@
-using Alvotia.Inventory.Analytics;
 using Alvotia.Player;
 using Alvotia.Inventory;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using I2.Loc;
 
 namespace Alvotia.Store
 {

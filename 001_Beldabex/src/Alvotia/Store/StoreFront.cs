@@ -1,10 +1,7 @@
 using Alvotia.Store;
-using Alvotia.Inventory.Analytics;
 using UnityEngine;
 using TMPro;
 using System.Collections.Generic;
-using UnityEngine.UI;
-using UnityEngine.Purchasing;
 
 namespace Alvotia.Store
 {

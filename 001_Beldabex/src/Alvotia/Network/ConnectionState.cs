@@ -1,0 +1,8 @@
+namespace Alvotia.Network
+{
+    public enum ConnectionState
+    {
+        OFFLINE,
+        ONLINE
+    }
+}

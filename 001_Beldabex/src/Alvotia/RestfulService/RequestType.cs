@@ -1,0 +1,8 @@
+namespace Alvotia.RestfulService
+{
+    public enum RequestType
+    {
+        Get,
+        Post
+    }
+}

@@ -1,0 +1,7 @@
+namespace Alvotia.StringUtils
+{
+    public interface IPhraseGenerator
+    {
+        string GeneratePhrase();
+    }
+}

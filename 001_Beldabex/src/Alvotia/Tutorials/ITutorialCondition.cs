@@ -1,0 +1,7 @@
+namespace Alvotia.Tutorials
+{
+    public interface ITutorialCondition
+    {
+        bool Evaluate();
+    }
+}

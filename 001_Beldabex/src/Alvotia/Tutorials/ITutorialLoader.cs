@@ -1,0 +1,7 @@
+namespace Alvotia.Tutorials
+{
+    public interface ITutorialLoader
+    {
+        Tutorial[] LoadTutorials(string jsonRoot);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Alvotia.Utils
+{
+    public interface IScoreProvider
+    {
+        float GetScoreForValue(float baseScore, int value);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Alvotia.Utils
+{
+    public interface IValueProvider
+    {
+        float GetValue();
+    }
+}
