@@ -1,5 +1,4 @@
 using MAR;
-using MAR.Configuration;
 using MAR.Catalogs;
 using System;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using MAR.Controllers;
 using MAR;
 using MAR.Catalogs;
 

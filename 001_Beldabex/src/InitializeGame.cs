@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Jalnodor.Libraries.Magic;
-using TinyJSON;
 using UnityEngine.UI;
 
 /// <summary>

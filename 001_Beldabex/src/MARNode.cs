@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Assets.MAR.Bundle;
 using MAR;
 using Nucleus.Hive;
 using Jalnodor.Libraries.Magic;

@@ -1,10 +1,7 @@
 using System.Xml.Serialization;
 using MAR.AssetBundles;
 using MAR.Catalogs;
-using MAR.Localize;
-using Nucleus.Localize;
 using UnityEngine;
-using Nucleus.Extensions;
 #if UNITY_EDITOR
 using UnityEditor;
 #endif

@@ -1,6 +1,5 @@
 using Alvotia;
 using UnityEngine;
-using UnityEngine.Events;
 using Beldabex;
 
 /// <summary>

@@ -1,8 +1,6 @@
 using UnityEngine;
-using UnityEngine.UI;
 using Alvotia;
 using Alvotia.UserInterface;
-using Alvotia.Analytics;
 using Alvotia.Audio;
 
 namespace Beldabex

@@ -1,4 +1,3 @@
-using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Alvotia;

@@ -1,6 +1,5 @@
 namespace Beldabex {
   using UnityEngine;
-  using UnityEngine.UI;
 
   /// <summary>
   /// A view for the ArrangementFiller.

@@ -9,7 +9,6 @@ using TouchScript;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ExtensionMethods;
 
 namespace Beldabex
 {

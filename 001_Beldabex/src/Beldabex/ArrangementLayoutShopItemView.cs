@@ -4,8 +4,6 @@ using TMPro;
 using Alvotia;
 using Alvotia.UserInterface;
 using System;
-using PRIMITIVE = Alvotia.Primitive;
-using RESOURCE = Alvotia.ResourceModel;
 
 namespace Beldabex
 {

@@ -1,6 +1,5 @@
 using Alvotia;
 using Alvotia.Cataloging;
-using Alvotia.IAP.Store;
 using Alvotia.Inventory;
 using WELRIVEX;
 using System;

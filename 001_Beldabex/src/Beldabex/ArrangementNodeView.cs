@@ -4,7 +4,6 @@ using Alvotia;
 using UnityEngine.EventSystems;
 
 using Alvotia.Ads;
-using Alvotia.EventDispatcher;
 
 namespace Beldabex
 {

@@ -4,7 +4,6 @@ using Alvotia;
 
 using Beldabex;
 
-using TinyJSON;
 
 namespace Beldabex {
   /// <summary>

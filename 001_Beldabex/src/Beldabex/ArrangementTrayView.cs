@@ -1,9 +1,5 @@
 using Alvotia;
-using Alvotia.PrefabScurry;
-using Alvotia.Resources;
-using Alvotia.StringParsing;
 using Alvotia.UserInterface;
-using I2.Loc;
 using System.Collections;
 using System.Collections.Generic;
 using System;
@@ -11,7 +7,6 @@ using System.Linq;
 
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Beldabex

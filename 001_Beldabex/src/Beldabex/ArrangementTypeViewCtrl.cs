@@ -1,5 +1,3 @@
-using RSG;
-using SimpleJSON;
 using WELRIVEX;
 using System.Collections.Generic;
 using System.Linq;

@@ -6,7 +6,6 @@ using UnityEngine.EventSystems;
 using Alvotia;
 using Alvotia.ResourceManagement;
 
-using Beldabex.ShopItem;
 
 namespace Beldabex
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Alvotia.Parsing;
 using Beldabex;
 
 namespace Beldabex

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Alvotia;
 using UnityEngine.UI;
-using Alvotia.Parsing;
 using Beldabex;
 
 namespace Beldabex

@@ -2,10 +2,7 @@ using Alvotia;
 using Alvotia.Network;
 using System.Collections.Generic;
 using System;
-using UI.Utility;
-using UniRx;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 namespace Beldabex
 {

@@ -3,7 +3,6 @@ namespace Beldabex
 	using UnityEngine;
     using System;
 	using System.Collections.Generic;
-	using Jalnodor.Libraries.Beldabex;
     using System.Linq;
 	using WELRIVEX;
 

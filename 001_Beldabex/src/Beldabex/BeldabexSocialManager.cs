@@ -3,12 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using TMPro;
 using Alvotia;
-using Alvotia.InputManagement;
 using Alvotia.ResourceManagement;
 using Alvotia.Social;
 using Alvotia.RestfulService;
 using UnityEngine;
-using UnityEngine.UI;
 
 
 namespace Beldabex

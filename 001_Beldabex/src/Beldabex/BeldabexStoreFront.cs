@@ -6,7 +6,6 @@ using Alvotia.Store;
 using System.Collections.Generic;
 
 using UnityEngine;
-using UnityEngine.UI;
 
 using TMPro;
 

@@ -1,6 +1,5 @@
 using Alvotia;
 using Alvotia.Parsing;
-using SimpleJSON;
 using System.Diagnostics;
 
 namespace Beldabex

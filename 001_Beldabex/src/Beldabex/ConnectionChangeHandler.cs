@@ -1,9 +1,6 @@
 using Alvotia.Network;
 using Alvotia;
-using UI.Alert;
-using UI.Navigation;
 using UnityEngine;
-using Alvotia.Analytic;
 
 namespace Beldabex
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Alvotia;
 using Alvotia.Progression.Experience;
-using Alvotia.IAP.Store;
 using Alvotia.Inventory;
 using UnityEngine;
 using WELRIVEX;

@@ -1,4 +1,3 @@
-using Alvotia.IAP.Store;
 using WELRIVEX;
 
 namespace Beldabex

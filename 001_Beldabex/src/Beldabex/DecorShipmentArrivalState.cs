@@ -1,14 +1,8 @@
 using System;
 using System.Collections;
-using MAR_Engine;
-using MAR_Engine.Base;
-using Metaphor.Catalogs;
-using Metaphor.Resources;
 using UnityEngine;
-using UnityEngine.UI;
 using Alvotia;
 using Alvotia.UserInterface;
-using Alvotia.Analytics;
 using Alvotia.Audio;
 
 namespace Beldabex

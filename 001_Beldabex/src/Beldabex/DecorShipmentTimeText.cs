@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using Alvotia;
 using Alvotia.Ads;
 using Alvotia.RestfulService;
-using ExtensionMethods;
 
 namespace Beldabex
 {

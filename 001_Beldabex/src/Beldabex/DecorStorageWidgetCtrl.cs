@@ -3,7 +3,6 @@ using Alvotia.Cataloging;
 using Alvotia.Inventory;
 using Alvotia.ResourceManagement;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Beldabex
 {

@@ -3,9 +3,7 @@ using UnityEngine;
 using Alvotia;
 using Alvotia.UserInterface;
 using Alvotia.ResourceManagement;
-using UnityEngine.UI;
 using TouchScript;
-using TMPro;
 using UnityEngine.Events;
 
 namespace Beldabex

@@ -8,7 +8,6 @@ namespace Beldabex
     using Alvotia.ResourceManagement;
     using Alvotia.RestfulService;
     using Alvotia.Store;
-    using Alvotia.UserInterface.Animations;
     using WELRIVEX;
     using UnityEngine;
     using EventDispatcher = Alvotia.EventDispatcher.EventDispatcher;

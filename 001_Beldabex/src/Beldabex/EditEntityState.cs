@@ -2,7 +2,6 @@ using UnityEngine;
 using Alvotia;
 using Alvotia.Audio;
 using Alvotia.Inventory;
-using Alvotia.Utility;
 
 namespace Beldabex
 {

@@ -2,7 +2,6 @@ using System.Linq;
 using System;
 using UnityEngine;
 using Alvotia;
-using Alvotia.Utility;
 using Alvotia.Audio;
 using Alvotia.Inventory;
 

@@ -1,7 +1,4 @@
-using Alvotia.Catalog;
-using Alvotia.Parsing;
 
-using I2.Loc;
 
 using System.Collections.Generic;
 using System.Text;

@@ -1,6 +1,5 @@
 using Beldabex;
 using Alvotia;
-using TinyJSON;
 using UnityEngine;
 
 namespace Beldabex {

@@ -3,7 +3,6 @@ using UnityEngine;
 
 using SimpleJSON;
 
-using TinyJSON;
 
 namespace Beldabex
 {

@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using Alvotia;
 using Alvotia.UserInterface;
-using Alvotia.CubicSpace;
-using Alvotia.Analytics;
 using Alvotia.Audio;
 
 namespace Beldabex

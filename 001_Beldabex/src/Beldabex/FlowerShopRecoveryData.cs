@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using Alvotia.Parsing;
 
-using Nucleus;
 
 using SimpleJSON;
 

@@ -2,10 +2,8 @@ using Alvotia;
 using Alvotia.Ads;
 using Alvotia.Cataloging;
 using Alvotia.Inventory;
-using Alvotia.Inventory.Items;
 using System;
 using System.Collections.Generic;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 

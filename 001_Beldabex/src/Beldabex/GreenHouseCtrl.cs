@@ -4,7 +4,6 @@ using Alvotia;
 using Alvotia.EventDispatcher;
 using Alvotia.Inventory;
 using Alvotia.Cataloging;
-using Alvotia.Extensions;
 using Alvotia.Progression.Experience;
 using WELRIVEX;
 

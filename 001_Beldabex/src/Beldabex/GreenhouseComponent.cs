@@ -2,13 +2,11 @@ using UnityEngine;
 
 using Alvotia;
 using Alvotia.Inventory;
-using Alvotia.Events;
 
 using Jalnodor.Libraries.Magic;
 
 using SimpleJSON;
 
-using TinyJSON;
 using System.Collections.Generic;
 
 namespace Beldabex

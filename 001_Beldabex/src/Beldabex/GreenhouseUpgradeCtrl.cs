@@ -1,7 +1,6 @@
 using Alvotia;
 using UnityEngine;
 using WELRIVEX;
-using EME;
 using System.Collections.Generic;
 
 namespace Beldabex

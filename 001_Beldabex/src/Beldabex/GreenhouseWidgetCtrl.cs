@@ -1,4 +1,3 @@
-using EME;
 using Alvotia;
 using Alvotia.Inventory;
 using System.Collections;

@@ -1,6 +1,5 @@
 using Alvotia.ResourceManagement;
 using UnityEngine;
-using UnityEngine.UI;
 using System;
 using TMPro;
 using Alvotia;

@@ -1,6 +1,5 @@
 using UnityEngine;using Alvotia.ResourceManagement;
 using Alvotia.Audio;using Alvotia;
-using TMPro;
 
 namespace Beldabex{
 /// <summary>

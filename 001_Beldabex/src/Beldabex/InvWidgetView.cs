@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
-using TMPro;
 namespace Beldabex{
 /// <summary>
 /// Inventory widget view.

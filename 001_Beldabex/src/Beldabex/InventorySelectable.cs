@@ -1,8 +1,6 @@
 using System;
 using Alvotia;
 using Alvotia.Audio;
-using Alvotia.Cards;
-using Alvotia.Game;
 using Alvotia.Inventory;
 using Alvotia.UserInterface;
 using TouchScript.Gestures;

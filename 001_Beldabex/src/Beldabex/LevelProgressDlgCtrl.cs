@@ -1,13 +1,11 @@
 using Alvotia;
 using Alvotia.EventDispatcher;
 using Alvotia.Cataloging;
-using Alvotia.Input;
 using WELRIVEX;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Alvotia.Sound;
 
 namespace Beldabex
 {

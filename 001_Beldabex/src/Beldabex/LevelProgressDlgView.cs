@@ -1,5 +1,4 @@
 using Alvotia;
-using Alvotia.Sound;
 using System;
 using TMPro;
 using UnityEngine;

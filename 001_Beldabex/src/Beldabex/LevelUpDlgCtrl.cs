@@ -5,7 +5,6 @@ using WELRIVEX;
 using Alvotia;
 using Alvotia.Progression.Experience;
 using Alvotia.Inventory;
-using Alvotia.Sharing;
 using Alvotia.Cataloging;
 using Alvotia.Ads;
 

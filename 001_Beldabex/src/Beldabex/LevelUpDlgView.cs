@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using TMPro;
 using WELRIVEX;
 using Alvotia;
-using Alvotia.Sharing;
 
 namespace Beldabex
 {

@@ -1,4 +1,3 @@
-using MagicAssets.Runtime.API;
 using Jalnodor.Libraries;
 using Jalnodor.Libraries.Magic;
 using System;

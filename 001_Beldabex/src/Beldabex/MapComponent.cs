@@ -5,7 +5,6 @@ using Jalnodor.Libraries.Magic;
 
 using SimpleJSON;
 
-using TinyJSON;
 using System.Collections.Generic;
 
 namespace Beldabex

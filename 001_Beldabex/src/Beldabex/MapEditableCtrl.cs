@@ -2,10 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using Alvotia.Utils;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using TouchScript;
 using TouchScript.Gestures;
-using TouchScript.Hit;
 
 
 #region MAP EDITABLE ENTITIY

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 
 using UnityEngine;
-using UnityEngine.UI;
 
-using TMPro;
 
 using WELRIVEX;
 using Alvotia;

@@ -1,17 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using Boomlagoon.JSON;
 using Alvotia;
-using Alvotia.Parsing;
 using Alvotia.Progression;
 using Alvotia.Progression.Experience;
-using Alvotia.UI;
 using MAR;
 using WELRIVEX;
 using TouchScript.Gestures;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 namespace Beldabex
 {

@@ -1,5 +1,4 @@
 using Alvotia;
-using TMPro;
 using UnityEngine;
 
 namespace Beldabex

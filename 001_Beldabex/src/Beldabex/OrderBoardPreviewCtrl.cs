@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Alvotia;
 using MAR;
-using MagicCore;
 
 namespace Beldabex
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Alvotia;
-using Alvotia.Parsing;
 
 namespace Beldabex
 {

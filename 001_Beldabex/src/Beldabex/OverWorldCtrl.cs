@@ -5,10 +5,8 @@ using System.Collections;
 using TouchScript;
 using TouchScript.Layers;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 using System.Linq;
-using PixelCrushers;
 
 namespace Beldabex
 {

@@ -4,8 +4,6 @@ using System.Collections;
 using Alvotia;
 using Alvotia.SceneManagement;
 using Alvotia.ResourceManagement;
-using MAR.Analytics;
-using UniRx;
 using UnityEngine;
 
 namespace Beldabex

@@ -1,4 +1,3 @@
-using Core.Plugins.ResorceHolder;
 using Alvotia;
 using System.Collections;
 using UnityEngine;

@@ -4,11 +4,9 @@ namespace Beldabex
     using Alvotia.Audio;
     using Alvotia.EventDispatcher;
     using Alvotia.RestfulService;
-    using Alvotia.Schema;
     using Alvotia.Store;
     using System;
     using System.Runtime.CompilerServices;
-    using TMPro;
     using TouchScript.Gestures;
     using UnityEngine;
 

@@ -2,8 +2,6 @@ using Alvotia;
 using WELRIVEX;
 using System.Collections.Generic;
 using System;
-using UI;
-using UnityEngine.UI;
 using Alvotia.Inventory;
 using UnityEngine;
 

@@ -1,11 +1,7 @@
 using Alvotia;
 using Alvotia.Cataloging;
-using Alvotia.Storage;
 using WELRIVEX;
-using UI;
-using UI.Navigation;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Beldabex
 {

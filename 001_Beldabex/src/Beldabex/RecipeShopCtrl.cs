@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Alvotia;
 using Alvotia.Cataloging;
 using Alvotia.Store;
-using Alvotia.UI;
 using Alvotia.UserInterface;
 using WELRIVEX;
 using UnityEngine;

@@ -5,7 +5,6 @@ using SimpleJSON;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using TinyJSON;
 
 namespace Beldabex
 {

@@ -1,8 +1,5 @@
 using Alvotia;
-using MAR.Analytics;
-using UsController;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Beldabex
 {

@@ -1,5 +1,4 @@
 using Alvotia;
-using Alvotia.Catalog;
 using Alvotia.Parsing;
 
 using SimpleJSON;

@@ -4,7 +4,6 @@ using System.Linq;
 using Alvotia;
 using Alvotia.Cataloging;
 using Alvotia.Store;
-using Alvotia.UI;
 using Alvotia.UserInterface;
 using WELRIVEX;
 using UnityEngine;

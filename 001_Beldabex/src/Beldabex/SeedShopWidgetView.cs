@@ -1,11 +1,7 @@
-using Alvotia.Progression.Unlockables;
 using Alvotia;
-using Alvotia.Interfaces;
 using Alvotia.ResourceManagement;
-using Alvotia.UI;
 using MAR;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Beldabex
 {

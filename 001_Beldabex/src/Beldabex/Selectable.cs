@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using TouchScript;
 using TouchScript.Gestures;
 using Alvotia;
-using Alvotia.IAP;
 using Alvotia.ResourceManagement;
 
 namespace Beldabex

@@ -1,7 +1,6 @@
 using Jalnodor.Libraries.Magic;
 using SimpleJSON;
 using UnityEngine;
-using TinyJSON;
 using System.Collections.Generic;
 using Alvotia.DataManagement;
 

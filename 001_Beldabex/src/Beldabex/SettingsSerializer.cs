@@ -6,7 +6,6 @@ using Alvotia;
 using Alvotia.Parsing;
 using SimpleJSON;
 using WELRIVEX;
-using WELRIVEX.Serialization;
 
 namespace Beldabex
 {

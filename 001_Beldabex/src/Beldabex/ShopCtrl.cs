@@ -2,14 +2,12 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using TMPro;
 using Alvotia.UserInterface;
 using System;
 
 using Beldabex;
 using Alvotia;
 using WELRIVEX;
-using Alvotia.NotificationService;
 
 namespace Beldabex
 {

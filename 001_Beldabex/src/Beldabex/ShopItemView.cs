@@ -3,12 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using Alvotia;
 using UnityEngine;
-using UnityEngine.Assertions;
-using UnityEngine.Serialization;
 using TMPro;
 using UnityEngine.UI;
-using MagicCore;
-using MagicCore.Runtime;
 
 namespace Beldabex
 {

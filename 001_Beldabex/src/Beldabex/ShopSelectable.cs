@@ -4,7 +4,6 @@ using Alvotia;
 using Alvotia.Audio;
 
 using TouchScript;
-using TouchScript.Gestures;
 
 namespace Beldabex
 {

@@ -4,26 +4,14 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using Alvotia;
 using Alvotia.SceneManagement;
-using Alvotia.Unity;
 using Alvotia.Animation;
 using Alvotia.Audio;
-using Alvotia.Localization;
-using Alvotia.P31;
 using Alvotia.Social;
-using Alvotia.Entities;
-using Alvotia.ProofOfPurchase;
-using Alvotia.MAR;
 using Alvotia.ResourceManagement;
-using Alvotia.Profile.Avatar;
 using Alvotia.RestfulService;
-using Alvotia.JSON;
-using Alvotia.UserDataManagement;
 using Alvotia.Tutorials;
 using Alvotia.Serialization;
-using Alvotia.Promotions;
-using Nucleus;
 using Nucleus.Hive;
-using GenericCore.Utility;
 
 namespace Beldabex
 {

@@ -1,7 +1,6 @@
 using System;
 
 using UnityEngine;
-using UnityEngine.UI;
 using Alvotia;
 using TMPro;
 using Alvotia.ResourceManagement;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
-using TMPro;
 
 using Alvotia;
 using Alvotia.ResourceManagement;using Alvotia.Audio;

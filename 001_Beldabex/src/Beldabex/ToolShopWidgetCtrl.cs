@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Alvotia;
-using Alvotia.Interfaces;
 using Alvotia.ResourceManagement;
-using Alvotia.UI;
 using MAR;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Alvotia.Multithreading;
 
 namespace Beldabex
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Alvotia;
-using Alvotia.UI;
-using Beldabex.UI;
 
 namespace Beldabex
 {

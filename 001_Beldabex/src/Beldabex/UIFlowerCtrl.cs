@@ -1,10 +1,8 @@
 using Alvotia;
-using Alvotia.UI.Animation;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using TMPro;
-using UnityEngine.UI;
 using Alvotia.Animation;
 
 namespace Beldabex

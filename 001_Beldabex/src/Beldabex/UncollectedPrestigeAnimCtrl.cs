@@ -1,5 +1,4 @@
 using Alvotia;
-using Alvotia.PrefabScurry;
 using UnityEngine;
 
 namespace Beldabex

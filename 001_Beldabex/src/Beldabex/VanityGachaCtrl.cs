@@ -3,7 +3,6 @@ using Alvotia.Audio;
 using Alvotia.Inventory;
 using Alvotia.ResourceManagement;
 using Alvotia.EventDispatcher;
-using Alvotia.RuleEngine;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using Alvotia;
 using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Beldabex
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Alvotia;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Beldabex.Deprecated
 {

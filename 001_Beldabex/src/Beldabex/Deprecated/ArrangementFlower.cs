@@ -1,7 +1,6 @@
 using Alvotia;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace Beldabex.Deprecated
 {

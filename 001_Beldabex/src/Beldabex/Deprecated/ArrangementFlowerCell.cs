@@ -1,7 +1,6 @@
 using Alvotia;
 using Alvotia.ResourceManagement;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Beldabex.Deprecated

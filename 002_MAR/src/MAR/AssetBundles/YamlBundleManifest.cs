@@ -3,7 +3,6 @@ namespace MAR.AssetBundles
 	#region Usings
 	using System.Collections.Generic;
 	using UnityEngine;
-	using YamlDotNet.Core;
 	using YamlDotNet.Serialization;
 	#endregion
 	#region Manifest

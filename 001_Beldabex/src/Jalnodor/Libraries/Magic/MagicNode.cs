@@ -3,7 +3,6 @@ using Nucleus.Hive;
 using System.Collections;
 using System.Collections.Generic;
 using Alvotia.RestfulService;
-using MagicCore;
 
 namespace Jalnodor.Libraries.Magic
 {

@@ -504,7 +504,7 @@ namespace Jalnodor.UnfuddleSystem.Console
 			private void BuiltInCommandHandler(string commandInfo){
 				// Only the first dot splits the task from its arguments, so "find.type(x).text(y)"
 				// passes "type(x).text(y)" on to SearchHandler.
-				string[] commandData = commandInfo.SplitOnFirstDot();
+				string[] commandData = UnfuddleHelpers.SplitOnFirstDot(commandInfo);
                 string task = string.Empty;
 				string commandArgs = string.Empty;
 

@@ -25,7 +25,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Jalnodor.Libraries.Nucleus;
 
 namespace Jalnodor.Libraries.Magic.Analytics {
 

@@ -12,7 +12,7 @@ namespace Jalnodor.Libraries.Magic.Analytics
 	/// </summary>
 	[Serializable]
 	[CreateAssetMenu(menuName = "Managers/Magic/Analytics", fileName = "Analytics")]
-	public class AnalyticsNode : Nucleus.Hive.HiveDrone
+	public class AnalyticsNode : global::Nucleus.Hive.HiveDrone
 	{
 		[SerializeField]
 		AnalyticsAPI m_AnalyticsAPI;
@@ -35,16 +35,16 @@ namespace Jalnodor.Libraries.Magic.Analytics
 			m_Progress = 1 / 3f;
 
 			EnvironmentVariables variables = EnvironmentVariables.Instance;
-			Configuration.Manifest manifest = Configuration.Manifest.Instance;
+			Manifest manifest = Manifest.Instance;
 
 			MagicData data = new MagicData();
 			data.Add(MagicData.Serialize(variables, isRetrying));
 			data.Add(MagicData.Serialize(manifest, isRetrying));
 			m_Progress = 2 / 3f;
-			// OnStart runs only after the registration task has finished.
+			// Initialize runs only after the registration task has finished.
 			yield return RegistrationTask();
 
-			m_AnalyticsAPI.OnStart();
+			m_AnalyticsAPI.Initialize(global::Nucleus.Hive.HiveManager.instance.StartCoroutine);
 
 			m_Progress = 1;
 			yield break;

@@ -157,7 +157,7 @@ namespace Jalnodor.Libraries.Magic.Analytics
 
             // User types are copied into a new array, so later manifest changes do not alter
             // events already built.
-            IList<string> userTypes = Configuration.Manifest.Instance.userTypes;
+            IList<string> userTypes = Manifest.Instance.userTypes;
             if (userTypes != null)
             {
                 properties.ut = new string[userTypes.Count];
