@@ -25,7 +25,7 @@ public class ArrangementOrderTest : MonoBehaviour
     public void CreateAnArrangementOrder()
     {
     	OrderFactory orderFactory = new OrderFactory();
-    	Player player = PlayerManager.Instance.LocalPlayer;
+    	Beldabex.Player player = PlayerManager.Instance.LocalPlayer;
     	OrderConfigs orderConfigs = BeldabexResources.OrderConfigs;
 
     	//get the arrangement types unlocked for the player

@@ -250,6 +250,11 @@ public partial class ArrangementsCatalog : MAR.Catalogs.ResourceCatalog
 	#region Catalog
 
 	/// <summary>
+	/// The catalog's generated elements; this catalog lists none.
+	/// </summary>
+	static MAR.Catalogs.CatalogElement[] m_Catalogs = new MAR.Catalogs.CatalogElement[0];
+
+	/// <summary>
 	/// Returns the serialized m_Catalogs array as it stands, with no copy taken.
 	/// </summary>
 	public override MAR.Catalogs.CatalogElement[] catalogs { get { return m_Catalogs; } }

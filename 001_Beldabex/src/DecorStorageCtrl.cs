@@ -145,7 +145,7 @@ public class DecorStorageCtrl : Beldabex.StorageCtrl
                                     selectable.m_index = entryIndex;
                                     selectable.OnToolTipAction(data, "tooltip_text");
                                     selectable.Stationary = true;
-                                    selectable.SetSellOption(sellItem);
+                                    selectable.SetSellOption(sellItem, true);
                                     item.OnViewCreated(inst, i);
 
                                     int quantity = m_player.Greenhouse.Contains(id)

@@ -110,7 +110,7 @@ public static class RectTransformExtension
         ( ( RectTransform )target ).sizeDelta = self.sizeDelta;
     }
 
-    public static Rect GetRenderBounds( GameObject go, Camera cam )
+    public static Rect GetRenderBounds( this GameObject go, Camera cam )
     {
         // The first Renderer on the object or its children is used; this throws when there is
         // none.

@@ -1,5 +1,6 @@
 using System;
 using Alvotia;
+using Alvotia.ResourceManagement;
 using UnityEngine;
 
 namespace Beldabex

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Alvotia;
-using Alvotia.GenericDialog;
+using static Alvotia.GenericDialog;
 
 namespace Beldabex {
   /// <summary>

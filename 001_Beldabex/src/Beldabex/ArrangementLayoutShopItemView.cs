@@ -275,7 +275,7 @@ namespace Beldabex
                 {
                     // On a rejected name m_title keeps its previous value, but the display is not
                     // reset here, and OnRename still runs below.
-                    BeldabexGenericDialog genericDialog = BeldabexGenericDialog.Create(GenericDialog.DialogType.Okay, persistentDialog: true);
+                    BeldabexGenericDialog genericDialog = BeldabexGenericDialog.Create(GenericDialog.DialogType.Okay, mandatory: true);
                     genericDialog.Title = "Invalid Name";
                     genericDialog.SubTitle = String.Empty;
                     genericDialog.Description = "Please choose another name for your arrangement.";

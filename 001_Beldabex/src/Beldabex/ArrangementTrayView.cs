@@ -62,7 +62,7 @@ namespace Beldabex
 		private TMP_Text m_lockedText;
 		[SerializeField, Multiline]
 		private string m_lockedTextFormat = "Unlocks at level {0}";
-		public Action OnUpgradeButtonClicked;
+		public System.Action OnUpgradeButtonClicked;
 		[SerializeField, Header("Drop Targets")]
 		private Transform m_draggablesParent;
 		[SerializeField]

@@ -1228,6 +1228,29 @@ namespace Beldabex
 			return false;
 		}
 
+		//! Mirrors the flower by negating its x scale; scale is the new scale.
+		public bool FlipFlower(string flowerInstanceId, out Vector2 scale)
+		{
+			if (m_flowerAnimatorLookup.ContainsKey(flowerInstanceId))
+			{
+				Transform flowerTransform = m_flowerAnimatorLookup[flowerInstanceId].transform;
+				Vector3 localScale = flowerTransform.localScale;
+
+				flowerTransform.localScale = new Vector3(-localScale.x, localScale.y, localScale.z);
+				scale = flowerTransform.localScale;
+
+				if (flowerInstanceId == SelectedFlowerInstanceId)
+				{
+					UpdateSelectionHighlightInstance();
+				}
+
+				return true;
+			}
+
+			scale = Vector2.zero;
+			return false;
+		}
+
 		#endregion
 
 		#endregion

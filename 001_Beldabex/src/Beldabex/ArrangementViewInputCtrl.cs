@@ -992,7 +992,7 @@ namespace Beldabex
 			if ( m_arrangementCtrl.arrangement.baseId != m_arrangementCtrl.arrangement.defaultBaseId )
 			{
 				m_dragAndDropCtrl.DestroyDraggable( false );
-				m_dragAndDropCtrl.CreateBaseDraggable( m_arrangementCtrl.arrangement.baseId, m_arrangementCtrl.arrangement.baseVariant , screenPoint ).PickUp();
+				m_dragAndDropCtrl.CreateBaseDraggable( m_arrangementCtrl.arrangement.baseId, m_arrangementCtrl.arrangement.baseVariant , screenPoint ).PickUp(-1);
 				m_arrangementCtrl.RemoveBase( true );
 			}
 		}
@@ -1000,14 +1000,14 @@ namespace Beldabex
 		private void PickUpGift( Vector2 screenPoint )
 		{
 			m_dragAndDropCtrl.DestroyDraggable( false );
-			m_dragAndDropCtrl.CreateGiftDraggable( m_arrangementCtrl.arrangement.giftId, screenPoint ).PickUp();
+			m_dragAndDropCtrl.CreateGiftDraggable( m_arrangementCtrl.arrangement.giftId, screenPoint ).PickUp(-1);
 			m_arrangementCtrl.RemoveGift( true );
 		}
 
 		private void PickUpFlower( string flowerInstanceId, Vector2 screenPoint )
 		{
 			m_dragAndDropCtrl.DestroyDraggable( false );
-			m_dragAndDropCtrl.CreateFlowerDraggable( m_arrangementCtrl.arrangement.GetFlowerTypeId( flowerInstanceId ), screenPoint ).PickUp();
+			m_dragAndDropCtrl.CreateFlowerDraggable( m_arrangementCtrl.arrangement.GetFlowerTypeId( flowerInstanceId ), screenPoint ).PickUp(-1);
 			m_arrangementCtrl.RemoveFlower( flowerInstanceId, false, true );
 		}
 	}

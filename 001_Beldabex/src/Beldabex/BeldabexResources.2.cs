@@ -33,7 +33,46 @@ namespace Beldabex
 			Vanity,
 			TopiaryVnty,
 			Certificate,
-			Tutorial
+			Tutorial,
+			// Tags of incoming player state (PlayerStateMergeTool) that no entry here carries.
+			GLIM,
+			PLTB,
+			EUDM,
+			EUPL
+		}
+
+		/// <summary>
+		/// Tool tags, named by ToolEntry.TagToString.
+		/// </summary>
+		public enum Tags
+		{
+			_AXE,
+			_PICKAXE,
+			_SHEARS,
+			_SHOVEL
+		}
+
+		/// <summary>
+		/// Path indices of an item's inventory icons.
+		/// </summary>
+		public enum IconState
+		{
+			InvIcon = 0,
+			InvIconBouq = 1,
+			InvIconCard = 2
+		}
+
+		/// <summary>
+		/// Where a new item shows up, as the matching ItemAquisitionData.NewItemLocation.
+		/// </summary>
+		public enum EntryLocation
+		{
+			Planters = (int)ItemAquisitionData.NewItemLocation.CultivationShop,
+			Vanities = (int)ItemAquisitionData.NewItemLocation.VanityShop,
+			Seeds = (int)ItemAquisitionData.NewItemLocation.SeedShop,
+			Tools = (int)ItemAquisitionData.NewItemLocation.ToolShop,
+			DecorBases = (int)ItemAquisitionData.NewItemLocation.DecorBase,
+			DecorGifts = (int)ItemAquisitionData.NewItemLocation.DecorGift
 		}
 
 		public const string k_undefined = "";

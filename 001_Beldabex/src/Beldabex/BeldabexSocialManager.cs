@@ -337,7 +337,7 @@ namespace Beldabex
                 serverPlayer.Initialize(serverUserId.ToString());
                 // The input blocker stays up while the load runs. It is lowered in the completion
                 // handler on both the success and failure paths.
-                serverPlayer.Load(loadVersion: 1, callback: handleServerPlayerLoadComplete);
+                serverPlayer.Load(1, handleServerPlayerLoadComplete);
             }
             else
             {
@@ -964,11 +964,11 @@ namespace Beldabex
 
                 if(!IsLoggedIn){ continue; }
 
-                if(Me == null){ RefreshProfilePic(Me); }
+                if(Me == null){ RefreshProfilePic(Me, null); }
 
                 for(int i=0; i<m_friends.Count; i++)
                 {
-                    RefreshProfilePic(m_friends[i]);
+                    RefreshProfilePic(m_friends[i], null);
                 }
             }
         }

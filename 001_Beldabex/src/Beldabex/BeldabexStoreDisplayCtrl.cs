@@ -106,7 +106,7 @@ namespace Beldabex
 
         public override void OnEntryPointSelected()
         {
-            Singleton<BeldabexAnalytics>.Instance.LogStoreEntered(ResourceID, "freemium_bar");
+            Singleton<BeldabexAnalytics>.Instance.LogStoreEntered(ResourceID, "freemium_bar", false);
             base.OnEntryPointSelected();
         }
     }

@@ -286,8 +286,8 @@ namespace Beldabex
 
 			for( int i = 0; i < m_entries.Length; ++i )
 			{
-				// Drops every catalog entry not tagged as a Resource.
-				if( m_entries[i].Tag == BeldabexResources.BeldabexTag.Resource )
+				// Drops every catalog entry not tagged as a Planter.
+				if( m_entries[i].Tag == (int)BeldabexResources.BeldabexTag.Planter )
 				{
 					tempEntries.Add(m_entries[i]);
 				}

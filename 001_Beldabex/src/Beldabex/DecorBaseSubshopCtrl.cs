@@ -16,15 +16,15 @@ namespace Beldabex {
 			get {
 				if ( Arrangement != null ) {
 					// The base icon follows the current arrangement's base variant; without an
-					// arrangement it shows the round variant.
+					// arrangement it shows the plain icon.
 					return ArrangementBasePathCatalog.IconVariantToResourceIndex( this.Arrangement.baseVariant );
 				}
-				return (int)ArrangementData.BaeseVariantType.Round;
+				return (int)ArrangementBasePathCatalog.ArrangementBaseResourceType.Icon;
 			}
 		}
 
 		protected override int LockedResourcePathIndex {
-			get { return (int)ArrangementData.BaeseVariantType.RoundDisabled; }
+			get { return (int)ArrangementBasePathCatalog.ArrangementBaseResourceType.LockedIcon; }
 		}
 	}
 }

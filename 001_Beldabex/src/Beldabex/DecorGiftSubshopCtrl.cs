@@ -26,7 +26,7 @@ namespace Beldabex
 			{
 				// Gift icons always use the same default and locked paths, whatever the
 				// arrangement.
-				return (int)ArrangementGiftPathCatalog.IndexPath.Default;
+				return (int)ArrangementGiftPathCatalog.ArrangementGiftResourceType.Icon;
 			}
 		}
 
@@ -34,7 +34,7 @@ namespace Beldabex
 		{
 			get
 			{
-				return (int)ArrangementGiftPathCatalog.IndexPath.Locked;
+				return (int)ArrangementGiftPathCatalog.ArrangementGiftResourceType.LockedIcon;
 			}
 		}
 	}

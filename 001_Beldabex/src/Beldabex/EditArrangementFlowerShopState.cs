@@ -185,7 +185,7 @@ namespace Beldabex
         /// </summary>
         protected override void SetStateID()
         {
-            this.StateID = (int)FlowerShopStateFactory.eStateID.FLOWERSHOP_STATE_EDIT_ARRANGEMENT;
+            this.StateID = (int)FlowerShopStateID.EditArrangement;
         }
 
         /// <summary>
@@ -974,7 +974,7 @@ namespace Beldabex
             if (this.arrangement.IsEmpty())
             {
                 // Return to the flower shop main view.
-                this.controller.SwitchState(FlowerShopStateFactory.eStateID.FLOWERSHOP_STATE_VIEW);
+                this.controller.SwitchState((int)FlowerShopStateID.ShowDisplayStands);
             }
             /* START conditional
              *      arrangement is not empty.
@@ -1006,7 +1006,7 @@ namespace Beldabex
             dialog.Close();
             
             // Return to the flower shop main view.
-            this.controller.SwitchState(FlowerShopStateFactory.eStateID.FLOWERSHOP_STATE_VIEW);
+            this.controller.SwitchState((int)FlowerShopStateID.ShowDisplayStands);
         }
 
         /// <summary>
@@ -1493,7 +1493,7 @@ namespace Beldabex
             this.controller.selectedDisplayStand.AddArrangement(this.arrangement);
             
             // Return to the view display stands state.
-            this.controller.SwitchState(FlowerShopStateFactory.eStateID.FLOWERSHOP_STATE_VIEW);
+            this.controller.SwitchState((int)FlowerShopStateID.ShowDisplayStands);
 
             // Play the arrangement complete sound effect.
             if (this.m_onArrangementCompleteSfx != null)

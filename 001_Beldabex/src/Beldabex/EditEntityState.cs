@@ -36,7 +36,7 @@ namespace Beldabex
 				
 				switch (entityTag)
 				{
-					case BeldabexResources.BeldabexTag.Flower:
+					case BeldabexResources.BeldabexTag.Seed:
 						break;
 					case BeldabexResources.BeldabexTag.Planter:
 						break;

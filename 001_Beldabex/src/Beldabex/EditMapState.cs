@@ -161,7 +161,7 @@ namespace Beldabex
 							}
 
 							coinPCT = result.cost > 0 ? coinPCT / result.cost : 0;
-							if(result.purchaseCompletion == PurchaseHndlr.PurchaseType.SoftOnly)
+							if(result.purchaseCompletion == PurchaseHndlr.PurchaseType.Soft)
 							{
 								Singleton<BeldabexAnalytics>.Instance.LogShopSoftPurchase(result.id, result.cost, coinPCT);
 							}

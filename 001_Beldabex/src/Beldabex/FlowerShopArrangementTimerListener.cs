@@ -21,7 +21,7 @@ namespace Beldabex {
       totalGemsSpent += (int)BeldabexResources.EconomyConverter.ValueToPoints ("prestige", arrangement.rewardData.prestige);
 
 
-      BeldabexAnalytics.Instance.CheckArrangmentForAnalyticEventCall((int)arrangement.typeId, arrangement.prepTime, totalArrangementViews, arrangement.GemsSpent, arrangement.GemsSpent > 0 ? true : false, totalGemsSpent);
+      BeldabexAnalytics.Instance.CheckArrangmentForAnalyticEventCall(arrangement.typeId, arrangement.prepTime, totalArrangementViews, arrangement.GemsSpent, arrangement.GemsSpent > 0 ? true : false, totalGemsSpent);
 
       // The display stand index must be valid for this shop's stands.
       DisplayStand displayStand = flowerShopCtrl.displayStands[arrangement.displayStandIndex];

@@ -32,13 +32,13 @@ namespace Beldabex
 
         private bool quitting = false;
 
-        public Action OnShopOpen;
-        public Action OnShopClose;
+        public System.Action OnShopOpen;
+        public System.Action OnShopClose;
 
         public Action<int> OnStateEnter;
         public Action<int> OnStateExit;
 
-        public Action OnInitialized;
+        public System.Action OnInitialized;
 
 
         // -------------------------- PROPERTIES --------------------------
@@ -422,7 +422,7 @@ namespace Beldabex
             this.currentOrderData = orderData;
             // A quest order takes precedence over recovery and needs a stand holding neither an
             // arrangement nor an uncollected reward. If none is free, control falls through to the
-            // recovery and inactive paths.
+            // recovery and display-stands paths.
             if (currentOrderData != null)
             {
                 ArrangementTypeEntry arrangementType = null;
@@ -435,7 +435,7 @@ namespace Beldabex
                         if (displayStands[i].arrangement == null && displayStands[i].arrangementReward == null)
                         {
                             selectedDisplayStand = displayStands[i];
-                            SwitchState((int)IDs.StateIDs.FlowerShopArrangeFlower);
+                            SwitchState((int)FlowerShopState.FlowerShopStateID.EditArrangement);
                             return;
                         }
                     }
@@ -459,7 +459,7 @@ namespace Beldabex
                     if (displayStands[displayStandIndex].arrangement == null)
                     {
                         selectedDisplayStand = displayStands[displayStandIndex];
-                        SwitchState((int)IDs.StateIDs.FlowerShopArrangeFlower);
+                        SwitchState((int)FlowerShopState.FlowerShopStateID.EditArrangement);
                         return;
                     }
                     else
@@ -469,7 +469,7 @@ namespace Beldabex
                             if (displayStands[i].arrangement == null)
                             {
                                 selectedDisplayStand = displayStands[i];
-                                SwitchState((int)IDs.StateIDs.FlowerShopArrangeFlower);
+                                SwitchState((int)FlowerShopState.FlowerShopStateID.EditArrangement);
                                 return;
                             }
                         }
@@ -479,7 +479,7 @@ namespace Beldabex
             }
             // Reached when there is no order or recovery to resume, or when neither could find a
             // suitable stand.
-            SwitchState((int)IDs.StateIDs.FlowerShopSelfOpenedInactive);
+            SwitchState((int)FlowerShopState.FlowerShopStateID.ShowDisplayStands);
         }
 
         private void OnApplicationQuit()
@@ -558,9 +558,9 @@ namespace Beldabex
         {
             UnityEngine.Debug.Log("Exit clicked");
 
-            // Exit takes effect only in the inactive state; in every other state it is logged and
-            // ignored.
-            if (this.CurrentState.StateID == (int)IDs.StateIDs.FlowerShopSelfOpenedInactive)
+            // Exit takes effect only in the display-stands state; in every other state it is
+            // logged and ignored.
+            if (this.CurrentState.StateID == (int)FlowerShopState.FlowerShopStateID.ShowDisplayStands)
             {
                 if (this.m_shopCtrl != null)
                 {

@@ -212,7 +212,7 @@ namespace Beldabex
                 {
                     ui.GetComponentInChildren<ShopSelectable>().OnToolTipAction(toolTipData, "tooltip_rewards");
                 }
-                view.SetInventoryCount(GetInventoryCount(entry.ID));
+                view.SetInventoryCount(GetInventoryCount(entry.ID), 0, 0);
                 view.SetDragArrowVisible(true);
             }
         }

@@ -13,7 +13,7 @@ namespace Beldabex
     public class ForceSelectInputField : MonoBehaviour
     {
         [SerializeField]
-        private Selectable m_selectable;
+        private UnityEngine.UI.Selectable m_selectable;
         [SerializeField]
         private string m_tutorialName;
         [SerializeField]

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Alvotia.Tutorials;
+using Alvotia;
 
 namespace Beldabex
 {

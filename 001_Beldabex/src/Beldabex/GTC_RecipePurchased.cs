@@ -31,7 +31,7 @@ namespace Beldabex
                 return false;
             }
 
-            Inventory.InventoryEntry<GreenhouseItemData> entry = Singleton<PlayerManager>.Instance.LocalPlayer.Greenhouse.GetEntry(m_recipeId);
+            Alvotia.Inventory.InventoryEntry<GreenhouseItemData> entry = Singleton<PlayerManager>.Instance.LocalPlayer.Greenhouse.GetEntry(m_recipeId);
             // A recipe with no greenhouse entry counts as not purchased.
             if(entry == null)
             {

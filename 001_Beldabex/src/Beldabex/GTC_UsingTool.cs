@@ -28,7 +28,7 @@ namespace Beldabex
 		public bool Evaluate()
 		{
 			return m_invert ^ (DragAndDestroyCtrl.Instance != null && 
-				DragAndDestroyCtrl.Instance.ItemTag == ItemTags.Tool && 
+				DragAndDestroyCtrl.Instance.ItemTag == DragAndDestroyCtrl.Tag.Tool && 
 				(string.IsNullOrEmpty(m_toolId) || m_toolId.Equals(DragAndDestroyCtrl.Instance.m_id)));
 		}
 	}

@@ -263,7 +263,7 @@ namespace Beldabex
 				// these handlers more than once per sale.
 				selectable.ItemAmountSoldEvent += view.OnItemSold;
 				selectable.ItemAmountSoldEvent += OnItemSoldEvent;
-				selectable.SetSellOption(sellItem);
+				selectable.SetSellOption(sellItem, true);
 			}
 		}
 

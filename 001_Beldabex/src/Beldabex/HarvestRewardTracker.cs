@@ -67,7 +67,7 @@ namespace Beldabex
                     var loot = m_rewardHndlr.GetLootInCategory("harvest");
                     // Random.Range on ints excludes the maximum, so a range of 1 to 3 yields 1 or
                     // 2. A maximum of 1 is special-cased to always give 1.
-                    var count = loot.rewardMax == 1 ? 1 : UnityEngine.Random.Range(loot.rewardMin, loot.rewardMax);
+                    var rewardCount = loot.rewardMax == 1 ? 1 : UnityEngine.Random.Range(loot.rewardMin, loot.rewardMax);
 
                     // An empty item ID means the roll gave no loot.
                     if (string.IsNullOrEmpty(loot.itemID))
@@ -77,18 +77,18 @@ namespace Beldabex
                     else if (BeldabexResources.FlowerCatalogue.ContainsKey(loot.itemID)
                     || BeldabexResources.ToolCatalog.ContainsKey(loot.itemID))
                     {
-                        m_player.Greenhouse.IncrementCount(loot.itemID, count, origin);
+                        m_player.Greenhouse.IncrementCount(loot.itemID, rewardCount, origin);
                     }
                     else if (BeldabexResources.MapEntityCatalog.ContainsKey(loot.itemID)
                         || BeldabexResources.DecorBaseCatalog.ContainsKey(loot.itemID)
                         || BeldabexResources.DecorGiftCatalog.ContainsKey(loot.itemID)
                         || BeldabexResources.CurrencyCatalog.ContainsKey(loot.itemID))
                     {
-                        m_player.Resources.IncrementCount(loot.itemID, count, origin);
+                        m_player.Resources.IncrementCount(loot.itemID, rewardCount, origin);
                     }
                     else if (loot.itemID == "xp")
                     {
-                        m_player.Experience.IncrementExperience(count, origin);
+                        m_player.Experience.IncrementExperience(rewardCount, origin);
                     }
                 }
             }

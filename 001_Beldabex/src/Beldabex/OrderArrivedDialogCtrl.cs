@@ -1,4 +1,5 @@
 using Alvotia;
+using Alvotia.Cataloging;
 using UnityEngine;
 
 namespace Beldabex
@@ -85,7 +86,7 @@ namespace Beldabex
 				itemData.Tag = tag;
 				// Ids found in the base decor catalog go to the base inventory; every other id is
 				// filed as a gift.
-				ItemAquisitionData.NewItemLocation location = (ItemAquisitionData.NewItemLocation)(BeldabexResources.DecorBaseCatalog.ContainsKey(id) ? ItemAquisitionData.NewItemLocation.DecorBaseInventory : ItemAquisitionData.NewItemLocation.DecorGiftInventory);
+				ItemAquisitionData.NewItemLocation location = (ItemAquisitionData.NewItemLocation)(BeldabexResources.DecorBaseCatalog.ContainsKey(id) ? ItemAquisitionData.NewItemLocation.DecorBase : ItemAquisitionData.NewItemLocation.DecorGift);
 				itemData.Location = (int)location;
 				player.ItemAquisitionData.AddNewItem(id, ref itemData);
 			}

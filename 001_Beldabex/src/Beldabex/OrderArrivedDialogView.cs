@@ -1,4 +1,6 @@
 using Alvotia;
+using Alvotia.Cataloging;
+using WELRIVEX;
 using TMPro;
 using System.Collections.Generic;
 using UnityEngine;

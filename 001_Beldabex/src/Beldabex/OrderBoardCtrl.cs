@@ -719,7 +719,7 @@ namespace Beldabex
 				OnMissingResources(currentOrder);
 			}
 			else {
-				m_player.PlayerData.AddFlowerOrderCompleted();
+				m_player.PlayerData.AddFlowerOrderCompleted(1);
 
 				// The index is captured before FinalizeOrder removes the order, so the replacement
 				// order goes into the same slot.

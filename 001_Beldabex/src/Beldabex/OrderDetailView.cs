@@ -181,7 +181,7 @@ namespace Beldabex
 
                             // A new icon is built each call; SetImage destroys the old one under
                             // the row's image root.
-                            GameObject fuiGameobject = BeldabexUIFactory.Instance.CreateUI(spec.m_imageID, spec.m_pathCatalog).AddInventorySelectable(i).GetUI();
+                            GameObject fuiGameobject = BeldabexUIFactory.Instance.CreateUI(spec.m_imageID, spec.m_pathCatalog).AddInventorySelectable(i, null).GetUI();
                             var selectable = fuiGameobject.GetComponent<InventorySelectable>();
                             // The catalogue lookup assumes m_imageID is a flower key; the tooltip
                             // takes name, description and growth time from that entry.
@@ -483,7 +483,7 @@ namespace Beldabex
         {
             // Remaining time is measured against server time, so a negative span means the
             // cooldown has passed; GetRefreshGemCost and the display then get negative minutes.
-            TimeSpan difference = m_coolDownCompleteTime.Subtract(RestfulService.ServiceSession.ServerNow);
+            TimeSpan difference = m_coolDownCompleteTime.Subtract(Alvotia.RestfulService.ServiceSession.ServerNow);
             float minutes = (float)difference.TotalMinutes;
             int cost = OrderData.GetRefreshGemCost(minutes);
             m_refreshCost.text = cost.ToString();

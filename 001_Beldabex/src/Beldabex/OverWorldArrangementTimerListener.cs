@@ -18,7 +18,7 @@ namespace Beldabex {
       totalGemsSpent += (int)BeldabexResources.EconomyConverter.ValueToPoints ("xp", arrangement.rewardData.experience);
       totalGemsSpent += (int)BeldabexResources.EconomyConverter.ValueToPoints ("prestige", arrangement.rewardData.prestige);
 
-      BeldabexAnalytics.Instance.CheckArrangmentForAnalyticEventCall((int)arrangement.typeId, arrangement.prepTime, totalArrangementViews, arrangement.GemsSpent, arrangement.GemsSpent > 0 ? true : false, totalGemsSpent);
+      BeldabexAnalytics.Instance.CheckArrangmentForAnalyticEventCall(arrangement.typeId, arrangement.prepTime, totalArrangementViews, arrangement.GemsSpent, arrangement.GemsSpent > 0 ? true : false, totalGemsSpent);
       player.AdTracker.ClearViews("arrangements", arrangement.id, Alvotia.RestfulService.ServiceSession.ServerNow);
       player.FlowerShopData.ConvertArrangementDataToReward(arrangement);
       // Marks state dirty but does not save, unlike the flower shop listener.

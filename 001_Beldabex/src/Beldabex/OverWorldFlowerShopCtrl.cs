@@ -5,7 +5,7 @@ using UnityEngine.Serialization;
 using Alvotia;
 using Alvotia.ResourceManagement;
 using Alvotia.SceneManagement;
-using Alvotia.GenericDialog;
+using static Alvotia.GenericDialog;
 using Alvotia.Inventory;
 
 namespace Beldabex

@@ -17,7 +17,8 @@ namespace Beldabex
             EditEntity,
             Shop,
             Pause,
-            Cultivation
+            Cultivation,
+            Race
         }
 
         [SerializeField]

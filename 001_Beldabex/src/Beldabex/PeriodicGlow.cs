@@ -46,7 +46,7 @@ namespace Beldabex
 	
 		private System.Collections.IEnumerator PeriodicGlow_cr()
 		{
-			Alvotia.Player player = Alvotia.Singleton<Alvotia.PlayerManager>.Instance.LocalPlayer as Alvotia.Player;
+			Player player = Alvotia.Singleton<PlayerManager>.Instance.LocalPlayer;
 			float t0, t1;
 
 			while (true)

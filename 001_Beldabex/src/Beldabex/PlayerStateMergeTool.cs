@@ -42,17 +42,17 @@ namespace Beldabex {
 				case (int)BeldabexResources.BeldabexTag.GLIM: //resource item
 					diff.Count = GetItemCount(player, entry.Value);
 					break;
-				case (int)BeldabexResources.BeldabexTag.PLTR:
+				case (int)BeldabexResources.BeldabexTag.Planter:
 				case (int)BeldabexResources.BeldabexTag.PLTB:
 					diff.Count = GetMaxItemCount(player, entry.Value);
 					break;
-				case (int)BeldabexResources.BeldabexTag.RECP: //resource recipe
+				case (int)BeldabexResources.BeldabexTag.Seed: //resource recipe
 					// Recipes and tools are present or absent: 1 if the greenhouse lacks the id,
 					// else 0.
 					diff.Count = GetExists(player, entry.Value.ID);
 					break;
 				// case decor item or placed item does not have any changes.
-				case (int)BeldabexResources.BeldabexTag.TOOL: // tool
+				case (int)BeldabexResources.BeldabexTag.Tool: // tool
 					// must add if it does not exist yet
 					diff.Count = GetExists(player, entry.Value.ID);
 					break;
@@ -169,21 +169,21 @@ namespace Beldabex {
 				
 				switch(data.Tag)
 				{
-				case (int)BeldabexResources.BeldabexTag.PLTR:
+				case (int)BeldabexResources.BeldabexTag.Planter:
 				case (int)BeldabexResources.BeldabexTag.PLTB: //resource decor
 					// Planters raise the resource max, not the count, matching how the diff
 					// measured them against the max.
 					IncreaseResourceItemMax(player, data.ID, data.Tag, data.Count);
 					break;
-				case (int)BeldabexResources.BeldabexTag.RECP: //resource recipe
+				case (int)BeldabexResources.BeldabexTag.Seed: //resource recipe
 					IncreaseRecipeCount(player, data.ID, data.Tag, data.Count);
 					break;
-				case (int)BeldabexResources.BeldabexTag.FLDE: //province floor decor
-				case (int)BeldabexResources.BeldabexTag.WADE: //province wall decor
+				case (int)BeldabexResources.BeldabexTag.DecorBase: //decor base
+				case (int)BeldabexResources.BeldabexTag.DecorGift: //decor gift
 					IncreaseDecorCount(player, data.ID, data.Tag, data.Count);
 					break;
-				case (int)BeldabexResources.BeldabexTag.TOOL: // tool
-				case (int)BeldabexResources.BeldabexTag.TOCA: // tool
+				case (int)BeldabexResources.BeldabexTag.Tool: // tool
+				case (int)BeldabexResources.BeldabexTag.ExpansionTool: // tool
 					IncreaseGreenhouseCount(player, data.ID, data.Tag, data.Count);
 					break;
 				case (int)BeldabexResources.BeldabexTag.GLIM: //resource item

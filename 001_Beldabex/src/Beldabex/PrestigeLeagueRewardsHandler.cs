@@ -96,7 +96,7 @@ namespace Beldabex
 
             // Rewards show at once only over the leaderboard dialog or during a race; otherwise
             // OnStateChanged shows them on return to free roam.
-            if (Singleton<DialogManager>.Instance.ActiveDialog != null && Singleton<DialogManager>.Instance.ActiveDialog.ID == k_leaderboardDlgID || OverWorldScene.Instance != null && OverWorldScene.Instance.OverWorldCtrl.CurrentState.StateID == OverWorldState.OverWorldStateID.Race)
+            if (Singleton<DialogManager>.Instance.ActiveDialog != null && Singleton<DialogManager>.Instance.ActiveDialog.ID == k_leaderboardDlgID || OverWorldScene.Instance != null && OverWorldScene.Instance.OverWorldCtrl.CurrentState.StateID == (int)OverWorldState.OverWorldStateID.Race)
             {
                 ShowRewards();
             }

@@ -374,7 +374,7 @@ namespace Beldabex
                     if (entryUpdated == false)
                     {
                         requestCount++;
-                        RestfulService.ServiceSession.AddRequest(Alvotia.RestfulService.StorageGet.Do(s.Key, "profile"), RequestSucceeded, RequestFailed);
+                        Alvotia.RestfulService.ServiceSession.AddRequest(Alvotia.RestfulService.StorageGet.Do(s.Key, "profile"), RequestSucceeded, RequestFailed);
                     }
                     else
                     {

@@ -580,8 +580,8 @@ namespace Beldabex
             Open(true);
 
             // Analytics for a forced open are logged only outside the flower-shop scene or when it
-            // is in the Foyer state.
-            if (FlowerShopScene.Instance != null && FlowerShopScene.Instance.FlowerShop.CurrentState.StateID != FlowerShopScene.FlowerShopState.Foyer)
+            // is in the ShowDisplayStands state.
+            if (FlowerShopScene.Instance != null && FlowerShopScene.Instance.FlowerShop.CurrentState.StateID != (int)FlowerShopState.FlowerShopStateID.ShowDisplayStands)
             {
                 // no-op
             }
@@ -704,7 +704,7 @@ namespace Beldabex
             // this check already sees the result of opening.
             if (IsShopOpen)
             {
-                if (FlowerShopScene.Instance != null && FlowerShopScene.Instance.FlowerShop.CurrentState.StateID != FlowerShopScene.FlowerShopState.Foyer)
+                if (FlowerShopScene.Instance != null && FlowerShopScene.Instance.FlowerShop.CurrentState.StateID != (int)FlowerShopState.FlowerShopStateID.ShowDisplayStands)
                 {
                     Singleton<BeldabexAnalytics>.Instance.LogDecorShopEntered();
                 }

@@ -1,5 +1,6 @@
 using Alvotia;
 using Alvotia.Store;
+using Alvotia.Cataloging;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;

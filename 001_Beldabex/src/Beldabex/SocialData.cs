@@ -22,5 +22,12 @@ namespace Beldabex
         {
             
         }
+
+        /// <summary>
+        /// Nothing is held, so there is nothing to clear.
+        /// </summary>
+        public void Clear()
+        {
+        }
     }
 }

@@ -28,13 +28,13 @@ namespace Beldabex
 			
 			// get all the player's tools
 			InventoryEntry<GreenhouseItemData>[] tools = null;
-			// Seeds counts from TOOL and TOCA entries; a duplicate id keeps its first count.
+			// Seeds counts from Tool and ExpansionTool entries; a duplicate id keeps its first count.
 			m_player.Greenhouse.CopyTo(out tools);
 
 			m_prevToolCount = new Dictionary<string, int>();
 			for(int i = 0; i < tools.Length; ++i){
-				if(tools[i].Tag == (int)BeldabexResources.BeldabexTag.TOOL ||
-                    tools[i].Tag == (int)BeldabexResources.BeldabexTag.TOCA){
+				if(tools[i].Tag == (int)BeldabexResources.BeldabexTag.Tool ||
+                    tools[i].Tag == (int)BeldabexResources.BeldabexTag.ExpansionTool){
 							
 					string key = tools[i].ID;
 					if(!m_prevToolCount.ContainsKey(key)){

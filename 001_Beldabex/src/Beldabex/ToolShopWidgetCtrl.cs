@@ -87,7 +87,7 @@ namespace Beldabex
         {
             // The panel always shows one cell, index 0, for m_entry; m_entry must already be
             // resolved by Sort.
-            GameObject baseUI = BeldabexUIFactory.Instance.CreateUI(m_entry.ID, m_toolPathCat).AddFanWidgetSelectable().GetUI();
+            GameObject baseUI = BeldabexUIFactory.Instance.CreateUI(m_entry.ID, m_toolPathCat).AddFanWidgetSelectable(0).GetUI();
             FanWidgetSelectable fws = baseUI.GetComponent<FanWidgetSelectable>();
             fws.ThresholdPassedEvent += OnCellExited;
             fws.SelectableDroppedEvent += OnItemDropped;

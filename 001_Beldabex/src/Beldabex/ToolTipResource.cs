@@ -211,7 +211,7 @@ namespace Beldabex
             // catalogue key; tools come next, and every other ID goes to the economy catalogue.
             if (BeldabexResources.FlowerCatalogue.ContainsKey(id) || string.CompareOrdinal(id, "seed") == 0)
             {
-                string path = m_flwrPathCat.GetPath(id, ResourcePathCatalog.EResourceTier.Invalid);
+                string path = m_flwrPathCat.GetPath(id, FlowerPathCatalog.FlowerResourceType.Shop);
 				if (path != string.Empty)
 				{
 					icon = ResourceManager.Inventory.CreateResourceAtPath(path).transform;
@@ -227,7 +227,7 @@ namespace Beldabex
             }
             else if (BeldabexResources.ToolCatalog.ContainsKey(id))
             {
-                string path = m_toolPathCat.GetPath(id, ResourcePathCatalog.EResourceTier.Invalid);
+                string path = m_toolPathCat.GetPath(id, ToolPathCatalog.ToolResourceType.Inventory);
 				if (path != string.Empty)
 				{
 					icon = ResourceManager.Inventory.CreateResourceAtPath(path).transform;
@@ -235,7 +235,7 @@ namespace Beldabex
             }
             else
             {
-                string path = m_ecoPathCat.GetPath(id, ResourcePathCatalog.EResourceTier.Invalid);
+                string path = m_ecoPathCat.GetPath(id, EconomyPathCatalog.EconomyResourceType.UI);
 				if (path != string.Empty)
 				{
 					icon = ResourceManager.Inventory.CreateResourceAtPath(path).transform;

@@ -156,7 +156,7 @@ namespace Beldabex
 			m_player.Resources.CopyTo(out lockedItems);
 			for (int i = 0; i < lockedItems.Length; ++i)
 			{
-				if (lockedItems[i].Tag == (uint)MapEntityEntry.Tags.Vanity)
+				if (lockedItems[i].Tag == (uint)BeldabexResources.BeldabexTag.Vanity)
 				{
 					MapEntityEntry entry = null;
 					BeldabexResources.MapEntityCatalog.TryGetValue(lockedItems[i].ID, out entry);
@@ -348,7 +348,7 @@ namespace Beldabex
 				}
 				// Amount is rolled before the entry is rebuilt so max can be raised to hold count
 				// plus amount.
-				int amount = mapEntityEntry.AmtPerPurchase.GetRandomInt(-1);
+				int amount = mapEntityEntry.AmtPerPurchase.GetRandomInt();
 
 				if (max < min)
 				{
@@ -373,7 +373,7 @@ namespace Beldabex
 				// add to new gets as well
 				NewItemData newItemData = new NewItemData();
 				newItemData.ID = mapEntityEntry.ID;
-				newItemData.Location = UI.UIPageID.Vanity;
+				newItemData.Location = (int)ItemAquisitionData.NewItemLocation.VanityShop;
 				newItemData.Tag = mapEntityEntry.Tag;
 				m_player.ItemAquisitionData.AddNewItem(mapEntityEntry.ID, ref newItemData);
 			}

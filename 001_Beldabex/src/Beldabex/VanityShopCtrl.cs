@@ -158,7 +158,7 @@ namespace Beldabex
 							}
 							else if( standingQuantity > 0 )
 							{
-								simpleCell.SetInventoryCount( standingQuantity );
+								simpleCell.SetInventoryCount( standingQuantity, 0, 0 );
 							}
 							else
 							{

@@ -142,11 +142,11 @@ namespace Beldabex
 			if( m_allowDebug )
 				Debug.Log("OnHomePressed(): Venture home started!");
 			
-			if( Alvotia.PlayerManager.Instance != null )
+			if( PlayerManager.Instance != null )
 			{
 				// The current player must be reset to the local player before the scene switch, so
 				// the next Start selects the Default view.
-				Alvotia.PlayerManager.Instance.CurrentPlayer = Alvotia.PlayerManager.Instance.LocalPlayer;
+				PlayerManager.Instance.CurrentPlayer = PlayerManager.Instance.LocalPlayer;
 				SceneManager.Instance.SwitchScene("OverWorldScene", ResourceManager.Inventory.GetResourceAtPath("Prefabs/Beldabex/UserInterface/Loading/TitleLoading_"), true);
 			}
 		}
