@@ -40,15 +40,15 @@ namespace Beldabex
                 int tag = -1;
                 if (string.IsNullOrEmpty(m_tag))
                 {
-                    // The base catalog is checked first, so an id in both catalogs gets the Decor
+                    // The base catalog is checked first, so an id in both catalogs gets the DecorBase
                     // tag.
                     if (BeldabexResources.DecorBaseCatalog.ContainsKey(m_id))
                     {
-                        tag = (int)Alvotia.Quests.QuestTag.Decor;
+                        tag = (int)BeldabexResources.BeldabexTag.DecorBase;
                     }
                     else if (BeldabexResources.DecorGiftCatalog.ContainsKey(m_id))
                     {
-                        tag = (int)Alvotia.Quests.QuestTag.GiftCard;
+                        tag = (int)BeldabexResources.BeldabexTag.DecorGift;
                     }
                 }
                 else

@@ -46,11 +46,11 @@ namespace Beldabex
                 int tag = -1;
                 if (BeldabexResources.DecorBaseCatalog.ContainsKey(m_id))
                 {
-                    tag = (int)Alvotia.Quests.QuestTag.Decor;
+                    tag = (int)BeldabexResources.BeldabexTag.DecorBase;
                 }
                 else if (BeldabexResources.DecorGiftCatalog.ContainsKey(m_id))
                 {
-                    tag = (int)Alvotia.Quests.QuestTag.GiftCard;
+                    tag = (int)BeldabexResources.BeldabexTag.DecorGift;
                 }
                 else
                 {
