@@ -1,8 +1,7 @@
-using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Alvotia;
-using Alvotia.GenericDialog;
+using static Alvotia.GenericDialog;
 
 namespace Beldabex {
   /// <summary>

@@ -1,9 +1,5 @@
 using Alvotia;
-using Alvotia.PrefabScurry;
-using Alvotia.Resources;
-using Alvotia.StringParsing;
 using Alvotia.UserInterface;
-using I2.Loc;
 using System.Collections;
 using System.Collections.Generic;
 using System;
@@ -11,7 +7,6 @@ using System.Linq;
 
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Beldabex
@@ -67,7 +62,7 @@ namespace Beldabex
 		private TMP_Text m_lockedText;
 		[SerializeField, Multiline]
 		private string m_lockedTextFormat = "Unlocks at level {0}";
-		public Action OnUpgradeButtonClicked;
+		public System.Action OnUpgradeButtonClicked;
 		[SerializeField, Header("Drop Targets")]
 		private Transform m_draggablesParent;
 		[SerializeField]

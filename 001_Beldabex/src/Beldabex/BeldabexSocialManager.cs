@@ -3,12 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using TMPro;
 using Alvotia;
-using Alvotia.InputManagement;
 using Alvotia.ResourceManagement;
 using Alvotia.Social;
 using Alvotia.RestfulService;
 using UnityEngine;
-using UnityEngine.UI;
 
 
 namespace Beldabex
@@ -339,7 +337,7 @@ namespace Beldabex
                 serverPlayer.Initialize(serverUserId.ToString());
                 // The input blocker stays up while the load runs. It is lowered in the completion
                 // handler on both the success and failure paths.
-                serverPlayer.Load(loadVersion: 1, callback: handleServerPlayerLoadComplete);
+                serverPlayer.Load(1, handleServerPlayerLoadComplete);
             }
             else
             {
@@ -966,11 +964,11 @@ namespace Beldabex
 
                 if(!IsLoggedIn){ continue; }
 
-                if(Me == null){ RefreshProfilePic(Me); }
+                if(Me == null){ RefreshProfilePic(Me, null); }
 
                 for(int i=0; i<m_friends.Count; i++)
                 {
-                    RefreshProfilePic(m_friends[i]);
+                    RefreshProfilePic(m_friends[i], null);
                 }
             }
         }

@@ -1,4 +1,3 @@
-using Alvotia.IAP.Store;
 using WELRIVEX;
 
 namespace Beldabex
@@ -27,7 +26,7 @@ namespace Beldabex
 			{
 				// Gift icons always use the same default and locked paths, whatever the
 				// arrangement.
-				return (int)ArrangementGiftPathCatalog.IndexPath.Default;
+				return (int)ArrangementGiftPathCatalog.ArrangementGiftResourceType.Icon;
 			}
 		}
 
@@ -35,7 +34,7 @@ namespace Beldabex
 		{
 			get
 			{
-				return (int)ArrangementGiftPathCatalog.IndexPath.Locked;
+				return (int)ArrangementGiftPathCatalog.ArrangementGiftResourceType.LockedIcon;
 			}
 		}
 	}

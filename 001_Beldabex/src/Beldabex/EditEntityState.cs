@@ -2,7 +2,6 @@ using UnityEngine;
 using Alvotia;
 using Alvotia.Audio;
 using Alvotia.Inventory;
-using Alvotia.Utility;
 
 namespace Beldabex
 {
@@ -37,7 +36,7 @@ namespace Beldabex
 				
 				switch (entityTag)
 				{
-					case BeldabexResources.BeldabexTag.Flower:
+					case BeldabexResources.BeldabexTag.Seed:
 						break;
 					case BeldabexResources.BeldabexTag.Planter:
 						break;

@@ -2,10 +2,8 @@ using Alvotia;
 using Alvotia.Ads;
 using Alvotia.Cataloging;
 using Alvotia.Inventory;
-using Alvotia.Inventory.Items;
 using System;
 using System.Collections.Generic;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -214,7 +212,7 @@ namespace Beldabex
                 {
                     ui.GetComponentInChildren<ShopSelectable>().OnToolTipAction(toolTipData, "tooltip_rewards");
                 }
-                view.SetInventoryCount(GetInventoryCount(entry.ID));
+                view.SetInventoryCount(GetInventoryCount(entry.ID), 0, 0);
                 view.SetDragArrowVisible(true);
             }
         }

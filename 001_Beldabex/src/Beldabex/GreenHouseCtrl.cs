@@ -4,7 +4,6 @@ using Alvotia;
 using Alvotia.EventDispatcher;
 using Alvotia.Inventory;
 using Alvotia.Cataloging;
-using Alvotia.Extensions;
 using Alvotia.Progression.Experience;
 using WELRIVEX;
 
@@ -264,7 +263,7 @@ namespace Beldabex
 				// these handlers more than once per sale.
 				selectable.ItemAmountSoldEvent += view.OnItemSold;
 				selectable.ItemAmountSoldEvent += OnItemSoldEvent;
-				selectable.SetSellOption(sellItem);
+				selectable.SetSellOption(sellItem, true);
 			}
 		}
 
