@@ -278,9 +278,11 @@ namespace UnityEngine
             get { return rotation * Vector3.right; }
         }
 
+        /// <summary>Setting it turns the object about z so its up axis points that way (the 2D case).</summary>
         public Vector3 up
         {
             get { return rotation * Vector3.up; }
+            set { rotation = Quaternion.Euler(0.0f, 0.0f, Mathf.Atan2(-value.x, value.y) * Mathf.Rad2Deg); }
         }
 
         public Vector3 forward
