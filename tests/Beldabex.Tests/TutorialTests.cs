@@ -1,4 +1,5 @@
 using Alvotia.Tutorials;
+using Jalnodor.Libraries.Magic;
 using SimpleJSON;
 using UnityEngine;
 using Xunit;
@@ -13,7 +14,7 @@ namespace Beldabex.Tests
         /// resources, greenhouse and decor inventories filled from saved data as Player.Load hands
         /// it to each component), and the BeldabexTutorialManager.
         /// </summary>
-        private static Player JoinPlayer(string resourceEntries)
+        private static Player JoinPlayer(string resourceEntries, string greenhouseEntries = "", string decorEntries = "", string experience = null)
         {
             new GameObject("SceneManager").AddComponent<Alvotia.SceneManagement.SceneManager>();
             new GameObject("Analytics").AddComponent<BeldabexAnalytics>();
@@ -27,11 +28,26 @@ namespace Beldabex.Tests
             ResourcesComponent resources = Host.Serialized.Set(go.AddComponent<ResourcesComponent>(), "m_serializationKey", "resources");
             GreenhouseComponent greenhouse = Host.Serialized.Set(go.AddComponent<GreenhouseComponent>(), "m_serializationKey", "greenhouse");
             DecorInventoryComponent decor = Host.Serialized.Set(go.AddComponent<DecorInventoryComponent>(), "m_serializationKey", "decor");
+            ExperienceComponent xp = null;
+            if (experience != null)
+            {
+                // The experience component takes its level provider from the manifest when it
+                // wakes; the manifest node has set one up by then.
+                if (Manifest.Instance == null)
+                {
+                    new Manifest().PreInitialize();
+                }
+                xp = Host.Serialized.Set(go.AddComponent<ExperienceComponent>(), "m_serializationKey", "xp");
+            }
             go.SetActive(true);
 
             resources.LoadFromJsonNode(JSON.Parse("{\"entries\":[" + resourceEntries + "]}"));
-            greenhouse.LoadFromJsonNode(JSON.Parse("{\"entries\":[],\"size\":\"500\"}"));
-            decor.LoadFromJsonNode(JSON.Parse("{\"entries\":[],\"size\":\"50\"}"));
+            greenhouse.LoadFromJsonNode(JSON.Parse("{\"entries\":[" + greenhouseEntries + "],\"size\":\"500\"}"));
+            decor.LoadFromJsonNode(JSON.Parse("{\"entries\":[" + decorEntries + "],\"size\":\"50\"}"));
+            if (xp != null)
+            {
+                xp.LoadFromJsonNode(JSON.Parse(experience));
+            }
             PlayerManager.Instance.CurrentPlayer = player;
 
             GameObject tutorials = new GameObject("TutorialManager");
@@ -76,6 +92,75 @@ namespace Beldabex.Tests
             Assert.Equal(120, player.Resources.GetCount("coins"));
             Assert.Equal(1, player.Resources.GetCount("TutorialComplete_Welcome"));
             Assert.Null(TutorialManager.Instance.GetTutorial("Welcome"));
+        }
+
+        private static bool Holds(string conditionJson)
+        {
+            return BeldabexTutorialLoader.Get().CreateCondition(JSON.Parse(conditionJson)).Evaluate();
+        }
+
+        [Fact]
+        public void InventoryConditionsSearchEveryStoreAndHonourBoundsAndInvert()
+        {
+            JoinPlayer(Entry("rose_seed", "seed", 1),
+                "{\"id\":\"rose_seed\",\"tag\":\"seed\",\"count\":\"5\",\"purch\":\"True\"}," +
+                "{\"id\":\"pot\",\"tag\":\"pltr\",\"count\":\"4\",\"purch\":\"True\"}",
+                Entry("bench", "dcr_base", 2));
+
+            // Greenhouse counts are read when resources lack the id; bounds are inclusive.
+            Assert.True(Holds("{\"name\":\"InventoryCount\",\"id\":\"pot\",\"min\":4,\"max\":4}"));
+            Assert.False(Holds("{\"name\":\"InventoryCount\",\"id\":\"pot\",\"min\":5}"));
+            Assert.True(Holds("{\"name\":\"InventoryCount\",\"id\":\"bench\",\"max\":2}"));
+            // The first store holding the id gives the count: resources' 1, not the greenhouse's 5.
+            Assert.True(Holds("{\"name\":\"InventoryCount\",\"id\":\"rose_seed\",\"max\":1}"));
+            // An id held nowhere counts 0.
+            Assert.True(Holds("{\"name\":\"InventoryCount\",\"id\":\"tulip_seed\",\"max\":0}"));
+
+            Assert.True(Holds("{\"name\":\"InventoryContains\",\"id\":\"bench\"}"));
+            Assert.False(Holds("{\"name\":\"InventoryContains\",\"id\":\"bench\",\"val\":false}"));
+            Assert.True(Holds("{\"name\":\"InventoryContains\",\"id\":\"tulip_seed\",\"val\":false}"));
+            // ResourcesContains looks in resources only.
+            Assert.False(Holds("{\"name\":\"ResourcesContains\",\"id\":\"pot\"}"));
+            Assert.True(Holds("{\"name\":\"ResourcesContains\",\"id\":\"pot\",\"val\":false}"));
+        }
+
+        [Fact]
+        public void PlayerLevelConditionChecksTheLoadedLevelAgainstInclusiveBounds()
+        {
+            JoinPlayer("", experience: "{\"xp\":\"10\",\"data\":{\"lvl\":\"3\",\"trgt\":\"90\"},\"next_data\":{\"lvl\":\"4\",\"trgt\":\"135\"}}");
+
+            Assert.True(Holds("{\"name\":\"PlayerLevel\",\"min\":3}"));
+            Assert.False(Holds("{\"name\":\"PlayerLevel\",\"min\":4}"));
+            Assert.True(Holds("{\"name\":\"PlayerLevel\",\"max\":3}"));
+            Assert.False(Holds("{\"name\":\"PlayerLevel\",\"max\":2}"));
+            Assert.True(Holds("{\"name\":\"PlayerLevel\",\"min\":2,\"max\":5}"));
+            Assert.False(Holds("{\"name\":\"PlayerLevel\",\"min\":4,\"max\":5}"));
+        }
+
+        [Fact]
+        public void TutorialCompleteConditionsReadTheStoredFlagsInListOrder()
+        {
+            JoinPlayer("");
+            TutorialManager.Instance.Load(BeldabexTutorialLoader.Get(), @"{ ""Intro"": {}, ""Shop"": {}, ""Garden"": {} }");
+            TutorialManager.Instance.SetTutorialComplete("Intro");
+
+            Assert.True(Holds("{\"name\":\"TutorialComplete\",\"tutorialName\":\"Intro\"}"));
+            Assert.False(Holds("{\"name\":\"TutorialComplete\",\"tutorialName\":\"Shop\"}"));
+            Assert.True(Holds("{\"name\":\"TutorialComplete\",\"tutorialName\":\"Shop\",\"val\":false}"));
+
+            // Only tutorials listed before the named one count, less the exceptions.
+            Assert.True(Holds("{\"name\":\"AllPreviousTutorialsComplete\",\"tutorialName\":\"Shop\"}"));
+            Assert.False(Holds("{\"name\":\"AllPreviousTutorialsComplete\",\"tutorialName\":\"Garden\"}"));
+            Assert.True(Holds("{\"name\":\"AllPreviousTutorialsComplete\",\"tutorialName\":\"Garden\",\"except\":[\"Shop\"]}"));
+            // All others but the named one.
+            Assert.False(Holds("{\"name\":\"AllOtherTutorialsComplete\",\"tutorialName\":\"Garden\"}"));
+            TutorialManager.Instance.SetTutorialComplete("Shop");
+            Assert.True(Holds("{\"name\":\"AllOtherTutorialsComplete\",\"tutorialName\":\"Garden\"}"));
+
+            // "or" passes on any child, fails when none holds or it has none.
+            Assert.True(Holds("{\"or\":[{\"name\":\"TutorialComplete\",\"tutorialName\":\"Garden\"},{\"name\":\"TutorialComplete\",\"tutorialName\":\"Shop\"}]}"));
+            Assert.False(Holds("{\"or\":[{\"name\":\"TutorialComplete\",\"tutorialName\":\"Garden\"},{\"name\":\"TutorialComplete\",\"tutorialName\":\"Intro\",\"val\":false}]}"));
+            Assert.False(Holds("{\"or\":[]}"));
         }
     }
 }

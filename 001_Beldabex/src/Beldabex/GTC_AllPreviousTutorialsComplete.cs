@@ -91,10 +91,15 @@ namespace Beldabex
 				}
 			}
 
-			// Only tutorials before the target are checked, so allCompleted is true when the
-			// target is first or not found.
+			// Only tutorials before the target are checked, less the excluded ones, so
+			// allCompleted is true when the target is first or not found.
 			for (var i = 0; i < index; ++i)
 			{
+				if (Array.IndexOf(m_excludeTutorialNames, tutorials[i].Name) >= 0)
+				{
+					continue;
+				}
+
 				if (Alvotia.Tutorials.TutorialManager.Instance.GetTutorialComplete(tutorials[i].Name) == false)
 				{
 					allCompleted = false;
