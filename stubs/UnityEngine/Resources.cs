@@ -53,7 +53,7 @@ namespace UnityEngine
             {
                 return null;
             }
-            string key = systemTypeInstance.FullName + ":" + path;
+            string key = Root + ":" + systemTypeInstance.FullName + ":" + path;
             Object cached;
             if (s_loaded.TryGetValue(key, out cached) && Object.IsAlive(cached))
             {
