@@ -114,15 +114,14 @@ namespace Alvotia.Inventory
         {
             if (entry != null)
             {
-                // The new count is checked as if added on top of the current ItemCount, not as a
-                // replacement for the entry's old count.
-                if (!IsHardSizeLimit || WillFit(count))
+                // The new count replaces the entry's old count, so only the difference is added.
+                if (!IsHardSizeLimit || WillFit(count - entry.Count))
                 {
                     base.SetCount(entry, count, origin);
                 }
                 else
                 {
-                    throw CreateItemsCannotFitException(count, "count");
+                    throw CreateItemsCannotFitException(count - entry.Count, "count");
                 }
             }
             else

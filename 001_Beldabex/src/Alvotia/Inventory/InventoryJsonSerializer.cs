@@ -140,14 +140,13 @@ namespace Alvotia.Inventory
 			
 			// Parse max, use default int max value if no max value has been specified
 			int maxAmount = node["max"] != null ? node["max"].AsInt : int.MaxValue;
+			// A negative max means no limit; replaced before the count is clamped to it.
+			maxAmount = maxAmount < 0 ? int.MaxValue : maxAmount;
 			
 			// Parse count
 			int itemCount = Mathf.Clamp(node["count"].AsInt, minAmount, maxAmount);
 			
-			// Count is clamped to the parsed limits before construction, but a negative max is
-			// replaced only afterwards, so a negative max can clamp the count below a valid min
-			// and make the constructor throw.
-			InventoryEntry<ItemType> entry = new InventoryEntry<ItemType>(item, itemCount, minAmount, maxAmount < 0 ? int.MaxValue : maxAmount);
+			InventoryEntry<ItemType> entry = new InventoryEntry<ItemType>(item, itemCount, minAmount, maxAmount);
 			return entry;
 		}
 
