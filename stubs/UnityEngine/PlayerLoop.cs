@@ -149,7 +149,7 @@ namespace UnityEngine
             return condition();
         }
 
-        /// <summary>Destroys every object and starts time, scenes and input afresh.</summary>
+        /// <summary>Destroys every object and starts time, scenes, input and the data path afresh.</summary>
         public static void Reset()
         {
             foreach (GameObject go in s_gameObjects.ToArray())
@@ -170,6 +170,7 @@ namespace UnityEngine
             s_destroyQueue.Clear();
             QuitRequested = false;
             Time.Reset();
+            Application.ResetPaths();
             Input.Reset();
             Physics2D.Reset();
             SceneManagement.SceneManager.Reset();
