@@ -92,7 +92,8 @@ namespace Beldabex.Tests
             first.Player.Settings.SetTag("garden_name", "Rose Hill");
             first.Player.AddCertificate("prestige_league_cert");
 
-            PlayerLoop.Broadcast("OnApplicationFocus", false);
+            // The app going to the background saves the changed groups locally at once.
+            PlayerLoop.Broadcast("OnApplicationPause", true);
 
             SimpleJSON.JSONNode inventory = SimpleJSON.JSON.Parse(PlayerPrefs.GetString("p1_inventory"));
             Assert.Equal(1, inventory["version"].AsInt);

@@ -1334,7 +1334,7 @@ namespace Beldabex
         /// <summary>
         /// Only the transition into pause triggers a save. Resuming does nothing.
         /// </summary>
-        protected virtual void OnApplicationPaused(bool hasPaused) {
+        protected virtual void OnApplicationPause(bool hasPaused) {
             if(hasPaused) {
                 ImmediateSave();
             }
