@@ -8,7 +8,8 @@ namespace SimpleJSON
 {
     /// <summary>
     /// What reading a missing key or index gives. It compares equal to null and reads as empty
-    /// (Value "", numbers 0, AsArray/AsObject null). Setting anything through it makes the real
+    /// (Value "", numbers 0); AsArray/AsObject make an empty array/object there, as the library
+    /// does, so a missing list reads as an empty one. Setting anything through it makes the real
     /// node (a value, an object for a key, an array for an index or Add) and attaches that to the
     /// parent, so <c>node["a"]["b"] = x</c> and <c>node["v"].AsInt = 1</c> build the tree. Later
     /// calls on the same placeholder go to the node it made.
@@ -97,12 +98,12 @@ namespace SimpleJSON
 
         public override JSONArray AsArray
         {
-            get { return m_made != null ? m_made.AsArray : null; }
+            get { return m_made != null ? m_made.AsArray : (JSONArray)Make(new JSONArray()); }
         }
 
         public override JSONClass AsObject
         {
-            get { return m_made != null ? m_made.AsObject : null; }
+            get { return m_made != null ? m_made.AsObject : (JSONClass)Make(new JSONClass()); }
         }
 
         internal override bool IsNullLike
