@@ -1,8 +1,10 @@
 // Stand-in for Unity's Animator, AnimatorStateInfo and RuntimeAnimatorController, written for this
 // project's build. No clips are played: an Animator keeps its parameters and its current state,
 // whose time runs with the player loop (normalizedTime = time in the state / the state's length).
-// A controller, when one is set, lists the states (name and length; the first is the default) and
-// the transitions that parameters, triggers or the end of a state take. Play, like the engine's,
+// A controller, when one is set, lists the states (name, length and the animation events of the
+// state's clip; the first is the default) and the transitions that parameters, triggers or the end
+// of a state take. An event calls its method on the Animator's GameObject (as SendMessage does)
+// when the state's time passes the event's time. Play, like the engine's,
 // takes effect on the Animator's next update; disabling the Animator or its object resets it.
 using System;
 using System.Collections.Generic;
@@ -17,6 +19,15 @@ namespace UnityEngine
         {
             public string name;
             public float length = 1.0f;
+            public Event[] events = new Event[0];
+        }
+
+        /// <summary>An animation event of a state's clip: functionName at time seconds.</summary>
+        [Serializable]
+        public class Event
+        {
+            public string functionName;
+            public float time;
         }
 
         public enum ConditionMode
@@ -294,10 +305,22 @@ namespace UnityEngine
             {
                 Enter(StringToHash(m_Controller.m_States[0].name));
             }
+            float before = m_stateTime;
             m_stateTime += deltaTime * speed;
             if (m_Controller == null)
             {
                 return;
+            }
+            RuntimeAnimatorController.State current = m_Controller.FindState(m_stateHash);
+            if (current != null)
+            {
+                foreach (RuntimeAnimatorController.Event e in current.events)
+                {
+                    if (e.time > before && e.time <= m_stateTime)
+                    {
+                        gameObject.SendMessage(e.functionName);
+                    }
+                }
             }
             // A few transitions may follow each other within one update.
             for (int guard = 0; guard < 8; ++guard)

@@ -96,8 +96,8 @@ namespace Beldabex
 					default:
 						break;
 					}
-					// The rows are reset so the next key starts with no targets.
-					score.Clear();
+					// The next key starts with new rows; the provider built above keeps these.
+					score = new Dictionary<int, Dictionary<string, float>>();
 				}
 			}
 			#endregion
