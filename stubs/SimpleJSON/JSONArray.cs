@@ -12,6 +12,14 @@ namespace SimpleJSON
     {
         readonly List<JSONNode> m_list = new List<JSONNode>();
 
+        /// <summary>Set on the empty array read from a missing key: it still compares equal to null.</summary>
+        internal bool m_missing;
+
+        internal override bool IsNullLike
+        {
+            get { return m_missing && m_list.Count == 0; }
+        }
+
         /// <summary>An index out of range gives a placeholder that compares equal to null.</summary>
         public override JSONNode this[int index]
         {

@@ -12,8 +12,16 @@ namespace SimpleJSON
     /// <summary>A JSON object. Enumerates as KeyValuePair&lt;string, JSONNode&gt; in key order.</summary>
     public class JSONClass : JSONNode, IEnumerable<KeyValuePair<string, JSONNode>>
     {
+        /// <summary>Set on the empty object read from a missing key: it still compares equal to null.</summary>
+        internal bool m_missing;
+
         readonly List<string> m_keys = new List<string>();
         readonly Dictionary<string, JSONNode> m_items = new Dictionary<string, JSONNode>();
+
+        internal override bool IsNullLike
+        {
+            get { return m_missing && m_keys.Count == 0; }
+        }
 
         /// <summary>A missing key gives a placeholder that compares equal to null.</summary>
         public override JSONNode this[string key]

@@ -8,8 +8,9 @@ namespace SimpleJSON
 {
     /// <summary>
     /// What reading a missing key or index gives. It compares equal to null and reads as empty
-    /// (Value "", numbers 0); AsArray/AsObject make an empty array/object there, as the library
-    /// does, so a missing list reads as an empty one. Setting anything through it makes the real
+    /// (Value "", numbers 0). AsArray/AsObject give an empty, unattached array/object that still
+    /// compares equal to null: loaders read a missing list as empty, and those that test the
+    /// result for null still see it missing, as their comments expect. Setting anything through it makes the real
     /// node (a value, an object for a key, an array for an index or Add) and attaches that to the
     /// parent, so <c>node["a"]["b"] = x</c> and <c>node["v"].AsInt = 1</c> build the tree. Later
     /// calls on the same placeholder go to the node it made.
@@ -98,12 +99,12 @@ namespace SimpleJSON
 
         public override JSONArray AsArray
         {
-            get { return m_made != null ? m_made.AsArray : (JSONArray)Make(new JSONArray()); }
+            get { return m_made != null ? m_made.AsArray : new JSONArray { m_missing = true }; }
         }
 
         public override JSONClass AsObject
         {
-            get { return m_made != null ? m_made.AsObject : (JSONClass)Make(new JSONClass()); }
+            get { return m_made != null ? m_made.AsObject : new JSONClass { m_missing = true }; }
         }
 
         internal override bool IsNullLike

@@ -24,7 +24,7 @@ namespace UnityEngine
         {
             string text = message == null ? "Null" : message.ToString();
             string prefix = type == LogType.Log ? "" : type.ToString() + ": ";
-            Console.WriteLine(prefix + text);
+            Console.WriteLine(prefix + text + (type == LogType.Exception && stackTrace != null ? "\n" + stackTrace : ""));
             Application.RaiseLog(text, stackTrace ?? "", type);
         }
 
