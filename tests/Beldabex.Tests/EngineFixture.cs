@@ -1,10 +1,14 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 namespace Beldabex.Tests
 {
-    /// <summary>Each test starts on an empty engine with its own data folder.</summary>
+    /// <summary>
+    /// Each test starts on an empty engine with its own data folder, and without a manifest, as a
+    /// new process does (the game keeps the one Manifest in a static).
+    /// </summary>
     public abstract class EngineTest : IDisposable
     {
         protected readonly string DataPath;
@@ -14,6 +18,7 @@ namespace Beldabex.Tests
             DataPath = Path.Combine(Path.GetTempPath(), "beldabex-tests", Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", DataPath);
             PlayerLoop.Reset();
+            typeof(Jalnodor.Libraries.Magic.Manifest).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         public void Dispose()
