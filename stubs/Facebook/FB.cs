@@ -42,12 +42,6 @@ namespace Facebook.Unity
 
     public class AccessToken
     {
-        public AccessToken(string tokenString, string userId)
-        {
-            TokenString = tokenString;
-            UserId = userId;
-        }
-
         /// <summary>Nobody signs in here, so there is never a current token.</summary>
         public static AccessToken CurrentAccessToken { get; private set; }
 

@@ -1,7 +1,6 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing) as PurchaseHandler calls it, written for this
 // build. No store is rebuilt: initialising always succeeds with a controller holding the products
-// given, and every purchase the game starts fails as unpaid (PaymentDeclined). Only a test's own
-// call to UnityPurchasing.CompletePurchaseForTest hands the listener a paid product.
+// given, and every purchase the game starts fails as unpaid (PaymentDeclined).
 using System;
 using System.Collections.Generic;
 
@@ -87,11 +86,6 @@ namespace UnityEngine.Purchasing
 
     public class PurchaseEventArgs
     {
-        internal PurchaseEventArgs(Product purchasedProduct)
-        {
-            this.purchasedProduct = purchasedProduct;
-        }
-
         public Product purchasedProduct { get; private set; }
     }
 
@@ -166,7 +160,6 @@ namespace UnityEngine.Purchasing
     {
         internal readonly IStoreListener m_listener;
         private readonly Dictionary<string, Product> m_products = new Dictionary<string, Product>();
-        private int m_nextTransaction = 1;
 
         public StandInStore(IStoreListener listener, IEnumerable<ProductDefinition> products)
         {
@@ -206,14 +199,6 @@ namespace UnityEngine.Purchasing
         {
             return (T)(object)this;
         }
-
-        internal PurchaseProcessingResult Complete(string productId, string receipt)
-        {
-            Product product = new Product(m_products[productId].definition);
-            product.receipt = receipt;
-            product.transactionID = "stand-in-" + m_nextTransaction++;
-            return m_listener.ProcessPurchase(new PurchaseEventArgs(product));
-        }
     }
 
     public static class UnityPurchasing
@@ -224,15 +209,6 @@ namespace UnityEngine.Purchasing
         {
             s_store = new StandInStore(listener, builder.m_products);
             listener.OnInitialized(s_store, s_store);
-        }
-
-        /// <summary>
-        /// For tests only (the game never calls it): hands the listener a paid purchase of the
-        /// given product with the given receipt, as a store would after payment.
-        /// </summary>
-        public static PurchaseProcessingResult CompletePurchaseForTest(string productId, string receipt)
-        {
-            return s_store.Complete(productId, receipt);
         }
     }
 }

@@ -67,16 +67,6 @@ namespace TinyJSON
 			return checked((int)NotNull(v).ToInt64());
 		}
 
-		public static implicit operator double(Variant v)
-		{
-			return NotNull(v).ToDouble();
-		}
-
-		public static implicit operator float(Variant v)
-		{
-			return (float)NotNull(v).ToDouble();
-		}
-
 		static Variant NotNull(Variant v)
 		{
 			if (v == null)
@@ -103,16 +93,6 @@ namespace TinyJSON
 			return dict.ContainsKey(key);
 		}
 
-		public IEnumerable<string> Keys
-		{
-			get { return dict.Keys; }
-		}
-
-		public int Count
-		{
-			get { return dict.Count; }
-		}
-
 		public IEnumerator<KeyValuePair<string, Variant>> GetEnumerator()
 		{
 			return dict.GetEnumerator();
@@ -127,17 +107,6 @@ namespace TinyJSON
 	public sealed class ProxyArray : Variant, IEnumerable<Variant>
 	{
 		readonly List<Variant> list = new List<Variant>();
-
-		public Variant this[int index]
-		{
-			get { return list[index]; }
-			set { list[index] = value; }
-		}
-
-		public int Count
-		{
-			get { return list.Count; }
-		}
 
 		internal void Add(Variant item)
 		{

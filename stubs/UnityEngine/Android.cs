@@ -31,22 +31,9 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T Get<T>(string fieldName)
-        {
-            return default(T);
-        }
-
         public T GetStatic<T>(string fieldName)
         {
             return default(T);
-        }
-
-        public void Set<T>(string fieldName, T value)
-        {
-        }
-
-        public void SetStatic<T>(string fieldName, T value)
-        {
         }
 
         public void Dispose()

@@ -76,11 +76,6 @@ namespace UnityEngine
             get { return m_shortNameHash; }
         }
 
-        public int fullPathHash
-        {
-            get { return m_fullPathHash; }
-        }
-
         public float normalizedTime
         {
             get { return m_normalizedTime; }
@@ -112,16 +107,6 @@ namespace UnityEngine
         private float m_stateLength, m_stateTime, m_pendingTime;
 
         public float speed { get; set; } = 1.0f;
-
-        public RuntimeAnimatorController runtimeAnimatorController
-        {
-            get { return m_Controller; }
-            set
-            {
-                m_Controller = value;
-                m_hasState = false;
-            }
-        }
 
         /// <summary>The engine's name hash: the CRC-32 of the UTF-8 name.</summary>
         public static int StringToHash(string name)
@@ -161,16 +146,6 @@ namespace UnityEngine
             m_triggers.Add(id);
         }
 
-        public void ResetTrigger(string name)
-        {
-            ResetTrigger(StringToHash(name));
-        }
-
-        public void ResetTrigger(int id)
-        {
-            m_triggers.Remove(id);
-        }
-
         public void SetBool(string name, bool value)
         {
             SetBool(StringToHash(name), value);
@@ -179,41 +154,6 @@ namespace UnityEngine
         public void SetBool(int id, bool value)
         {
             m_parameters[id] = value ? 1.0f : 0.0f;
-        }
-
-        public bool GetBool(string name)
-        {
-            return GetBool(StringToHash(name));
-        }
-
-        public bool GetBool(int id)
-        {
-            return GetFloat(id) != 0.0f || m_triggers.Contains(id);
-        }
-
-        public void SetInteger(string name, int value)
-        {
-            SetFloat(StringToHash(name), value);
-        }
-
-        public int GetInteger(string name)
-        {
-            return (int)GetFloat(StringToHash(name));
-        }
-
-        public void SetFloat(string name, float value)
-        {
-            SetFloat(StringToHash(name), value);
-        }
-
-        public void SetFloat(int id, float value)
-        {
-            m_parameters[id] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            return GetFloat(StringToHash(name));
         }
 
         public float GetFloat(int id)
@@ -230,11 +170,6 @@ namespace UnityEngine
             Play(StringToHash(stateName), -1, float.NegativeInfinity);
         }
 
-        public void Play(string stateName, int layer)
-        {
-            Play(StringToHash(stateName), layer, float.NegativeInfinity);
-        }
-
         public void Play(string stateName, int layer, float normalizedTime)
         {
             Play(StringToHash(stateName), layer, normalizedTime);
@@ -243,11 +178,6 @@ namespace UnityEngine
         public void Play(int stateNameHash)
         {
             Play(stateNameHash, -1, float.NegativeInfinity);
-        }
-
-        public void Play(int stateNameHash, int layer)
-        {
-            Play(stateNameHash, layer, float.NegativeInfinity);
         }
 
         public void Play(int stateNameHash, int layer, float normalizedTime)

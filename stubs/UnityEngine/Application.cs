@@ -1,7 +1,6 @@
-// Stand-in for Unity's Application, written for this project's build. The platform, version,
-// identifier and persistent data path come from settings (environment variables UNITY_PLATFORM,
-// UNITY_APP_VERSION, UNITY_APP_IDENTIFIER and UNITY_PERSISTENT_DATA_PATH), so a host or test
-// points them where it wants.
+// Stand-in for Unity's Application, written for this project's build. The platform, version
+// and persistent data path come from settings (environment variables UNITY_PLATFORM,
+// UNITY_APP_VERSION and UNITY_PERSISTENT_DATA_PATH), so a host or test points them where it wants.
 using System;
 using System.IO;
 
@@ -67,17 +66,7 @@ namespace UnityEngine
             get { return platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.LinuxEditor; }
         }
 
-        public static bool isMobilePlatform
-        {
-            get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; }
-        }
-
         public static bool isPlaying
-        {
-            get { return true; }
-        }
-
-        public static bool isFocused
         {
             get { return true; }
         }
@@ -87,24 +76,9 @@ namespace UnityEngine
             get { return Setting("UNITY_APP_VERSION", "1.0.0"); }
         }
 
-        public static string identifier
-        {
-            get { return Setting("UNITY_APP_IDENTIFIER", "com.example.game"); }
-        }
-
-        public static string bundleIdentifier
-        {
-            get { return identifier; }
-        }
-
         public static string productName
         {
             get { return Setting("UNITY_PRODUCT_NAME", "Game"); }
-        }
-
-        public static string companyName
-        {
-            get { return Setting("UNITY_COMPANY_NAME", "Company"); }
         }
 
         public static string unityVersion
@@ -121,10 +95,6 @@ namespace UnityEngine
         {
             get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
         }
-
-        public static int targetFrameRate { get; set; }
-
-        public static bool runInBackground { get; set; }
 
         public static string persistentDataPath
         {
@@ -144,21 +114,6 @@ namespace UnityEngine
             s_persistentDataPath = null;
         }
 
-        public static string temporaryCachePath
-        {
-            get { return Path.Combine(persistentDataPath, "cache"); }
-        }
-
-        public static string dataPath
-        {
-            get { return AppContext.BaseDirectory; }
-        }
-
-        public static string streamingAssetsPath
-        {
-            get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
-        }
-
         public static void Quit()
         {
             PlayerLoop.Broadcast("OnApplicationQuit");
@@ -171,10 +126,6 @@ namespace UnityEngine
         }
 
         public static void CaptureScreenshot(string filename)
-        {
-        }
-
-        public static void CaptureScreenshot(string filename, int superSize)
         {
         }
     }

@@ -34,11 +34,6 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes
-        {
-            get { return m_bytes; }
-        }
-
         public override string ToString()
         {
             return text;
@@ -53,28 +48,11 @@ namespace UnityEngine
         ARGB32 = 5
     }
 
-    public enum FilterMode
-    {
-        Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat = 0,
-        Clamp = 1
-    }
-
     public class Texture : Object
     {
         public virtual int width { get; set; }
 
         public virtual int height { get; set; }
-
-        public FilterMode filterMode { get; set; }
-
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     public sealed class Texture2D : Texture
@@ -95,11 +73,6 @@ namespace UnityEngine
         }
 
         public TextureFormat format { get; private set; }
-
-        public static Texture2D whiteTexture
-        {
-            get { return new Texture2D(4, 4); }
-        }
 
         /// <summary>Keeps the encoded bytes; a PNG's size is read from its header.</summary>
         public bool LoadImage(byte[] data)
@@ -123,22 +96,8 @@ namespace UnityEngine
             return m_encoded ?? new byte[0];
         }
 
-        public byte[] EncodeToJPG()
-        {
-            return EncodeToPNG();
-        }
-
         public void Apply()
         {
-        }
-
-        public void Apply(bool updateMipmaps)
-        {
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            return m_pixels[y * width + x];
         }
 
         public void SetPixel(int x, int y, Color color)
@@ -146,26 +105,8 @@ namespace UnityEngine
             m_pixels[y * width + x] = color;
         }
 
-        public Color[] GetPixels()
-        {
-            return (Color[])m_pixels.Clone();
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            m_pixels = (Color[])colors.Clone();
-        }
-
         public void ReadPixels(Rect source, int destX, int destY)
         {
-        }
-
-        public bool Resize(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-            m_pixels = new Color[width * height];
-            return true;
         }
     }
 
@@ -178,11 +119,6 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
 
         public Rect rect { get; private set; }
-
-        public Rect textureRect
-        {
-            get { return rect; }
-        }
 
         public Vector2 pivot { get; private set; }
 
@@ -227,11 +163,5 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public float length { get; internal set; }
-
-        public int samples { get; internal set; }
-
-        public int frequency { get; internal set; }
-
-        public int channels { get; internal set; }
     }
 }

@@ -124,11 +124,6 @@ namespace UnityEngine.Audio
             m_values[name] = value;
             return true;
         }
-
-        public bool GetFloat(string name, out float value)
-        {
-            return m_values.TryGetValue(name, out value);
-        }
     }
 
     public class AudioMixerGroup : Object
