@@ -1,5 +1,5 @@
 // Stand-in for Unity's yield instructions (Coroutine, WaitForSeconds, WaitForSecondsRealtime,
-// WaitForEndOfFrame, WaitForFixedUpdate, CustomYieldInstruction, WaitUntil, WaitWhile and
+// WaitForEndOfFrame, CustomYieldInstruction, WaitUntil, WaitWhile and
 // AsyncOperation), written for this project's build. The player loop resumes on them.
 using System;
 using System.Collections;
@@ -33,10 +33,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
     {
     }
 
@@ -112,8 +108,6 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
 
         public float progress { get; internal set; }
-
-        public int priority { get; set; }
 
         public bool allowSceneActivation { get; set; } = true;
 

@@ -77,47 +77,5 @@ namespace UnityEngine
         {
             Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
         }
-
-        public static void LogException(Exception exception, Object context)
-        {
-            LogException(exception);
-        }
-
-        public static void LogAssertion(object message)
-        {
-            Write(LogType.Assert, message, null);
-        }
-
-        public static void Assert(bool condition)
-        {
-            if (!condition)
-            {
-                LogAssertion("Assertion failed");
-            }
-        }
-
-        public static void Assert(bool condition, object message)
-        {
-            if (!condition)
-            {
-                LogAssertion(message);
-            }
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0.0f)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
-        public static void Break()
-        {
-        }
     }
 }

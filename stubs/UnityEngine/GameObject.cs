@@ -53,11 +53,6 @@ namespace UnityEngine
             get { return m_components; }
         }
 
-        internal bool IsConstructing
-        {
-            get { return m_constructing; }
-        }
-
         public Transform transform
         {
             get { return m_transform; }
@@ -71,13 +66,6 @@ namespace UnityEngine
         public string tag { get; set; }
 
         public int layer { get; set; }
-
-        public bool isStatic { get; set; }
-
-        public SceneManagement.Scene scene
-        {
-            get { return new SceneManagement.Scene(m_sceneHandle); }
-        }
 
         public bool activeSelf
         {
@@ -95,13 +83,6 @@ namespace UnityEngine
                 Transform parent = m_transform.parent;
                 return parent == null || parent.gameObject.activeInHierarchy;
             }
-        }
-
-        [Obsolete("Use activeSelf or activeInHierarchy")]
-        public bool active
-        {
-            get { return activeInHierarchy; }
-            set { SetActive(value); }
         }
 
         public void SetActive(bool value)
@@ -225,27 +206,9 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_components)
-            {
-                if ((c.GetType().Name == type || c.GetType().FullName == type) && Object.IsAlive(c))
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             return m_components.Where(c => c is T && Object.IsAlive(c)).Cast<T>().ToArray();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponents<T>());
         }
 
         public Component[] GetComponents(Type type)
@@ -267,11 +230,6 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type)
         {
             return GetComponentsInChildren(type, false).FirstOrDefault();
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            return GetComponentsInChildren(type, includeInactive).FirstOrDefault();
         }
 
         public T[] GetComponentsInChildren<T>()
@@ -320,32 +278,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = m_transform; t != null; t = t.parent)
-            {
-                Component c = t.gameObject.GetComponent(type);
-                if (c != null && t.gameObject.activeInHierarchy)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            List<T> found = new List<T>();
-            for (Transform t = m_transform; t != null; t = t.parent)
-            {
-                if (includeInactive || t.gameObject.activeInHierarchy)
-                {
-                    found.AddRange(t.gameObject.GetComponents<T>());
-                }
-            }
-            return found.ToArray();
-        }
-
         public bool CompareTag(string tag)
         {
             return this.tag == tag;
@@ -357,16 +289,6 @@ namespace UnityEngine
         public void SendMessage(string methodName)
         {
             SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
         }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -382,14 +304,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (Transform t in m_transform.SelfAndDescendants())
-            {
-                t.gameObject.SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
             }
         }
 
@@ -422,11 +336,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
         }
 
         public static GameObject FindGameObjectWithTag(string tag)

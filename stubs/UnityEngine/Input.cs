@@ -1,5 +1,5 @@
 // Stand-in for Unity's Input, written for this project's build. There is no device: the host
-// (or a test) queues key presses and pointer taps and drags, and each frame of the player loop
+// (or a test) queues key presses and pointer taps, and each frame of the player loop
 // takes the next queued step, so GetKeyDown, GetMouseButton*, mousePosition and the touches read
 // as they would on a device for that frame.
 using System.Collections.Generic;
@@ -90,17 +90,6 @@ namespace UnityEngine
             s_queue.Enqueue(new Step { pointer = position, phase = TouchPhase.Ended });
         }
 
-        /// <summary>A one-finger drag from one screen point to another over the given frames.</summary>
-        public static void QueueDrag(Vector2 from, Vector2 to, int frames)
-        {
-            s_queue.Enqueue(new Step { pointer = from, phase = TouchPhase.Began });
-            for (int i = 1; i <= frames; ++i)
-            {
-                s_queue.Enqueue(new Step { pointer = Vector2.Lerp(from, to, (float)i / frames), phase = TouchPhase.Moved });
-            }
-            s_queue.Enqueue(new Step { pointer = to, phase = TouchPhase.Ended });
-        }
-
         internal static void BeginFrame()
         {
             if (s_queue.Count == 0)
@@ -180,11 +169,6 @@ namespace UnityEngine
             return key != KeyCode.None && s_held.Contains(key);
         }
 
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return s_up.Contains(key);
-        }
-
         public static bool anyKey
         {
             get { return s_held.Count > 0 || s_touches.Length > 0; }
@@ -229,7 +213,5 @@ namespace UnityEngine
         {
             return s_touches[index];
         }
-
-        public static bool multiTouchEnabled { get; set; }
     }
 }
