@@ -43,11 +43,6 @@ namespace UnityEngine
             set { m_StartColor = value; }
         }
 
-        public bool isPlaying
-        {
-            get { return m_playing; }
-        }
-
         public void Play()
         {
             Play(true);
@@ -63,20 +58,6 @@ namespace UnityEngine
                     ps.m_playing = true;
                     ps.m_time = 0.0f;
                 }
-            }
-        }
-
-        public void Stop()
-        {
-            Stop(true);
-        }
-
-        public void Stop(bool withChildren)
-        {
-            foreach (ParticleSystem ps in Systems(withChildren))
-            {
-                ps.m_playing = false;
-                ps.m_particles.Clear();
             }
         }
 

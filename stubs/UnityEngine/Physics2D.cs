@@ -50,12 +50,6 @@ namespace UnityEngine
             set { m_IsTrigger = value; }
         }
 
-        public Vector2 offset
-        {
-            get { return m_Offset; }
-            set { m_Offset = value; }
-        }
-
         /// <summary>The shape's corners in the collider's own space, before the offset.</summary>
         internal abstract Vector2[] LocalPath();
 
@@ -143,16 +137,6 @@ namespace UnityEngine
             get { return m_Collider != null ? m_Collider.transform : null; }
         }
 
-        public Vector2 point
-        {
-            get { return m_Point; }
-        }
-
-        public float distance
-        {
-            get { return m_Distance; }
-        }
-
         public static implicit operator bool(RaycastHit2D hit)
         {
             return hit.m_Collider != null;
@@ -183,11 +167,6 @@ namespace UnityEngine
                 }
             }
             return found;
-        }
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
-        {
-            return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
         }
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)

@@ -1,6 +1,6 @@
 // Part of the Unity stand-in, written for this project's build: the player loop. It keeps the
 // live objects, sends the lifecycle messages (Awake, OnEnable, Start, Update, LateUpdate,
-// OnDisable, OnDestroy), resumes coroutines on their yield instructions, runs Invoke timers, sends
+// OnDisable, OnDestroy), resumes coroutines on their yield instructions, sends
 // the 2D trigger messages, moves animators, audio and particles on, and destroys objects at the
 // end of the frame. An exception in one callback is logged, as Unity
 // logs it, and the loop goes on. The host (or a test) drives it frame by frame.
@@ -34,18 +34,9 @@ namespace UnityEngine
             public AsyncOperation waitOperation;
         }
 
-        private sealed class Timer
-        {
-            public MonoBehaviour owner;
-            public string method;
-            public float at;
-            public float repeat;
-        }
-
         private static readonly List<GameObject> s_gameObjects = new List<GameObject>();
         private static readonly List<ScriptableObject> s_scriptableObjects = new List<ScriptableObject>();
         private static readonly List<Routine> s_routines = new List<Routine>();
-        private static readonly List<Timer> s_timers = new List<Timer>();
         private static readonly List<KeyValuePair<Object, float>> s_destroyQueue = new List<KeyValuePair<Object, float>>();
         private static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> s_methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
 
@@ -112,7 +103,6 @@ namespace UnityEngine
                     CallMessage(mb, "Update");
                 }
             }
-            RunTimers();
             ResumeRoutines(false);
             AdvanceEngineComponents();
             foreach (MonoBehaviour mb in Behaviours())
@@ -166,7 +156,6 @@ namespace UnityEngine
             s_gameObjects.Clear();
             s_scriptableObjects.Clear();
             s_routines.Clear();
-            s_timers.Clear();
             s_destroyQueue.Clear();
             QuitRequested = false;
             Time.Reset();
@@ -278,7 +267,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>SendMessage and Invoke: true when the target had the method.</summary>
+        /// <summary>SendMessage: true when the target had the method.</summary>
         internal static bool Invoke(object target, string name, object arg)
         {
             MethodInfo method = FindMethod(target.GetType(), name);
@@ -565,49 +554,6 @@ namespace UnityEngine
         }
 
         //
-        // Invoke timers
-        //
-        internal static void ScheduleInvoke(MonoBehaviour owner, string method, float delay, float repeat)
-        {
-            s_timers.Add(new Timer { owner = owner, method = method, at = Time.time + delay, repeat = repeat });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            s_timers.RemoveAll(t => t.owner == (object)owner && (method == null || t.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_timers.Any(t => t.owner == (object)owner && (method == null || t.method == method));
-        }
-
-        private static void RunTimers()
-        {
-            foreach (Timer t in s_timers.ToArray())
-            {
-                if (!Object.IsAlive(t.owner))
-                {
-                    s_timers.Remove(t);
-                    continue;
-                }
-                if (Time.time < t.at || !t.owner.isActiveAndEnabled)
-                {
-                    continue;
-                }
-                if (t.repeat > 0.0f)
-                {
-                    t.at += t.repeat;
-                }
-                else
-                {
-                    s_timers.Remove(t);
-                }
-                Invoke(t.owner, t.method, null);
-            }
-        }
-
-        //
         // Destruction
         //
         internal static void QueueDestroy(Object obj, float at)
@@ -694,7 +640,6 @@ namespace UnityEngine
             if (mb != null)
             {
                 StopCoroutines(mb, r => true);
-                CancelInvoke(mb, null);
                 if (mb.m_awoken)
                 {
                     CallMessage(mb, "OnDestroy");

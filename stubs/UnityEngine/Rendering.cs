@@ -54,11 +54,6 @@ namespace UnityEngine
             set { m_enabled = value; }
         }
 
-        public bool isVisible
-        {
-            get { return m_enabled && gameObject.activeInHierarchy; }
-        }
-
         [SerializeField]
         private Material[] m_Materials = new Material[0];
         [System.NonSerialized]
@@ -96,10 +91,6 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
 
         public Color color { get; set; } = Color.white;
-
-        public bool flipX { get; set; }
-
-        public bool flipY { get; set; }
 
         public override Bounds bounds
         {

@@ -100,11 +100,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static Object[] LoadAll(string path)
-        {
-            return LoadAll(path, typeof(Object));
-        }
-
         public static T[] LoadAll<T>(string path) where T : Object
         {
             return LoadAll(path, typeof(T)).OfType<T>().ToArray();
@@ -137,24 +132,6 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public static ResourceRequest LoadAsync(string path)
-        {
-            return LoadAsync(path, typeof(Object));
-        }
-
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object
-        {
-            return LoadAsync(path, typeof(T));
-        }
-
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            ResourceRequest request = new ResourceRequest();
-            request.asset = Load(path, type);
-            request.Complete();
-            return request;
-        }
-
         public static void UnloadAsset(Object assetToUnload)
         {
             foreach (string key in s_loaded.Where(p => p.Value == (object)assetToUnload).Select(p => p.Key).ToArray())
@@ -169,10 +146,5 @@ namespace UnityEngine
             op.Complete();
             return op;
         }
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
     }
 }

@@ -139,14 +139,6 @@ namespace UnityEngine
             }
         }
 
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_children.ToArray())
-            {
-                child.SetParent(null);
-            }
-        }
-
         public Transform Find(string n)
         {
             Transform t = this;
@@ -168,12 +160,6 @@ namespace UnityEngine
                 t = next;
             }
             return t;
-        }
-
-        [Obsolete("FindChild has been deprecated. Use Find instead")]
-        public Transform FindChild(string n)
-        {
-            return Find(n);
         }
 
         public bool IsChildOf(Transform p)
@@ -273,11 +259,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
         /// <summary>Setting it turns the object about z so its up axis points that way (the 2D case).</summary>
         public Vector3 up
         {
@@ -285,20 +266,10 @@ namespace UnityEngine
             set { rotation = Quaternion.Euler(0.0f, 0.0f, Mathf.Atan2(-value.x, value.y) * Mathf.Rad2Deg); }
         }
 
-        public Vector3 forward
-        {
-            get { return rotation * Vector3.forward; }
-        }
-
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 s = lossyScale;
             return position + rotation * new Vector3(p.x * s.x, p.y * s.y, p.z * s.z);
-        }
-
-        public Vector3 TransformPoint(float x, float y, float z)
-        {
-            return TransformPoint(new Vector3(x, y, z));
         }
 
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -308,86 +279,10 @@ namespace UnityEngine
             return new Vector3(Divide(local.x, s.x), Divide(local.y, s.y), Divide(local.z, s.z));
         }
 
-        public Vector3 InverseTransformPoint(float x, float y, float z)
-        {
-            return InverseTransformPoint(new Vector3(x, y, z));
-        }
-
-        public Vector3 TransformDirection(Vector3 d)
-        {
-            return rotation * d;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 d)
-        {
-            return Conjugate(rotation) * d;
-        }
-
         public Vector3 TransformVector(Vector3 v)
         {
             Vector3 s = lossyScale;
             return rotation * new Vector3(v.x * s.x, v.y * s.y, v.z * s.z);
-        }
-
-        public Vector3 InverseTransformVector(Vector3 v)
-        {
-            Vector3 s = lossyScale;
-            Vector3 local = Conjugate(rotation) * v;
-            return new Vector3(Divide(local.x, s.x), Divide(local.y, s.y), Divide(local.z, s.z));
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            Translate(translation, Space.Self);
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-        }
-
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z));
-        }
-
-        public void Rotate(Vector3 eulers)
-        {
-            Rotate(eulers, Space.Self);
-        }
-
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self)
-            {
-                m_localRotation = m_localRotation * q;
-            }
-            else
-            {
-                rotation = q * rotation;
-            }
-        }
-
-        public void Rotate(float x, float y, float z)
-        {
-            Rotate(new Vector3(x, y, z));
-        }
-
-        public void Rotate(Vector3 axis, float angle)
-        {
-            m_localRotation = m_localRotation * Quaternion.AngleAxis(angle, axis);
-        }
-
-        public void LookAt(Vector3 worldPosition)
-        {
-            Vector3 d = worldPosition - position;
-            rotation = Quaternion.Euler(0.0f, 0.0f, Mathf.Atan2(d.y, d.x) * Mathf.Rad2Deg);
-        }
-
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position);
         }
 
         private static float Divide(float a, float b)
@@ -401,12 +296,6 @@ namespace UnityEngine
         }
     }
 
-    public enum Space
-    {
-        World = 0,
-        Self = 1
-    }
-
     public sealed class RectTransform : Transform
     {
         public enum Axis
@@ -414,16 +303,6 @@ namespace UnityEngine
             Horizontal = 0,
             Vertical = 1
         }
-
-        public enum Edge
-        {
-            Left = 0,
-            Right = 1,
-            Top = 2,
-            Bottom = 3
-        }
-
-        public delegate void ReapplyDrivenProperties(RectTransform driven);
 
         private Vector2 m_anchorMin = new Vector2(0.5f, 0.5f);
         private Vector2 m_anchorMax = new Vector2(0.5f, 0.5f);
@@ -540,21 +419,6 @@ namespace UnityEngine
             m_sizeDelta = s;
         }
 
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            int axis = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
-            bool end = edge == Edge.Top || edge == Edge.Right;
-            Vector2 min = m_anchorMin, max = m_anchorMax, s = m_sizeDelta, p = m_anchoredPosition;
-            min[axis] = end ? 1.0f : 0.0f;
-            max[axis] = min[axis];
-            s[axis] = size;
-            p[axis] = end ? -inset - size * (1.0f - m_pivot[axis]) : inset + size * m_pivot[axis];
-            m_anchorMin = min;
-            m_anchorMax = max;
-            m_sizeDelta = s;
-            anchoredPosition = p;
-        }
-
         public void GetLocalCorners(Vector3[] fourCornersArray)
         {
             Rect r = rect;
@@ -571,10 +435,6 @@ namespace UnityEngine
             {
                 fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
             }
-        }
-
-        public void ForceUpdateRectTransforms()
-        {
         }
     }
 }

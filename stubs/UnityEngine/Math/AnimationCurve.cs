@@ -15,25 +15,6 @@ namespace UnityEngine
             m_keys = new Keyframe[0];
         }
 
-        public AnimationCurve(params Keyframe[] keys)
-        {
-            this.keys = keys;
-        }
-
-        /// <summary>A copy of the keys in time order; setting sorts a copy of the given keys.</summary>
-        public Keyframe[] keys
-        {
-            get { return (Keyframe[])m_keys.Clone(); }
-            set
-            {
-                // OrderBy is stable, so keys that share a time stay in the order given.
-                Keyframe[] sorted = value == null ? new Keyframe[0] : value.OrderBy(k => k.time).ToArray();
-                m_keys = sorted;
-            }
-        }
-
-        public int length { get { return m_keys.Length; } }
-
         /// <summary>
         /// The curve's value at a time. Before the first key and after the last the end value holds;
         /// between two keys the Hermite cubic through their values and tangents is used, and an

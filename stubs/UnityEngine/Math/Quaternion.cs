@@ -38,12 +38,6 @@ namespace UnityEngine
             return Euler(euler.x, euler.y, euler.z);
         }
 
-        public static Quaternion AngleAxis(float angle, Vector3 axis)
-        {
-            Vector3 n = axis.normalized;
-            return AboutAxis(angle, n.x, n.y, n.z);
-        }
-
         private static Quaternion AboutAxis(float degrees, float ax, float ay, float az)
         {
             double half = degrees * Math.PI / 360.0;
@@ -99,15 +93,6 @@ namespace UnityEngine
             if (d >= 360.0)
                 d -= 360.0;
             return (float)d;
-        }
-
-        /// <summary>The opposite rotation.</summary>
-        public static Quaternion Inverse(Quaternion q)
-        {
-            float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
-            if (n < 1e-12f)
-                return q;
-            return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
         }
 
         /// <summary>Composes rotations: rhs is applied first, then lhs.</summary>

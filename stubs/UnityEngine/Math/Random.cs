@@ -6,12 +6,6 @@ namespace UnityEngine
     {
         private static System.Random s_random = new System.Random();
 
-        /// <summary>Restarts the sequence from a seed, so runs can be repeated.</summary>
-        public static void InitState(int seed)
-        {
-            s_random = new System.Random(seed);
-        }
-
         /// <summary>A float from 0 to 1, both ends included.</summary>
         public static float value
         {
