@@ -29,29 +29,9 @@ namespace UnityEngine.SceneManagement
             get { return m_Handle; }
         }
 
-        public string name
-        {
-            get { return SceneManager.Data(m_Handle) != null ? SceneManager.Data(m_Handle).name : null; }
-        }
-
-        public string path
-        {
-            get { return name; }
-        }
-
         public bool isLoaded
         {
             get { return SceneManager.Data(m_Handle) != null && SceneManager.Data(m_Handle).isLoaded; }
-        }
-
-        public int buildIndex
-        {
-            get { return SceneManager.Data(m_Handle) != null ? SceneManager.Data(m_Handle).buildIndex : -1; }
-        }
-
-        public int rootCount
-        {
-            get { return GetRootGameObjects().Length; }
         }
 
         public bool IsValid()
@@ -63,16 +43,6 @@ namespace UnityEngine.SceneManagement
         {
             int h = m_Handle;
             return PlayerLoop.GameObjects.Where(g => g.transform.parent == null && g.m_sceneHandle == h).ToArray();
-        }
-
-        public static bool operator ==(Scene a, Scene b)
-        {
-            return a.m_Handle == b.m_Handle;
-        }
-
-        public static bool operator !=(Scene a, Scene b)
-        {
-            return a.m_Handle != b.m_Handle;
         }
 
         public override bool Equals(object other)
@@ -145,11 +115,6 @@ namespace UnityEngine.SceneManagement
             get { return s_loadingHandle != 0 ? s_loadingHandle : s_activeHandle; }
         }
 
-        public static int sceneCount
-        {
-            get { return s_scenes.Count(p => p.Key > 0 && p.Value.isLoaded); }
-        }
-
         public static Scene GetActiveScene()
         {
             return new Scene(s_activeHandle);
@@ -180,26 +145,6 @@ namespace UnityEngine.SceneManagement
                 }
             }
             return new Scene(0);
-        }
-
-        public static Scene GetSceneAt(int index)
-        {
-            return new Scene(s_scenes.Keys.Where(k => k > 0 && s_scenes[k].isLoaded).OrderBy(k => k).ElementAt(index));
-        }
-
-        public static void LoadScene(string sceneName)
-        {
-            LoadScene(sceneName, LoadSceneMode.Single);
-        }
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
-        {
-            Load(sceneName, mode);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            return LoadSceneAsync(sceneName, LoadSceneMode.Single);
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
@@ -297,14 +242,6 @@ namespace UnityEngine.SceneManagement
             }
             Unload(scene.handle);
             return true;
-        }
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            UnloadScene(sceneName);
-            AsyncOperation op = new AsyncOperation();
-            op.Complete();
-            return op;
         }
     }
 }

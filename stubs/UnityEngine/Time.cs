@@ -21,30 +21,7 @@ namespace UnityEngine
             get { return unscaledTime; }
         }
 
-        public static float timeSinceLevelLoad
-        {
-            get { return time; }
-        }
-
-        public static float smoothDeltaTime
-        {
-            get { return deltaTime; }
-        }
-
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-
-        public static float fixedTime
-        {
-            get { return time; }
-        }
-
         public static int frameCount { get; private set; }
-
-        public static float timeScale
-        {
-            get { return s_timeScale; }
-            set { s_timeScale = value; }
-        }
 
         internal static void Advance()
         {

@@ -27,14 +27,6 @@ namespace UnityEngine
         {
         }
 
-        public WWW(string url, byte[] postData) : this(url, postData, null)
-        {
-        }
-
-        public WWW(string url, WWWForm form) : this(url, form.data, form.headers)
-        {
-        }
-
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
@@ -114,16 +106,6 @@ namespace UnityEngine
             get { return isDone ? 1.0f : 0.0f; }
         }
 
-        public float uploadProgress
-        {
-            get { return isDone ? 1.0f : 0.0f; }
-        }
-
-        public int bytesDownloaded
-        {
-            get { return isDone ? m_bytes.Length : 0; }
-        }
-
         public string error
         {
             get { return isDone ? m_error : null; }
@@ -178,16 +160,6 @@ namespace UnityEngine
             return Uri.EscapeDataString(s).Replace("%20", "+");
         }
 
-        public static string UnEscapeURL(string s)
-        {
-            return Uri.UnescapeDataString(s.Replace("+", " "));
-        }
-
-        public static WWW LoadFromCacheOrDownload(string url, int version)
-        {
-            return new WWW(url);
-        }
-
         public static WWW LoadFromCacheOrDownload(string url, Hash128 hash)
         {
             return new WWW(url);
@@ -208,24 +180,9 @@ namespace UnityEngine
             m_fields.Add(new KeyValuePair<string, string>(fieldName, value));
         }
 
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString());
-        }
-
         public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
         {
             AddField(fieldName, Convert.ToBase64String(contents));
-        }
-
-        public Dictionary<string, string> headers
-        {
-            get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
-        }
-
-        public byte[] data
-        {
-            get { return Encoding.UTF8.GetBytes(string.Join("&", m_fields.Select(f => WWW.EscapeURL(f.Key) + "=" + WWW.EscapeURL(f.Value)))); }
         }
     }
 
@@ -236,11 +193,6 @@ namespace UnityEngine
         private Hash128(string value)
         {
             m_value = value;
-        }
-
-        public bool isValid
-        {
-            get { return !string.IsNullOrEmpty(m_value) && m_value.Any(c => c != '0'); }
         }
 
         public static Hash128 Parse(string hashString)
@@ -281,16 +233,6 @@ namespace UnityEngine
         {
             return false;
         }
-
-        public static bool IsVersionCached(string url, int version)
-        {
-            return false;
-        }
-
-        public static bool ClearCache()
-        {
-            return true;
-        }
     }
 
     public sealed class AssetBundle : Object
@@ -303,11 +245,6 @@ namespace UnityEngine
             m_bytes = bytes;
         }
 
-        public Object LoadAsset(string name)
-        {
-            return null;
-        }
-
         public T LoadAsset<T>(string name) where T : Object
         {
             return null;
@@ -316,16 +253,6 @@ namespace UnityEngine
         public T[] LoadAssetWithSubAssets<T>(string name) where T : Object
         {
             return new T[0];
-        }
-
-        public Object[] LoadAllAssets()
-        {
-            return new Object[0];
-        }
-
-        public string[] GetAllAssetNames()
-        {
-            return new string[0];
         }
 
         public void Unload(bool unloadAllLoadedObjects)

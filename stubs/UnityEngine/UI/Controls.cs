@@ -373,12 +373,6 @@ namespace UnityEngine.UI
             set { m_OnEndEdit = value; }
         }
 
-        public OnChangeEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
-
         public string text
         {
             get { return m_Text; }

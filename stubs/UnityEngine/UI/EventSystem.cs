@@ -14,11 +14,6 @@ namespace UnityEngine.EventSystems
 
         public static EventSystem current { get; set; }
 
-        public GameObject currentSelectedGameObject
-        {
-            get { return m_Selected; }
-        }
-
         /// <summary>How far, in pixels, a pointer moves before it counts as a drag.</summary>
         public int pixelDragThreshold
         {

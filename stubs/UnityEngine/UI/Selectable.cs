@@ -19,18 +19,9 @@ namespace UnityEngine.UI
 
     public class Selectable : UIBehaviour
     {
-        public enum Transition
-        {
-            None = 0,
-            ColorTint = 1,
-            SpriteSwap = 2,
-            Animation = 3
-        }
-
         [SerializeField] private bool m_Interactable = true;
         [SerializeField] private Graphic m_TargetGraphic;
         [SerializeField] private SpriteState m_SpriteState;
-        [SerializeField] private Transition m_Transition = Transition.ColorTint;
 
         public bool interactable
         {
@@ -54,12 +45,6 @@ namespace UnityEngine.UI
         {
             get { return m_SpriteState; }
             set { m_SpriteState = value; }
-        }
-
-        public Transition transition
-        {
-            get { return m_Transition; }
-            set { m_Transition = value; }
         }
 
         public virtual bool IsInteractable()

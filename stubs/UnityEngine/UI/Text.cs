@@ -33,18 +33,10 @@ namespace UnityEngine
         Overflow = 1
     }
 
-    public enum VerticalWrapMode
-    {
-        Truncate = 0,
-        Overflow = 1
-    }
-
     public struct TextGenerationSettings
     {
         public Font font;
         public int fontSize;
-        public float scaleFactor;
-        public VerticalWrapMode verticalOverflow;
         public float lineSpacing;
         public bool richText;
         public HorizontalWrapMode horizontalOverflow;
