@@ -10,15 +10,6 @@ namespace UnityEngine
     {
         private readonly byte[] m_bytes;
 
-        public TextAsset() : this("")
-        {
-        }
-
-        public TextAsset(string text)
-        {
-            m_bytes = Encoding.UTF8.GetBytes(text ?? "");
-        }
-
         internal TextAsset(string name, byte[] bytes)
         {
             this.name = name;
@@ -68,11 +59,8 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
-            this.format = format;
             m_pixels = new Color[Math.Max(0, width * height)];
         }
-
-        public TextureFormat format { get; private set; }
 
         /// <summary>Keeps the encoded bytes; a PNG's size is read from its header.</summary>
         public bool LoadImage(byte[] data)

@@ -38,10 +38,6 @@ namespace UnityEngine
     {
         public readonly float height;
 
-        public SpaceAttribute() : this(8.0f)
-        {
-        }
-
         public SpaceAttribute(float height)
         {
             this.height = height;

@@ -16,10 +16,6 @@ namespace UnityEngine
         private bool m_constructing;
         internal int m_sceneHandle;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, false, false)
         {
         }

@@ -124,7 +124,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         internal Collider2D m_Collider;
-        internal Vector2 m_Point;
         internal float m_Distance;
 
         public Collider2D collider
@@ -194,7 +193,6 @@ namespace UnityEngine
                 {
                     best.m_Collider = col;
                     best.m_Distance = t;
-                    best.m_Point = origin + dir * t;
                 }
             }
             if (best.m_Collider == null)

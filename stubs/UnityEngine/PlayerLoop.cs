@@ -412,7 +412,6 @@ namespace UnityEngine
             Routine r = new Routine();
             r.handle = new Coroutine();
             r.handle.m_owner = owner;
-            r.handle.m_root = routine;
             r.stack.Push(routine);
             s_routines.Add(r);
             Step(r);

@@ -62,7 +62,6 @@ namespace UnityEngine.SceneManagement
         {
             public string name;
             public bool isLoaded;
-            public int buildIndex;
         }
 
         internal const int DontDestroyOnLoadHandle = -1;
@@ -97,8 +96,8 @@ namespace UnityEngine.SceneManagement
         {
             s_scenes.Clear();
             s_pending.Clear();
-            s_scenes[BootHandle] = new SceneData { name = "Boot", isLoaded = true, buildIndex = 0 };
-            s_scenes[DontDestroyOnLoadHandle] = new SceneData { name = "DontDestroyOnLoad", isLoaded = true, buildIndex = -1 };
+            s_scenes[BootHandle] = new SceneData { name = "Boot", isLoaded = true };
+            s_scenes[DontDestroyOnLoadHandle] = new SceneData { name = "DontDestroyOnLoad", isLoaded = true };
             s_nextHandle = BootHandle + 1;
             s_activeHandle = BootHandle;
             s_loadingHandle = 0;
@@ -184,7 +183,7 @@ namespace UnityEngine.SceneManagement
                 }
             }
             int newHandle = s_nextHandle++;
-            s_scenes[newHandle] = new SceneData { name = sceneName, isLoaded = false, buildIndex = newHandle };
+            s_scenes[newHandle] = new SceneData { name = sceneName, isLoaded = false };
             Action build;
             int previous = s_loadingHandle;
             s_loadingHandle = newHandle;
