@@ -513,7 +513,7 @@ namespace UnityEngine
                     r.stack.Push(nested);
                     continue;
                 }
-                // Anything else (WaitForFixedUpdate, a number, ...) waits one frame.
+                // Anything else (a number, ...) waits one frame.
                 return;
             }
         }
