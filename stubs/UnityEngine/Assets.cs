@@ -10,15 +10,6 @@ namespace UnityEngine
     {
         private readonly byte[] m_bytes;
 
-        public TextAsset() : this("")
-        {
-        }
-
-        public TextAsset(string text)
-        {
-            m_bytes = Encoding.UTF8.GetBytes(text ?? "");
-        }
-
         internal TextAsset(string name, byte[] bytes)
         {
             this.name = name;
@@ -32,11 +23,6 @@ namespace UnityEngine
                 int start = m_bytes.Length >= 3 && m_bytes[0] == 0xEF && m_bytes[1] == 0xBB && m_bytes[2] == 0xBF ? 3 : 0;
                 return Encoding.UTF8.GetString(m_bytes, start, m_bytes.Length - start);
             }
-        }
-
-        public byte[] bytes
-        {
-            get { return m_bytes; }
         }
 
         public override string ToString()
@@ -53,28 +39,11 @@ namespace UnityEngine
         ARGB32 = 5
     }
 
-    public enum FilterMode
-    {
-        Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat = 0,
-        Clamp = 1
-    }
-
     public class Texture : Object
     {
         public virtual int width { get; set; }
 
         public virtual int height { get; set; }
-
-        public FilterMode filterMode { get; set; }
-
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     public sealed class Texture2D : Texture
@@ -90,15 +59,7 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
-            this.format = format;
             m_pixels = new Color[Math.Max(0, width * height)];
-        }
-
-        public TextureFormat format { get; private set; }
-
-        public static Texture2D whiteTexture
-        {
-            get { return new Texture2D(4, 4); }
         }
 
         /// <summary>Keeps the encoded bytes; a PNG's size is read from its header.</summary>
@@ -123,22 +84,8 @@ namespace UnityEngine
             return m_encoded ?? new byte[0];
         }
 
-        public byte[] EncodeToJPG()
-        {
-            return EncodeToPNG();
-        }
-
         public void Apply()
         {
-        }
-
-        public void Apply(bool updateMipmaps)
-        {
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            return m_pixels[y * width + x];
         }
 
         public void SetPixel(int x, int y, Color color)
@@ -146,26 +93,8 @@ namespace UnityEngine
             m_pixels[y * width + x] = color;
         }
 
-        public Color[] GetPixels()
-        {
-            return (Color[])m_pixels.Clone();
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            m_pixels = (Color[])colors.Clone();
-        }
-
         public void ReadPixels(Rect source, int destX, int destY)
         {
-        }
-
-        public bool Resize(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-            m_pixels = new Color[width * height];
-            return true;
         }
     }
 
@@ -178,11 +107,6 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
 
         public Rect rect { get; private set; }
-
-        public Rect textureRect
-        {
-            get { return rect; }
-        }
 
         public Vector2 pivot { get; private set; }
 
@@ -227,11 +151,5 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public float length { get; internal set; }
-
-        public int samples { get; internal set; }
-
-        public int frequency { get; internal set; }
-
-        public int channels { get; internal set; }
     }
 }

@@ -50,12 +50,6 @@ namespace UnityEngine
             set { m_IsTrigger = value; }
         }
 
-        public Vector2 offset
-        {
-            get { return m_Offset; }
-            set { m_Offset = value; }
-        }
-
         /// <summary>The shape's corners in the collider's own space, before the offset.</summary>
         internal abstract Vector2[] LocalPath();
 
@@ -130,7 +124,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         internal Collider2D m_Collider;
-        internal Vector2 m_Point;
         internal float m_Distance;
 
         public Collider2D collider
@@ -141,16 +134,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return m_Collider != null ? m_Collider.transform : null; }
-        }
-
-        public Vector2 point
-        {
-            get { return m_Point; }
-        }
-
-        public float distance
-        {
-            get { return m_Distance; }
         }
 
         public static implicit operator bool(RaycastHit2D hit)
@@ -185,11 +168,6 @@ namespace UnityEngine
             return found;
         }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
-        {
-            return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
-        }
-
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
         {
             return Raycast(origin, direction, distance, DefaultRaycastLayers);
@@ -215,7 +193,6 @@ namespace UnityEngine
                 {
                     best.m_Collider = col;
                     best.m_Distance = t;
-                    best.m_Point = origin + dir * t;
                 }
             }
             if (best.m_Collider == null)

@@ -29,29 +29,9 @@ namespace UnityEngine.SceneManagement
             get { return m_Handle; }
         }
 
-        public string name
-        {
-            get { return SceneManager.Data(m_Handle) != null ? SceneManager.Data(m_Handle).name : null; }
-        }
-
-        public string path
-        {
-            get { return name; }
-        }
-
         public bool isLoaded
         {
             get { return SceneManager.Data(m_Handle) != null && SceneManager.Data(m_Handle).isLoaded; }
-        }
-
-        public int buildIndex
-        {
-            get { return SceneManager.Data(m_Handle) != null ? SceneManager.Data(m_Handle).buildIndex : -1; }
-        }
-
-        public int rootCount
-        {
-            get { return GetRootGameObjects().Length; }
         }
 
         public bool IsValid()
@@ -63,16 +43,6 @@ namespace UnityEngine.SceneManagement
         {
             int h = m_Handle;
             return PlayerLoop.GameObjects.Where(g => g.transform.parent == null && g.m_sceneHandle == h).ToArray();
-        }
-
-        public static bool operator ==(Scene a, Scene b)
-        {
-            return a.m_Handle == b.m_Handle;
-        }
-
-        public static bool operator !=(Scene a, Scene b)
-        {
-            return a.m_Handle != b.m_Handle;
         }
 
         public override bool Equals(object other)
@@ -92,7 +62,6 @@ namespace UnityEngine.SceneManagement
         {
             public string name;
             public bool isLoaded;
-            public int buildIndex;
         }
 
         internal const int DontDestroyOnLoadHandle = -1;
@@ -127,8 +96,8 @@ namespace UnityEngine.SceneManagement
         {
             s_scenes.Clear();
             s_pending.Clear();
-            s_scenes[BootHandle] = new SceneData { name = "Boot", isLoaded = true, buildIndex = 0 };
-            s_scenes[DontDestroyOnLoadHandle] = new SceneData { name = "DontDestroyOnLoad", isLoaded = true, buildIndex = -1 };
+            s_scenes[BootHandle] = new SceneData { name = "Boot", isLoaded = true };
+            s_scenes[DontDestroyOnLoadHandle] = new SceneData { name = "DontDestroyOnLoad", isLoaded = true };
             s_nextHandle = BootHandle + 1;
             s_activeHandle = BootHandle;
             s_loadingHandle = 0;
@@ -143,11 +112,6 @@ namespace UnityEngine.SceneManagement
         internal static int CreationSceneHandle
         {
             get { return s_loadingHandle != 0 ? s_loadingHandle : s_activeHandle; }
-        }
-
-        public static int sceneCount
-        {
-            get { return s_scenes.Count(p => p.Key > 0 && p.Value.isLoaded); }
         }
 
         public static Scene GetActiveScene()
@@ -180,26 +144,6 @@ namespace UnityEngine.SceneManagement
                 }
             }
             return new Scene(0);
-        }
-
-        public static Scene GetSceneAt(int index)
-        {
-            return new Scene(s_scenes.Keys.Where(k => k > 0 && s_scenes[k].isLoaded).OrderBy(k => k).ElementAt(index));
-        }
-
-        public static void LoadScene(string sceneName)
-        {
-            LoadScene(sceneName, LoadSceneMode.Single);
-        }
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
-        {
-            Load(sceneName, mode);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            return LoadSceneAsync(sceneName, LoadSceneMode.Single);
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
@@ -239,7 +183,7 @@ namespace UnityEngine.SceneManagement
                 }
             }
             int newHandle = s_nextHandle++;
-            s_scenes[newHandle] = new SceneData { name = sceneName, isLoaded = false, buildIndex = newHandle };
+            s_scenes[newHandle] = new SceneData { name = sceneName, isLoaded = false };
             Action build;
             int previous = s_loadingHandle;
             s_loadingHandle = newHandle;
@@ -297,14 +241,6 @@ namespace UnityEngine.SceneManagement
             }
             Unload(scene.handle);
             return true;
-        }
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            UnloadScene(sceneName);
-            AsyncOperation op = new AsyncOperation();
-            op.Complete();
-            return op;
         }
     }
 }
