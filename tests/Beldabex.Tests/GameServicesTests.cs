@@ -1,0 +1,237 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Alvotia;
+using Alvotia.Ads;
+using Alvotia.Social;
+using Jalnodor.Libraries.Magic;
+using Jalnodor.Libraries.Magic.LormeVelAdAPI;
+using Nucleus.Hive;
+using SimpleJSON;
+using UnityEngine;
+using Xunit;
+
+namespace Beldabex.Tests
+{
+    /// <summary>
+    /// Social sign-in and ads, which stand on services not rebuilt here: the Facebook SDK
+    /// stand-in has nobody logged in and answers a login "cancelled", and the Android calls of
+    /// the native ad SDK answer nothing, so no ad is ever ready.
+    /// </summary>
+    public class GameServicesTests : EngineTest
+    {
+        [Fact]
+        public void AnAutomaticFacebookLogInThatTheSdkCancelsReportsACancelAndLeavesThePlayerLoggedOut()
+        {
+            GameObject blocker = new GameObject("InputBlocker");
+            GameObject go = new GameObject("SocialManager");
+            go.SetActive(false);
+            Host.Serialized.Set(go.AddComponent<BeldabexSocialManager>(), "m_inputBlocker", blocker);
+            go.SetActive(true);
+            BeldabexSocialManager social = SocialManager.GetInstance<BeldabexSocialManager>();
+            var results = new List<ISocialRequestResult>();
+            bool cancelled = false;
+            social.OnLogInCancelled += () => cancelled = true;
+            social.OnLogIn += () => Assert.Fail("logged in");
+
+            // As SplashScene's automatic sign-in: server data wins, no consent dialog.
+            social.LogIn(results.Add, true, true);
+            PlayerLoop.RunFrames(2);
+
+            Assert.True(social.IsInitialized);
+            ISocialRequestResult result = Assert.Single(results);
+            Assert.False(result.Success);
+            // An empty error tells a cancel from a failure; SplashScene then shows no error dialog.
+            Assert.Equal(string.Empty, result.Error);
+            Assert.True(cancelled);
+            Assert.False(social.IsLoggedIn);
+            Assert.False(social.IsLoggingIn);
+            Assert.False(social.IsLoggedIntoV5);
+            Assert.Null(social.Me);
+            Assert.Equal(string.Empty, social.UserId);
+            Assert.False(blocker.activeSelf);
+        }
+
+        private const string AdSettings =
+            "\"lormeveladapi\":{\"placements\":{\"main_menu\":{\"control\":{\"enabled\":true}},\"rewarded_video\":{\"control\":{\"enabled\":true}}}}";
+
+        /// <summary>
+        /// The ads as the game starts them: the LormeVelAdAPI startup node run by the HiveManager
+        /// once the manifest is there, then the AdManager beside the LormeVel strategy it picks.
+        /// </summary>
+        private static AdManager StartAds()
+        {
+            typeof(LormeVelAdAPI).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            LormeVelAdAPINode node = ScriptableObject.CreateInstance<LormeVelAdAPINode>();
+            Host.Serialized.Set(node, "m_LormeVelAdAPI", new LormeVelAdAPI());
+            GameObject hiveObject = new GameObject("Hive");
+            hiveObject.SetActive(false);
+            HiveManager hive = Host.Serialized.Set(hiveObject.AddComponent<HiveManager>(), "m_drones", new List<HiveDrone> { node });
+            hiveObject.SetActive(true);
+            Assert.True(PlayerLoop.RunUntil(() => hive.queueComplete, 60));
+
+            GameObject ads = new GameObject("AdManager");
+            ads.SetActive(false);
+            ads.AddComponent<LormeVelServiceStrategy>();
+            AdManager manager = ads.AddComponent<AdManager>();
+            ads.SetActive(true);
+            PlayerLoop.RunFrame();
+            return manager;
+        }
+
+        [Fact]
+        public void ARewardedAdAskedForOnAndroidWithNoAdReadyPlaysNothingAndGrantsNoTime()
+        {
+            string platform = Environment.GetEnvironmentVariable("UNITY_PLATFORM");
+            Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
+            try
+            {
+                BeldabexResources.AdCatalog.Clear();
+                GameManifest.Load("{" + GameManifest.Economy + "," + AdSettings + "," +
+                    "\"arrangement_ctlg\":[{\"ID\":\"vase\",\"Tag\":\"arng\",\"PrepTime\":30,\"RewardMultiplier\":2,\"Capacities\":[3,3]}]," +
+                    "\"ad_ctlg\":[{\"ID\":\"vase\",\"thresholds\":[{\"target\":1,\"data\":{\"ad_time_value\":0.5}}]}]}");
+                AdManager ads = StartAds();
+
+                GameObject players = new GameObject("PlayerManager");
+                players.AddComponent<PlayerManager>();
+                GameObject go = new GameObject("Player");
+                go.SetActive(false);
+                ExperienceComponent xp = go.AddComponent<ExperienceComponent>();
+                go.AddComponent<AdTrackerComponent>();
+                Player player = go.AddComponent<Player>();
+                go.SetActive(true);
+                xp.LoadFromJsonNode(JSON.Parse("{\"xp\":\"10\",\"data\":{\"lvl\":\"3\",\"trgt\":\"90\"},\"next_data\":{\"lvl\":\"4\",\"trgt\":\"135\"}}"));
+                PlayerManager.Instance.CurrentPlayer = player;
+                ArrangementAdCtrl ctrl = new GameObject("ArrangementAds").AddComponent<ArrangementAdCtrl>();
+                ArrangementData arrangement = new ArrangementFactory().Create(BeldabexResources.ArrangementTypeCatalog["vase"], 0, "plain");
+                arrangement.prepTime = 30;
+                int events = 0;
+                ads.RewardedVideoAdRewardEvent += () => ++events;
+                ads.RewardedVideoAdFailedToPlayEvent += () => ++events;
+                ads.RewardedVideoAdDismissedEvent += () => ++events;
+
+                // The speed-up button of a display stand asks for the ad.
+                ctrl.ViewAd(arrangement);
+                PlayerLoop.RunFrames(2);
+
+                Assert.IsType<LormeVelServiceStrategy>(ads.ServiceStrat);
+                // On Android the ad API started its native side and hears back through the bridge.
+                Assert.NotNull(GameObject.Find("LormeVelAdAPIObjCBridge"));
+                Assert.Same(ads, LormeVelAdAPI.listener);
+                Assert.False(ads.RewardedVideoAdsDisabled);
+                Assert.False(ads.IsRewardedVideoAdAvailable());
+                Assert.False(ads.IsInterstitialAdAvailable());
+                Assert.False(ads.PlayRewardedVideoAd());
+                Assert.False(ads.PlayInterstitialAd());
+                // Nothing is left playing, so the next request is not blocked.
+                Assert.False(ads.IsPlaying);
+                Assert.Equal(0, events);
+                Assert.Equal(30, arrangement.prepTime);
+                Assert.Equal(0, player.AdTracker.GetViewCount("arrangements", arrangement.id));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("UNITY_PLATFORM", platform);
+            }
+        }
+        [Fact]
+        public void TheManifestSwitchesEachAdKindByItsPlacementAndAFailedCheckSwitchesBothOff()
+        {
+            GameManifest.Load("{" + GameManifest.Economy + "," +
+                "\"lormeveladapi\":{\"placements\":{\"main_menu\":{\"control\":{\"enabled\":true}},\"rewarded_video\":{\"control\":{\"interval\":3}}}}}");
+            AdManager ads = StartAds();
+            GameObject errorDialog = new GameObject("ErrorDialog");
+            errorDialog.SetActive(false);
+            ads.errorDialog = errorDialog;
+            // The manifest server is not here: a check ends as Manifest reports it to its listeners.
+            MethodInfo checkCompleted = typeof(Manifest).GetMethod("NotifyListenersCheckCompleted", BindingFlags.NonPublic | BindingFlags.Instance);
+
+            // Both kinds are on until a check completes.
+            Assert.False(ads.InterstitialAdsDisabled);
+            Assert.False(ads.RewardedVideoAdsDisabled);
+
+            checkCompleted.Invoke(Manifest.Instance, new object[] { false, "", false });
+            Assert.False(ads.InterstitialAdsDisabled);
+            // A placement without an "enabled" switch is off.
+            Assert.True(ads.RewardedVideoAdsDisabled);
+            Assert.False(ads.PlayRewardedVideoAd());
+            Assert.False(errorDialog.activeSelf);
+
+            checkCompleted.Invoke(Manifest.Instance, new object[] { true, "offline", false });
+            Assert.True(ads.InterstitialAdsDisabled);
+            Assert.True(ads.RewardedVideoAdsDisabled);
+            Assert.True(errorDialog.activeSelf);
+        }
+
+        [Fact]
+        public void AdViewsClearByAgeAndByTheSourcesToKeepAndPruneWhatEmpties()
+        {
+            AdViewTracker tracker = new AdViewTracker();
+            DateTime noon = new DateTime(2020, 5, 1, 12, 0, 0);
+            tracker.AddView("arrangements", "a1", noon.AddMinutes(-10));
+            tracker.AddView("arrangements", "a1", noon);
+            tracker.AddView("arrangements", "a1", noon.AddMinutes(5));
+            tracker.AddView("arrangements", "a2", noon.AddMinutes(-1));
+            tracker.AddView("arrangements", "a3", noon);
+            tracker.AddView("default_decor_item", "d1", noon);
+
+            // Views at or before the time go, later ones stay.
+            tracker.ClearViews("arrangements", "a1", noon);
+            Assert.Equal(new[] { noon.AddMinutes(5) }, tracker.GetViewTimes("arrangements", "a1"));
+            // A source left empty is dropped.
+            tracker.ClearViews("arrangements", "a2", noon);
+            Assert.Equal(new[] { "a1", "a3" }, Keys(tracker.GetSourceIdEnumerator("arrangements")));
+            Assert.Empty(tracker.GetViewTimes("arrangements", "a2"));
+
+            // As Player.Load keeps the views of the arrangements still in the shop.
+            tracker.ClearViews("arrangements", new List<string> { "a3" });
+            Assert.Equal(new[] { "a3" }, Keys(tracker.GetSourceIdEnumerator("arrangements")));
+            Assert.Equal(1, tracker.GetViewCount("default_decor_item", "d1"));
+            tracker.ClearViews("arrangements", "a3", noon);
+            Assert.Equal(new[] { "default_decor_item" }, Keys(tracker.GetGroupIdEnumerator()));
+            Assert.Null(tracker.GetSourceIdEnumerator("arrangements"));
+        }
+
+        private static List<string> Keys(IEnumerator<string> keys)
+        {
+            var list = new List<string>();
+            while (keys.MoveNext())
+            {
+                list.Add(keys.Current);
+            }
+            list.Sort(StringComparer.Ordinal);
+            return list;
+        }
+
+        private static AdTrackerComponent NewAdTracker()
+        {
+            GameObject go = new GameObject("Player");
+            go.SetActive(false);
+            AdTrackerComponent component = Host.Serialized.Set(go.AddComponent<AdTrackerComponent>(), "m_serializationKey", "ads");
+            go.SetActive(true);
+            return component;
+        }
+
+        [Fact]
+        public void SavedAdViewsLoadBackWithTheirTimesAndAnUnreadableTimeCountsAsAViewNow()
+        {
+            AdTrackerComponent saved = NewAdTracker();
+            DateTime first = new DateTime(2020, 5, 1, 12, 0, 7);
+            saved.adViewTracker.AddView("arrangements", "a1", first);
+            saved.adViewTracker.AddView("arrangements", "a1", first.AddHours(1));
+            saved.adViewTracker.AddView("default_decor_item", "d1", first);
+
+            AdTrackerComponent loaded = NewAdTracker();
+            Assert.True(loaded.LoadFromJsonString(saved.SerializeToJsonString()));
+
+            Assert.Equal(new[] { first, first.AddHours(1) }, loaded.adViewTracker.GetViewTimes("arrangements", "a1"));
+            Assert.Equal(new[] { first }, loaded.adViewTracker.GetViewTimes("default_decor_item", "d1"));
+
+            DateTime before = Alvotia.RestfulService.ServiceSession.ServerNow.AddSeconds(-1);
+            AdTrackerComponent damaged = NewAdTracker();
+            Assert.True(damaged.LoadFromJsonString("{\"arrangements\":{\"a1\":[\"not a time\"]}}"));
+            DateTime view = Assert.Single(damaged.adViewTracker.GetViewTimes("arrangements", "a1"));
+            Assert.InRange(view, before, Alvotia.RestfulService.ServiceSession.ServerNow);
+        }
+    }
+}
