@@ -96,17 +96,8 @@ namespace SimpleJSON
         {
             get
             {
-                int i;
-                if (int.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out i))
-                {
-                    return i;
-                }
-                double d;
-                if (TryDouble(Value, out d) && d >= int.MinValue && d <= int.MaxValue)
-                {
-                    return (int)d;
-                }
-                return 0;
+                long l = AsLong;
+                return l >= int.MinValue && l <= int.MaxValue ? (int)l : 0;
             }
             set { Value = value.ToString(CultureInfo.InvariantCulture); }
         }
