@@ -88,7 +88,8 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                Component copy = clone.AddComponentRaw(c.GetType());
+                // The original's required components are copied with it, so none is added twice.
+                Component copy = clone.AddComponentRaw(c.GetType(), false);
                 Behaviour b = c as Behaviour;
                 if (b != null)
                 {
@@ -124,6 +125,17 @@ namespace UnityEngine
                     {
                         yield return f;
                     }
+                }
+            }
+        }
+
+        private static IEnumerable<FieldInfo> AllFields(Type type)
+        {
+            for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    yield return f;
                 }
             }
         }
@@ -208,7 +220,8 @@ namespace UnityEngine
                         instance = ctor.Invoke(null);
                     }
                 }
-                foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                // A base class's private fields (a UnityEvent's persistent calls) are serialized too.
+                foreach (FieldInfo f in AllFields(type))
                 {
                     if (f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType))
                     {

@@ -1,7 +1,12 @@
 // Stand-in for Unity's UnityEngine.Events (UnityAction and UnityEvent), written for this
-// project's build: an event keeps its listeners and Invoke calls each of them in order.
+// project's build: an event keeps its listeners and Invoke calls each of them in order, after
+// the persistent calls a prefab or scene sets up (a target object's method by name, with a fixed
+// argument or the event's own).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -10,10 +15,56 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     [Serializable]
+    public class PersistentCall
+    {
+        [SerializeField] private Object m_Target;
+        [SerializeField] private string m_MethodName;
+        [SerializeField] private string m_Argument;
+
+        internal void Invoke(object[] eventArgs)
+        {
+            if (!Object.IsAlive(m_Target))
+            {
+                return;
+            }
+            MethodInfo method = m_Target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                .FirstOrDefault(m => m.Name == m_MethodName && m.GetParameters().Length <= 1);
+            if (method == null)
+            {
+                Debug.LogError("Persistent call: " + m_Target.GetType().Name + " has no method " + m_MethodName);
+                return;
+            }
+            ParameterInfo[] parameters = method.GetParameters();
+            object[] args = parameters.Length == 0 ? new object[0]
+                : m_Argument != null ? new[] { Convert.ChangeType(m_Argument, parameters[0].ParameterType, CultureInfo.InvariantCulture) }
+                : eventArgs;
+            try
+            {
+                method.Invoke(m_Target, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
+        }
+    }
+
+    [Serializable]
     public abstract class UnityEventBase
     {
         [NonSerialized]
         private readonly List<Delegate> m_listeners = new List<Delegate>();
+
+        [SerializeField]
+        private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
+        protected void InvokePersistent(params object[] eventArgs)
+        {
+            foreach (PersistentCall call in m_PersistentCalls.ToArray())
+            {
+                call.Invoke(eventArgs);
+            }
+        }
 
         protected void AddDelegate(Delegate d)
         {
@@ -54,6 +105,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistent();
             foreach (Delegate d in Listeners)
             {
                 ((UnityAction)d)();
@@ -76,6 +128,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistent(arg0);
             foreach (Delegate d in Listeners)
             {
                 ((UnityAction<T0>)d)(arg0);

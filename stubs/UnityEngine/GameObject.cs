@@ -127,7 +127,32 @@ namespace UnityEngine
         //
         // Components
         //
-        internal Component AddComponentRaw(Type type)
+        /// <summary>
+        /// Unity's serializer never leaves a serialized array, list or serializable class (a
+        /// UnityEvent, say) null on a component it makes: they start empty.
+        /// </summary>
+        private static void FillSerializedDefaults(Component c)
+        {
+            foreach (FieldInfo f in Cloner.SerializedFields(c.GetType()))
+            {
+                Type t = f.FieldType;
+                if (f.GetValue(c) != null || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.IsAbstract || t.IsInterface)
+                {
+                    continue;
+                }
+                if (t.IsArray)
+                {
+                    f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+                }
+                else if ((t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+                    || (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && t.GetConstructor(Type.EmptyTypes) != null && !(t.Namespace ?? "").StartsWith("System")))
+                {
+                    f.SetValue(c, Activator.CreateInstance(t));
+                }
+            }
+        }
+
+        internal Component AddComponentRaw(Type type, bool addRequired = true)
         {
             if (type == typeof(RectTransform))
             {
@@ -148,7 +173,8 @@ namespace UnityEngine
             }
             c.Attach(this);
             m_components.Add(c);
-            foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
+            FillSerializedDefaults(c);
+            foreach (RequireComponent require in addRequired ? type.GetCustomAttributes(typeof(RequireComponent), true) : new object[0])
             {
                 foreach (Type needed in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
                 {

@@ -1,9 +1,11 @@
 // Stand-in for Unity's Input, written for this project's build. There is no device: the host
-// (or a test) queues key presses and pointer taps, and each frame of the player loop
-// takes the next queued step, so GetKeyDown, GetMouseButton*, mousePosition and the touches read
-// as they would on a device for that frame.
+// (or a test) queues key presses, pointer taps and clicks on a UI object by its path, and each
+// frame of the player loop takes the next queued step, so GetKeyDown, GetMouseButton*,
+// mousePosition and the touches read as they would on a device for that frame; a click reaches
+// the object's pointer handlers as the event system sends a tap on it.
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
@@ -63,6 +65,7 @@ namespace UnityEngine
             public KeyCode[] keysHeld = new KeyCode[0];
             public Vector2? pointer;
             public TouchPhase phase;
+            public string clickPath;
         }
 
         private static readonly Queue<Step> s_queue = new Queue<Step>();
@@ -90,13 +93,62 @@ namespace UnityEngine
             s_queue.Enqueue(new Step { pointer = position, phase = TouchPhase.Ended });
         }
 
+        /// <summary>
+        /// A click on the active object at this path (for example "SplashScene/LoginPanel/GuestButton");
+        /// the inputs after it wait until that object is on the screen, as a player waits for a button.
+        /// </summary>
+        public static void QueueClick(string path)
+        {
+            s_queue.Enqueue(new Step { clickPath = path });
+        }
+
+        /// <summary>Frames with no input.</summary>
+        public static void QueueWait(int frames)
+        {
+            for (int i = 0; i < frames; ++i)
+            {
+                s_queue.Enqueue(new Step());
+            }
+        }
+
+        private static void Click(string path)
+        {
+            GameObject target = GameObject.Find(path);
+            Debug.Log("Input: click " + path);
+            PointerEventData data = new PointerEventData(EventSystem.current);
+            Send<IPointerDownHandler>(target, h => h.OnPointerDown(data));
+            Send<IPointerUpHandler>(target, h => h.OnPointerUp(data));
+            Send<IPointerClickHandler>(target, h => h.OnPointerClick(data));
+        }
+
+        /// <summary>The first object from the target up that handles the event gets it, as ExecuteEvents.ExecuteHierarchy does.</summary>
+        private static void Send<T>(GameObject target, System.Action<T> handle) where T : class, IEventSystemHandler
+        {
+            for (Transform t = target.transform; t != null; t = t.parent)
+            {
+                T[] handlers = t.GetComponents<Component>().OfType<T>().Where(h => !(h is Behaviour) || ((Behaviour)(object)h).isActiveAndEnabled).ToArray();
+                if (handlers.Length > 0)
+                {
+                    foreach (T h in handlers)
+                    {
+                        handle(h);
+                    }
+                    return;
+                }
+            }
+        }
+
         internal static void BeginFrame()
         {
-            if (s_queue.Count == 0)
+            if (s_queue.Count == 0 || (s_queue.Peek().clickPath != null && GameObject.Find(s_queue.Peek().clickPath) == null))
             {
                 return;
             }
             Step step = s_queue.Dequeue();
+            if (step.clickPath != null)
+            {
+                Click(step.clickPath);
+            }
             foreach (KeyCode k in step.keysDown)
             {
                 s_down.Add(k);

@@ -1,7 +1,8 @@
 // Stand-in for Unity's Resources, written for this project's build. It reads the game's
 // Resources folder copied beside the program (or the folder named by UNITY_RESOURCES_PATH):
 // text files load as TextAsset, a prefab (.prefab, a plain JSON description) as a GameObject
-// built the way Unity deserializes one, and art that isn't there as a blank placeholder.
+// built the way Unity deserializes one, a ScriptableObject (.asset, JSON of its type and fields)
+// as that object, and art that isn't there as a blank placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -75,6 +76,13 @@ namespace UnityEngine
             {
                 GameObject go = PrefabReader.Read(File.ReadAllText(prefab));
                 return type == typeof(Object) || type == typeof(GameObject) ? (Object)go : go.GetComponent(type);
+            }
+            string asset = FindFile(path, new[] { ".asset" });
+            if (asset != null && (type == typeof(Object) || typeof(ScriptableObject).IsAssignableFrom(type)))
+            {
+                ScriptableObject so = PrefabReader.ReadAsset(File.ReadAllText(asset));
+                so.name = name;
+                return type.IsInstanceOfType(so) ? so : null;
             }
             string text = FindFile(path, TextExtensions);
             if (text != null && (type == typeof(Object) || type == typeof(TextAsset)))

@@ -92,6 +92,20 @@ namespace UnityEngine.SceneManagement
             s_builders[sceneName] = build;
         }
 
+        /// <summary>
+        /// What the engine does with a scene file, for the host's builders: makes the scene's objects
+        /// from their plain JSON description (the prefab form, one root node) in the scene being
+        /// loaded, and wakes them.
+        /// </summary>
+        public static GameObject BuildSceneObjects(string json)
+        {
+            GameObject asset = PrefabReader.Read(json);
+            GameObject live = Object.Instantiate(asset);
+            live.name = asset.name;
+            PlayerLoop.DestroyNow(asset);
+            return live;
+        }
+
         internal static void Reset()
         {
             s_scenes.Clear();
