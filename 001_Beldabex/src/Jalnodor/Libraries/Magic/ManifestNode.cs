@@ -38,10 +38,16 @@ namespace Jalnodor.Libraries.Magic
             m_WaitingForSync = false;
             m_SyncFailed = false;
             m_Manifest.PreInitialize();
+            m_Manifest.ManifestCheckInitiated += ManifestCheckInitiated;
+            m_Manifest.ManifestCheckCompleted += OnCheckComplete;
         }
 
         public override IEnumerator ProcessNode(bool isRetrying)
         {
+            // Loads the saved manifest and starts the update check; OnCheckComplete lets the step
+            // go on.
+            m_Manifest.Initialize(HiveManager.instance.StartCoroutine);
+
             //Wait for it to complete
 			while (m_canContinue != true)
 			{
@@ -62,10 +68,8 @@ namespace Jalnodor.Libraries.Magic
                 m_errorDialog.DialogDestroyedEvent -= OnRetrySelected;
             }
 
-            // The update check is started again, and the step is let through at once without
-            // waiting for its result.
+            // The update check is started again; its result decides whether the step goes on.
             m_Manifest.CheckForUpdate();
-            m_canContinue = true;
         }
 
         private void ManifestCheckInitiated(Manifest manifest)
@@ -83,8 +87,22 @@ namespace Jalnodor.Libraries.Magic
                 errorReason.ToString()
                 );
             m_SyncFailed = error;
-            // A failed check leaves the node waiting for sync; a successful one clears it.
+            // A failed check leaves the node waiting for sync and asks for a retry; a successful
+            // one clears it and lets the step go on.
             m_WaitingForSync = error;
+            if (error)
+            {
+                m_errorDialog = Beldabex.BeldabexGenericDialog.Create(GenericDialog.DialogType.Okay, true, "manifest_error");
+                m_errorDialog.Title = "Oops";
+                m_errorDialog.SubTitle = "Connection Error";
+                m_errorDialog.Description = "There was a problem connecting to the server. \nPlease try again.";
+                m_errorDialog.OnOkSelectedEvent += OnRetrySelected;
+                m_errorDialog.DialogDestroyedEvent += OnRetrySelected;
+            }
+            else
+            {
+                m_canContinue = true;
+            }
         }
 
         public override System.Type[] typeDependencies
