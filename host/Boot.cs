@@ -1,24 +1,32 @@
-// The first scene, as the engine would load it from the game's scene file: the objects the code
-// expects to find when it starts, with their serialized references. Scenes the game loads by
-// name are registered with the Unity stand-in here.
-using Alvotia.SceneManagement;
+// The engine's start, as it would load the game's build: registers each scene the game loads by
+// name (the scene files in Scenes/, in the plain JSON prefab form, with the objects and references
+// the code reads) and loads build scene 0, "BeldabexMasterScene".
+using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace Host
 {
     public static class Boot
     {
-        public const string InitialScene = "SplashScene";
+        public const string MasterScene = "BeldabexMasterScene";
 
-        /// <summary>Creates the first scene's objects; they wake when activated, as Unity's do.</summary>
-        public static GameObject CreateFirstScene()
+        public static string ScenesFolder
         {
-            GameObject root = new GameObject("SceneManager");
-            root.SetActive(false);
-            SceneManager sceneManager = Serialized.Set(root.AddComponent<SceneManager>(), "m_initialScene", InitialScene);
-            Serialized.Set(root.AddComponent<Kickstarter>(), "m_sceneManager", sceneManager);
-            root.SetActive(true);
-            return root;
+            get { return Path.Combine(System.AppContext.BaseDirectory, "Scenes"); }
+        }
+
+        /// <summary>Registers the scene files and asks for the master scene; it loads on the first frame.</summary>
+        public static void Start()
+        {
+            // The engine loads the game's script assembly before its first scene.
+            System.Reflection.Assembly.Load("Beldabex");
+            foreach (string file in Directory.GetFiles(ScenesFolder, "*.json"))
+            {
+                string json = File.ReadAllText(file);
+                SceneManager.RegisterScene(Path.GetFileNameWithoutExtension(file), () => SceneManager.BuildSceneObjects(json));
+            }
+            SceneManager.LoadSceneAsync(MasterScene, LoadSceneMode.Single);
         }
     }
 }

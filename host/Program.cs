@@ -1,6 +1,7 @@
 // The start: does the engine's part and no more. It creates the first scene's objects, runs the
 // player loop of the Unity stand-in and prints the log as it goes, then a text view of the screen.
-//   Host [--frames N] [--key KEY[+KEY...]]... [--tap X,Y]...
+//   Host [--frames N] [--key KEY[+KEY...]]... [--tap X,Y]... [--click PATH]... [--wait N]...
+// A click waits until its object is on the screen; --wait adds N frames with no input.
 // Input options are queued in order, one step a frame, from the first frame on.
 using System;
 using System.Globalization;
@@ -27,6 +28,14 @@ namespace Host
                         Input.QueueKeys(value.Split('+').Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k)).ToArray());
                         ++i;
                         break;
+                    case "--click":
+                        Input.QueueClick(value);
+                        ++i;
+                        break;
+                    case "--wait":
+                        Input.QueueWait(int.Parse(value, CultureInfo.InvariantCulture));
+                        ++i;
+                        break;
                     case "--tap":
                         float[] xy = value.Split(',').Select(n => float.Parse(n, CultureInfo.InvariantCulture)).ToArray();
                         Input.QueueTap(new Vector2(xy[0], xy[1]));
@@ -38,7 +47,7 @@ namespace Host
                 }
             }
 
-            Boot.CreateFirstScene();
+            Boot.Start();
             PlayerLoop.RunFrames(frames);
             Console.WriteLine("--- screen after " + Time.frameCount + " frames ---");
             foreach (GameObject root in PlayerLoop.RootObjects)

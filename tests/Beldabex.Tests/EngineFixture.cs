@@ -13,6 +13,13 @@ namespace Beldabex.Tests
     {
         protected readonly string DataPath;
 
+        static EngineTest()
+        {
+            // The game's fixed http:// addresses reach the servers' stand-in as a proxy, as the
+            // start's http_proxy setting makes them.
+            System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy("http://127.0.0.1:" + GameServer.Port);
+        }
+
         protected EngineTest()
         {
             DataPath = Path.Combine(Path.GetTempPath(), "beldabex-tests", Guid.NewGuid().ToString("N"));
