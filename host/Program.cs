@@ -49,6 +49,8 @@ namespace Host
 
             Boot.Start();
             PlayerLoop.RunFrames(frames);
+            // The run ends as the app is closed: the game gets OnApplicationQuit.
+            Application.Quit();
             Console.WriteLine("--- screen after " + Time.frameCount + " frames ---");
             foreach (GameObject root in PlayerLoop.RootObjects)
             {
