@@ -6,7 +6,9 @@
 // after a finish once it holds no touches.
 // Hit rule: a touch lands on the object when it begins inside the object's RectTransform rect
 // (world corners read as screen pixels, as on a screen-space canvas). An object without a
-// RectTransform takes every touch, but only while a CameraLayer2D is enabled or none exists.
+// RectTransform takes a touch when the enabled CameraLayer2D's raycast at that point (through the
+// main camera: the 2D collider under it nearest the camera) hits the object or one of its
+// children; with no CameraLayer2D in the scene, it takes every touch.
 // Gestures sharing a touch: one that begins or is recognised fails the others still Possible,
 // unless they are friendly (AddFriendlyGesture); Press and Release gestures neither fail others nor
 // are failed. Distances are in centimetres of the stand-in screen (TouchManager.DotsPerCentimeter).
@@ -30,14 +32,46 @@ namespace TouchScript.Layers
             s_layers.Remove(this);
         }
 
-        /// <summary>Whether objects outside the UI take touches.</summary>
-        internal static bool WorldTakesTouches
+        /// <summary>Whether an object outside the UI takes a touch at this screen point.</summary>
+        internal static bool WorldTakesTouch(Transform target, Vector2 screenPoint)
         {
-            get
+            s_layers.RemoveAll(l => l == null);
+            if (s_layers.Count == 0)
             {
-                s_layers.RemoveAll(l => l == null);
-                return s_layers.Count == 0 || s_layers.Exists(l => l.isActiveAndEnabled);
+                return true;
             }
+            if (!s_layers.Exists(l => l.isActiveAndEnabled))
+            {
+                return false;
+            }
+            for (Transform t = Hit(screenPoint); t != null; t = t.parent)
+            {
+                if (t == target)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>The object under a screen point: of the 2D colliders there, the one nearest the main camera.</summary>
+        internal static Transform Hit(Vector2 screenPoint)
+        {
+            Camera camera = Camera.main;
+            if (camera == null)
+            {
+                return null;
+            }
+            Vector2 world = camera.ScreenToWorldPoint(screenPoint);
+            Collider2D best = null;
+            foreach (Collider2D c in UnityEngine.Object.FindObjectsOfType<Collider2D>())
+            {
+                if (c.enabled && c.OverlapPoint(world) && (best == null || c.transform.position.z < best.transform.position.z))
+                {
+                    best = c;
+                }
+            }
+            return best != null ? best.transform : null;
         }
     }
 }
@@ -225,7 +259,7 @@ namespace TouchScript.Gestures
             RectTransform rect = transform as RectTransform;
             if (rect == null)
             {
-                return Layers.CameraLayer2D.WorldTakesTouches;
+                return Layers.CameraLayer2D.WorldTakesTouch(transform, point);
             }
             Vector3[] corners = new Vector3[4];
             rect.GetWorldCorners(corners);
