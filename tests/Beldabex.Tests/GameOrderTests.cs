@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Host;
-using UnityEngine;
 using Xunit;
 
 namespace Beldabex.Tests
@@ -10,12 +8,8 @@ namespace Beldabex.Tests
     {
         private static Player CreatePlayer(string greenhouseEntries)
         {
-            GameObject go = new GameObject("Player");
-            go.SetActive(false);
-            Player player = go.AddComponent<Player>();
-            GreenhouseComponent greenhouse = Serialized.Set(go.AddComponent<GreenhouseComponent>(), "m_serializationKey", "grnhouse");
-            go.SetActive(true);
-            greenhouse.LoadFromJsonString("{\"grnhouse\":{\"size\":\"500\",\"entries\":[" + greenhouseEntries + "]}}");
+            Player player = PlayerPrefab.Create();
+            player.GetComponent<GreenhouseComponent>().LoadFromJsonString("{\"greenhouse\":{\"size\":\"500\",\"entries\":[" + greenhouseEntries + "]}}");
             return player;
         }
 

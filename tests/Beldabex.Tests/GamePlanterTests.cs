@@ -19,17 +19,10 @@ namespace Beldabex.Tests
 
         private static Player CreateLocalPlayer(string resourceEntries)
         {
-            GameObject go = new GameObject("Player");
-            go.SetActive(false);
-            Player player = go.AddComponent<Player>();
-            ResourcesComponent resources = Serialized.Set(go.AddComponent<ResourcesComponent>(), "m_serializationKey", "resources");
-            GreenhouseComponent greenhouse = Serialized.Set(go.AddComponent<GreenhouseComponent>(), "m_serializationKey", "grnhouse");
-            ExperienceComponent experience = go.AddComponent<ExperienceComponent>();
-            new GameObject("PlayerManager").AddComponent<PlayerManager>();
-            go.SetActive(true);
-            resources.LoadFromJsonString("{\"resources\":{\"entries\":[" + resourceEntries + "]}}");
-            greenhouse.LoadFromJsonString("{\"grnhouse\":{\"size\":\"20\",\"entries\":[]}}");
-            experience.Load();
+            Player player = PlayerPrefab.Create(new GameObject("PlayerManager").AddComponent<PlayerManager>().transform);
+            player.GetComponent<ResourcesComponent>().LoadFromJsonString("{\"resources\":{\"entries\":[" + resourceEntries + "]}}");
+            player.GetComponent<GreenhouseComponent>().LoadFromJsonString("{\"greenhouse\":{\"size\":\"20\",\"entries\":[]}}");
+            player.GetComponent<ExperienceComponent>().Load();
             PlayerManager.Instance.LocalPlayer = player;
             return player;
         }

@@ -8,38 +8,26 @@ using Xunit;
 
 namespace Beldabex.Tests
 {
-    /// <summary>
-    /// A player object put together the way its prefab joins it: the data components on one
-    /// GameObject, each with its serialization key, listed in the Player's save groups.
-    /// </summary>
+    /// <summary>The game's Player prefab, started as a player loaded from the server's copy.</summary>
     internal sealed class PlayerRig
     {
         public readonly Player Player;
-        public readonly ResourcesComponent Resources;
-        public readonly SettingsComponent Settings;
-        public readonly FlowerShopComponent FlowerShop;
 
+        /// <param name="withMap">Not needed: the prefab's world group always holds its map.</param>
         public PlayerRig(string id, bool withMap = false)
         {
-            GameObject go = new GameObject("Player");
-            go.SetActive(false);
-            Settings = Host.Serialized.Set(go.AddComponent<SettingsComponent>(), "m_serializationKey", "settings");
-            Resources = Host.Serialized.Set(go.AddComponent<ResourcesComponent>(), "m_serializationKey", "resources");
-            FlowerShop = Host.Serialized.Set(go.AddComponent<FlowerShopComponent>(), "m_serializationKey", "flower_shop");
-            AdTrackerComponent ads = Host.Serialized.Set(go.AddComponent<AdTrackerComponent>(), "m_serializationKey", "ads");
-            go.AddComponent<ExperienceComponent>();
-            Player = go.AddComponent<Player>();
-            Player.m_profileComponents = new List<JsonableDataComponent> { Settings };
-            Player.m_inventoryComponents = new List<JsonableDataComponent> { Resources };
-            Player.m_worldComponents = new List<JsonableDataComponent>();
-            if (withMap)
+            // As PlayerManager loads a player: once the manifest is there (the experience and map
+            // components build their defaults from it), under the PlayerManager (the stats read
+            // the local player's tokens through it when saved).
+            if (Jalnodor.Libraries.Magic.Manifest.Instance == null)
             {
-                Player.m_worldComponents.Add(Host.Serialized.Set(go.AddComponent<MapComponent>(), "m_serializationKey", "map"));
+                new Jalnodor.Libraries.Magic.Manifest().PreInitialize();
             }
-            Player.m_gameStateComponents = new List<JsonableDataComponent> { FlowerShop, ads };
-            Player.m_customContentComponents = new List<JsonableDataComponent>();
-            Player.m_recoveryComponents = new List<JsonableDataComponent>();
-            go.SetActive(true);
+            if (PlayerManager.Instance == null)
+            {
+                new GameObject("PlayerManager").AddComponent<PlayerManager>();
+            }
+            Player = PlayerPrefab.Create(PlayerManager.Instance.transform);
             // A player loaded from the server's copy (isLocal false) starts no timed save loops and
             // reads no manifest configs; it still saves locally when the app loses focus.
             Player.Initialize(id, false);
@@ -101,7 +89,8 @@ namespace Beldabex.Tests
             Assert.NotEqual('{', packed[0]);
             Assert.True(SimpleJSON.JSONNode.LoadFromCompressedBase64(packed)["resources"] != null);
             SimpleJSON.JSONNode profile = SimpleJSON.JSON.Parse(PlayerPrefs.GetString("p1_profile"));
-            Assert.True(profile["version"] == null && profile["settings"] != null);
+            // The profile keeps the flat layout: no envelope, its "version" is the VersionComponent's.
+            Assert.True(profile["data"] == null && profile["settings"] != null && profile["version"]["major"] != null);
 
             UnityEngine.Object.DestroyImmediate(first.Player.gameObject);
             PlayerRig second = new PlayerRig("p1");

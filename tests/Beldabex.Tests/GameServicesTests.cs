@@ -92,15 +92,8 @@ namespace Beldabex.Tests
                     "\"ad_ctlg\":[{\"ID\":\"vase\",\"thresholds\":[{\"target\":1,\"data\":{\"ad_time_value\":0.5}}]}]}");
                 AdManager ads = StartAds();
 
-                GameObject players = new GameObject("PlayerManager");
-                players.AddComponent<PlayerManager>();
-                GameObject go = new GameObject("Player");
-                go.SetActive(false);
-                ExperienceComponent xp = go.AddComponent<ExperienceComponent>();
-                go.AddComponent<AdTrackerComponent>();
-                Player player = go.AddComponent<Player>();
-                go.SetActive(true);
-                xp.LoadFromJsonNode(JSON.Parse("{\"xp\":\"10\",\"data\":{\"lvl\":\"3\",\"trgt\":\"90\"},\"next_data\":{\"lvl\":\"4\",\"trgt\":\"135\"}}"));
+                Player player = PlayerPrefab.Create(new GameObject("PlayerManager").AddComponent<PlayerManager>().transform);
+                player.GetComponent<ExperienceComponent>().LoadFromJsonNode(JSON.Parse("{\"xp\":\"10\",\"data\":{\"lvl\":\"3\",\"trgt\":\"90\"},\"next_data\":{\"lvl\":\"4\",\"trgt\":\"135\"}}"));
                 PlayerManager.Instance.CurrentPlayer = player;
                 ArrangementAdCtrl ctrl = new GameObject("ArrangementAds").AddComponent<ArrangementAdCtrl>();
                 ArrangementData arrangement = new ArrangementFactory().Create(BeldabexResources.ArrangementTypeCatalog["vase"], 0, "plain");

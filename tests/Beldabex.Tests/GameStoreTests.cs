@@ -60,12 +60,8 @@ namespace Beldabex.Tests
             canvas.SetActive(true);
             new GameObject("Analytics").AddComponent<BeldabexAnalytics>();
 
-            GameObject player = new GameObject("Player");
-            player.SetActive(false);
-            Player local = player.AddComponent<Player>();
-            ResourcesComponent resources = Host.Serialized.Set(player.AddComponent<ResourcesComponent>(), "m_serializationKey", "resources");
-            new GameObject("PlayerManager").AddComponent<PlayerManager>();
-            player.SetActive(true);
+            Player local = PlayerPrefab.Create(new GameObject("PlayerManager").AddComponent<PlayerManager>().transform);
+            ResourcesComponent resources = local.GetComponent<ResourcesComponent>();
             resources.LoadFromJsonNode(JSON.Parse("{\"entries\":[{\"id\":\"coins\",\"tag\":\"econ\",\"count\":\"" + coins + "\"}]}"));
             PlayerManager.Instance.LocalPlayer = local;
 

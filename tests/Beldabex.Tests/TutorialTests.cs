@@ -18,35 +18,19 @@ namespace Beldabex.Tests
         {
             new GameObject("SceneManager").AddComponent<Alvotia.SceneManagement.SceneManager>();
             new GameObject("Analytics").AddComponent<BeldabexAnalytics>();
-            GameObject managers = new GameObject("PlayerManager");
-            managers.AddComponent<PlayerManager>();
-
-            GameObject go = new GameObject("Player");
-            go.SetActive(false);
-            go.transform.SetParent(managers.transform);
-            Player player = go.AddComponent<Player>();
-            ResourcesComponent resources = Host.Serialized.Set(go.AddComponent<ResourcesComponent>(), "m_serializationKey", "resources");
-            GreenhouseComponent greenhouse = Host.Serialized.Set(go.AddComponent<GreenhouseComponent>(), "m_serializationKey", "greenhouse");
-            DecorInventoryComponent decor = Host.Serialized.Set(go.AddComponent<DecorInventoryComponent>(), "m_serializationKey", "decor");
-            ExperienceComponent xp = null;
+            // The experience component takes its level provider from the manifest when it wakes;
+            // the manifest node has set one up by then.
+            if (experience != null && Manifest.Instance == null)
+            {
+                new Manifest().PreInitialize();
+            }
+            Player player = PlayerPrefab.Create(new GameObject("PlayerManager").AddComponent<PlayerManager>().transform);
+            player.GetComponent<ResourcesComponent>().LoadFromJsonNode(JSON.Parse("{\"entries\":[" + resourceEntries + "]}"));
+            player.GetComponent<GreenhouseComponent>().LoadFromJsonNode(JSON.Parse("{\"entries\":[" + greenhouseEntries + "],\"size\":\"500\"}"));
+            player.GetComponent<DecorInventoryComponent>().LoadFromJsonNode(JSON.Parse("{\"entries\":[" + decorEntries + "],\"size\":\"50\"}"));
             if (experience != null)
             {
-                // The experience component takes its level provider from the manifest when it
-                // wakes; the manifest node has set one up by then.
-                if (Manifest.Instance == null)
-                {
-                    new Manifest().PreInitialize();
-                }
-                xp = Host.Serialized.Set(go.AddComponent<ExperienceComponent>(), "m_serializationKey", "xp");
-            }
-            go.SetActive(true);
-
-            resources.LoadFromJsonNode(JSON.Parse("{\"entries\":[" + resourceEntries + "]}"));
-            greenhouse.LoadFromJsonNode(JSON.Parse("{\"entries\":[" + greenhouseEntries + "],\"size\":\"500\"}"));
-            decor.LoadFromJsonNode(JSON.Parse("{\"entries\":[" + decorEntries + "],\"size\":\"50\"}"));
-            if (xp != null)
-            {
-                xp.LoadFromJsonNode(JSON.Parse(experience));
+                player.GetComponent<ExperienceComponent>().LoadFromJsonNode(JSON.Parse(experience));
             }
             PlayerManager.Instance.CurrentPlayer = player;
 
