@@ -119,7 +119,7 @@ namespace Beldabex.Tests
         [Fact]
         public void ThePlayersWorldGroupCarriesTheMapAndAnEmptyMapNeverOverwritesIt()
         {
-            PlayerRig gardener = new PlayerRig("p2", true);
+            PlayerRig gardener = new PlayerRig("p2");
             gardener.Player.Map.MapCtrl = NewMap();
             gardener.Player.Map.MapCtrl.CreateMapEntity("planter_basic").Data.WorldPosition = new Vector2(2.0f, 2.0f);
             PlayerLoop.Broadcast("OnApplicationFocus", false);
@@ -127,7 +127,7 @@ namespace Beldabex.Tests
             UnityEngine.Object.DestroyImmediate(gardener.Player.gameObject);
 
             // A player whose scene map is still empty saves nothing over the stored world.
-            PlayerRig empty = new PlayerRig("p2", true);
+            PlayerRig empty = new PlayerRig("p2");
             empty.Player.Map.MapCtrl = NewMap();
             empty.Player.MarkComponentDirty(Player.PlayerComponent.World);
             PlayerLoop.Broadcast("OnApplicationFocus", false);

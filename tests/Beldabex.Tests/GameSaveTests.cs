@@ -13,8 +13,7 @@ namespace Beldabex.Tests
     {
         public readonly Player Player;
 
-        /// <param name="withMap">Not needed: the prefab's world group always holds its map.</param>
-        public PlayerRig(string id, bool withMap = false)
+        public PlayerRig(string id)
         {
             // As PlayerManager loads a player: once the manifest is there (the experience and map
             // components build their defaults from it), under the PlayerManager (the stats read
