@@ -1,6 +1,9 @@
 // The start: does the engine's part and no more. It creates the first scene's objects, runs the
 // player loop of the Unity stand-in and prints the log as it goes, then a text view of the screen.
 //   Host [--frames N] [--key KEY[+KEY...]]... [--tap X,Y]... [--click PATH]... [--wait N]...
+//        [--type PATH TEXT]... [--drag PATH X,Y]... [--screen NAME [--boot]] [world touches, see WorldInput.cs]
+// --drag from a UI object's path drags it with the pointer; --drag from a screen point X,Y is a touch (WorldInput.cs).
+// --screen starts a developer screen on its own (see DevScreen.cs), after the boot with --boot.
 // A click waits until its object is on the screen; --wait adds N frames with no input.
 // Input options are queued in order, one step a frame, from the first frame on.
 using System;
@@ -15,6 +18,8 @@ namespace Host
         public static int Main(string[] args)
         {
             int frames = 600;
+            string screen = null;
+            bool boot = false;
             for (int i = 0; i < args.Length; ++i)
             {
                 string value = i + 1 < args.Length ? args[i + 1] : "";
@@ -41,20 +46,57 @@ namespace Host
                         Input.QueueTap(new Vector2(xy[0], xy[1]));
                         ++i;
                         break;
+                    case "--type":
+                        Input.QueueType(value, i + 2 < args.Length ? args[i + 2] : "");
+                        i += 2;
+                        break;
+                    case "--drag" when !value.Split(',').All(n => float.TryParse(n, NumberStyles.Float, CultureInfo.InvariantCulture, out _)):
+                        float[] to = (i + 2 < args.Length ? args[i + 2] : "").Split(',').Select(n => float.Parse(n, CultureInfo.InvariantCulture)).ToArray();
+                        Input.QueueDrag(value, new Vector2(to[0], to[1]));
+                        i += 2;
+                        break;
+                    case "--screen":
+                        screen = value;
+                        ++i;
+                        break;
+                    case "--boot":
+                        boot = true;
+                        break;
                     default:
+                        if (WorldInput.TryQueue(args, ref i))
+                        {
+                            break;
+                        }
                         Console.Error.WriteLine("unknown option " + args[i]);
                         return 2;
                 }
             }
 
-            Boot.Start();
-            PlayerLoop.RunFrames(frames);
+            if (screen == null || boot)
+            {
+                Boot.Start();
+            }
+            if (screen != null)
+            {
+                PlayerLoop.RunUntil(() => !boot || DevScreen.BootDone(), frames);
+                GameObject shown = DevScreen.Create(screen);
+                if (boot)
+                {
+                    // Kept across the game's scene switches, as the master scene's objects are.
+                    UnityEngine.Object.DontDestroyOnLoad(shown);
+                }
+            }
+            PlayerLoop.RunFrames(frames - Time.frameCount);
             // The run ends as the app is closed: the game gets OnApplicationQuit.
             Application.Quit();
             Console.WriteLine("--- screen after " + Time.frameCount + " frames ---");
             foreach (GameObject root in PlayerLoop.RootObjects)
             {
                 ScreenText.Dump(root.transform, 0);
+            }
+            foreach (string label in GUI.Labels)
+            {
+                Console.WriteLine("GUI label \"" + label + "\"");
             }
             return 0;
         }

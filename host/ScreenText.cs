@@ -1,5 +1,6 @@
 // The screen as text: each active object with its components, indented by depth, and after it
-// what its texts say and where its bars stand.
+// what its texts and input fields say, where its bars stand, whether its toggles are on, where
+// its cameras look, its sprites' colours (when not white) and which buttons are not interactable.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -32,6 +33,11 @@ namespace Host
                 TMPro.TMP_Text tmp = c as TMPro.TMP_Text;
                 UnityEngine.UI.Text text = c as UnityEngine.UI.Text;
                 UnityEngine.UI.Slider slider = c as UnityEngine.UI.Slider;
+                UnityEngine.UI.InputField input = c as UnityEngine.UI.InputField;
+                UnityEngine.UI.Toggle toggle = c as UnityEngine.UI.Toggle;
+                Camera camera = c as Camera;
+                SpriteRenderer sprite = c as SpriteRenderer;
+                UnityEngine.UI.Button button = c as UnityEngine.UI.Button;
                 if (tmp != null && tmp.text.Length > 0)
                 {
                     shown += " \"" + tmp.text + "\"";
@@ -43,6 +49,26 @@ namespace Host
                 else if (slider != null)
                 {
                     shown += " value=" + slider.value.ToString("0.##", CultureInfo.InvariantCulture);
+                }
+                else if (input != null)
+                {
+                    shown += " input=\"" + input.text + "\"";
+                }
+                else if (toggle != null)
+                {
+                    shown += toggle.isOn ? " on" : " off";
+                }
+                else if (camera != null)
+                {
+                    shown += string.Format(CultureInfo.InvariantCulture, " at ({0:0.##}, {1:0.##}) size {2:0.##}", t.position.x, t.position.y, camera.orthographicSize);
+                }
+                else if (sprite != null && !sprite.color.Equals(Color.white))
+                {
+                    shown += string.Format(CultureInfo.InvariantCulture, " colour ({0:0.##}, {1:0.##}, {2:0.##}, {3:0.##})", sprite.color.r, sprite.color.g, sprite.color.b, sprite.color.a);
+                }
+                else if (button != null && !button.interactable)
+                {
+                    shown += " not interactable";
                 }
             }
             return shown;

@@ -17,7 +17,10 @@ namespace Lexic
     {
         public string namesSourceClass;
 
+        // Read on first use, not serialized: a copy made by Instantiate reads them afresh.
+        [NonSerialized]
         private List<string> m_rules;
+        [NonSerialized]
         private Dictionary<string, List<string>> m_sets;
 
         /// <summary>Reads the rules and word sets of the class that namesSourceClass names.</summary>

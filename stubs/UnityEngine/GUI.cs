@@ -1,6 +1,7 @@
 // Stand-in for Unity's immediate-mode GUI bits (GUI, GUIStyle, GUIUtility, TextEditor, Gizmos),
-// written for this project's build. Nothing is drawn here, so GUI and Gizmos calls draw nothing;
-// the clipboard is a string in the process. Text layout is in UI/Text.cs.
+// written for this project's build. Nothing is drawn here: a label drawn in OnGUI is kept as its
+// text for the frame (for the host's view of the screen), Gizmos draw nothing, and the clipboard
+// is a string in the process. Text layout is in UI/Text.cs.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,8 +12,12 @@ namespace UnityEngine
 
     public static class GUI
     {
+        /// <summary>The labels drawn by the last frame's OnGUI calls.</summary>
+        public static readonly List<string> Labels = new List<string>();
+
         public static void Label(Rect position, string text, GUIStyle style)
         {
+            Labels.Add(text);
         }
     }
 

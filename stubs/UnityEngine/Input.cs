@@ -2,7 +2,10 @@
 // (or a test) queues key presses, pointer taps and clicks on a UI object by its path, and each
 // frame of the player loop takes the next queued step, so GetKeyDown, GetMouseButton*,
 // mousePosition and the touches read as they would on a device for that frame; a click reaches
-// the object's pointer handlers as the event system sends a tap on it.
+// the object's pointer handlers as the event system sends a tap on it, unless a raycast target on
+// a canvas drawn over the object's covers it (the event system's raycast stops there); typing fills an input
+// field by its path and ends the edit; a drag presses an object by its path and lifts the pointer
+// at a screen point; two fingers can be down together (a pinch or a twist).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.EventSystems;
@@ -64,8 +67,12 @@ namespace UnityEngine
             public KeyCode[] keysDown = new KeyCode[0];
             public KeyCode[] keysHeld = new KeyCode[0];
             public Vector2? pointer;
+            public System.Func<Vector2?> secondAt;
             public TouchPhase phase;
             public string clickPath;
+            public string typeText;
+            public bool press;
+            public System.Func<Vector2?> pointerAt;
         }
 
         private static readonly Queue<Step> s_queue = new Queue<Step>();
@@ -74,6 +81,8 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> s_up = new HashSet<KeyCode>();
         private static Touch[] s_touches = new Touch[0];
         private static Vector3 s_mousePosition;
+        private static Vector2? s_previousSecond;
+        private static GameObject s_pressed;
 
         /// <summary>Presses the keys together for one frame (for example LeftControl with F1).</summary>
         public static void QueueKeys(params KeyCode[] keys)
@@ -102,6 +111,46 @@ namespace UnityEngine
             s_queue.Enqueue(new Step { clickPath = path });
         }
 
+        /// <summary>
+        /// Types the text into the input field at this path in place of its text and ends the edit,
+        /// as selecting the field (which selects all its text), typing and Enter do; like a click,
+        /// it waits until the field is on the screen.
+        /// </summary>
+        public static void QueueType(string path, string text)
+        {
+            s_queue.Enqueue(new Step { clickPath = path, typeText = text });
+        }
+
+        /// <summary>
+        /// One frame of a touch at a point worked out when its frame comes (a world object's place on
+        /// the screen, say); while it gives no point, this and the inputs after it wait.
+        /// </summary>
+        public static void QueueTouch(System.Func<Vector2?> at, TouchPhase phase)
+        {
+            s_queue.Enqueue(new Step { pointerAt = at, phase = phase });
+        }
+
+        /// <summary>
+        /// One frame of two fingers down together (a pinch or a twist), at points worked out when
+        /// the frame comes; the first is the pointer.
+        /// </summary>
+        public static void QueueTouches(System.Func<Vector2?> at, System.Func<Vector2?> second, TouchPhase phase)
+        {
+            s_queue.Enqueue(new Step { pointerAt = at, secondAt = second, phase = phase });
+        }
+
+        /// <summary>
+        /// A drag of the object at this path to a screen point: the pointer goes down on the object
+        /// (its pointer-down handler), moves to the point on the next frame and is lifted there on
+        /// the one after (the pointer-up handler of the object pressed), as the event system does.
+        /// </summary>
+        public static void QueueDrag(string path, Vector2 to)
+        {
+            s_queue.Enqueue(new Step { clickPath = path, press = true, pointer = to, phase = TouchPhase.Began });
+            s_queue.Enqueue(new Step { pointer = to, phase = TouchPhase.Moved });
+            s_queue.Enqueue(new Step { press = true, pointer = to, phase = TouchPhase.Ended });
+        }
+
         /// <summary>Frames with no input.</summary>
         public static void QueueWait(int frames)
         {
@@ -115,10 +164,46 @@ namespace UnityEngine
         {
             GameObject target = GameObject.Find(path);
             Debug.Log("Input: click " + path);
+            GameObject blocker = InFront(target);
+            if (blocker != null)
+            {
+                Debug.Log("Input: the click on " + path + " stops at " + blocker.name + ", in front of it");
+                return;
+            }
             PointerEventData data = new PointerEventData(EventSystem.current);
             Send<IPointerDownHandler>(target, h => h.OnPointerDown(data));
             Send<IPointerUpHandler>(target, h => h.OnPointerUp(data));
             Send<IPointerClickHandler>(target, h => h.OnPointerClick(data));
+        }
+
+        /// <summary>
+        /// A raycast target on a canvas drawn over the target's (a higher sorting order) that covers the
+        /// target's centre, as the event system's raycast finds it there first; null when nothing is.
+        /// </summary>
+        private static GameObject InFront(GameObject target)
+        {
+            RectTransform rect = target.transform as RectTransform;
+            Canvas canvas = target.GetComponentInParent<Canvas>();
+            if (rect == null || canvas == null || EventSystem.current == null)
+            {
+                return null;
+            }
+            Vector3[] corners = new Vector3[4];
+            rect.GetWorldCorners(corners);
+            Vector3 centre = (corners[0] + corners[2]) * 0.5f;
+            PointerEventData data = new PointerEventData(EventSystem.current);
+            Canvas root = canvas.rootCanvas;
+            data.position = root.renderMode == RenderMode.ScreenSpaceOverlay || root.worldCamera == null ? (Vector2)centre : (Vector2)root.worldCamera.WorldToScreenPoint(centre);
+            List<RaycastResult> hits = new List<RaycastResult>();
+            EventSystem.current.RaycastAll(data, hits);
+            foreach (RaycastResult hit in hits)
+            {
+                if (hit.gameObject.GetComponentInParent<Canvas>().SortingOrderDrawn > canvas.SortingOrderDrawn && !hit.gameObject.transform.IsChildOf(target.transform) && !target.transform.IsChildOf(hit.gameObject.transform))
+                {
+                    return hit.gameObject;
+                }
+            }
+            return null;
         }
 
         /// <summary>The first object from the target up that handles the event gets it, as ExecuteEvents.ExecuteHierarchy does.</summary>
@@ -131,7 +216,15 @@ namespace UnityEngine
                 {
                     foreach (T h in handlers)
                     {
-                        handle(h);
+                        // As the event system does, a handler's exception is logged and the others still run.
+                        try
+                        {
+                            handle(h);
+                        }
+                        catch (System.Exception e)
+                        {
+                            Debug.LogException(e);
+                        }
                     }
                     return;
                 }
@@ -144,8 +237,40 @@ namespace UnityEngine
             {
                 return;
             }
+            if (s_queue.Peek().pointerAt != null)
+            {
+                Vector2? at = s_queue.Peek().pointerAt();
+                if (!at.HasValue)
+                {
+                    return;
+                }
+                s_queue.Peek().pointer = at;
+            }
             Step step = s_queue.Dequeue();
-            if (step.clickPath != null)
+            if (step.typeText != null)
+            {
+                UI.InputField field = GameObject.Find(step.clickPath).GetComponent<UI.InputField>();
+                Debug.Log("Input: type \"" + step.typeText + "\" into " + step.clickPath);
+                field.text = string.Empty;
+                field.Type(step.typeText);
+                field.DeactivateInputField();
+            }
+            else if (step.press)
+            {
+                PointerEventData data = new PointerEventData(EventSystem.current);
+                if (step.phase == TouchPhase.Began)
+                {
+                    s_pressed = GameObject.Find(step.clickPath);
+                    Debug.Log("Input: press " + step.clickPath);
+                    Send<IPointerDownHandler>(s_pressed, h => h.OnPointerDown(data));
+                }
+                else
+                {
+                    Debug.Log("Input: release at " + step.pointer.Value);
+                    Send<IPointerUpHandler>(s_pressed, h => h.OnPointerUp(data));
+                }
+            }
+            else if (step.clickPath != null)
             {
                 Click(step.clickPath);
             }
@@ -169,6 +294,15 @@ namespace UnityEngine
                 touch.tapCount = 1;
                 touch.phase = step.phase;
                 s_touches = new[] { touch };
+                if (step.secondAt != null)
+                {
+                    Touch second = touch;
+                    second.fingerId = 1;
+                    second.position = step.secondAt().Value;
+                    second.deltaPosition = step.phase == TouchPhase.Began || s_previousSecond == null ? Vector2.zero : second.position - s_previousSecond.Value;
+                    s_previousSecond = second.position;
+                    s_touches = new[] { touch, second };
+                }
                 if (step.phase == TouchPhase.Began)
                 {
                     s_down.Add(KeyCode.None);
@@ -183,21 +317,23 @@ namespace UnityEngine
             if (s_touches.Length > 0 && (s_touches[0].phase == TouchPhase.Ended || s_touches[0].phase == TouchPhase.Canceled))
             {
                 s_touches = new Touch[0];
+                s_previousSecond = null;
             }
             else if (s_touches.Length > 0)
             {
-                Touch t = s_touches[0];
-                t.phase = TouchPhase.Stationary;
-                t.deltaPosition = Vector2.zero;
-                s_touches = new[] { t };
-            }
-            if (s_queue.Count == 0 || s_queue.Peek().keysHeld.Length == 0)
-            {
-                foreach (KeyCode k in s_held)
+                s_touches = s_touches.Select(t =>
                 {
-                    s_up.Add(k);
-                }
-                s_held.Clear();
+                    t.phase = TouchPhase.Stationary;
+                    t.deltaPosition = Vector2.zero;
+                    return t;
+                }).ToArray();
+            }
+            // A key stays held only while the next step holds it too.
+            KeyCode[] next = s_queue.Count == 0 ? new KeyCode[0] : s_queue.Peek().keysHeld;
+            foreach (KeyCode k in s_held.Where(k => !next.Contains(k)).ToArray())
+            {
+                s_up.Add(k);
+                s_held.Remove(k);
             }
         }
 
@@ -209,6 +345,8 @@ namespace UnityEngine
             s_up.Clear();
             s_touches = new Touch[0];
             s_mousePosition = Vector3.zero;
+            s_previousSecond = null;
+            s_pressed = null;
         }
 
         public static bool GetKeyDown(KeyCode key)

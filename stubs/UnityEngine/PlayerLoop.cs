@@ -1,5 +1,5 @@
 // Part of the Unity stand-in, written for this project's build: the player loop. It keeps the
-// live objects, sends the lifecycle messages (Awake, OnEnable, Start, Update, LateUpdate,
+// live objects, sends the lifecycle messages (Awake, OnEnable, Start, Update, LateUpdate, OnGUI,
 // OnDisable, OnDestroy), resumes coroutines on their yield instructions, sends
 // the 2D trigger messages, moves animators, audio and particles on, and destroys objects at the
 // end of the frame. An exception in one callback is logged, as Unity
@@ -85,16 +85,11 @@ namespace UnityEngine
         {
             Time.Advance();
             SceneManagement.SceneManager.ProcessPending();
+            // Start comes before the frame's input reaches the UI (as the event system's Update
+            // follows it), and again for what that input created.
+            StartNew();
             Input.BeginFrame();
-
-            foreach (MonoBehaviour mb in Behaviours())
-            {
-                if (!mb.m_started && mb.isActiveAndEnabled)
-                {
-                    mb.m_started = true;
-                    CallMessage(mb, "Start");
-                }
-            }
+            StartNew();
             Physics2D.Simulate();
             foreach (MonoBehaviour mb in Behaviours())
             {
@@ -112,9 +107,29 @@ namespace UnityEngine
                     CallMessage(mb, "LateUpdate");
                 }
             }
+            GUI.Labels.Clear();
+            foreach (MonoBehaviour mb in Behaviours())
+            {
+                if (mb.m_started && mb.isActiveAndEnabled)
+                {
+                    CallMessage(mb, "OnGUI");
+                }
+            }
             ResumeRoutines(true);
             ProcessDestroyQueue();
             Input.EndFrame();
+        }
+
+        private static void StartNew()
+        {
+            foreach (MonoBehaviour mb in Behaviours())
+            {
+                if (!mb.m_started && mb.isActiveAndEnabled)
+                {
+                    mb.m_started = true;
+                    CallMessage(mb, "Start");
+                }
+            }
         }
 
         public static void RunFrames(int count)
@@ -161,6 +176,7 @@ namespace UnityEngine
             Time.Reset();
             Application.ResetPaths();
             Input.Reset();
+            GUI.Labels.Clear();
             Physics2D.Reset();
             SceneManagement.SceneManager.Reset();
         }

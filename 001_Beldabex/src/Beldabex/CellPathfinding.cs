@@ -70,6 +70,7 @@ namespace Beldabex
                     float newDistance = DistanceTravelled + distance;
                     if(newDistance < border.Path.DistanceTravelled)
                     {
+                        border.Path.Parent = this;
                         adjacentPositions.Add(border);
                     }
                 }

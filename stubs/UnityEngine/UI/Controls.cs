@@ -1,9 +1,10 @@
 // Stand-in for Unity's UnityEngine.UI controls (Toggle, Slider, Scrollbar, ScrollRect, Dropdown,
 // InputField), written for this project's build. They keep their values and raise their events
-// as the engine's do: a Toggle when isOn changes, a Slider and a Scrollbar when their clamped
-// value changes, an InputField when its text changes and when editing ends. Nothing moves by
-// itself: a ScrollRect has no inertia, and its normalized position is read from and written to
-// where its content stands over its viewport.
+// as the engine's do: a Toggle when isOn changes (a click flips it), a Slider and a Scrollbar
+// when their clamped value changes, an InputField when its text changes and when editing ends; a
+// click on a Dropdown opens its list of options. Nothing moves by itself: a ScrollRect has no
+// inertia, and its normalized position is read from and written to where its content stands
+// over its viewport.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -276,7 +277,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Dropdown : Selectable
+    public class Dropdown : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class OptionData
@@ -334,6 +335,33 @@ namespace UnityEngine.UI
             m_Options.Clear();
             m_Value = 0;
             RefreshShownValue();
+        }
+
+        /// <summary>
+        /// A click opens the list of options under the dropdown, as the engine's Show does: a
+        /// "Dropdown List" with one toggle "Item i: text" per option; clicking one chooses it and
+        /// closes the list.
+        /// </summary>
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (!IsInteractable() || transform.Find("Dropdown List") != null)
+            {
+                return;
+            }
+            GameObject list = new GameObject("Dropdown List", typeof(RectTransform));
+            list.transform.SetParent(transform, false);
+            for (int i = 0; i < m_Options.Count; ++i)
+            {
+                Toggle item = new GameObject("Item " + i + ": " + m_Options[i].text, typeof(RectTransform)).AddComponent<Toggle>();
+                item.transform.SetParent(list.transform, false);
+                item.isOn = i == m_Value;
+                int index = i;
+                item.onValueChanged.AddListener(on =>
+                {
+                    value = index;
+                    Destroy(list);
+                });
+            }
         }
 
         /// <summary>Shows the chosen option's text in the caption.</summary>

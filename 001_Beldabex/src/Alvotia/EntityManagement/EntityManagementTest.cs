@@ -252,10 +252,10 @@ namespace Alvotia.EntityManagement
             // Show all entities left on the entity manager
             Debug.LogFormat("{0}", message);
             // Removed entries are left as nulls until the next update compacts the list, so this
-            // loop can see null slots.
+            // loop can see null slots; the format shows one as an empty name.
             foreach (Entity entity in m_entityManager.Entities)
             {
-                Debug.LogFormat("Entity {0}", entity.ToString());
+                Debug.LogFormat("Entity {0}", entity);
             }
         }
 

@@ -45,8 +45,9 @@ namespace Alvotia.EntityManagement {
                 foreach (Entity entity in m_entities)
                 {
                     // Only entities already added receive the flag; entities added later keep
-                    // their own setting.
-                    entity.m_allowDebug = m_allowDebug;
+                    // their own setting. Null slots left by removals are skipped.
+                    if (entity != null)
+                        entity.m_allowDebug = m_allowDebug;
                 }
             }
         }

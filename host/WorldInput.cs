@@ -1,0 +1,146 @@
+// Touches on the game world, as a finger makes them on the device: on a world object by its path
+// (where the main camera shows it), on a screen point, or to a map cell. Each is queued as one
+// touch step a frame; a step whose object is not there yet waits for it.
+//   --tap-on PATH             a tap on the object
+//   --long-press PATH         a press held 1.5 s, then lifted
+//   --drag FROM TO            FROM: PATH or X,Y (screen); TO: DX,DY (screen pixels), cell:X,Y (map cell) or PATH
+//   --press-drag FROM TO      the same, held 1.5 s before it moves (a long press that lifts an item)
+//   --twist AT DEG            two fingers 160 px apart about AT (PATH or X,Y) turn DEG degrees (counterclockwise)
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
+namespace Host
+{
+    public static class WorldInput
+    {
+        private const int HoldFrames = 90;
+        private const int MoveFrames = 12;
+
+        /// <summary>Queues the option at args[i] if it is one of these; moves i past its values.</summary>
+        public static bool TryQueue(string[] args, ref int i)
+        {
+            string a = i + 1 < args.Length ? args[i + 1] : "";
+            string b = i + 2 < args.Length ? args[i + 2] : "";
+            switch (args[i])
+            {
+                case "--tap-on":
+                case "--long-press":
+                    // The finger stays where it went down, even if the object moves or goes away under it.
+                    Func<Vector2?> on = At(a);
+                    Vector2? down = null;
+                    Touch(() => down = on(), TouchPhase.Began, 1);
+                    Touch(() => down, TouchPhase.Stationary, args[i] == "--long-press" ? HoldFrames : 0);
+                    Touch(() => down, TouchPhase.Ended, 1);
+                    i += 1;
+                    return true;
+                case "--twist":
+                    Twist(At(a), float.Parse(b, CultureInfo.InvariantCulture));
+                    i += 2;
+                    return true;
+                case "--drag":
+                case "--press-drag":
+                    Drag(a, b, args[i] == "--press-drag");
+                    i += 2;
+                    return true;
+            }
+            return false;
+        }
+
+        private static void Drag(string from, string to, bool hold)
+        {
+            Func<Vector2?> start = At(from);
+            Vector2? origin = null;
+            Touch(() => origin = start(), TouchPhase.Began, 1);
+            if (hold)
+            {
+                Touch(() => origin, TouchPhase.Stationary, HoldFrames);
+            }
+            // A map cell is looked up again each frame, as the finger follows it while the camera moves.
+            for (int step = 1; step <= MoveFrames; ++step)
+            {
+                float t = (float)step / MoveFrames;
+                Touch(() => Vector2.Lerp(origin.Value, Target(origin.Value, to), t), TouchPhase.Moved, 1);
+            }
+            Touch(() => Target(origin.Value, to), TouchPhase.Ended, 1);
+        }
+
+        private static void Twist(Func<Vector2?> at, float degrees)
+        {
+            Vector2? centre = null;
+            Vector2 side = new Vector2(80, 0);
+            Input.QueueTouches(() => (centre = at()).HasValue ? centre.Value - side : (Vector2?)null, () => centre.Value + side, TouchPhase.Began);
+            for (int step = 1; step <= MoveFrames; ++step)
+            {
+                float a = degrees * step / MoveFrames * Mathf.Deg2Rad;
+                Vector2 arm = new Vector2(80 * Mathf.Cos(a), 80 * Mathf.Sin(a));
+                Input.QueueTouches(() => centre.Value - arm, () => centre.Value + arm, TouchPhase.Moved);
+            }
+            float end = degrees * Mathf.Deg2Rad;
+            Vector2 last = new Vector2(80 * Mathf.Cos(end), 80 * Mathf.Sin(end));
+            Input.QueueTouches(() => centre.Value - last, () => centre.Value + last, TouchPhase.Ended);
+        }
+
+        private static void Touch(Func<Vector2?> at, TouchPhase phase, int frames)
+        {
+            for (int f = 0; f < frames; ++f)
+            {
+                Input.QueueTouch(at, phase);
+            }
+        }
+
+        /// <summary>A screen point "X,Y", or where the main camera shows the object at a path (a UI object's own point on the screen canvas).</summary>
+        private static Func<Vector2?> At(string where)
+        {
+            float[] xy = Numbers(where);
+            if (xy != null)
+            {
+                return () => new Vector2(xy[0], xy[1]);
+            }
+            return () =>
+            {
+                GameObject go = GameObject.Find(where);
+                if (go == null || Camera.main == null)
+                {
+                    return null;
+                }
+                if (go.transform is RectTransform)
+                {
+                    return (Vector2)go.transform.position;
+                }
+                return (Vector2)Camera.main.WorldToScreenPoint(go.transform.position);
+            };
+        }
+
+        private static Vector2 Target(Vector2 origin, string to)
+        {
+            if (to.StartsWith("cell:", StringComparison.Ordinal))
+            {
+                float[] cell = Numbers(to.Substring(5));
+                Vector2 world = Beldabex.MapCtrl.CartesianToIsographicCoord(new Vector2(cell[0], cell[1]));
+                return Camera.main.WorldToScreenPoint(world);
+            }
+            float[] d = Numbers(to);
+            if (d == null)
+            {
+                return At(to)() ?? origin;
+            }
+            return origin + new Vector2(d[0], d[1]);
+        }
+
+        private static float[] Numbers(string text)
+        {
+            string[] parts = text.Split(',');
+            float[] n = new float[parts.Length];
+            for (int k = 0; k < parts.Length; ++k)
+            {
+                if (!float.TryParse(parts[k], NumberStyles.Float, CultureInfo.InvariantCulture, out n[k]))
+                {
+                    return null;
+                }
+            }
+            return n;
+        }
+    }
+}
