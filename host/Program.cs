@@ -1,8 +1,8 @@
 // The start: does the engine's part and no more. It creates the first scene's objects, runs the
 // player loop of the Unity stand-in and prints the log as it goes, then a text view of the screen.
 //   Host [--frames N] [--key KEY[+KEY...]]... [--tap X,Y]... [--click PATH]... [--wait N]...
-//        [--type PATH TEXT]... [--drag PATH X,Y]... [--screen NAME [--boot]] [world touches, see WorldInput.cs]
-// --drag from a UI object's path drags it with the pointer; --drag from a screen point X,Y is a touch (WorldInput.cs).
+//        [--type PATH TEXT]... [--ui-drag PATH X,Y]... [--screen NAME [--boot]] [world touches, see WorldInput.cs]
+// --ui-drag drags a UI object with the pointer to a screen point; touches on the world are in WorldInput.cs.
 // --screen starts a developer screen on its own (see DevScreen.cs), after the boot with --boot.
 // A click waits until its object is on the screen; --wait adds N frames with no input.
 // Input options are queued in order, one step a frame, from the first frame on.
@@ -50,7 +50,7 @@ namespace Host
                         Input.QueueType(value, i + 2 < args.Length ? args[i + 2] : "");
                         i += 2;
                         break;
-                    case "--drag" when !value.Split(',').All(n => float.TryParse(n, NumberStyles.Float, CultureInfo.InvariantCulture, out _)):
+                    case "--ui-drag":
                         float[] to = (i + 2 < args.Length ? args[i + 2] : "").Split(',').Select(n => float.Parse(n, CultureInfo.InvariantCulture)).ToArray();
                         Input.QueueDrag(value, new Vector2(to[0], to[1]));
                         i += 2;
