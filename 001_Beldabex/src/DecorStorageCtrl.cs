@@ -22,6 +22,7 @@ public class DecorStorageCtrl : Beldabex.StorageCtrl
     {
         m_storageKey = "decor";
         base.Start();
+        m_upgradeCtrl = GetComponent<Beldabex.DecorStorageUpgradeCtrl>();
     }
 
     public void Activate()

@@ -51,14 +51,14 @@ public class DecorStorageDetailView : StorageDetailView
         // The last segment of the prefab path is used as the dialog name.
         string[] path = m_dialogPrefabPath.Split(new char[] { '/' });
         string dialogName = path[path.Length - 1];
-        GameObject prefab = ResourceManager.Inventory.CreateResourceAtPath(m_dialogPrefabPath);
+        GameObject prefab = ResourceManager.Inventory.GetResourceAtPath(m_dialogPrefabPath);
 
         DecorStorageDetailView dialog = prefab.GetComponent<DecorStorageDetailView>();
         if (dialog != null)
         {
             // The dialog is pushed only when the prefab has this component; the caller still gets
             // null otherwise.
-            DialogManager.Instance.PushDialog(prefab, dialogName, false, "default_layer");
+            dialog = DialogManager.Instance.PushDialog(prefab, dialogName, false, "default_layer") as DecorStorageDetailView;
         }
 
         return dialog;
@@ -81,6 +81,7 @@ public class DecorStorageDetailView : StorageDetailView
     public override void Show(DialogResultMethod result)
     {
         base.Show(result);
+        m_player = PlayerManager.Instance.LocalPlayer;
         SetCapacityMeter();
     }
 

@@ -8,7 +8,9 @@
 // (world corners read as screen pixels, as on a screen-space canvas). An object without a
 // RectTransform takes a touch when the enabled CameraLayer2D's raycast at that point (through the
 // main camera: the 2D collider under it nearest the camera) hits the object or one of its
-// children; with no CameraLayer2D in the scene, it takes every touch.
+// children, unless a UI object with a gesture is under the point (the UI layer comes before the
+// camera's); a touch the camera layer does not take (disabled, or no collider there) goes to the
+// object with the FullscreenLayer; with no CameraLayer2D in the scene, it takes every touch.
 // Gestures sharing a touch: one that begins or is recognised fails the others still Possible,
 // unless they are friendly (AddFriendlyGesture); Press and Release gestures neither fail others nor
 // are failed. Distances are in centimetres of the stand-in screen (TouchManager.DotsPerCentimeter).
@@ -40,13 +42,32 @@ namespace TouchScript.Layers
             {
                 return true;
             }
-            if (!s_layers.Exists(l => l.isActiveAndEnabled))
+            if (UITakesTouch(screenPoint))
             {
                 return false;
             }
-            for (Transform t = Hit(screenPoint); t != null; t = t.parent)
+            Transform hit = s_layers.Exists(l => l.isActiveAndEnabled) ? Hit(screenPoint) : null;
+            if (hit == null)
+            {
+                FullscreenLayer fullscreen = UnityEngine.Object.FindObjectOfType<FullscreenLayer>();
+                hit = fullscreen != null && fullscreen.isActiveAndEnabled ? fullscreen.transform : null;
+            }
+            for (Transform t = hit; t != null; t = t.parent)
             {
                 if (t == target)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>Whether a UI object with a gesture is under a screen point: the UI layer takes the touch before the camera's.</summary>
+        private static bool UITakesTouch(Vector2 screenPoint)
+        {
+            foreach (Gestures.Gesture g in UnityEngine.Object.FindObjectsOfType<Gestures.Gesture>())
+            {
+                if (g.isActiveAndEnabled && g.transform is RectTransform && Gestures.Gesture.InRect((RectTransform)g.transform, screenPoint))
                 {
                     return true;
                 }
@@ -73,6 +94,15 @@ namespace TouchScript.Layers
             }
             return best != null ? best.transform : null;
         }
+    }
+}
+
+namespace TouchScript.Layers
+{
+    /// <summary>The last layer: it gives its own object the touches that neither the UI nor an
+    /// enabled CameraLayer2D took (a disabled camera layer passes them on to it).</summary>
+    public class FullscreenLayer : MonoBehaviour
+    {
     }
 }
 
@@ -106,11 +136,22 @@ namespace TouchScript.Gestures
 
         public GestureState State { get; private set; }
 
+        [SerializeField] private int minTouches;
+        [SerializeField] private int maxTouches;
+
         /// <summary>Touches needed before the gesture acts; 0 means one.</summary>
-        public int MinTouches { get; set; }
+        public int MinTouches
+        {
+            get { return minTouches; }
+            set { minTouches = value; }
+        }
 
         /// <summary>Touches allowed; more fail the gesture (or end it once begun). 0 means no limit.</summary>
-        public int MaxTouches { get; set; }
+        public int MaxTouches
+        {
+            get { return maxTouches; }
+            set { maxTouches = value; }
+        }
 
         public Vector2 ScreenPosition { get; private set; }
 
@@ -261,6 +302,12 @@ namespace TouchScript.Gestures
             {
                 return Layers.CameraLayer2D.WorldTakesTouch(transform, point);
             }
+            return InRect(rect, point);
+        }
+
+        /// <summary>Whether a screen point is inside the rect (its world corners read as screen pixels).</summary>
+        internal static bool InRect(RectTransform rect, Vector2 point)
+        {
             Vector3[] corners = new Vector3[4];
             rect.GetWorldCorners(corners);
             float xMin = Mathf.Min(corners[0].x, corners[2].x), xMax = Mathf.Max(corners[0].x, corners[2].x);
@@ -525,8 +572,8 @@ namespace TouchScript.Gestures
 
     /// <summary>
     /// Moves, turns and scales by its touches (turn and scale from the first two). It begins once
-    /// the touches have moved ScreenTransformThreshold cm in all (the Began frame reports all the
-    /// movement so far); then every frame with movement raises Transformed with that frame's
+    /// the touches have moved ScreenTransformThreshold cm in all (a turn by the arc the fingers go
+    /// along; the Began frame reports all the movement so far); then every frame with movement raises Transformed with that frame's
     /// deltas. It ends when too few or too many touches remain; it fails if lifted before beginning.
     /// </summary>
     public class ScreenTransformGesture : Gesture
@@ -590,7 +637,7 @@ namespace TouchScript.Gestures
             }
 
             Vector2 move = ScreenPosition - PreviousScreenPosition;
-            float rotation = 0.0f, scale = 1.0f, spread = 0.0f;
+            float rotation = 0.0f, scale = 1.0f, spread = 0.0f, arc = 0.0f;
             if (points.Count >= 2)
             {
                 Vector2 was = before[1] - before[0], now = points[1] - points[0];
@@ -599,6 +646,7 @@ namespace TouchScript.Gestures
                     rotation = Mathf.Atan2(was.x * now.y - was.y * now.x, was.x * now.x + was.y * now.y) * Mathf.Rad2Deg;
                     scale = now.magnitude / was.magnitude;
                     spread = Mathf.Abs(now.magnitude - was.magnitude) / TouchManager.DotsPerCm;
+                    arc = Mathf.Abs(rotation) * Mathf.Deg2Rad * now.magnitude * 0.5f / TouchManager.DotsPerCm;
                 }
             }
 
@@ -607,7 +655,7 @@ namespace TouchScript.Gestures
                 m_pendingPosition += move;
                 m_pendingRotation += rotation;
                 m_pendingScale *= scale;
-                m_moved += move.magnitude / TouchManager.DotsPerCm + spread;
+                m_moved += move.magnitude / TouchManager.DotsPerCm + spread + arc;
                 if (m_moved < ScreenTransformThreshold)
                 {
                     return;

@@ -22,12 +22,14 @@ namespace UnityEngine
             public Event[] events = new Event[0];
         }
 
-        /// <summary>An animation event of a state's clip: functionName at time seconds.</summary>
+        /// <summary>An animation event of a state's clip: functionName at time seconds (given
+        /// stringParameter when the method takes one).</summary>
         [Serializable]
         public class Event
         {
             public string functionName;
             public float time;
+            public string stringParameter;
         }
 
         public enum ConditionMode
@@ -248,7 +250,7 @@ namespace UnityEngine
                 {
                     if (e.time > before && e.time <= m_stateTime)
                     {
-                        gameObject.SendMessage(e.functionName);
+                        gameObject.SendMessage(e.functionName, e.stringParameter, SendMessageOptions.RequireReceiver);
                     }
                 }
             }

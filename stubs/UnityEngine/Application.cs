@@ -1,6 +1,8 @@
 // Stand-in for Unity's Application, written for this project's build. The platform, version
 // and persistent data path come from settings (environment variables UNITY_PLATFORM,
 // UNITY_APP_VERSION and UNITY_PERSISTENT_DATA_PATH), so a host or test points them where it wants.
+// internetReachability says whether the HTTP proxy the requests go through (the stand-in's network)
+// takes a connection.
 using System;
 using System.IO;
 
@@ -91,9 +93,35 @@ namespace UnityEngine
             get { return SystemLanguage.English; }
         }
 
+        /// <summary>
+        /// The stand-in's network is the HTTP proxy the game's requests go through (http_proxy): the
+        /// internet is reachable while the proxy accepts a connection, tried on each read. With no
+        /// proxy set, it is always reachable.
+        /// </summary>
         public static NetworkReachability internetReachability
         {
-            get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
+            get { return ProxyAnswers() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable; }
+        }
+
+        private static bool ProxyAnswers()
+        {
+            Uri probe = new Uri("http://reachability.invalid/");
+            Uri proxy = System.Net.Http.HttpClient.DefaultProxy.GetProxy(probe);
+            if (proxy == null || proxy == probe)
+            {
+                return true;
+            }
+            using (System.Net.Sockets.TcpClient client = new System.Net.Sockets.TcpClient())
+            {
+                try
+                {
+                    return client.ConnectAsync(proxy.Host, proxy.Port).Wait(500) && client.Connected;
+                }
+                catch (AggregateException)
+                {
+                    return false;
+                }
+            }
         }
 
         public static string persistentDataPath
@@ -125,8 +153,13 @@ namespace UnityEngine
             Debug.Log("Application.OpenURL: " + url);
         }
 
+        /// <summary>
+        /// Saves the screen as a PNG under persistentDataPath (where the engine puts it on a device);
+        /// nothing is drawn here, so the file holds no image.
+        /// </summary>
         public static void CaptureScreenshot(string filename)
         {
+            File.WriteAllBytes(Path.Combine(persistentDataPath, filename), new byte[0]);
         }
     }
 }

@@ -16,6 +16,7 @@ namespace UnityEngine
         [SerializeField] private RenderMode m_RenderMode = RenderMode.ScreenSpaceOverlay;
         [SerializeField] private Camera m_Camera;
         [SerializeField] private int m_SortingOrder;
+        [SerializeField] private bool m_OverrideSorting;
         [SerializeField] private float m_ScaleFactor = 1.0f;
 
         public RenderMode renderMode
@@ -34,6 +35,23 @@ namespace UnityEngine
         {
             get { return m_SortingOrder; }
             set { m_SortingOrder = value; }
+        }
+
+        /// <summary>Whether a nested canvas sorts by its own sortingOrder instead of its parent's.</summary>
+        public bool overrideSorting
+        {
+            get { return m_OverrideSorting; }
+            set { m_OverrideSorting = value; }
+        }
+
+        /// <summary>The sorting order it is drawn with: its own when it is a root or overrides sorting, else its parent's.</summary>
+        internal int SortingOrderDrawn
+        {
+            get
+            {
+                Canvas parent = ParentCanvas;
+                return parent == null || m_OverrideSorting ? m_SortingOrder : parent.SortingOrderDrawn;
+            }
         }
 
         /// <summary>Screen pixels per canvas unit (set by a CanvasScaler).</summary>

@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.Events (UnityAction and UnityEvent), written for this
 // project's build: an event keeps its listeners and Invoke calls each of them in order, after
 // the persistent calls a prefab or scene sets up (a target object's method by name, with a fixed
-// argument or the event's own).
+// argument (m_Argument, or m_ObjectArgument for an object) or the event's own).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -20,6 +20,7 @@ namespace UnityEngine.Events
         [SerializeField] private Object m_Target;
         [SerializeField] private string m_MethodName;
         [SerializeField] private string m_Argument;
+        [SerializeField] private Object m_ObjectArgument;
 
         internal void Invoke(object[] eventArgs)
         {
@@ -36,6 +37,7 @@ namespace UnityEngine.Events
             }
             ParameterInfo[] parameters = method.GetParameters();
             object[] args = parameters.Length == 0 ? new object[0]
+                : m_ObjectArgument != null ? new object[] { m_ObjectArgument }
                 : m_Argument != null ? new[] { Convert.ChangeType(m_Argument, parameters[0].ParameterType, CultureInfo.InvariantCulture) }
                 : eventArgs;
             try

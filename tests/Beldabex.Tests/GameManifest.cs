@@ -23,9 +23,16 @@ namespace Beldabex.Tests
             }
             Manifest.Instance.autoCheckOnLaunch = false;
             Manifest.Instance.Initialize(null);
+            ResetCatalogs();
+            BeldabexResources.Load();
+        }
 
-            // The game's catalogs and converter are static and fill only while empty: start each
-            // test from the state of a new process.
+        /// <summary>
+        /// The game's catalogs and converter are static and fill only while empty: each test starts
+        /// from the state of a new process.
+        /// </summary>
+        public static void ResetCatalogs()
+        {
             typeof(BeldabexResources).GetField("m_economyConverter", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             BeldabexResources.CurrencyCatalog.Clear();
             BeldabexResources.FlowerCatalogue.Clear();
@@ -37,7 +44,6 @@ namespace Beldabex.Tests
             BeldabexResources.DecorBaseCatalog.Clear();
             BeldabexResources.DecorGiftCatalog.Clear();
             BeldabexResources.LootCatalog.Clear();
-            BeldabexResources.Load();
         }
 
         public static string Economy = "\"economy\":{\"time\":1,\"coins\":1,\"xp\":2,\"prestige\":1,\"gems\":0.5}";

@@ -33,6 +33,8 @@ namespace Beldabex.Tests
             typeof(MARHub).GetField("m_WasInit", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             typeof(MARHub).GetField("m_BundleLoader", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(ServiceSession).GetField("m_subscribed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            typeof(V5RequestQueue).GetField("m_initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            GameManifest.ResetCatalogs();
             ServiceSession.ServiceConfigs = null;
             ServiceSession.UserID = string.Empty;
             ServiceSession.Nonce = string.Empty;

@@ -42,13 +42,14 @@ namespace Beldabex
 		}
 
 		/// <summary>
-		/// Tool tags, named by ToolEntry.TagToString.
+		/// Tool tags, named by ToolEntry.TagToString. Shears are 0: PlanterCtrl asks for tag 0 to
+		/// harvest.
 		/// </summary>
 		public enum Tags
 		{
-			_AXE,
-			_PICKAXE,
 			_SHEARS,
+			_PICKAXE,
+			_AXE,
 			_SHOVEL
 		}
 

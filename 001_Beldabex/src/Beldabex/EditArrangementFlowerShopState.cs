@@ -1137,7 +1137,7 @@ namespace Beldabex
                                     }
                                     itemData = new ItemData(catalogEntry.ID, catalogEntry.Tag);
                                     inventoryEntry = new InventoryEntry<ItemData>(itemData, count, min, max);
-                                    m_player.Resources.AddEntry(inventoryEntry);
+                                    m_player.Resources.AddEntry(inventoryEntry, true);
                                 }
                             }
 

@@ -259,7 +259,7 @@ namespace Beldabex
 				else
 				{
 					ItemData data = new ItemData(entity.EntityID, entity.Tag);
-					InventoryEntry<ItemData> entry = new InventoryEntry<ItemData>(data, 1, 0, int.MaxValue);
+					InventoryEntry<ItemData> entry = new InventoryEntry<ItemData>(data, 1, 1, int.MaxValue);
 					player.Resources.AddEntry(entry, true, entity.gameObject);
 					PlayParticleEffect(entity.gameObject.transform.position);
 				}

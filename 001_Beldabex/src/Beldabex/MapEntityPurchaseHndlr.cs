@@ -159,7 +159,7 @@ namespace Beldabex
                 InventoryEntry<ItemData> storageEntry = new InventoryEntry<ItemData>(itemData, currentCount, count, maxCount);
 
                 // The player has more than the MAX of this entry, they are purchasing more
-                m_player.Resources.AddEntry(storageEntry);
+                m_player.Resources.AddEntry(storageEntry, true);
                 posData.purchaseCompletion = PurchaseType.Storage;
             }
             m_requirements.Clear();

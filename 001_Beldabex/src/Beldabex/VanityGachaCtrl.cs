@@ -360,7 +360,7 @@ namespace Beldabex
 				}
 				ItemData data = new ItemData(mapEntityEntry.ID, mapEntityEntry.Tag);
 				InventoryEntry<ItemData> entry = new InventoryEntry<ItemData>(data, count, min, max);
-				m_player.Resources.AddEntry(entry);
+				m_player.Resources.AddEntry(entry, true);
 				m_player.Resources.IncrementCount(mapEntityEntry.ID, amount, m_dialogView.gameObject);
 				m_player.Resources.TryGetCount(mapEntityEntry.ID, out count);
 				m_player.Resources.TryGetMin(mapEntityEntry.ID, out min);
@@ -369,7 +369,7 @@ namespace Beldabex
 				min = min + amount;
 				data = new ItemData(mapEntityEntry.ID, mapEntityEntry.Tag);
 				entry = new InventoryEntry<ItemData>(data, count, min, max);
-				m_player.Resources.AddEntry(entry);
+				m_player.Resources.AddEntry(entry, true);
 				// add to new gets as well
 				NewItemData newItemData = new NewItemData();
 				newItemData.ID = mapEntityEntry.ID;

@@ -28,7 +28,8 @@ namespace UnityEngine.EventSystems
 
         /// <summary>
         /// Every raycast-target graphic under eventData.position whose canvas groups let raycasts
-        /// through, the topmost first: higher canvas sortingOrder, then later drawn.
+        /// through, the topmost first: higher canvas sortingOrder (a nested canvas that overrides
+        /// sorting uses its own), then later drawn.
         /// </summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
@@ -51,6 +52,11 @@ namespace UnityEngine.EventSystems
             if (!t.gameObject.activeInHierarchy)
             {
                 return;
+            }
+            Canvas nested = t.GetComponent<Canvas>();
+            if (nested != null && nested.enabled && nested.overrideSorting)
+            {
+                sortingOrder = nested.sortingOrder;
             }
             foreach (Graphic g in t.GetComponents<Graphic>())
             {

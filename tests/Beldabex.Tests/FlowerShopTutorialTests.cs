@@ -1,0 +1,569 @@
+using System;
+using System.IO;
+using System.Linq;
+using Alvotia.RestfulService;
+using Alvotia.SceneManagement;
+using Alvotia.Tutorials;
+using UnityEngine;
+using Xunit;
+
+namespace Beldabex.Tests
+{
+    /// <summary>
+    /// The flower shop and the tutorial from the start (jobs J25-J32, J44-J49): the registered
+    /// FlowerShopScene with the HUD's shop, the shipped prefabs and tutorial script, driven by
+    /// clicks, touches and long presses; then the rules those jobs rest on.
+    /// </summary>
+    public class FlowerShopTutorialTests : EngineTest
+    {
+        private const int Limit = 20000;
+        private const string Stands = "FlowerShopScene/Canvas/Stands/Viewport/Content/";
+        private const string Editor = "FlowerShopScene/Canvas/Editor/";
+        private static readonly Vector2 FirstShopItem = new Vector2(540, 400);
+        private static readonly Vector2 SecondShopItem = new Vector2(740, 400);
+        private static readonly Vector2 IntoTheVase = new Vector2(440, 1300);
+
+        private static FlowerShopCtrl Shop
+        {
+            get { return FlowerShopScene.Instance.FlowerShop; }
+        }
+
+        private static void Boot(bool tutorials, bool newGuest = true)
+        {
+            Host.Boot.Start();
+            Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("SplashScene/DisableTutorials") != null, Limit));
+            if (!tutorials)
+            {
+                Input.QueueClick("SplashScene/DisableTutorials");
+            }
+            if (newGuest)
+            {
+                Input.QueueClick("SplashScene/LoginPanel/GuestButton");
+            }
+        }
+
+        /// <summary>
+        /// A new guest with the tutorials off, in the garden, given what level 3 unlocks in the flower
+        /// shop (the decor shop, saved layouts, the second stand), then in the shop through its building.
+        /// </summary>
+        private static Player ToFlowerShop()
+        {
+            Boot(false);
+            Assert.True(PlayerLoop.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.IsSceneActive("OverWorldScene") && !SceneManager.Instance.IsLoadingScene
+                && HUDScene.Instance != null && GameObject.Find("OverWorldScene/Map/flwr_shop(Clone)") != null, Limit), "the garden shows");
+            Player player = PlayerManager.Instance.LocalPlayer;
+            player.AddCertificate("decor_shop_cert");
+            player.AddCertificate("layout_shop_cert");
+            player.Resources.IncrementCount("stand_2", 0);
+            EnterFromGarden();
+            return player;
+        }
+
+        /// <summary>Into the shop as its building in the garden takes the player there.</summary>
+        private static void EnterFromGarden()
+        {
+            PlayerLoop.RunFrames(30);
+            SceneManager.Instance.SwitchScene("FlowerShopScene", Alvotia.ResourceManagement.ResourceManager.Inventory.GetResourceAtPath("Prefabs/Beldabex/UserInterface/Loading/TitleLoading_"), true);
+            Assert.True(PlayerLoop.RunUntil(() => FlowerShopScene.Instance != null && Shop.CurrentState is ShowDisplayStandsFlowerShopState && !SceneManager.Instance.IsLoadingScene, Limit), "the flower shop shows");
+        }
+
+        private static void Run(int frames = 60)
+        {
+            PlayerLoop.RunFrames(frames);
+        }
+
+        /// <summary>A click on the object once it is on the screen, then a few frames for what it does.</summary>
+        private static void Click(string path)
+        {
+            Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(path) != null, Limit), path + " shows");
+            Input.QueueClick(path);
+            Run(10);
+        }
+
+        /// <summary>A finger down on a point, held, moved by a distance in twelve steps and lifted (the host's --press-drag).</summary>
+        private static void Drag(Vector2 from, Vector2 to, int hold = 20)
+        {
+            Input.QueueTouch(() => from, TouchPhase.Began);
+            for (int i = 0; i < hold; ++i)
+            {
+                Input.QueueTouch(() => from, TouchPhase.Stationary);
+            }
+            for (int step = 1; step <= 12; ++step)
+            {
+                Vector2 at = Vector2.Lerp(from, to, step / 12.0f);
+                Input.QueueTouch(() => at, TouchPhase.Moved);
+            }
+            Input.QueueTouch(() => to, TouchPhase.Ended);
+            Run(hold + 40);
+        }
+
+        private static void OpenEditor()
+        {
+            Click(Stands + "Stand(Clone)/Sign");
+            Click("FlowerShopScene/Canvas/ArrangementTypes/Type(Clone)");
+            Assert.True(PlayerLoop.RunUntil(() => Shop.CurrentState is EditArrangementFlowerShopState && GameObject.Find("FlowerCell(Clone)") != null, Limit), "the editor opens with the flowers shop");
+        }
+
+        private static ArrangementData Arrangement
+        {
+            get { return Shop.arrangementCtrl.arrangement; }
+        }
+
+        private static string Text(string path)
+        {
+            return GameObject.Find(path).GetComponent<TMPro.TMP_Text>().text;
+        }
+
+        /// <summary>The game's clock (the server's) moves on, as it does while the player waits.</summary>
+        private static void ClockForward(float minutes)
+        {
+            ServiceSession.LastServerTime = Alvotia.DateTimeHelper.DateTimeToUnixTime(ServiceSession.ServerNow.AddMinutes(minutes));
+        }
+
+        [Fact]
+        public void J44ANewPlayersTutorialRunsInTheFlowerShopIsSavedAndTheNextStartGoesToTheGarden()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Boot(true);
+                Assert.True(PlayerLoop.RunUntil(() => FlowerShopScene.Instance != null && TutorialManager.Instance.CurrentTutorial == null
+                    && GameObject.Find("SpeechBubble(Clone)/Bubble/Text") != null, Limit), "the tutorial starts in the flower shop");
+                Run(300);
+                Input.QueueTap(new Vector2(540, 960));
+                Run(60);
+                Click(Stands + "Stand(Clone)/Sign");
+                Click("FlowerShopScene/Canvas/ArrangementTypes/Type(Clone)");
+                Run(60);
+                Drag(FirstShopItem, IntoTheVase);
+                Drag(FirstShopItem, IntoTheVase + new Vector2(100, 0));
+                Drag(SecondShopItem, IntoTheVase + new Vector2(50, 100));
+                Click(Editor + "Done");
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(Stands + "Stand(Clone)/Reward/Bag") != null, Limit), "the tutorial sells the arrangement");
+                Click(Stands + "Stand(Clone)/Reward/Bag");
+                Run(300);
+
+                Player player = PlayerManager.Instance.LocalPlayer;
+                Assert.True(player.Resources.Contains("TutorialComplete_FlowerShopPart1"));
+                Assert.Equal(240, player.Resources.GetCount("coins"));
+                Assert.True(PlayerLoop.RunUntil(() => PlayerPrefs.GetString(player.playerID + "_inventory", "").Length > 0, Limit));
+                string id = player.playerID;
+
+                PlayerLoop.Reset();
+                GameServer.ResetProcess();
+                Boot(true, false);
+                Assert.True(PlayerLoop.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.IsSceneActive("OverWorldScene"), Limit), "the next start goes to the garden");
+                Assert.Equal(id, PlayerManager.Instance.LocalPlayer.playerID);
+            }
+        }
+
+        [Fact]
+        public void J45J46TheTutorialsActionsOverrideTheFlowersAndItsConditionsMoveItOnInTheEditor()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Boot(true);
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("SpeechBubble(Clone)/Bubble/Text") != null, Limit));
+                Run(300);
+                Input.QueueTap(new Vector2(540, 960));
+                Run(60);
+                Tutorial tutorial = TutorialManager.Instance.GetTutorial("FlowerShopPart1");
+                Assert.Equal(1, tutorial.CurrentStep);
+                Click(Stands + "Stand(Clone)/Sign");
+                Assert.Equal(2, tutorial.CurrentStep);
+                Click("FlowerShopScene/Canvas/ArrangementTypes/Type(Clone)");
+                Run(60);
+
+                // The begin actions put the tutorial's own flowers in the shop: three roses, two tulips.
+                Assert.Equal(3, tutorial.CurrentStep);
+                Assert.Equal(3, Shop.GreenhouseInventoryOverride.GetCount("rose"));
+                Assert.Equal(new[] { "3", "2" }, UnityEngine.Object.FindObjectsOfType<FlowerShopItemView>().OrderBy(c => c.index)
+                    .Select(c => c.transform.Find("Inventory/Count").GetComponent<TMPro.TMP_Text>().text).ToArray());
+                Assert.True(ArrangementViewInputCtrl.CustomizeModeDisabled);
+
+                Drag(FirstShopItem, IntoTheVase);
+                Drag(FirstShopItem, IntoTheVase + new Vector2(100, 0));
+                Assert.Equal(3, tutorial.CurrentStep);
+                Drag(SecondShopItem, IntoTheVase + new Vector2(50, 100));
+                Assert.Equal(4, tutorial.CurrentStep);
+                Assert.False(ArrangementViewInputCtrl.CustomizeModeDisabled);
+            }
+        }
+
+        [Fact]
+        public void J47TheGuideSpeaksTheArrowPointsAndTheCutoutLetsOnlyItsTargetThrough()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Boot(true);
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("SpeechBubble(Clone)/Bubble/Text") != null, Limit));
+                Run(10);
+                string typing = Text("SpeechBubble(Clone)/Bubble/Text");
+                Run(300);
+                Assert.StartsWith("Welcome to your flower shop!", Text("SpeechBubble(Clone)/Bubble/Text"));
+                Assert.NotEqual(typing, Text("SpeechBubble(Clone)/Bubble/Text"));
+
+                // While the guide waits for a tap, its blocker stops a click on the exit.
+                Input.QueueClick("FlowerShopScene/Canvas/ExitButton");
+                Run(30);
+                Assert.True(FlowerShopScene.Instance != null && Shop.CurrentState is ShowDisplayStandsFlowerShopState);
+                Input.QueueTap(new Vector2(540, 960));
+                Run(60);
+                Assert.Equal("Tap the empty display stand to start an arrangement.", Text("SpeechBubble(Clone)/Bubble/Text").Replace("<alpha=#00>", ""));
+
+                // The arrow stands over the stand's sign, the cut-out frames it and stops the exit.
+                GameObject sign = GameObject.Find(Stands + "Stand(Clone)/Sign");
+                Transform arrow = GameObject.Find("TutorialCanvas/Arrows/Arrow(Clone)").transform;
+                Assert.Equal(sign.transform.position.x, arrow.position.x, 1);
+                Assert.Equal(sign.transform.position.y + 120, arrow.position.y, 1);
+                Assert.Equal(sign.transform.position.x, GameObject.Find("TutorialCanvas/InputCutout/Frame").transform.position.x, 1);
+                Input.QueueClick("FlowerShopScene/Canvas/ExitButton");
+                Run(30);
+                Assert.True(FlowerShopScene.Instance != null && Shop.CurrentState is ShowDisplayStandsFlowerShopState, "a click beside the cut-out does nothing");
+                Click(Stands + "Stand(Clone)/Sign");
+                Assert.True(Shop.CurrentState is SelectArrangementTypeFlowerShopState, "the click through the cut-out goes on");
+            }
+        }
+
+        [Fact]
+        public void J25TheStandsShowAndTheNextStandIsBoughtWithCoinsOrWithGemsForTheShortfall()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = ToFlowerShop();
+                Assert.Equal(1, Shop.displayStands.Count);
+                Assert.Equal("100", Text(Stands + "Unpurchased/Cost"));
+                int coins = player.Resources.GetCount("coins");
+
+                Click(Stands + "Unpurchased");
+                Assert.Equal(2, Shop.displayStands.Count);
+                Assert.Equal(coins - 100, player.Resources.GetCount("coins"));
+                Assert.Equal(1, player.Resources.GetCount("stand_2"));
+
+                // The third stand costs more than the coins left: the shortfall is offered for gems.
+                player.Resources.IncrementCount("stand_3", 0);
+                PlayerLoop.Reset();
+                GameServer.ResetProcess();
+                Boot(false, false);
+                Assert.True(PlayerLoop.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.IsSceneActive("OverWorldScene") && GameObject.Find("OverWorldScene/Map/flwr_shop(Clone)") != null, Limit));
+                player = PlayerManager.Instance.LocalPlayer;
+                EnterFromGarden();
+                Assert.Equal("300", Text(Stands + "Unpurchased/Cost"));
+                Click(Stands + "Unpurchased");
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("MissingResourcesDialog(Clone)/ConfirmBtn") != null, Limit), "the missing coins are offered for gems");
+                Assert.Equal(2, Shop.displayStands.Count);
+                int gems = player.Resources.GetCount("gems");
+                Click("MissingResourcesDialog(Clone)/ConfirmBtn");
+                Assert.Equal(3, Shop.displayStands.Count);
+                Assert.Equal(0, player.Resources.GetCount("coins"));
+                Assert.True(player.Resources.GetCount("gems") < gems);
+            }
+        }
+
+        [Fact]
+        public void J26AnArrangementIsMadeInTheEditorWithABaseFlowersAMoveATurnAnUndoAndAGift()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = ToFlowerShop();
+                OpenEditor();
+                Click("Tab1");
+                Drag(FirstShopItem, new Vector2(540, 1300));
+                Assert.Equal("box", Arrangement.baseId);
+                Click("Tab0");
+                Drag(FirstShopItem, IntoTheVase);
+                Drag(FirstShopItem, IntoTheVase + new Vector2(200, 0));
+                Drag(SecondShopItem, IntoTheVase + new Vector2(100, 100));
+                Assert.Equal(3, Arrangement.GetFlowerCount());
+                string first = Arrangement.FlowerInstanceIds[0];
+                Vector2 placed = Arrangement.GetFlowerPosition(first);
+
+                // A drag on a flower moves it; a tap picks it and two fingers turn it; undo turns it back.
+                Drag(IntoTheVase, IntoTheVase + new Vector2(-50, -50));
+                Assert.True(Vector2.Distance(placed + new Vector2(-50, -50), Arrangement.GetFlowerPosition(first)) < 1, "the flower moves with the finger");
+                Input.QueueTap(IntoTheVase + new Vector2(-50, -50));
+                Run(60);
+                Vector2 centre = new Vector2(540, 1310);
+                Input.QueueTouches(() => centre - new Vector2(80, 0), () => centre + new Vector2(80, 0), TouchPhase.Began);
+                for (int step = 1; step <= 12; ++step)
+                {
+                    float a = 30 * step / 12.0f * Mathf.Deg2Rad;
+                    Vector2 arm = new Vector2(80 * Mathf.Cos(a), 80 * Mathf.Sin(a));
+                    Input.QueueTouches(() => centre - arm, () => centre + arm, TouchPhase.Moved);
+                }
+                Input.QueueTouches(() => centre, () => centre, TouchPhase.Ended);
+                Run(30);
+                Assert.Equal(30.0f, Arrangement.GetFlowerRotation(first), 1);
+                Click(Editor + "Undo");
+                Assert.Equal(0.0f, Arrangement.GetFlowerRotation(first), 1);
+
+                // Back to building (a tap off the flowers), a gift from the gift shop, then Done.
+                Input.QueueTap(new Vector2(200, 900));
+                Run(60);
+                Click("Tab2");
+                Drag(SecondShopItem, new Vector2(540, 1300));
+                Assert.Equal("ribbon", Arrangement.giftId);
+                Click(Editor + "Done");
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("MissingResourcesDialog(Clone)/ConfirmBtn") != null, Limit), "the gift not in stock is offered for gems");
+                Click("MissingResourcesDialog(Clone)/ConfirmBtn");
+                Assert.True(Shop.CurrentState is ShowDisplayStandsFlowerShopState);
+                ArrangementData made = player.FlowerShopData.arrangementData.Single();
+                Assert.Equal(new[] { "box", "ribbon" }, new[] { made.baseId, made.giftId });
+                Assert.Equal(3, made.GetFlowerCount());
+                Assert.Equal(3, player.Greenhouse.GetCount("rose"));
+            }
+        }
+
+        [Fact]
+        public void J27ADesignIsSavedInASlotRenamedPastTheWordFilterAndUsedAgain()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = ToFlowerShop();
+                Click(Stands + "Unpurchased");
+                OpenEditor();
+                Drag(FirstShopItem, IntoTheVase);
+                Drag(SecondShopItem, IntoTheVase + new Vector2(100, 0));
+                Click("Tab4");
+                Click("LayoutSlotCell(Clone)/Save");
+                Assert.Equal("Vase 1", player.ArrangementLayoutData.GetLayout("vase", 0).Name);
+
+                Click("LayoutSlotCell(Clone)/Rename/Icon");
+                Input.QueueType("LayoutSlotCell(Clone)/TitleInput", "stupid");
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("BeldabexGenericDlgUD(Clone)/Title") != null, Limit));
+                Assert.Equal("Invalid Name", Text("BeldabexGenericDlgUD(Clone)/Title"));
+                Assert.Equal("Vase 1", player.ArrangementLayoutData.GetLayout("vase", 0).Name);
+                Click("BeldabexGenericDlgUD(Clone)/Confirm/OkBtn");
+                Click("LayoutSlotCell(Clone)/Rename/Icon");
+                Input.QueueType("LayoutSlotCell(Clone)/TitleInput", "Spring Vase");
+                Run(30);
+                Assert.Equal("Spring Vase", player.ArrangementLayoutData.GetLayout("vase", 0).Name);
+                Click(Editor + "Done");
+
+                Click(Stands + "Stand(Clone)/Sign");
+                Click("FlowerShopScene/Canvas/ArrangementTypes/Type(Clone)");
+                Run(60);
+                Click("Tab4");
+                Assert.Equal(0, Arrangement.GetFlowerCount());
+                Click("LayoutSlotCell(Clone)/Use");
+                Assert.Equal(new[] { "rose", "tulip" }, Arrangement.FlowerTypeIds.OrderBy(f => f).ToArray());
+            }
+        }
+
+        [Fact]
+        public void J28AnArrangementTypesCapacityIsUpgradedForCoins()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = ToFlowerShop();
+                OpenEditor();
+                Assert.Equal("0/5", Text(Editor + "Tray/Capacity"));
+                int coins = player.Resources.GetCount("coins");
+                Click(Editor + "Tray/Upgrade");
+                Assert.Equal("5", Text("UpgradeArrangementDlg(Clone)/Capacity/Current"));
+                Assert.Equal("7", Text("UpgradeArrangementDlg(Clone)/Capacity/Upgraded"));
+                Assert.Equal("50", Text("UpgradeArrangementDlg(Clone)/PurchaseBtn/Cost"));
+                Click("UpgradeArrangementDlg(Clone)/PurchaseBtn");
+                Assert.Equal(1, player.Resources.GetCount("vase_up"));
+                Assert.Equal(coins - 50, player.Resources.GetCount("coins"));
+                Assert.Equal(7, Shop.arrangementCtrl.FlowerCapacity);
+                Assert.Equal("0/7", Text(Editor + "Tray/Capacity"));
+            }
+        }
+
+        [Fact]
+        public void J29AnArrangementCountsDownSellsAndItsRewardIsCollectedOnceSpedUpWithGems()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = ToFlowerShop();
+                OpenEditor();
+                Drag(FirstShopItem, IntoTheVase);
+                Click(Editor + "Done");
+                ArrangementData arrangement = player.FlowerShopData.arrangementData.Single();
+                ArrangementRewardData reward = arrangement.rewardData;
+                Assert.Equal("1<size=75%>m</size>", Text(Stands + "Stand(Clone)/Info/Basic/Time"));
+                Assert.True(player.FlowerShopData.UncollectedExperience > 0);
+
+                // The clock moves on past its prep time: it sells and its bag is collected.
+                ClockForward(1.5f);
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(Stands + "Stand(Clone)/Reward/Bag") != null, Limit), "it sells");
+                int coins = player.Resources.GetCount("coins");
+                int prestige = player.FlowerShopData.UncollectedPrestige;
+                Click(Stands + "Stand(Clone)/Reward/Bag");
+                Assert.Equal(coins + reward.coins, player.Resources.GetCount("coins"));
+                Assert.Equal(prestige + reward.prestige, player.FlowerShopData.UncollectedPrestige);
+                Assert.Empty(player.FlowerShopData.arrangementRewardData);
+
+                // The next one is sold at once for gems.
+                Run(120);
+                OpenEditor();
+                Drag(FirstShopItem, IntoTheVase);
+                Click(Editor + "Done");
+                int gems = player.Resources.GetCount("gems");
+                Click(Stands + "Stand(Clone)/Info/Basic");
+                Click(Stands + "Stand(Clone)/Info/SpeedUp/SellNow");
+                Assert.True(PlayerLoop.RunUntil(() => player.FlowerShopData.arrangementRewardData.Count == 1, Limit), "sold at once");
+                Assert.True(player.Resources.GetCount("gems") < gems);
+            }
+        }
+
+        [Fact]
+        public void J30AVaseBoughtInTheDecorShopArrivesAfterItsShippingTimeWithTheArrivalDialog()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = ToFlowerShop();
+                Click("HUDScene/Canvas/Shop/OpenButton");
+                int coins = player.Resources.GetCount("coins");
+                Click("DecorCell(Clone)/Buy");
+                Assert.Equal(coins - 50, player.Resources.GetCount("coins"));
+                DecorShipmentData shipment = player.FlowerShopData.GetDecorShipmentData("box");
+                Assert.False(shipment.arrived);
+                Run(600);
+                Assert.False(shipment.arrived);
+
+                ClockForward(1.5f);
+                Assert.True(PlayerLoop.RunUntil(() => Text("FlowerShopScene/Canvas/AcceptShipment/Count") == "+1", Limit), "the shipment arrives");
+                Click("FlowerShopScene/Canvas/AcceptShipment");
+                Assert.Equal("Order Arrived", Text("OrderArrivedDlg(Clone)/Title"));
+                Assert.Equal("Wooden Box", Text("OrderArrivedDlg(Clone)/Content/OrderArrivedCell(Clone)/Name"));
+                Assert.Null(player.FlowerShopData.GetDecorShipmentData("box"));
+            }
+        }
+
+        [Fact]
+        public void J31AnArrangementLeftByAStoppedProgramIsOfferedAgainAndComesBack()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                ToFlowerShop();
+                OpenEditor();
+                Drag(FirstShopItem, IntoTheVase);
+                Drag(SecondShopItem, IntoTheVase + new Vector2(100, 0));
+                Run(400);
+                Application.Quit();
+                PlayerLoop.Reset();
+                GameServer.ResetProcess();
+
+                Boot(false, false);
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("BeldabexGenericMandatoryDlg(Clone)/Title") != null, Limit), "the resume prompt shows");
+                Assert.Equal("Resume Arrangement?", Text("BeldabexGenericMandatoryDlg(Clone)/Title"));
+                Click("BeldabexGenericMandatoryDlg(Clone)/YesNo/YesBtn");
+                Assert.True(PlayerLoop.RunUntil(() => FlowerShopScene.Instance != null && Shop.CurrentState is EditArrangementFlowerShopState, Limit), "the editor reopens");
+                Assert.Equal(new[] { "rose", "tulip" }, Arrangement.FlowerTypeIds.OrderBy(f => f).ToArray());
+            }
+        }
+
+        [Fact]
+        public void J32AnArrangementIsPhotographedAndSharedWithNothingPosted()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                ToFlowerShop();
+                OpenEditor();
+                Drag(FirstShopItem, IntoTheVase);
+                Click(Editor + "Done");
+                Click(Stands + "Stand(Clone)/Info/Share");
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("ShareImageDialog(Clone)/OtherBtn") != null, Limit), "the share dialog shows");
+                Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "gardenguru_screenshot.png")));
+                string shared = null;
+                Application.logMessageReceived += (text, trace, type) => { if (text.StartsWith("NativeShare")) shared = text; };
+                Click("ShareImageDialog(Clone)/OtherBtn");
+                Assert.Contains("\"My flower arrangement\"", shared);
+                Assert.Null(GameObject.Find("ShareImageDialog(Clone)"));
+            }
+        }
+
+        [Fact]
+        public void J48ASlowLoadShowsATipFromTheTipsContent()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                ToFlowerShop();
+                // Loads behind the title view have been slow enough (the content's minimum average): the
+                // next one shows a tip from the content.
+                SimpleJSON.JSONNode content = SimpleJSON.JSON.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "services", "tips", "tips.json")));
+                Click("FlowerShopScene/Canvas/ExitButton");
+                string shown = null;
+                Assert.True(PlayerLoop.RunUntil(() =>
+                {
+                    TipView view = UnityEngine.Object.FindObjectOfType<TipView>();
+                    TMPro.TMP_Text text = view != null ? view.GetComponentsInChildren<TMPro.TMP_Text>().FirstOrDefault() : null;
+                    shown = text != null ? text.text : null;
+                    return shown != null || SceneManager.Instance.IsSceneActive("OverWorldScene") && !SceneManager.Instance.IsLoadingScene;
+                }, Limit));
+                Assert.NotNull(shown);
+                Assert.Contains(shown, content["tips"].Childs.Select(t => (string)t["text"]));
+            }
+        }
+
+        [Fact]
+        public void J49ALongPressOnAFlowersIconShowsItsTooltip()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                ToFlowerShop();
+                OpenEditor();
+                Input.QueueTouch(() => FirstShopItem, TouchPhase.Began);
+                for (int i = 0; i < 60; ++i)
+                {
+                    Input.QueueTouch(() => FirstShopItem, TouchPhase.Stationary);
+                }
+                Run(61);
+                Assert.Equal("Rose", Text("ToolTipRewards(Clone)/Title"));
+                Input.QueueTouch(() => FirstShopItem, TouchPhase.Ended);
+                Run(5);
+                Assert.Null(GameObject.Find("ToolTipRewards(Clone)/Title"));
+            }
+        }
+
+        [Fact]
+        public void TheShippedTutorialScriptIsTheManifestsAndBuildsEveryNamedActionAndCondition()
+        {
+            string data = Path.Combine(AppContext.BaseDirectory, "data");
+            string script = File.ReadAllText(Path.Combine(data, "services", "tutorial", "tutorial_v1.json"));
+            Assert.Equal(SimpleJSON.JSON.Parse(script).ToString(), SimpleJSON.JSON.Parse(File.ReadAllText(Path.Combine(data, "manifest.json")))["tutorial"].ToString());
+
+            string errors = string.Empty;
+            Application.LogCallback log = (text, trace, type) => { if (type == LogType.Error) errors += text + "\n"; };
+            Application.logMessageReceived += log;
+            Tutorial[] tutorials = BeldabexTutorialLoader.Get().LoadTutorials(script);
+            Application.logMessageReceived -= log;
+            Assert.Equal(string.Empty, errors);
+            Assert.Equal("FlowerShopPart1", tutorials[0].Name);
+            Assert.Equal(7, tutorials[0].TotalSteps);
+        }
+
+        [Fact]
+        public void DoneWithoutFlowersSaysTheArrangementIsIncompleteAndKeepsEditing()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = ToFlowerShop();
+                OpenEditor();
+                Click(Editor + "Done");
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("BeldabexGenericDlgUD(Clone)/Title") != null, Limit));
+                Assert.Equal("Arrangement Incomplete", Text("BeldabexGenericDlgUD(Clone)/Title"));
+                Assert.Equal("Your arrangement cannot be sold without flowers.", Text("BeldabexGenericDlgUD(Clone)/Description"));
+                Assert.True(Shop.CurrentState is EditArrangementFlowerShopState);
+                Assert.Empty(player.FlowerShopData.arrangementData);
+            }
+        }
+
+        [Fact]
+        public void AStandTooDearTurnedDownInTheGemOfferIsNotBought()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = ToFlowerShop();
+                player.Resources.IncrementCount("coins", 50 - player.Resources.GetCount("coins"));
+                Click(Stands + "Unpurchased");
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("MissingResourcesDialog(Clone)/CloseBtn") != null, Limit));
+                Click("MissingResourcesDialog(Clone)/CloseBtn");
+                Assert.Equal(1, Shop.displayStands.Count);
+                Assert.Equal(50, player.Resources.GetCount("coins"));
+                Assert.Equal(0, player.Resources.GetCount("stand_2"));
+            }
+        }
+    }
+}

@@ -1,0 +1,384 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Alvotia.SceneManagement;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+namespace Beldabex.Tests
+{
+    /// <summary>
+    /// The garden's buildings from the start: the greenhouse, the decor storage, the order board,
+    /// the prize machine and the flower shop (jobs J20 to J24), each tapped on the map and worked
+    /// through its dialogs, and the rules those jobs rest on.
+    /// </summary>
+    public class GardenBuildingTests : EngineTest
+    {
+        private const string Map = "OverWorldScene/Map/";
+        private const string Greenhouse = "Canvas/DefaultLayer/GreenHouseDialog(Clone)";
+        private const string GreenhouseUpgrade = "Canvas/DefaultLayer/GreenhouseUpgradeDlg(Clone)";
+        private const string DecorStorage = "Canvas/DefaultLayer/DecorStorageDialog(Clone)";
+        private const string DecorUpgrade = "Canvas/DefaultLayer/DecorStorageUpgradeDlg(Clone)";
+        private const string Missing = "Canvas/DefaultLayer/MissingResourcesDialog(Clone)";
+        private const string Board = "Canvas/ObjectLayer/Active/OrderBoardDialog(Clone)";
+        private const string Machine = "Canvas/DefaultLayer/VanityGachaDlg(Clone)";
+
+        /// <summary>A new guest with the tutorials off, until the garden, its map and its HUD are up.</summary>
+        private static Player BootToGarden()
+        {
+            Host.Boot.Start();
+            Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("SplashScene/DisableTutorials") != null, 3000));
+            Input.QueueClick("SplashScene/DisableTutorials");
+            Input.QueueClick("SplashScene/LoginPanel/GuestButton");
+            Assert.True(PlayerLoop.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.IsSceneActive("OverWorldScene") && HUDScene.Instance != null
+                && GameObject.Find(Map + "prize_machine(Clone)") != null, 3000), "the garden shows");
+            PlayerLoop.RunFrames(30);
+            return PlayerManager.Instance.LocalPlayer;
+        }
+
+        /// <summary>A finger's tap where the object is on the screen (a UI object's own point, a world object's through the main camera).</summary>
+        private static void Tap(string path)
+        {
+            Func<Vector2?> at = () =>
+            {
+                GameObject go = GameObject.Find(path);
+                if (go == null)
+                {
+                    return null;
+                }
+                return go.transform is RectTransform ? (Vector2)go.transform.position : (Vector2)Camera.main.WorldToScreenPoint(go.transform.position);
+            };
+            Input.QueueTouch(at, TouchPhase.Began);
+            Input.QueueTouch(at, TouchPhase.Ended);
+        }
+
+        /// <summary>Runs until the object at the path is on the screen, and two frames more for its Start.</summary>
+        private static void Shows(string path, string what)
+        {
+            Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(path) != null, 300), what);
+            PlayerLoop.RunFrames(2);
+        }
+
+        /// <summary>A click on the UI object once it is on the screen, and a few frames for what it sets off.</summary>
+        private static void Click(string path)
+        {
+            Shows(path, "there is " + path);
+            Input.QueueClick(path);
+            PlayerLoop.RunFrames(10);
+        }
+
+        private static string Text(string path)
+        {
+            return GameObject.Find(path).GetComponent<TMP_Text>().text;
+        }
+
+        [Fact]
+        public void TheGreenhouseSellsAnItemForCoinsAndItsUpgradeTopsUpTheMissingMaterialsWithGems()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = BootToGarden();
+                int coins = player.Resources.GetCount("coins");
+                int gems = player.Resources.GetCount("gems");
+                int roses = player.Greenhouse.GetCount("rose");
+                long size = player.Greenhouse.Size;
+
+                Tap(Map + "greenhouse(Clone)");
+                // The fullest stock comes first: the roses.
+                string rose = Greenhouse + "/Items/Viewport/Content/InvItemRow(Clone)/Slot0/Icon/InventorySelectable(Clone)";
+                Shows(rose + "/UIRoot/rose(Clone)", "the greenhouse lists its flowers");
+                Assert.Equal(roses.ToString(), Text(Greenhouse + "/Items/Viewport/Content/InvItemRow(Clone)/Slot0/Amount"));
+                Tap(rose);
+                Shows(Greenhouse + "/WidgetRoot/SellInvBtn(Clone)", "the sell button shows");
+                int price = int.Parse(Text(Greenhouse + "/WidgetRoot/SellInvBtn(Clone)/Items/Value"));
+                Click(Greenhouse + "/WidgetRoot/SellInvBtn(Clone)");
+
+                Assert.Equal(roses - 1, player.Greenhouse.GetCount("rose"));
+                Assert.True(price > 0);
+                Assert.Equal(coins + price, player.Resources.GetCount("coins"));
+
+                // No glass, screws or beams: confirming the upgrade shows what is missing, priced in gems.
+                Click(Greenhouse + "/UpgradeBtn");
+                Shows(GreenhouseUpgrade, "the upgrade dialog shows");
+                Click(GreenhouseUpgrade + "/ConfirmBtn");
+                Shows(Missing, "the missing materials show");
+                Assert.Equal(size, player.Greenhouse.Size);
+                int cost = int.Parse(Text(Missing + "/ConfirmBtn/Cost"));
+                Click(Missing + "/ConfirmBtn");
+
+                Assert.Equal(size + 10, player.Greenhouse.Size);
+                Assert.Equal(gems - cost, player.Resources.GetCount("gems"));
+                Assert.Equal(0, player.Greenhouse.GetCount("glass"));
+                Click(GreenhouseUpgrade + "/ReturnBtn");
+                Assert.True(PlayerLoop.RunUntil(() => Text(Greenhouse + "/Capacity/Text").EndsWith("/" + (size + 10)), 120));
+            }
+        }
+
+        [Fact]
+        public void TheDecorStorageOpensAndItsUpgradeRaisesItsCapacity()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = BootToGarden();
+                long size = player.DecorInventory.Size;
+
+                Tap(Map + "decor_storage(Clone)");
+                Shows(DecorStorage + "/Items/Viewport/Content/InvItemRow(Clone)", "the decor storage lists its items");
+                Assert.Equal("Storage: " + player.DecorInventory.ItemCount + "/" + size, GameObject.Find(DecorStorage + "/Capacity/Text").GetComponent<UnityEngine.UI.Text>().text);
+
+                Click(DecorStorage + "/UpgradeBtn");
+                Shows(DecorUpgrade, "the upgrade dialog shows");
+                Click(DecorUpgrade + "/ConfirmBtn");
+                Shows(Missing, "the missing nails, boards and bricks show");
+                Click(Missing + "/ConfirmBtn");
+
+                Assert.Equal(size + 5, player.DecorInventory.Size);
+                Assert.Equal(1, player.Resources.GetCount("decor"));
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(DecorUpgrade) != null && Text(DecorUpgrade + "/Capacity/Text").EndsWith("/" + (size + 5)), 120));
+            }
+        }
+
+        [Fact]
+        public void AnOrderIsCompletedWithGreenhouseFlowersAnotherTrashedAndRefreshed()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = BootToGarden();
+                Tap(Map + "order_board(Clone)");
+                Shows(Board + "/Notes/Slot3/OrderNote(Clone)", "the board shows its orders");
+                OrderData order = player.OrderBoard.GetOrderData(0);
+                Assert.Equal(order.m_title, Text(Board + "/Notes/Slot0/OrderNote(Clone)/Root/Details/Title"));
+
+                // Without its flowers the order can't be completed: the game offers them for gems.
+                foreach (OrderEntry entry in order.m_entries)
+                {
+                    player.Greenhouse.SetCount(entry.ItemID, 0);
+                }
+                Click(Board + "/Notes/Slot0/OrderNote(Clone)");
+                Click(Board + "/Detail/CompleteBtnRoot/CompleteBtn");
+                Shows(Missing, "the missing flowers show");
+                Click(Missing + "/CloseBtn");
+                Assert.Same(order, player.OrderBoard.GetOrderData(0));
+
+                // With them in the greenhouse it completes: its flowers go, its coins and XP come.
+                foreach (OrderEntry entry in order.m_entries)
+                {
+                    player.Greenhouse.SetCount(entry.ItemID, entry.ItemCount);
+                }
+                int coins = player.Resources.GetCount("coins");
+                int level = player.Experience.Level;
+                float xp = player.Experience.Experience;
+                Click(Board + "/Detail/CompleteBtnRoot/CompleteBtn");
+
+                Assert.NotSame(order, player.OrderBoard.GetOrderData(0));
+                Assert.All(order.m_entries, e => Assert.Equal(0, player.Greenhouse.GetCount(e.ItemID)));
+                Assert.Equal(coins + order.GetCoinReward(), player.Resources.GetCount("coins"));
+                Assert.True(player.Experience.Level > level || player.Experience.Experience == xp + order.GetXPReward());
+
+                // Another is trashed: its slot waits out the cooldown, or is refreshed for gems.
+                OrderData trashed = player.OrderBoard.GetOrderData(1);
+                Click(Board + "/Notes/Slot1/OrderNote(Clone)");
+                Click(Board + "/Detail/TrashBtnRoot/TrashBtn");
+                Assert.True(trashed.m_isTrashed);
+                Assert.Equal("This order isn't available. \n Wait or speed up!", Text(Board + "/Detail/Cooldown"));
+                int gems = player.Resources.GetCount("gems");
+                int price = int.Parse(Text(Board + "/Detail/Refresh/RefreshBtn/Cost"));
+                Click(Board + "/Detail/Refresh/RefreshBtn");
+
+                Assert.Equal(gems - price, player.Resources.GetCount("gems"));
+                OrderData fresh = player.OrderBoard.GetOrderData(1);
+                Assert.NotSame(trashed, fresh);
+                Assert.False(fresh.m_isTrashed);
+                Assert.Equal(fresh.m_title, Text(Board + "/Notes/Slot1/OrderNote(Clone)/Root/Details/Title"));
+            }
+        }
+
+        [Fact]
+        public void ThePrizeMachineSellsAPackageForTokensAndGrantsItsPrize()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = BootToGarden();
+                int tokens = player.Resources.GetCount("tokens");
+                int gems = player.Resources.GetCount("gems");
+                Dictionary<string, int> held = BeldabexResources.MapEntityCatalog.Keys.ToDictionary(id => id, id => player.Resources.Contains(id) ? player.Resources.GetCount(id) : 0);
+
+                Tap(Map + "prize_machine(Clone)");
+                Shows(Machine + "/Dialog/Items/Item2", "the machine shows its packages");
+                Assert.Equal(tokens.ToString(), Text(Machine + "/Dialog/Wallet"));
+                Assert.Equal(new[] { "Seedling", "Sprout", "Blossom" }, Enumerable.Range(0, 3).Select(i => Text(Machine + "/Dialog/Items/Item" + i + "/Title")));
+
+                // Twenty tokens are more than the player holds: the game offers the rest for gems.
+                Click(Machine + "/Dialog/Items/Item2/PurchaseBtn");
+                Shows(Missing, "the missing tokens show");
+                Click(Missing + "/CloseBtn");
+                Assert.Equal(tokens, player.Resources.GetCount("tokens"));
+
+                int price = int.Parse(Text(Machine + "/Dialog/Items/Item0/PurchaseBtn/Price"));
+                Click(Machine + "/Dialog/Items/Item0/PurchaseBtn");
+                Assert.Equal(tokens - price, player.Resources.GetCount("tokens"));
+                // The veil comes up and the prize is revealed; closing the reveal grants it.
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(Machine + "/RewardRoot") != null && GameObject.Find(Machine + "/Dialog") == null, 300), "the prize is revealed");
+                Click(Machine + "/CloseBtn");
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(Machine + "/Dialog") != null, 300));
+
+                bool gotDecoration = held.Any(h => player.Resources.Contains(h.Key) && player.Resources.GetCount(h.Key) > h.Value);
+                bool gotGems = player.Resources.GetCount("gems") == gems + BeldabexResources.GachaConfigs.m_themes["spring"].gemCount[0];
+                Assert.True(gotDecoration ^ gotGems, "one prize is granted");
+            }
+        }
+
+        [Fact]
+        public void TheFlowerShopSaysClosedWhileLockedAndOtherwiseSwitchesToItsScene()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = BootToGarden();
+
+                // Without its certificate the shop is locked.
+                player.Resources.RemoveEntry("flower_shop_cert");
+                Tap(Map + "flwr_shop(Clone)");
+                Shows(Map + "flwr_shop(Clone)/OnTapMessagePrefab(Clone)/Prompt/Text", "the shop's message shows");
+                Assert.Equal("Closed", Text(Map + "flwr_shop(Clone)/OnTapMessagePrefab(Clone)/Prompt/Text"));
+                PlayerLoop.RunFrames(30);
+                Assert.False(SceneManager.Instance.IsSceneActive("FlowerShopScene"));
+
+                player.Resources.IncrementCount("flower_shop_cert", 1);
+                Tap(Map + "flwr_shop(Clone)");
+                Assert.True(PlayerLoop.RunUntil(() => SceneManager.Instance.IsSceneActive("FlowerShopScene"), 3000), "the game switches to the flower shop");
+            }
+        }
+
+        [Fact]
+        public void AnUpgradePaidWithHeldMaterialsSpendsThemAndTheNextUpgradeCostsOneMoreOfEach()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = BootToGarden();
+                foreach (string material in new[] { "glass", "screws", "beams" })
+                {
+                    player.Greenhouse.SetCount(material, 2);
+                }
+                int gems = player.Resources.GetCount("gems");
+                long size = player.Greenhouse.Size;
+
+                Tap(Map + "greenhouse(Clone)");
+                Click(Greenhouse + "/UpgradeBtn");
+                Shows(GreenhouseUpgrade, "the upgrade dialog shows");
+                Assert.All(GameObject.Find(GreenhouseUpgrade + "/Requirements").GetComponentsInChildren<TextMeshProUGUI>(), t => Assert.Equal("2/2", t.text));
+                Click(GreenhouseUpgrade + "/ConfirmBtn");
+
+                Assert.Null(GameObject.Find(Missing));
+                Assert.Equal(size + 10, player.Greenhouse.Size);
+                Assert.Equal(gems, player.Resources.GetCount("gems"));
+                Assert.Equal(new[] { 0, 0, 0 }, new[] { "glass", "screws", "beams" }.Select(player.Greenhouse.GetCount));
+                Assert.Equal(1, player.Resources.GetCount("grnhouse"));
+                Assert.All(GameObject.Find(GreenhouseUpgrade + "/Requirements").GetComponentsInChildren<TextMeshProUGUI>(), t => Assert.Equal("<color=#F0265AFF>0</color>/3", t.text));
+            }
+        }
+
+        [Fact]
+        public void TooFewTokensAreToppedUpWithGemsAndThePackageIsStillBought()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = BootToGarden();
+                int gems = player.Resources.GetCount("gems");
+                Tap(Map + "prize_machine(Clone)");
+                Shows(Machine + "/Dialog/Items/Item2", "the machine shows its packages");
+
+                Click(Machine + "/Dialog/Items/Item2/PurchaseBtn");
+                Shows(Missing, "the missing tokens show");
+                Assert.Equal("10", Text(Missing + "/Items/MissingElementCell(Clone)/Amount"));
+                int cost = int.Parse(Text(Missing + "/ConfirmBtn/Cost"));
+                Click(Missing + "/ConfirmBtn");
+
+                Assert.Equal(gems - cost, player.Resources.GetCount("gems"));
+                Assert.Equal(0, player.Resources.GetCount("tokens"));
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(Machine + "/RewardRoot") != null, 300), "the prize is revealed");
+            }
+        }
+
+        [Fact]
+        public void ADecorationWonThatThePlayerAlreadyHoldsIsAddedToItAndMarkedNew()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = BootToGarden();
+                // Only the plain decorations can come out: of those the player holds an entry for the bench.
+                Dictionary<int, float> weights = BeldabexResources.GachaConfigs.m_themes["spring"].weightedItems;
+                weights.Clear();
+                weights[(int)VanityGachaConfigs.WeightedTypes.Basic] = 1.0f;
+                Assert.True(player.Resources.Contains("bench"));
+                int benches = player.Resources.GetCount("bench");
+
+                Tap(Map + "prize_machine(Clone)");
+                Click(Machine + "/Dialog/Items/Item0/PurchaseBtn");
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(Machine + "/RewardRoot/bench(Clone)") != null, 300), "the bench is revealed");
+                Click(Machine + "/CloseBtn");
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(Machine + "/Dialog") != null, 300));
+
+                Assert.True(player.Resources.GetCount("bench") > benches);
+                Assert.Equal(player.Resources.GetCount("bench") - benches, player.Resources.GetMin("bench"));
+                Assert.True(player.ItemAquisitionData.NewItemData.ContainsKey("bench"));
+            }
+        }
+
+        [Fact]
+        public void ATrashedOrderIsReplacedOnceItsCooldownHasPassed()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = BootToGarden();
+                Tap(Map + "order_board(Clone)");
+                Click(Board + "/Notes/Slot2/OrderNote(Clone)");
+                Click(Board + "/Detail/TrashBtnRoot/TrashBtn");
+                OrderData trashed = player.OrderBoard.GetOrderData(2);
+                Assert.True(trashed.m_isTrashed);
+                PlayerLoop.RunFrames(30);
+                Assert.Same(trashed, player.OrderBoard.GetOrderData(2));
+
+                trashed.m_timeTrashed = Alvotia.RestfulService.ServiceSession.ServerNow.AddMinutes(-BeldabexResources.OrderConfigs.m_trashCooldown);
+                PlayerLoop.RunFrames(2);
+
+                OrderData fresh = player.OrderBoard.GetOrderData(2);
+                Assert.NotSame(trashed, fresh);
+                Assert.False(fresh.m_isTrashed);
+                Assert.Equal(2, fresh.m_index);
+            }
+        }
+
+        [Fact]
+        public void XpAndPrestigeBankedInTheFlowerShopAreCollectedInTheGardenAndPrestigeOnlyWithTheLeague()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = BootToGarden();
+                player.FlowerShopData.UncollectedExperience = 12;
+                player.FlowerShopData.UncollectedPrestige = 4;
+                player.MarkComponentDirty(Player.PlayerComponent.GameState);
+                PlayerLoop.Broadcast("OnApplicationFocus", false);
+                string id = player.playerID;
+
+                // The player comes back: the garden collects what was banked.
+                PlayerLoop.Reset();
+                GameServer.ResetProcess();
+                Host.Boot.Start();
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("SplashScene/DisableTutorials") != null, 3000));
+                Input.QueueClick("SplashScene/DisableTutorials");
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(Map + "flwr_shop(Clone)") != null, 3000), "the garden shows");
+                player = PlayerManager.Instance.LocalPlayer;
+                Assert.Equal(id, player.playerID);
+                Assert.Equal(12, player.FlowerShopData.UncollectedExperience);
+                float xp = player.Experience.Experience;
+
+                Assert.True(PlayerLoop.RunUntil(() => player.FlowerShopData.UncollectedExperience == 0, 300), "the XP is collected");
+                Assert.Equal(xp + 12, player.Experience.Experience);
+                Assert.False(player.HasCertificate("prestige_league_cert"));
+                Assert.Equal(0, player.FlowerShopData.UncollectedPrestige);
+                Assert.Equal(0, player.Resources.Contains("prestige") ? player.Resources.GetCount("prestige") : 0);
+            }
+        }
+    }
+}

@@ -1,0 +1,213 @@
+using System;
+using System.Linq;
+using Alvotia.RestfulService;
+using Alvotia.SceneManagement;
+using UnityEngine;
+using Xunit;
+
+namespace Beldabex.Tests
+{
+    /// <summary>
+    /// Planting, growing and harvesting flowers, and clearing obstacles with tools, from the start
+    /// (jobs J16, J17), and the rules they rest on.
+    /// </summary>
+    public class GardenCultivationTests : EngineTest
+    {
+        private const string Planter = "OverWorldScene/Map/pltr_red(Clone)";
+        private const string Rock = "OverWorldScene/Map/obstcl_rock(Clone)";
+        private const string SeedWidget = "OverWorldScene/Canvas/SeedShopWidget(Clone)";
+        private const string ToolWidget = "OverWorldScene/Canvas/ToolShopWidget(Clone)";
+
+        /// <summary>A new guest with the tutorials off, until the garden and its HUD are up.</summary>
+        private static Player BootToGarden()
+        {
+            Host.Boot.Start();
+            Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("SplashScene/DisableTutorials") != null, 3000));
+            Input.QueueClick("SplashScene/DisableTutorials");
+            Input.QueueClick("SplashScene/LoginPanel/GuestButton");
+            Assert.True(PlayerLoop.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.IsSceneActive("OverWorldScene") && HUDScene.Instance != null
+                && GameObject.Find(Planter) != null && GameObject.Find(Rock) != null, 3000), "the garden shows");
+            PlayerLoop.RunFrames(30);
+            return PlayerManager.Instance.LocalPlayer;
+        }
+
+        /// <summary>Where a finger touches an object: a UI object's own point on the screen canvas, a world object's through the camera.</summary>
+        private static Vector2 On(GameObject go)
+        {
+            return go.transform is RectTransform ? (Vector2)go.transform.position : (Vector2)Camera.main.WorldToScreenPoint(go.transform.position);
+        }
+
+        private static void Tap(GameObject go)
+        {
+            Vector2 at = On(go);
+            Input.QueueTouch(() => at, TouchPhase.Began);
+            Input.QueueTouch(() => at, TouchPhase.Ended);
+            PlayerLoop.RunFrames(10);
+        }
+
+        /// <summary>A finger down on one object, moved over 12 frames onto another and lifted there.</summary>
+        private static void Drag(GameObject from, GameObject to)
+        {
+            Vector2 start = On(from);
+            Vector2 end = On(to);
+            Input.QueueTouch(() => start, TouchPhase.Began);
+            for (int step = 1; step <= 12; ++step)
+            {
+                Vector2 at = Vector2.Lerp(start, end, step / 12.0f);
+                Input.QueueTouch(() => at, TouchPhase.Moved);
+            }
+            Input.QueueTouch(() => end, TouchPhase.Ended);
+            PlayerLoop.RunFrames(20);
+        }
+
+        /// <summary>Taps the object until the widget shows (a tap that only ends the world's navigation gives way to the next).</summary>
+        private static GameObject TapUntil(string target, string widget)
+        {
+            for (int i = 0; i < 3 && GameObject.Find(widget) == null; ++i)
+            {
+                Tap(GameObject.Find(target));
+            }
+            GameObject shown = GameObject.Find(widget);
+            Assert.True(shown != null, widget + " shows");
+            return shown;
+        }
+
+        /// <summary>The cell of a fan widget whose icon is the item.</summary>
+        private static GameObject Cell(GameObject widget, string item)
+        {
+            return widget.GetComponentsInChildren<FanWidgetSelectable>().Single(s => s.Icon != null && s.Icon.name.StartsWith(item, StringComparison.Ordinal)).gameObject;
+        }
+
+        /// <summary>A dragged item as the widgets make one: the shipped drag-and-destroy object carrying the item's id.</summary>
+        private static GameObject Dragged(string id, DragAndDestroyCtrl.Tag tag)
+        {
+            DragAndDestroyCtrl item = UnityEngine.Object.Instantiate(Resources.Load<DragAndDestroyCtrl>("Prefabs/Beldabex/UserInterface/Cultivation/DragAndDestroy"));
+            item.m_id = id;
+            item.ItemTag = tag;
+            return item.gameObject;
+        }
+
+        [Fact]
+        public void ASeedDraggedOntoATappedPlanterGrowsIsSpedUpWithGemsAndIsHarvestedIntoTheGreenhouse()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = BootToGarden();
+                PlanterCtrl planter = GameObject.Find(Planter).GetComponent<PlanterCtrl>();
+                int coins = player.Resources.GetCount("coins");
+                int gems = player.Resources.GetCount("gems");
+                int roses = player.Greenhouse.GetCount("rose");
+                float xp = player.Experience.Experience;
+
+                GameObject seeds = TapUntil(Planter, SeedWidget);
+                Drag(Cell(seeds, "rose"), planter.gameObject);
+                Assert.Equal("rose", planter.FlowerID);
+                Assert.True(player.Resources.GetCount("coins") < coins, "the seed costs coins");
+                Assert.False(planter.CanHarvest);
+
+                TapUntil(Planter, "OverWorldScene/Canvas/GrowthWidget(Clone)");
+                Input.QueueClick("OverWorldScene/Canvas/GrowthWidget(Clone)/Options/Confirm");
+                Assert.True(PlayerLoop.RunUntil(() => planter.CanHarvest, 60), "the flower blooms at once");
+                Assert.Equal(gems - 1, player.Resources.GetCount("gems"));
+
+                GameObject tools = TapUntil(Planter, ToolWidget);
+                Drag(Cell(tools, "shears"), planter.gameObject);
+                Assert.Equal(string.Empty, planter.FlowerID);
+                Assert.Equal(roses + 1, player.Greenhouse.GetCount("rose"));
+                Assert.True(player.Experience.Experience > xp, "the harvest gives experience");
+                Assert.Equal(1, player.Resources.GetCount("reward_cart_cert"));
+            }
+        }
+
+        [Fact]
+        public void TheRightToolDraggedOntoATappedObstacleClearsItForExperience()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = BootToGarden();
+                GameObject rock = GameObject.Find(Rock);
+                float xp = player.Experience.Experience;
+                Assert.Equal(1, player.Greenhouse.GetCount("pickaxe"));
+
+                GameObject tools = TapUntil(Rock, ToolWidget);
+                Drag(Cell(tools, "pickaxe"), rock);
+                Assert.True(PlayerLoop.RunUntil(() => rock == null, 120), "the rock is cleared");
+
+                Assert.Equal(0, player.Greenhouse.GetCount("pickaxe"));
+                Assert.True(player.Experience.Experience > xp, "clearing gives experience");
+                Assert.DoesNotContain(player.Map.MapCtrl.Entities, e => e is MapObstacleCtrl);
+            }
+        }
+
+        [Fact]
+        public void AnObstacleIgnoresAToolThatIsNotItsOwn()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = BootToGarden();
+                MapObstacleCtrl rock = GameObject.Find(Rock).GetComponent<MapObstacleCtrl>();
+                float xp = player.Experience.Experience;
+                TapUntil(Rock, ToolWidget);
+
+                rock.OnEditEntityOnce("shears", Dragged("shears", DragAndDestroyCtrl.Tag.Tool));
+                PlayerLoop.RunFrames(120);
+
+                Assert.True(rock != null, "the rock stays");
+                Assert.Equal(1, player.Greenhouse.GetCount("shears"));
+                Assert.Equal(1, player.Greenhouse.GetCount("pickaxe"));
+                Assert.Equal(xp, player.Experience.Experience);
+            }
+        }
+
+        [Fact]
+        public void AHarvestIntoAFullGreenhouseIsRefusedWithTheGreenhouseFullDialogWhoseConfirmOpensTheUpgrade()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = BootToGarden();
+                PlanterCtrl planter = GameObject.Find(Planter).GetComponent<PlanterCtrl>();
+                player.Greenhouse.IncrementCount("tulip", (int)(player.Greenhouse.Size - player.Greenhouse.ItemCount));
+                long items = player.Greenhouse.ItemCount;
+                planter.PlantFlower("rose", ServiceSession.ServerNow.AddMinutes(-5), 1);
+                Assert.True(PlayerLoop.RunUntil(() => planter.CanHarvest, 60));
+                bool upgradeOpened = false;
+                Alvotia.EventDispatcher.EventDispatcher.AddListener("Open_Greenhouse_Storage", (name, sender, args) => upgradeOpened = true);
+
+                GameObject tools = TapUntil(Planter, ToolWidget);
+                Drag(Cell(tools, "shears"), planter.gameObject);
+
+                Alvotia.GenericDialog full = UnityEngine.Object.FindObjectsOfType<Alvotia.GenericDialog>().Single();
+                Assert.Equal("Greenhouse is FULL!", full.Title);
+                Assert.Equal("rose", planter.FlowerID);
+                Assert.Equal(items, player.Greenhouse.ItemCount);
+                Assert.Null(UnityEngine.Object.FindObjectOfType<DragAndDestroyCtrl>());
+                // The player holds the greenhouse certificate: confirming asks for the upgrade.
+                Input.QueueClick(full.name + "/Confirm/OkBtn");
+                PlayerLoop.RunFrames(10);
+                Assert.True(upgradeOpened);
+            }
+        }
+
+        [Fact]
+        public void ASeedOfAnotherColourThanThePlantersIsNotPlantedAndCostsNothing()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = BootToGarden();
+                PlanterCtrl planter = GameObject.Find(Planter).GetComponent<PlanterCtrl>();
+                FlowerEntry rose = BeldabexResources.FlowerCatalogue["rose"];
+                Assert.Equal(FlowerEntry.FlowerColour.Red, rose.Colour);
+                FlowerEntry violet = new FlowerEntry("violet") { Name = "Violet", Tag = rose.Tag, Colour = FlowerEntry.FlowerColour.Blue, GrowthTime = 1 };
+                BeldabexResources.FlowerCatalogue.Add(violet.ID, violet);
+                int coins = player.Resources.GetCount("coins");
+                TapUntil(Planter, SeedWidget);
+
+                planter.OnEditEntityOnce("violet", Dragged("violet", DragAndDestroyCtrl.Tag.Flower));
+
+                Assert.Equal(string.Empty, planter.FlowerID);
+                Assert.True(planter.CanPlant);
+                Assert.Equal(coins, player.Resources.GetCount("coins"));
+            }
+        }
+    }
+}
