@@ -150,10 +150,11 @@ namespace TouchScript
             }
         }
 
+        /// <summary>Null when fewer touches are down (the camera's navigation reads a lifted finger so).</summary>
         public TouchPoint TouchAtIndex(int index)
         {
             Sync();
-            return m_active[index];
+            return index < m_active.Count ? m_active[index] : null;
         }
 
         public void CancelTouch(int id)

@@ -1,7 +1,8 @@
 // Stand-in for Unity's AudioSource and UnityEngine.Audio's AudioMixer and AudioMixerGroup, written
-// for this project's build. Nothing is heard: a source keeps its clip and settings, Play makes it
-// play and the player loop runs its time, so it stops by itself at the end of the clip unless it
-// loops; disabling it stops it. A mixer keeps the values set on its parameters.
+// for this project's build. Nothing is heard: a source keeps its clip and settings (a scene sets
+// them as Unity serializes them, m_audioClip and Loop), Play makes it play and the player loop runs
+// its time, so it stops by itself at the end of the clip unless it loops; disabling it stops it.
+// What plays is logged. A mixer keeps the values set on its parameters and logs each one.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,13 +10,21 @@ namespace UnityEngine
     public sealed class AudioSource : Behaviour
     {
         private float m_volume = 1.0f;
+        [SerializeField]
+        private AudioClip m_audioClip;
+        [SerializeField]
+        private bool Loop;
         [System.NonSerialized]
         private bool m_playing;
         [System.NonSerialized]
         private float m_time;
         private readonly List<float> m_oneShots = new List<float>();
 
-        public AudioClip clip { get; set; }
+        public AudioClip clip
+        {
+            get { return m_audioClip; }
+            set { m_audioClip = value; }
+        }
 
         public float volume
         {
@@ -25,7 +34,11 @@ namespace UnityEngine
 
         public float pitch { get; set; } = 1.0f;
 
-        public bool loop { get; set; }
+        public bool loop
+        {
+            get { return Loop; }
+            set { Loop = value; }
+        }
 
         public bool mute { get; set; }
 
@@ -50,6 +63,7 @@ namespace UnityEngine
             }
             m_playing = true;
             m_time = 0.0f;
+            Debug.Log("AudioSource.Play: " + clip.name + (loop ? " (loop)" : string.Empty) + " on " + name);
         }
 
         public void PlayOneShot(AudioClip clip)
@@ -62,6 +76,7 @@ namespace UnityEngine
             if (clip != null)
             {
                 m_oneShots.Add(clip.length);
+                Debug.Log("AudioSource.PlayOneShot: " + clip.name + " on " + name);
             }
         }
 
@@ -100,9 +115,9 @@ namespace UnityEngine
             {
                 return;
             }
-            if (loop && length > 0.0f)
+            if (loop)
             {
-                m_time %= length;
+                m_time = length > 0.0f ? m_time % length : 0.0f;
             }
             else
             {
@@ -122,6 +137,7 @@ namespace UnityEngine.Audio
         public bool SetFloat(string name, float value)
         {
             m_values[name] = value;
+            Debug.Log("AudioMixer " + this.name + ": " + name + " = " + value.ToString(System.Globalization.CultureInfo.InvariantCulture));
             return true;
         }
     }

@@ -2,7 +2,7 @@
 // Resources folder copied beside the program (or the folder named by UNITY_RESOURCES_PATH):
 // text files load as TextAsset, a prefab (.prefab, a plain JSON description) as a GameObject
 // built the way Unity deserializes one, a ScriptableObject (.asset, JSON of its type and fields)
-// as that object, and art that isn't there as a blank placeholder.
+// as that object, and art or audio (clips, mixers) that isn't there as a blank placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -104,6 +104,12 @@ namespace UnityEngine
                 AudioClip clip = new AudioClip();
                 clip.name = name;
                 return clip;
+            }
+            if (type == typeof(Audio.AudioMixer))
+            {
+                Audio.AudioMixer mixer = new Audio.AudioMixer();
+                mixer.name = name;
+                return mixer;
             }
             return null;
         }

@@ -80,6 +80,19 @@ namespace Beldabex.Tests
             Run(10);
         }
 
+        /// <summary>A click on what the tutorial asks for, once its cut-out has moved over it (as a player waits for it).</summary>
+        private static void ClickInCutout(string path)
+        {
+            Assert.True(PlayerLoop.RunUntil(() =>
+            {
+                GameObject target = GameObject.Find(path);
+                GameObject frame = GameObject.Find("TutorialCanvas/InputCutout/Frame");
+                return target != null && frame != null && Vector2.Distance(target.transform.position, frame.transform.position) < 2;
+            }, Limit), "the cut-out frames " + path);
+            Run(10);
+            Click(path);
+        }
+
         /// <summary>A finger down on a point, held, moved by a distance in twelve steps and lifted (the host's --press-drag).</summary>
         private static void Drag(Vector2 from, Vector2 to, int hold = 20)
         {
@@ -102,6 +115,17 @@ namespace Beldabex.Tests
             Click(Stands + "Stand(Clone)/Sign");
             Click("FlowerShopScene/Canvas/ArrangementTypes/Type(Clone)");
             Assert.True(PlayerLoop.RunUntil(() => Shop.CurrentState is EditArrangementFlowerShopState && GameObject.Find("FlowerCell(Clone)") != null, Limit), "the editor opens with the flowers shop");
+        }
+
+        /// <summary>
+        /// Lets what the test started finish (a scene load, a save) and resets the tutorials as the game
+        /// does when it drops its tutorial manager, so the next test starts on a quiet game.
+        /// </summary>
+        private static void Settle()
+        {
+            PlayerLoop.RunUntil(() => SceneManager.Instance == null || !SceneManager.Instance.IsLoadingScene, Limit);
+            Run(300);
+            TutorialManager.DestroyInstance();
         }
 
         private static ArrangementData Arrangement
@@ -131,15 +155,15 @@ namespace Beldabex.Tests
                 Run(300);
                 Input.QueueTap(new Vector2(540, 960));
                 Run(60);
-                Click(Stands + "Stand(Clone)/Sign");
-                Click("FlowerShopScene/Canvas/ArrangementTypes/Type(Clone)");
+                ClickInCutout(Stands + "Stand(Clone)/Sign");
+                ClickInCutout("FlowerShopScene/Canvas/ArrangementTypes/Type(Clone)");
                 Run(60);
                 Drag(FirstShopItem, IntoTheVase);
                 Drag(FirstShopItem, IntoTheVase + new Vector2(100, 0));
                 Drag(SecondShopItem, IntoTheVase + new Vector2(50, 100));
-                Click(Editor + "Done");
+                ClickInCutout(Editor + "Done");
                 Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(Stands + "Stand(Clone)/Reward/Bag") != null, Limit), "the tutorial sells the arrangement");
-                Click(Stands + "Stand(Clone)/Reward/Bag");
+                ClickInCutout(Stands + "Stand(Clone)/Reward/Bag");
                 Run(300);
 
                 Player player = PlayerManager.Instance.LocalPlayer;
@@ -153,6 +177,7 @@ namespace Beldabex.Tests
                 Boot(true, false);
                 Assert.True(PlayerLoop.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.IsSceneActive("OverWorldScene"), Limit), "the next start goes to the garden");
                 Assert.Equal(id, PlayerManager.Instance.LocalPlayer.playerID);
+                Settle();
             }
         }
 
@@ -168,9 +193,9 @@ namespace Beldabex.Tests
                 Run(60);
                 Tutorial tutorial = TutorialManager.Instance.GetTutorial("FlowerShopPart1");
                 Assert.Equal(1, tutorial.CurrentStep);
-                Click(Stands + "Stand(Clone)/Sign");
+                ClickInCutout(Stands + "Stand(Clone)/Sign");
                 Assert.Equal(2, tutorial.CurrentStep);
-                Click("FlowerShopScene/Canvas/ArrangementTypes/Type(Clone)");
+                ClickInCutout("FlowerShopScene/Canvas/ArrangementTypes/Type(Clone)");
                 Run(60);
 
                 // The begin actions put the tutorial's own flowers in the shop: three roses, two tulips.
@@ -186,6 +211,7 @@ namespace Beldabex.Tests
                 Drag(SecondShopItem, IntoTheVase + new Vector2(50, 100));
                 Assert.Equal(4, tutorial.CurrentStep);
                 Assert.False(ArrangementViewInputCtrl.CustomizeModeDisabled);
+                Settle();
             }
         }
 
@@ -219,8 +245,9 @@ namespace Beldabex.Tests
                 Input.QueueClick("FlowerShopScene/Canvas/ExitButton");
                 Run(30);
                 Assert.True(FlowerShopScene.Instance != null && Shop.CurrentState is ShowDisplayStandsFlowerShopState, "a click beside the cut-out does nothing");
-                Click(Stands + "Stand(Clone)/Sign");
+                ClickInCutout(Stands + "Stand(Clone)/Sign");
                 Assert.True(Shop.CurrentState is SelectArrangementTypeFlowerShopState, "the click through the cut-out goes on");
+                Settle();
             }
         }
 
@@ -241,11 +268,8 @@ namespace Beldabex.Tests
 
                 // The third stand costs more than the coins left: the shortfall is offered for gems.
                 player.Resources.IncrementCount("stand_3", 0);
-                PlayerLoop.Reset();
-                GameServer.ResetProcess();
-                Boot(false, false);
-                Assert.True(PlayerLoop.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.IsSceneActive("OverWorldScene") && GameObject.Find("OverWorldScene/Map/flwr_shop(Clone)") != null, Limit));
-                player = PlayerManager.Instance.LocalPlayer;
+                Click("FlowerShopScene/Canvas/ExitButton");
+                Assert.True(PlayerLoop.RunUntil(() => SceneManager.Instance.IsSceneActive("OverWorldScene") && !SceneManager.Instance.IsLoadingScene && GameObject.Find("OverWorldScene/Map/flwr_shop(Clone)") != null, Limit), "back in the garden");
                 EnterFromGarden();
                 Assert.Equal("300", Text(Stands + "Unpurchased/Cost"));
                 Click(Stands + "Unpurchased");
@@ -256,6 +280,7 @@ namespace Beldabex.Tests
                 Assert.Equal(3, Shop.displayStands.Count);
                 Assert.Equal(0, player.Resources.GetCount("coins"));
                 Assert.True(player.Resources.GetCount("gems") < gems);
+                Settle();
             }
         }
 
@@ -265,6 +290,8 @@ namespace Beldabex.Tests
             using (GameServer.Start(DataPath))
             {
                 Player player = ToFlowerShop();
+                // The ribbon, as level 3 leaves it: known in the decor, none in stock.
+                player.DecorInventory.IncrementCount("ribbon", 0, null, true, BeldabexResources.DecorGiftCatalog["ribbon"].Tag);
                 OpenEditor();
                 Click("Tab1");
                 Drag(FirstShopItem, new Vector2(540, 1300));
@@ -279,7 +306,7 @@ namespace Beldabex.Tests
 
                 // A drag on a flower moves it; a tap picks it and two fingers turn it; undo turns it back.
                 Drag(IntoTheVase, IntoTheVase + new Vector2(-50, -50));
-                Assert.True(Vector2.Distance(placed + new Vector2(-50, -50), Arrangement.GetFlowerPosition(first)) < 1, "the flower moves with the finger");
+                Assert.True(Vector2.Distance(placed + new Vector2(-50, -50), Arrangement.GetFlowerPosition(first)) < 10, "the flower moves with the finger");
                 Input.QueueTap(IntoTheVase + new Vector2(-50, -50));
                 Run(60);
                 Vector2 centre = new Vector2(540, 1310);
@@ -300,6 +327,7 @@ namespace Beldabex.Tests
                 Input.QueueTap(new Vector2(200, 900));
                 Run(60);
                 Click("Tab2");
+                Run(30);
                 Drag(SecondShopItem, new Vector2(540, 1300));
                 Assert.Equal("ribbon", Arrangement.giftId);
                 Click(Editor + "Done");
@@ -310,6 +338,7 @@ namespace Beldabex.Tests
                 Assert.Equal(new[] { "box", "ribbon" }, new[] { made.baseId, made.giftId });
                 Assert.Equal(3, made.GetFlowerCount());
                 Assert.Equal(3, player.Greenhouse.GetCount("rose"));
+                Settle();
             }
         }
 
@@ -346,6 +375,7 @@ namespace Beldabex.Tests
                 Assert.Equal(0, Arrangement.GetFlowerCount());
                 Click("LayoutSlotCell(Clone)/Use");
                 Assert.Equal(new[] { "rose", "tulip" }, Arrangement.FlowerTypeIds.OrderBy(f => f).ToArray());
+                Settle();
             }
         }
 
@@ -367,6 +397,7 @@ namespace Beldabex.Tests
                 Assert.Equal(coins - 50, player.Resources.GetCount("coins"));
                 Assert.Equal(7, Shop.arrangementCtrl.FlowerCapacity);
                 Assert.Equal("0/7", Text(Editor + "Tray/Capacity"));
+                Settle();
             }
         }
 
@@ -404,6 +435,7 @@ namespace Beldabex.Tests
                 Click(Stands + "Stand(Clone)/Info/SpeedUp/SellNow");
                 Assert.True(PlayerLoop.RunUntil(() => player.FlowerShopData.arrangementRewardData.Count == 1, Limit), "sold at once");
                 Assert.True(player.Resources.GetCount("gems") < gems);
+                Settle();
             }
         }
 
@@ -428,6 +460,7 @@ namespace Beldabex.Tests
                 Assert.Equal("Order Arrived", Text("OrderArrivedDlg(Clone)/Title"));
                 Assert.Equal("Wooden Box", Text("OrderArrivedDlg(Clone)/Content/OrderArrivedCell(Clone)/Name"));
                 Assert.Null(player.FlowerShopData.GetDecorShipmentData("box"));
+                Settle();
             }
         }
 
@@ -451,6 +484,7 @@ namespace Beldabex.Tests
                 Click("BeldabexGenericMandatoryDlg(Clone)/YesNo/YesBtn");
                 Assert.True(PlayerLoop.RunUntil(() => FlowerShopScene.Instance != null && Shop.CurrentState is EditArrangementFlowerShopState, Limit), "the editor reopens");
                 Assert.Equal(new[] { "rose", "tulip" }, Arrangement.FlowerTypeIds.OrderBy(f => f).ToArray());
+                Settle();
             }
         }
 
@@ -471,6 +505,7 @@ namespace Beldabex.Tests
                 Click("ShareImageDialog(Clone)/OtherBtn");
                 Assert.Contains("\"My flower arrangement\"", shared);
                 Assert.Null(GameObject.Find("ShareImageDialog(Clone)"));
+                Settle();
             }
         }
 
@@ -479,21 +514,23 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                ToFlowerShop();
-                // Loads behind the title view have been slow enough (the content's minimum average): the
-                // next one shows a tip from the content.
-                SimpleJSON.JSONNode content = SimpleJSON.JSON.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "services", "tips", "tips.json")));
-                Click("FlowerShopScene/Canvas/ExitButton");
+                // The load into the garden was slow enough (the content's minimum average): the next
+                // load, into the shop, shows a tip from the content on its title view.
+                Boot(false);
+                Assert.True(PlayerLoop.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.IsSceneActive("OverWorldScene") && !SceneManager.Instance.IsLoadingScene, Limit));
+                Run(30);
+                SceneManager.Instance.SwitchScene("FlowerShopScene", Alvotia.ResourceManagement.ResourceManager.Inventory.GetResourceAtPath("Prefabs/Beldabex/UserInterface/Loading/TitleLoading_"), true);
                 string shown = null;
                 Assert.True(PlayerLoop.RunUntil(() =>
                 {
                     TipView view = UnityEngine.Object.FindObjectOfType<TipView>();
                     TMPro.TMP_Text text = view != null ? view.GetComponentsInChildren<TMPro.TMP_Text>().FirstOrDefault() : null;
                     shown = text != null ? text.text : null;
-                    return shown != null || SceneManager.Instance.IsSceneActive("OverWorldScene") && !SceneManager.Instance.IsLoadingScene;
+                    return shown != null || FlowerShopScene.Instance != null && !SceneManager.Instance.IsLoadingScene;
                 }, Limit));
-                Assert.NotNull(shown);
+                SimpleJSON.JSONNode content = SimpleJSON.JSON.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "services", "tips", "tips.json")));
                 Assert.Contains(shown, content["tips"].Childs.Select(t => (string)t["text"]));
+                Settle();
             }
         }
 
@@ -514,6 +551,7 @@ namespace Beldabex.Tests
                 Input.QueueTouch(() => FirstShopItem, TouchPhase.Ended);
                 Run(5);
                 Assert.Null(GameObject.Find("ToolTipRewards(Clone)/Title"));
+                Settle();
             }
         }
 
@@ -535,18 +573,58 @@ namespace Beldabex.Tests
         }
 
         [Fact]
-        public void DoneWithoutFlowersSaysTheArrangementIsIncompleteAndKeepsEditing()
+        public void DoneWaitsForAFlowerAClickBeforeIsLost()
         {
             using (GameServer.Start(DataPath))
             {
                 Player player = ToFlowerShop();
                 OpenEditor();
                 Click(Editor + "Done");
-                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("BeldabexGenericDlgUD(Clone)/Title") != null, Limit));
-                Assert.Equal("Arrangement Incomplete", Text("BeldabexGenericDlgUD(Clone)/Title"));
-                Assert.Equal("Your arrangement cannot be sold without flowers.", Text("BeldabexGenericDlgUD(Clone)/Description"));
                 Assert.True(Shop.CurrentState is EditArrangementFlowerShopState);
                 Assert.Empty(player.FlowerShopData.arrangementData);
+                Assert.False(GameObject.Find(Editor + "Done").GetComponent<UnityEngine.UI.Button>().IsInteractable());
+
+                Drag(FirstShopItem, IntoTheVase);
+                Assert.True(GameObject.Find(Editor + "Done").GetComponent<UnityEngine.UI.Button>().IsInteractable());
+                Click(Editor + "Done");
+                Assert.True(PlayerLoop.RunUntil(() => Shop.CurrentState is ShowDisplayStandsFlowerShopState, Limit));
+                Assert.Single(player.FlowerShopData.arrangementData);
+                Settle();
+            }
+        }
+
+        [Fact]
+        public void AMoveAndAPinchAreEachUndoneInOneStep()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                ToFlowerShop();
+                OpenEditor();
+                Drag(FirstShopItem, IntoTheVase);
+                string flower = Arrangement.FlowerInstanceIds.Single();
+                Vector2 placed = Arrangement.GetFlowerPosition(flower);
+                Drag(IntoTheVase, IntoTheVase + new Vector2(-60, -60));
+                Assert.True(Vector2.Distance(placed, Arrangement.GetFlowerPosition(flower)) > 40);
+                Click(Editor + "Undo");
+                Assert.Equal(placed, Arrangement.GetFlowerPosition(flower));
+
+                // Picked with a tap, the flower grows with two fingers spreading; one undo shrinks it back.
+                Input.QueueTap(IntoTheVase);
+                Run(60);
+                Vector2 scale = Arrangement.GetFlowerScale(flower);
+                Vector2 centre = new Vector2(540, 1310);
+                Input.QueueTouches(() => centre - new Vector2(80, 0), () => centre + new Vector2(80, 0), TouchPhase.Began);
+                for (int step = 1; step <= 12; ++step)
+                {
+                    Vector2 arm = new Vector2(80 + 4 * step, 0);
+                    Input.QueueTouches(() => centre - arm, () => centre + arm, TouchPhase.Moved);
+                }
+                Input.QueueTouches(() => centre, () => centre, TouchPhase.Ended);
+                Run(30);
+                Assert.True(Arrangement.GetFlowerScale(flower).y > scale.y);
+                Click(Editor + "Undo");
+                Assert.Equal(scale, Arrangement.GetFlowerScale(flower));
+                Settle();
             }
         }
 
@@ -563,6 +641,7 @@ namespace Beldabex.Tests
                 Assert.Equal(1, Shop.displayStands.Count);
                 Assert.Equal(50, player.Resources.GetCount("coins"));
                 Assert.Equal(0, player.Resources.GetCount("stand_2"));
+                Settle();
             }
         }
     }

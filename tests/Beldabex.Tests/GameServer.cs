@@ -33,6 +33,9 @@ namespace Beldabex.Tests
             typeof(MARHub).GetField("m_WasInit", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             typeof(MARHub).GetField("m_BundleLoader", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(ServiceSession).GetField("m_subscribed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            // Requests left queued by the last run would block the new pump.
+            ((System.Collections.Generic.Queue<System.Collections.IEnumerator>)typeof(ServiceSession).GetField("m_requestQueue", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            GameManifest.ResetCatalogs();
             typeof(V5RequestQueue).GetField("m_initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             GameManifest.ResetCatalogs();
             ServiceSession.ServiceConfigs = null;

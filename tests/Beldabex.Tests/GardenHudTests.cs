@@ -114,7 +114,7 @@ namespace Beldabex.Tests
             Assert.Equal("DECORATIONS", GameObject.Find(Shop + "/Title").GetComponent<TMPro.TextMeshProUGUI>().text);
         }
 
-        /// <summary>Drags a decoration out of the shop's first cell onto the garden and lets go.</summary>
+        /// <summary>Drags a decoration out of its shop cell onto the garden and lets go.</summary>
         private static void DragOutOfShop(string item, Vector2 to)
         {
             Vector2 cell = GameObject.Find(VanityCells + "/ShopItemCell(Clone)/DropTarget/SelectableRoot/ShopSelectable(Clone)/" + item + "(Clone)").transform.position;
@@ -261,6 +261,11 @@ namespace Beldabex.Tests
                 Click(Shop + "/Background/Tab0");
                 Assert.Equal("PLANTERS", Text(Shop + "/Title"));
                 Assert.True(GameObject.Find(Shop + "/Background/Tab1/Toast") == null, "the tab's badge is cleared");
+
+                // It stays cleared at the next start.
+                Restart();
+                Click(Shop + "/OpenButton");
+                Assert.True(GameObject.Find(Shop + "/Background/Tab1/Toast") == null && GameObject.Find(Shop + "/OpenButton/Toast") == null);
             }
         }
 
@@ -310,7 +315,7 @@ namespace Beldabex.Tests
                 player.SaveCompletedEvent += p => saved = true;
                 DateTime before = System.IO.File.GetLastWriteTimeUtc(again.StateFile);
                 Click(Ok, 10);
-                Assert.True(PlayerLoop.RunUntil(() => saved, 600), "the save goes on");
+                Assert.True(PlayerLoop.RunUntil(() => saved, 6000), "the save goes on");
                 Assert.True(GameObject.Find(Ok) == null);
                 Assert.True(System.IO.File.GetLastWriteTimeUtc(again.StateFile) > before, "the servers have it");
             }

@@ -737,7 +737,7 @@ namespace Beldabex
 			// 30.
 			Vector3 delta = ( localPoint - tFlower.localPosition ) * arrangementView.canvas.scaleFactor;
 
-			m_arrangementCtrl.MoveFlower( flowerInstanceId, delta );
+			m_arrangementCtrl.MoveFlower( flowerInstanceId, delta, false );
 
 			if ( mode == Mode.Build )
 			{
@@ -844,12 +844,12 @@ namespace Beldabex
 
 					if ( m_rotating )
 					{
-						m_arrangementCtrl.RotateFlower( arrangementView.SelectedFlowerInstanceId, deltaRotation );
+						m_arrangementCtrl.RotateFlower( arrangementView.SelectedFlowerInstanceId, deltaRotation, false );
 					}
 
 					if ( m_scaling )
 					{
-						m_arrangementCtrl.ScaleFlower( arrangementView.SelectedFlowerInstanceId, deltaScale );
+						m_arrangementCtrl.ScaleFlower( arrangementView.SelectedFlowerInstanceId, deltaScale, false );
 					}
 				}
 				else if ( m_panAndZoom )

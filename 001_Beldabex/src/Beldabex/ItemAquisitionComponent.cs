@@ -32,9 +32,10 @@ namespace Beldabex
 		void Awake() 
 		{
 			m_serializer  = new ItemAquisitionSerializer( );	
-            // Awake creates the data without listeners, so changes made before the first Load fire
-            // no data-changed event.
+            // Listened to from the start: a saved player's items are loaded into this data, not
+            // through Load, and their changes must mark the player dirty too.
             m_itemAquisitionData = new ItemAquisitionData();
+            RegisterListeners();
 		}
 		
 		//-- Public Delegate Methods ---------------------------------------------//

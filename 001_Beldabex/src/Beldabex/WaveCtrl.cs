@@ -49,6 +49,7 @@ namespace Beldabex
             base.transform.position = this.m_globalStartPos = gobalStartPos;
             this.m_globalTargetPos = globalTargetPos;
             this.m_targetPosSet = true;
+            this.m_waveTravelPCT = 0f;
         }
 
         public override void Reset()
@@ -74,7 +75,7 @@ namespace Beldabex
                 this.m_waveTravelPCT += deltaTime * this.speed;
                 base.transform.position = this.m_globalStartPos + ((this.m_globalTargetPos - this.m_globalStartPos) * this.m_waveTravelPCT);
                 // The event is raised every update once progress reaches 1, since progress is
-                // never reset here.
+                // only reset when MoveTo starts the next trip.
                 if (m_waveTravelPCT >= 1f)
                 {
                     FireTargetReachedEvent();
