@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using Alvotia.RestfulService;
 using Alvotia.SceneManagement;
 using Alvotia.Tutorials;
 using UnityEngine;
@@ -136,12 +135,6 @@ namespace Beldabex.Tests
         private static string Text(string path)
         {
             return GameObject.Find(path).GetComponent<TMPro.TMP_Text>().text;
-        }
-
-        /// <summary>The game's clock (the server's) moves on, as it does while the player waits.</summary>
-        private static void ClockForward(float minutes)
-        {
-            ServiceSession.LastServerTime = Alvotia.DateTimeHelper.DateTimeToUnixTime(ServiceSession.ServerNow.AddMinutes(minutes));
         }
 
         [Fact]
@@ -415,8 +408,9 @@ namespace Beldabex.Tests
                 Assert.Equal("1<size=75%>m</size>", Text(Stands + "Stand(Clone)/Info/Basic/Time"));
                 Assert.True(player.FlowerShopData.UncollectedExperience > 0);
 
-                // The clock moves on past its prep time: it sells and its bag is collected.
-                ClockForward(1.5f);
+                // Its prep time passes (the server's clock, read by the game, follows the real one: the
+                // arrangement is dated back instead): it sells and its bag is collected.
+                arrangement.creationTime = arrangement.creationTime.AddMinutes(-1.5);
                 Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(Stands + "Stand(Clone)/Reward/Bag") != null, Limit), "it sells");
                 int coins = player.Resources.GetCount("coins");
                 int prestige = player.FlowerShopData.UncollectedPrestige;
@@ -454,7 +448,9 @@ namespace Beldabex.Tests
                 Run(600);
                 Assert.False(shipment.arrived);
 
-                ClockForward(1.5f);
+                // Its shipping time passes (the game reads the server's clock, which follows the real one:
+                // the shipment is dated back instead).
+                shipment.creationTime = shipment.creationTime.AddMinutes(-1.5);
                 Assert.True(PlayerLoop.RunUntil(() => Text("FlowerShopScene/Canvas/AcceptShipment/Count") == "+1", Limit), "the shipment arrives");
                 Click("FlowerShopScene/Canvas/AcceptShipment");
                 Assert.Equal("Order Arrived", Text("OrderArrivedDlg(Clone)/Title"));
