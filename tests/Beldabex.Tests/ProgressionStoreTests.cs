@@ -279,6 +279,8 @@ namespace Beldabex.Tests
         [Fact]
         public void J38WithNoRewardedAdReadyTheShipmentsAdButtonWaitsAndAnAskedForAdGivesNoTime()
         {
+            // The game fills its static ad catalog only while it is empty, as in a new process.
+            BeldabexResources.AdCatalog.Clear();
             using (GameServer.Start(DataPath))
             {
                 Player player = BootToGarden();
