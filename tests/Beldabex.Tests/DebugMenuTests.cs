@@ -17,19 +17,6 @@ namespace Beldabex.Tests
         private const string Menu = "BeldabexMasterScene/DebugCanvas/DebugMenu";
         private const string Cinematic = Menu + "/Cinematic";
 
-        /// <summary>A new guest with the tutorials off, until the garden and its HUD are up.</summary>
-        private static Player BootToGarden()
-        {
-            Host.Boot.Start();
-            Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("SplashScene/DisableTutorials") != null, 3000));
-            Input.QueueClick("SplashScene/DisableTutorials");
-            Input.QueueClick("SplashScene/LoginPanel/GuestButton");
-            Assert.True(PlayerLoop.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.IsSceneActive("OverWorldScene") && HUDScene.Instance != null
-                && GameObject.Find("HUDScene/Canvas/Freemium/Coins/Value") != null, 3000), "the garden shows");
-            PlayerLoop.RunFrames(30);
-            return PlayerManager.Instance.LocalPlayer;
-        }
-
         /// <summary>The coins in the player's local save (its inventory group, packed).</summary>
         private static int SavedCoins(string playerID)
         {
@@ -58,7 +45,7 @@ namespace Beldabex.Tests
             {
                 try
                 {
-                    Player player = BootToGarden();
+                    Player player = Garden.Boot();
                     int coins = player.Resources.GetCount("coins");
                     int level = player.Experience.Level;
 
@@ -101,7 +88,7 @@ namespace Beldabex.Tests
             {
                 try
                 {
-                    BootToGarden();
+                    Garden.Boot();
                     Transform cam = Camera.main.transform;
                     float first = cam.position.x;
                     Input.QueueClick(Menu + "/Buttons/DebugButton");

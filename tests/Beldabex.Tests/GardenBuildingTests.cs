@@ -24,94 +24,45 @@ namespace Beldabex.Tests
         private const string Board = "Canvas/ObjectLayer/Active/OrderBoardDialog(Clone)";
         private const string Machine = "Canvas/DefaultLayer/VanityGachaDlg(Clone)";
 
-        /// <summary>A new guest with the tutorials off, until the garden, its map and its HUD are up.</summary>
-        private static Player BootToGarden()
-        {
-            Host.Boot.Start();
-            Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("SplashScene/DisableTutorials") != null, 3000));
-            Input.QueueClick("SplashScene/DisableTutorials");
-            Input.QueueClick("SplashScene/LoginPanel/GuestButton");
-            Assert.True(PlayerLoop.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.IsSceneActive("OverWorldScene") && HUDScene.Instance != null
-                && GameObject.Find(Map + "prize_machine(Clone)") != null, 3000), "the garden shows");
-            PlayerLoop.RunFrames(30);
-            return PlayerManager.Instance.LocalPlayer;
-        }
-
-        /// <summary>A finger's tap where the object is on the screen (a UI object's own point, a world object's through the main camera).</summary>
-        private static void Tap(string path)
-        {
-            Func<Vector2?> at = () =>
-            {
-                GameObject go = GameObject.Find(path);
-                if (go == null)
-                {
-                    return null;
-                }
-                return go.transform is RectTransform ? (Vector2)go.transform.position : (Vector2)Camera.main.WorldToScreenPoint(go.transform.position);
-            };
-            Input.QueueTouch(at, TouchPhase.Began);
-            Input.QueueTouch(at, TouchPhase.Ended);
-        }
-
-        /// <summary>Runs until the object at the path is on the screen, and two frames more for its Start.</summary>
-        private static void Shows(string path, string what)
-        {
-            Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(path) != null, 300), what);
-            PlayerLoop.RunFrames(2);
-        }
-
-        /// <summary>A click on the UI object once it is on the screen, and a few frames for what it sets off.</summary>
-        private static void Click(string path)
-        {
-            Shows(path, "there is " + path);
-            Input.QueueClick(path);
-            PlayerLoop.RunFrames(10);
-        }
-
-        private static string Text(string path)
-        {
-            return GameObject.Find(path).GetComponent<TMP_Text>().text;
-        }
-
         [Fact]
         public void TheGreenhouseSellsAnItemForCoinsAndItsUpgradeTopsUpTheMissingMaterialsWithGems()
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden();
+                Player player = Garden.Boot();
                 int coins = player.Resources.GetCount("coins");
                 int gems = player.Resources.GetCount("gems");
                 int roses = player.Greenhouse.GetCount("rose");
                 long size = player.Greenhouse.Size;
 
-                Tap(Map + "greenhouse(Clone)");
+                Garden.Tap(Map + "greenhouse(Clone)", 0);
                 // The fullest stock comes first: the roses.
                 string rose = Greenhouse + "/Items/Viewport/Content/InvItemRow(Clone)/Slot0/Icon/InventorySelectable(Clone)";
-                Shows(rose + "/UIRoot/rose(Clone)", "the greenhouse lists its flowers");
-                Assert.Equal(roses.ToString(), Text(Greenhouse + "/Items/Viewport/Content/InvItemRow(Clone)/Slot0/Amount"));
-                Tap(rose);
-                Shows(Greenhouse + "/WidgetRoot/SellInvBtn(Clone)", "the sell button shows");
-                int price = int.Parse(Text(Greenhouse + "/WidgetRoot/SellInvBtn(Clone)/Items/Value"));
-                Click(Greenhouse + "/WidgetRoot/SellInvBtn(Clone)");
+                Garden.Shows(rose + "/UIRoot/rose(Clone)", "the greenhouse lists its flowers");
+                Assert.Equal(roses.ToString(), Garden.Text(Greenhouse + "/Items/Viewport/Content/InvItemRow(Clone)/Slot0/Amount"));
+                Garden.Tap(rose, 0);
+                Garden.Shows(Greenhouse + "/WidgetRoot/SellInvBtn(Clone)", "the sell button shows");
+                int price = int.Parse(Garden.Text(Greenhouse + "/WidgetRoot/SellInvBtn(Clone)/Items/Value"));
+                Garden.Click(Greenhouse + "/WidgetRoot/SellInvBtn(Clone)");
 
                 Assert.Equal(roses - 1, player.Greenhouse.GetCount("rose"));
                 Assert.True(price > 0);
                 Assert.Equal(coins + price, player.Resources.GetCount("coins"));
 
                 // No glass, screws or beams: confirming the upgrade shows what is missing, priced in gems.
-                Click(Greenhouse + "/UpgradeBtn");
-                Shows(GreenhouseUpgrade, "the upgrade dialog shows");
-                Click(GreenhouseUpgrade + "/ConfirmBtn");
-                Shows(Missing, "the missing materials show");
+                Garden.Click(Greenhouse + "/UpgradeBtn");
+                Garden.Shows(GreenhouseUpgrade, "the upgrade dialog shows");
+                Garden.Click(GreenhouseUpgrade + "/ConfirmBtn");
+                Garden.Shows(Missing, "the missing materials show");
                 Assert.Equal(size, player.Greenhouse.Size);
-                int cost = int.Parse(Text(Missing + "/ConfirmBtn/Cost"));
-                Click(Missing + "/ConfirmBtn");
+                int cost = int.Parse(Garden.Text(Missing + "/ConfirmBtn/Cost"));
+                Garden.Click(Missing + "/ConfirmBtn");
 
                 Assert.Equal(size + 10, player.Greenhouse.Size);
                 Assert.Equal(gems - cost, player.Resources.GetCount("gems"));
                 Assert.Equal(0, player.Greenhouse.GetCount("glass"));
-                Click(GreenhouseUpgrade + "/ReturnBtn");
-                Assert.True(PlayerLoop.RunUntil(() => Text(Greenhouse + "/Capacity/Text").EndsWith("/" + (size + 10)), 120));
+                Garden.Click(GreenhouseUpgrade + "/ReturnBtn");
+                Assert.True(PlayerLoop.RunUntil(() => Garden.Text(Greenhouse + "/Capacity/Text").EndsWith("/" + (size + 10)), 120));
             }
         }
 
@@ -120,22 +71,22 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden();
+                Player player = Garden.Boot();
                 long size = player.DecorInventory.Size;
 
-                Tap(Map + "decor_storage(Clone)");
-                Shows(DecorStorage + "/Items/Viewport/Content/InvItemRow(Clone)", "the decor storage lists its items");
+                Garden.Tap(Map + "decor_storage(Clone)", 0);
+                Garden.Shows(DecorStorage + "/Items/Viewport/Content/InvItemRow(Clone)", "the decor storage lists its items");
                 Assert.Equal("Storage: " + player.DecorInventory.ItemCount + "/" + size, GameObject.Find(DecorStorage + "/Capacity/Text").GetComponent<UnityEngine.UI.Text>().text);
 
-                Click(DecorStorage + "/UpgradeBtn");
-                Shows(DecorUpgrade, "the upgrade dialog shows");
-                Click(DecorUpgrade + "/ConfirmBtn");
-                Shows(Missing, "the missing nails, boards and bricks show");
-                Click(Missing + "/ConfirmBtn");
+                Garden.Click(DecorStorage + "/UpgradeBtn");
+                Garden.Shows(DecorUpgrade, "the upgrade dialog shows");
+                Garden.Click(DecorUpgrade + "/ConfirmBtn");
+                Garden.Shows(Missing, "the missing nails, boards and bricks show");
+                Garden.Click(Missing + "/ConfirmBtn");
 
                 Assert.Equal(size + 5, player.DecorInventory.Size);
                 Assert.Equal(1, player.Resources.GetCount("decor"));
-                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(DecorUpgrade) != null && Text(DecorUpgrade + "/Capacity/Text").EndsWith("/" + (size + 5)), 120));
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(DecorUpgrade) != null && Garden.Text(DecorUpgrade + "/Capacity/Text").EndsWith("/" + (size + 5)), 120));
             }
         }
 
@@ -144,21 +95,21 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden();
-                Tap(Map + "order_board(Clone)");
-                Shows(Board + "/Notes/Slot3/OrderNote(Clone)", "the board shows its orders");
+                Player player = Garden.Boot();
+                Garden.Tap(Map + "order_board(Clone)", 0);
+                Garden.Shows(Board + "/Notes/Slot3/OrderNote(Clone)", "the board shows its orders");
                 OrderData order = player.OrderBoard.GetOrderData(0);
-                Assert.Equal(order.m_title, Text(Board + "/Notes/Slot0/OrderNote(Clone)/Root/Details/Title"));
+                Assert.Equal(order.m_title, Garden.Text(Board + "/Notes/Slot0/OrderNote(Clone)/Root/Details/Title"));
 
                 // Without its flowers the order can't be completed: the game offers them for gems.
                 foreach (OrderEntry entry in order.m_entries)
                 {
                     player.Greenhouse.SetCount(entry.ItemID, 0);
                 }
-                Click(Board + "/Notes/Slot0/OrderNote(Clone)");
-                Click(Board + "/Detail/CompleteBtnRoot/CompleteBtn");
-                Shows(Missing, "the missing flowers show");
-                Click(Missing + "/CloseBtn");
+                Garden.Click(Board + "/Notes/Slot0/OrderNote(Clone)");
+                Garden.Click(Board + "/Detail/CompleteBtnRoot/CompleteBtn");
+                Garden.Shows(Missing, "the missing flowers show");
+                Garden.Click(Missing + "/CloseBtn");
                 Assert.Same(order, player.OrderBoard.GetOrderData(0));
 
                 // With them in the greenhouse it completes: its flowers go, its coins and XP come.
@@ -169,7 +120,7 @@ namespace Beldabex.Tests
                 int coins = player.Resources.GetCount("coins");
                 int level = player.Experience.Level;
                 float xp = player.Experience.Experience;
-                Click(Board + "/Detail/CompleteBtnRoot/CompleteBtn");
+                Garden.Click(Board + "/Detail/CompleteBtnRoot/CompleteBtn");
 
                 Assert.NotSame(order, player.OrderBoard.GetOrderData(0));
                 Assert.All(order.m_entries, e => Assert.Equal(0, player.Greenhouse.GetCount(e.ItemID)));
@@ -178,19 +129,19 @@ namespace Beldabex.Tests
 
                 // Another is trashed: its slot waits out the cooldown, or is refreshed for gems.
                 OrderData trashed = player.OrderBoard.GetOrderData(1);
-                Click(Board + "/Notes/Slot1/OrderNote(Clone)");
-                Click(Board + "/Detail/TrashBtnRoot/TrashBtn");
+                Garden.Click(Board + "/Notes/Slot1/OrderNote(Clone)");
+                Garden.Click(Board + "/Detail/TrashBtnRoot/TrashBtn");
                 Assert.True(trashed.m_isTrashed);
-                Assert.Equal("This order isn't available. \n Wait or speed up!", Text(Board + "/Detail/Cooldown"));
+                Assert.Equal("This order isn't available. \n Wait or speed up!", Garden.Text(Board + "/Detail/Cooldown"));
                 int gems = player.Resources.GetCount("gems");
-                int price = int.Parse(Text(Board + "/Detail/Refresh/RefreshBtn/Cost"));
-                Click(Board + "/Detail/Refresh/RefreshBtn");
+                int price = int.Parse(Garden.Text(Board + "/Detail/Refresh/RefreshBtn/Cost"));
+                Garden.Click(Board + "/Detail/Refresh/RefreshBtn");
 
                 Assert.Equal(gems - price, player.Resources.GetCount("gems"));
                 OrderData fresh = player.OrderBoard.GetOrderData(1);
                 Assert.NotSame(trashed, fresh);
                 Assert.False(fresh.m_isTrashed);
-                Assert.Equal(fresh.m_title, Text(Board + "/Notes/Slot1/OrderNote(Clone)/Root/Details/Title"));
+                Assert.Equal(fresh.m_title, Garden.Text(Board + "/Notes/Slot1/OrderNote(Clone)/Root/Details/Title"));
             }
         }
 
@@ -199,28 +150,28 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden();
+                Player player = Garden.Boot();
                 int tokens = player.Resources.GetCount("tokens");
                 int gems = player.Resources.GetCount("gems");
                 Dictionary<string, int> held = BeldabexResources.MapEntityCatalog.Keys.ToDictionary(id => id, id => player.Resources.Contains(id) ? player.Resources.GetCount(id) : 0);
 
-                Tap(Map + "prize_machine(Clone)");
-                Shows(Machine + "/Dialog/Items/Item2", "the machine shows its packages");
-                Assert.Equal(tokens.ToString(), Text(Machine + "/Dialog/Wallet"));
-                Assert.Equal(new[] { "Seedling", "Sprout", "Blossom" }, Enumerable.Range(0, 3).Select(i => Text(Machine + "/Dialog/Items/Item" + i + "/Title")));
+                Garden.Tap(Map + "prize_machine(Clone)", 0);
+                Garden.Shows(Machine + "/Dialog/Items/Item2", "the machine shows its packages");
+                Assert.Equal(tokens.ToString(), Garden.Text(Machine + "/Dialog/Wallet"));
+                Assert.Equal(new[] { "Seedling", "Sprout", "Blossom" }, Enumerable.Range(0, 3).Select(i => Garden.Text(Machine + "/Dialog/Items/Item" + i + "/Title")));
 
                 // Twenty tokens are more than the player holds: the game offers the rest for gems.
-                Click(Machine + "/Dialog/Items/Item2/PurchaseBtn");
-                Shows(Missing, "the missing tokens show");
-                Click(Missing + "/CloseBtn");
+                Garden.Click(Machine + "/Dialog/Items/Item2/PurchaseBtn");
+                Garden.Shows(Missing, "the missing tokens show");
+                Garden.Click(Missing + "/CloseBtn");
                 Assert.Equal(tokens, player.Resources.GetCount("tokens"));
 
-                int price = int.Parse(Text(Machine + "/Dialog/Items/Item0/PurchaseBtn/Price"));
-                Click(Machine + "/Dialog/Items/Item0/PurchaseBtn");
+                int price = int.Parse(Garden.Text(Machine + "/Dialog/Items/Item0/PurchaseBtn/Price"));
+                Garden.Click(Machine + "/Dialog/Items/Item0/PurchaseBtn");
                 Assert.Equal(tokens - price, player.Resources.GetCount("tokens"));
                 // The veil comes up and the prize is revealed; closing the reveal grants it.
                 Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(Machine + "/RewardRoot") != null && GameObject.Find(Machine + "/Dialog") == null, 300), "the prize is revealed");
-                Click(Machine + "/CloseBtn");
+                Garden.Click(Machine + "/CloseBtn");
                 Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(Machine + "/Dialog") != null, 300));
 
                 bool gotDecoration = held.Any(h => player.Resources.Contains(h.Key) && player.Resources.GetCount(h.Key) > h.Value);
@@ -234,18 +185,18 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden();
+                Player player = Garden.Boot();
 
                 // Without its certificate the shop is locked.
                 player.Resources.RemoveEntry("flower_shop_cert");
-                Tap(Map + "flwr_shop(Clone)");
-                Shows(Map + "flwr_shop(Clone)/OnTapMessagePrefab(Clone)/Prompt/Text", "the shop's message shows");
-                Assert.Equal("Closed", Text(Map + "flwr_shop(Clone)/OnTapMessagePrefab(Clone)/Prompt/Text"));
+                Garden.Tap(Map + "flwr_shop(Clone)", 0);
+                Garden.Shows(Map + "flwr_shop(Clone)/OnTapMessagePrefab(Clone)/Prompt/Text", "the shop's message shows");
+                Assert.Equal("Closed", Garden.Text(Map + "flwr_shop(Clone)/OnTapMessagePrefab(Clone)/Prompt/Text"));
                 PlayerLoop.RunFrames(30);
                 Assert.False(SceneManager.Instance.IsSceneActive("FlowerShopScene"));
 
                 player.Resources.IncrementCount("flower_shop_cert", 1);
-                Tap(Map + "flwr_shop(Clone)");
+                Garden.Tap(Map + "flwr_shop(Clone)", 0);
                 Assert.True(PlayerLoop.RunUntil(() => SceneManager.Instance.IsSceneActive("FlowerShopScene"), 3000), "the game switches to the flower shop");
             }
         }
@@ -255,7 +206,7 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden();
+                Player player = Garden.Boot();
                 foreach (string material in new[] { "glass", "screws", "beams" })
                 {
                     player.Greenhouse.SetCount(material, 2);
@@ -263,11 +214,11 @@ namespace Beldabex.Tests
                 int gems = player.Resources.GetCount("gems");
                 long size = player.Greenhouse.Size;
 
-                Tap(Map + "greenhouse(Clone)");
-                Click(Greenhouse + "/UpgradeBtn");
-                Shows(GreenhouseUpgrade, "the upgrade dialog shows");
+                Garden.Tap(Map + "greenhouse(Clone)", 0);
+                Garden.Click(Greenhouse + "/UpgradeBtn");
+                Garden.Shows(GreenhouseUpgrade, "the upgrade dialog shows");
                 Assert.All(GameObject.Find(GreenhouseUpgrade + "/Requirements").GetComponentsInChildren<TextMeshProUGUI>(), t => Assert.Equal("2/2", t.text));
-                Click(GreenhouseUpgrade + "/ConfirmBtn");
+                Garden.Click(GreenhouseUpgrade + "/ConfirmBtn");
 
                 Assert.Null(GameObject.Find(Missing));
                 Assert.Equal(size + 10, player.Greenhouse.Size);
@@ -283,16 +234,16 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden();
+                Player player = Garden.Boot();
                 int gems = player.Resources.GetCount("gems");
-                Tap(Map + "prize_machine(Clone)");
-                Shows(Machine + "/Dialog/Items/Item2", "the machine shows its packages");
+                Garden.Tap(Map + "prize_machine(Clone)", 0);
+                Garden.Shows(Machine + "/Dialog/Items/Item2", "the machine shows its packages");
 
-                Click(Machine + "/Dialog/Items/Item2/PurchaseBtn");
-                Shows(Missing, "the missing tokens show");
-                Assert.Equal("10", Text(Missing + "/Items/MissingElementCell(Clone)/Amount"));
-                int cost = int.Parse(Text(Missing + "/ConfirmBtn/Cost"));
-                Click(Missing + "/ConfirmBtn");
+                Garden.Click(Machine + "/Dialog/Items/Item2/PurchaseBtn");
+                Garden.Shows(Missing, "the missing tokens show");
+                Assert.Equal("10", Garden.Text(Missing + "/Items/MissingElementCell(Clone)/Amount"));
+                int cost = int.Parse(Garden.Text(Missing + "/ConfirmBtn/Cost"));
+                Garden.Click(Missing + "/ConfirmBtn");
 
                 Assert.Equal(gems - cost, player.Resources.GetCount("gems"));
                 Assert.Equal(0, player.Resources.GetCount("tokens"));
@@ -305,7 +256,7 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden();
+                Player player = Garden.Boot();
                 // Only the plain decorations can come out: of those the player holds an entry for the bench.
                 Dictionary<int, float> weights = BeldabexResources.GachaConfigs.m_themes["spring"].weightedItems;
                 weights.Clear();
@@ -313,10 +264,10 @@ namespace Beldabex.Tests
                 Assert.True(player.Resources.Contains("bench"));
                 int benches = player.Resources.GetCount("bench");
 
-                Tap(Map + "prize_machine(Clone)");
-                Click(Machine + "/Dialog/Items/Item0/PurchaseBtn");
+                Garden.Tap(Map + "prize_machine(Clone)", 0);
+                Garden.Click(Machine + "/Dialog/Items/Item0/PurchaseBtn");
                 Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(Machine + "/RewardRoot/bench(Clone)") != null, 300), "the bench is revealed");
-                Click(Machine + "/CloseBtn");
+                Garden.Click(Machine + "/CloseBtn");
                 Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(Machine + "/Dialog") != null, 300));
 
                 Assert.True(player.Resources.GetCount("bench") > benches);
@@ -330,10 +281,10 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden();
-                Tap(Map + "order_board(Clone)");
-                Click(Board + "/Notes/Slot2/OrderNote(Clone)");
-                Click(Board + "/Detail/TrashBtnRoot/TrashBtn");
+                Player player = Garden.Boot();
+                Garden.Tap(Map + "order_board(Clone)", 0);
+                Garden.Click(Board + "/Notes/Slot2/OrderNote(Clone)");
+                Garden.Click(Board + "/Detail/TrashBtnRoot/TrashBtn");
                 OrderData trashed = player.OrderBoard.GetOrderData(2);
                 Assert.True(trashed.m_isTrashed);
                 PlayerLoop.RunFrames(30);
@@ -354,7 +305,7 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden();
+                Player player = Garden.Boot();
                 player.FlowerShopData.UncollectedExperience = 12;
                 player.FlowerShopData.UncollectedPrestige = 4;
                 player.MarkComponentDirty(Player.PlayerComponent.GameState);

@@ -18,28 +18,9 @@ namespace Beldabex.Tests
         private const string SeedWidget = "OverWorldScene/Canvas/SeedShopWidget(Clone)";
         private const string ToolWidget = "OverWorldScene/Canvas/ToolShopWidget(Clone)";
 
-        /// <summary>A new guest with the tutorials off, until the garden and its HUD are up.</summary>
-        private static Player BootToGarden()
-        {
-            Host.Boot.Start();
-            Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("SplashScene/DisableTutorials") != null, 3000));
-            Input.QueueClick("SplashScene/DisableTutorials");
-            Input.QueueClick("SplashScene/LoginPanel/GuestButton");
-            Assert.True(PlayerLoop.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.IsSceneActive("OverWorldScene") && HUDScene.Instance != null
-                && GameObject.Find(Planter) != null && GameObject.Find(Rock) != null, 3000), "the garden shows");
-            PlayerLoop.RunFrames(30);
-            return PlayerManager.Instance.LocalPlayer;
-        }
-
-        /// <summary>Where a finger touches an object: a UI object's own point on the screen canvas, a world object's through the camera.</summary>
-        private static Vector2 On(GameObject go)
-        {
-            return go.transform is RectTransform ? (Vector2)go.transform.position : (Vector2)Camera.main.WorldToScreenPoint(go.transform.position);
-        }
-
         private static void Tap(GameObject go)
         {
-            Vector2 at = On(go);
+            Vector2 at = Garden.On(go);
             Input.QueueTouch(() => at, TouchPhase.Began);
             Input.QueueTouch(() => at, TouchPhase.Ended);
             PlayerLoop.RunFrames(10);
@@ -48,8 +29,8 @@ namespace Beldabex.Tests
         /// <summary>A finger down on one object, moved over 12 frames onto another and lifted there.</summary>
         private static void Drag(GameObject from, GameObject to)
         {
-            Vector2 start = On(from);
-            Vector2 end = On(to);
+            Vector2 start = Garden.On(from);
+            Vector2 end = Garden.On(to);
             Input.QueueTouch(() => start, TouchPhase.Began);
             for (int step = 1; step <= 12; ++step)
             {
@@ -92,7 +73,7 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden();
+                Player player = Garden.Boot();
                 PlanterCtrl planter = GameObject.Find(Planter).GetComponent<PlanterCtrl>();
                 int coins = player.Resources.GetCount("coins");
                 int gems = player.Resources.GetCount("gems");
@@ -124,7 +105,7 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden();
+                Player player = Garden.Boot();
                 GameObject rock = GameObject.Find(Rock);
                 float xp = player.Experience.Experience;
                 Assert.Equal(1, player.Greenhouse.GetCount("pickaxe"));
@@ -144,7 +125,7 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden();
+                Player player = Garden.Boot();
                 MapObstacleCtrl rock = GameObject.Find(Rock).GetComponent<MapObstacleCtrl>();
                 float xp = player.Experience.Experience;
                 TapUntil(Rock, ToolWidget);
@@ -164,7 +145,7 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden();
+                Player player = Garden.Boot();
                 PlanterCtrl planter = GameObject.Find(Planter).GetComponent<PlanterCtrl>();
                 player.Greenhouse.IncrementCount("tulip", (int)(player.Greenhouse.Size - player.Greenhouse.ItemCount));
                 long items = player.Greenhouse.ItemCount;
@@ -193,7 +174,7 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden();
+                Player player = Garden.Boot();
                 PlanterCtrl planter = GameObject.Find(Planter).GetComponent<PlanterCtrl>();
                 FlowerEntry rose = BeldabexResources.FlowerCatalogue["rose"];
                 Assert.Equal(FlowerEntry.FlowerColour.Red, rose.Colour);

@@ -22,31 +22,6 @@ namespace Beldabex.Tests
         private const string Planter = "OverWorldScene/Map/pltr_red(Clone)";
         private const string Widget = "EditWidget(Clone)/Options/";
 
-        /// <summary>Boots with the tutorials off (a new guest, or the saved player) until the garden and its HUD are up.</summary>
-        private static Player BootToGarden(bool newGuest)
-        {
-            Host.Boot.Start();
-            Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("SplashScene/DisableTutorials") != null, 3000));
-            Input.QueueClick("SplashScene/DisableTutorials");
-            if (newGuest)
-            {
-                Input.QueueClick("SplashScene/LoginPanel/GuestButton");
-            }
-            Assert.True(PlayerLoop.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.IsSceneActive("OverWorldScene") && HUDScene.Instance != null
-                && GameObject.Find(Bench) != null, 3000), "the garden shows");
-            PlayerLoop.RunFrames(30);
-            return PlayerManager.Instance.LocalPlayer;
-        }
-
-        /// <summary>The same player started again, as a second start of the app finds it.</summary>
-        private static Player Restart()
-        {
-            PlayerLoop.RunFrames(200);
-            PlayerLoop.Reset();
-            GameServer.ResetProcess();
-            return BootToGarden(false);
-        }
-
         private static void Click(string path, int frames = 30)
         {
             Assert.True(GameObject.Find(path) != null, path + " shows");
@@ -126,41 +101,36 @@ namespace Beldabex.Tests
             return UnityEngine.Object.FindObjectsOfType<MapEditableCtrl>().Where(e => e.EntityID == "bench").ToArray();
         }
 
-        private static string Text(string path)
-        {
-            return GameObject.Find(path).GetComponent<TMPro.TMP_Text>().text;
-        }
-
         [Fact]
         public void TheHudShowsTheSavedPlayersCountersAndOpensTheStoreAndSettings()
         {
             using (GameServer.Start(DataPath))
             {
-                BootToGarden(true);
+                Garden.Boot(true);
                 PlayerManager.Instance.LocalPlayer.Resources.IncrementCount("coins", 25);
-                Player player = Restart();
+                Player player = Garden.Restart();
                 PlayerLoop.RunFrames(90);
 
-                Assert.Equal(player.Resources.GetCount("coins").ToString(), Text("HUDScene/Canvas/Freemium/Coins/Value"));
-                Assert.Equal("225", Text("HUDScene/Canvas/Freemium/Coins/Value"));
-                Assert.Equal(player.Resources.GetCount("gems").ToString(), Text("HUDScene/Canvas/Freemium/Gems/Value"));
-                Assert.Equal(player.Resources.GetCount("keys").ToString(), Text("HUDScene/Canvas/Keys/Value"));
-                Assert.Equal(player.Experience.Level.ToString(), Text("HUDScene/Canvas/Experience/Level"));
-                Assert.Equal("0 / 30", Text("HUDScene/Canvas/Experience/Xp"));
+                Assert.Equal(player.Resources.GetCount("coins").ToString(), Garden.Text("HUDScene/Canvas/Freemium/Coins/Value"));
+                Assert.Equal("225", Garden.Text("HUDScene/Canvas/Freemium/Coins/Value"));
+                Assert.Equal(player.Resources.GetCount("gems").ToString(), Garden.Text("HUDScene/Canvas/Freemium/Gems/Value"));
+                Assert.Equal(player.Resources.GetCount("keys").ToString(), Garden.Text("HUDScene/Canvas/Keys/Value"));
+                Assert.Equal(player.Experience.Level.ToString(), Garden.Text("HUDScene/Canvas/Experience/Level"));
+                Assert.Equal("0 / 30", Garden.Text("HUDScene/Canvas/Experience/Xp"));
 
                 Click("HUDScene/Canvas/Settings");
-                Assert.Equal("Music - On", Text("SettingsDlg(Clone)/Settings/MusicBtn/Text"));
+                Assert.Equal("Music - On", Garden.Text("SettingsDlg(Clone)/Settings/MusicBtn/Text"));
                 Click("SettingsDlg(Clone)/Settings/MusicBtn");
-                Assert.Equal("Music - Off", Text("SettingsDlg(Clone)/Settings/MusicBtn/Text"));
+                Assert.Equal("Music - Off", Garden.Text("SettingsDlg(Clone)/Settings/MusicBtn/Text"));
                 Assert.False(player.Settings.GetBoolean("music", true));
                 Click("SettingsDlg(Clone)/CloseBtn");
 
                 // A tap on the gems opens their store; a real-money package fails unpaid, and the
                 // game says so.
                 Click("HUDScene/Canvas/Freemium/Gems");
-                Assert.Equal("Gems", Text("StoreFront(Clone)/Title"));
+                Assert.Equal("Gems", Garden.Text("StoreFront(Clone)/Title"));
                 Click("StoreFront(Clone)/Packages/StorePackage(Clone)");
-                Assert.Equal("Connection Error", Text("BeldabexGenericDlgUD(Clone)(Clone)/SubTitle"));
+                Assert.Equal("Connection Error", Garden.Text("BeldabexGenericDlgUD(Clone)(Clone)/SubTitle"));
                 Assert.Equal(15, player.Resources.GetCount("gems"));
             }
         }
@@ -170,7 +140,7 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                BootToGarden(true);
+                Garden.Boot(true);
                 Transform camera = Camera.main.transform;
                 Assert.Equal(Vector2.zero, (Vector2)camera.position);
 
@@ -192,7 +162,7 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden(true);
+                Player player = Garden.Boot(true);
 
                 // Lifted onto the statue's cells: blocked (its footprint shows red), so confirm does
                 // nothing and cancel puts it back.
@@ -228,7 +198,7 @@ namespace Beldabex.Tests
                 Assert.True(GameObject.Find(Gnome) == null);
                 Assert.Equal(1, player.Resources.GetMin("gnome_statue"));
 
-                Restart();
+                Garden.Restart();
                 Assert.Equal(new[] { new Vector2(-2, -3), bought }.OrderBy(v => v.x), Benches().Select(b => (Vector2)b.transform.position).OrderBy(v => v.x));
                 Assert.True(GameObject.Find(Gnome) == null);
             }
@@ -239,19 +209,19 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden(true);
+                Player player = Garden.Boot(true);
                 // A decoration the player never had goes into storage: it is new in the shop.
                 LongPress(Gnome);
                 Click(Widget + "Storage");
                 Assert.True(player.ItemAquisitionData.ContainsNewItem(ItemAquisitionData.NewItemLocation.VanityShop));
 
                 Click(Shop + "/OpenButton");
-                Assert.Equal("PLANTERS", Text(Shop + "/Title"));
+                Assert.Equal("PLANTERS", Garden.Text(Shop + "/Title"));
                 Assert.True(GameObject.Find(Shop + "/OpenButton/Toast") != null, "the shop button shows the badge");
                 Assert.True(GameObject.Find(VanityTab + "/Toast") != null, "the decorations tab shows the badge");
 
                 Click(VanityTab);
-                Assert.Equal("DECORATIONS", Text(Shop + "/Title"));
+                Assert.Equal("DECORATIONS", Garden.Text(Shop + "/Title"));
                 MapEntityShopItemView gnome = GameObject.Find(VanityCells).GetComponentsInChildren<MapEntityShopItemView>().Single(c => c.Name.text == "Gnome Statue");
                 Assert.True(gnome.m_toastLabel.activeSelf, "the item shows as new once");
                 Assert.Equal("STORED: 1", gnome.m_storedCount.text);
@@ -259,11 +229,11 @@ namespace Beldabex.Tests
                 Assert.True(GameObject.Find(Shop + "/OpenButton/Toast") == null, "the shop's badge is cleared");
 
                 Click(Shop + "/Background/Tab0");
-                Assert.Equal("PLANTERS", Text(Shop + "/Title"));
+                Assert.Equal("PLANTERS", Garden.Text(Shop + "/Title"));
                 Assert.True(GameObject.Find(Shop + "/Background/Tab1/Toast") == null, "the tab's badge is cleared");
 
                 // It stays cleared at the next start.
-                Restart();
+                Garden.Restart();
                 Click(Shop + "/OpenButton");
                 Assert.True(GameObject.Find(Shop + "/Background/Tab1/Toast") == null && GameObject.Find(Shop + "/OpenButton/Toast") == null);
             }
@@ -274,14 +244,14 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden(true);
+                Player player = Garden.Boot(true);
                 player.Resources.IncrementCount("coins", 100);
                 Assert.False(player.Greenhouse.Contains("peony"));
 
                 OpenSeeds();
                 Tap("FanWidgetSelectable(Clone)/peony(Clone)");
-                Assert.Equal("250", Text("PurchaseRecipeDlg(Clone)/Buttons/PurchaseBtn/Cost"));
-                Assert.Equal("300", Text("PurchaseRecipeDlg(Clone)/Wallet/Amount"));
+                Assert.Equal("250", Garden.Text("PurchaseRecipeDlg(Clone)/Buttons/PurchaseBtn/Cost"));
+                Assert.Equal("300", Garden.Text("PurchaseRecipeDlg(Clone)/Wallet/Amount"));
                 Click("PurchaseRecipeDlg(Clone)/Buttons/PurchaseBtn");
 
                 Assert.Equal(50, player.Resources.GetCount("coins"));
@@ -294,7 +264,7 @@ namespace Beldabex.Tests
         public void PlayGoesOnAfterTheConnectionIsLostAndBack()
         {
             V5Server.Server server = GameServer.Start(DataPath);
-            Player player = BootToGarden(true);
+            Player player = Garden.Boot(true);
             const string Ok = "BeldabexGenericDlgUD(Clone)/Confirm/OkBtn";
 
             // The servers go away; the next remote save finds no connection.
@@ -302,7 +272,7 @@ namespace Beldabex.Tests
             player.MarkComponentDirty(Player.PlayerComponent.Inventory);
             player.ForceSave();
             Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(Ok) != null, 1200), "the connection-lost dialog shows");
-            Assert.Equal("Internet Connection Lost", Text("BeldabexGenericDlgUD(Clone)/SubTitle"));
+            Assert.Equal("Internet Connection Lost", Garden.Text("BeldabexGenericDlgUD(Clone)/SubTitle"));
 
             // OK while still offline: the same message again.
             Click(Ok, 10);
@@ -326,14 +296,14 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden(true);
+                Player player = Garden.Boot(true);
                 OpenSeeds();
                 Tap("FanWidgetSelectable(Clone)/peony(Clone)");
                 Click("PurchaseRecipeDlg(Clone)/Buttons/PurchaseBtn");
 
                 // 50 coins short: 50 points of coins are 2.5 gems, rounded up.
-                Assert.Equal("50", Text("MissingResourcesDialog(Clone)/Items/MissingElementCell(Clone)/Amount"));
-                Assert.Equal("3", Text("MissingResourcesDialog(Clone)/ConfirmBtn/Cost"));
+                Assert.Equal("50", Garden.Text("MissingResourcesDialog(Clone)/Items/MissingElementCell(Clone)/Amount"));
+                Assert.Equal("3", Garden.Text("MissingResourcesDialog(Clone)/ConfirmBtn/Cost"));
                 Assert.False(player.Greenhouse.Contains("peony"));
                 Click("MissingResourcesDialog(Clone)/ConfirmBtn");
 
@@ -348,13 +318,13 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden(true);
+                Player player = Garden.Boot(true);
                 player.Resources.IncrementCount("coins", -190);
                 OpenDecorations();
                 DragOutOfShop("bench", new Vector2(800, 1500));
                 Click(Widget + "Confirm");
 
-                Assert.Equal("20", Text("MissingResourcesDialog(Clone)/Items/MissingElementCell(Clone)/Amount"));
+                Assert.Equal("20", Garden.Text("MissingResourcesDialog(Clone)/Items/MissingElementCell(Clone)/Amount"));
                 Click("MissingResourcesDialog(Clone)/CloseBtn");
                 Click(Widget + "Cancel");
                 Assert.Single(Benches());
@@ -368,7 +338,7 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden(true);
+                Player player = Garden.Boot(true);
                 LongPress(Gnome);
                 Click(Widget + "Storage");
                 Assert.True(GameObject.Find(Gnome) == null);

@@ -27,68 +27,6 @@ namespace Beldabex.Tests
         private const string Store = "Canvas/StoreFrontLayer/StoreFront(Clone)";
         private const string Generic = "Canvas/DefaultLayer/BeldabexGenericDlgUD(Clone)";
 
-        /// <summary>Boots with the tutorials off (a new guest, or the saved player) until the garden and its HUD are up.</summary>
-        private static Player BootToGarden(bool newGuest = true)
-        {
-            Host.Boot.Start();
-            Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("SplashScene/DisableTutorials") != null, 3000));
-            Input.QueueClick("SplashScene/DisableTutorials");
-            if (newGuest)
-            {
-                Input.QueueClick("SplashScene/LoginPanel/GuestButton");
-            }
-            Assert.True(PlayerLoop.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.IsSceneActive("OverWorldScene") && !SceneManager.Instance.IsLoadingScene
-                && HUDScene.Instance != null && GameObject.Find(Map + "prize_machine(Clone)") != null, 3000), "the garden shows");
-            PlayerLoop.RunFrames(30);
-            return PlayerManager.Instance.LocalPlayer;
-        }
-
-        /// <summary>The same player started again, as a second start of the app finds it.</summary>
-        private static Player Restart()
-        {
-            PlayerLoop.RunFrames(200);
-            PlayerLoop.Reset();
-            GameServer.ResetProcess();
-            return BootToGarden(false);
-        }
-
-        /// <summary>A finger's tap where the object is on the screen (a UI object's own point, a world object's through the main camera).</summary>
-        private static void Tap(string path)
-        {
-            // The point is taken once the object shows and kept: the finger lifts where it went down.
-            Vector2? point = null;
-            Func<Vector2?> at = () =>
-            {
-                GameObject go = GameObject.Find(path);
-                if (point == null && go != null)
-                {
-                    point = go.transform is RectTransform ? (Vector2)go.transform.position : (Vector2)Camera.main.WorldToScreenPoint(go.transform.position);
-                }
-                return point;
-            };
-            Input.QueueTouch(at, TouchPhase.Began);
-            Input.QueueTouch(at, TouchPhase.Ended);
-            PlayerLoop.RunFrames(30);
-        }
-
-        private static void Shows(string path, string what)
-        {
-            Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(path) != null, 300), what);
-            PlayerLoop.RunFrames(2);
-        }
-
-        private static void Click(string path)
-        {
-            Shows(path, "there is " + path);
-            Input.QueueClick(path);
-            PlayerLoop.RunFrames(10);
-        }
-
-        private static string Text(string path)
-        {
-            return GameObject.Find(path).GetComponent<TMP_Text>().text;
-        }
-
         /// <summary>The amounts the level-up (or sneak-peek) grid shows, by the icon of each item.</summary>
         private static Dictionary<string, string> Grid(string dialog)
         {
@@ -117,11 +55,11 @@ namespace Beldabex.Tests
             while (player.Experience.Level < level)
             {
                 player.Experience.IncrementExperience(Mathf.CeilToInt(player.Experience.ExperienceLeft));
-                Click(LevelUp + "/ConfirmBtn");
+                Garden.Click(LevelUp + "/ConfirmBtn");
                 if (GameObject.Find(RateMe) != null)
                 {
                     ++prompts;
-                    Click(RateMe + "/" + rateMeAnswer);
+                    Garden.Click(RateMe + "/" + rateMeAnswer);
                 }
             }
             return prompts;
@@ -132,10 +70,10 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden();
+                Player player = Garden.Boot();
                 int gems = player.Resources.GetCount("gems");
-                Tap(Map + "order_board(Clone)");
-                Shows(Board + "/Notes/Slot0/OrderNote(Clone)", "the board shows its orders");
+                Garden.Tap(Map + "order_board(Clone)");
+                Garden.Shows(Board + "/Notes/Slot0/OrderNote(Clone)", "the board shows its orders");
 
                 // Orders are filled from the greenhouse until their XP makes a level.
                 for (int orders = 0; player.Experience.Level == 1; ++orders)
@@ -146,28 +84,28 @@ namespace Beldabex.Tests
                     {
                         player.Greenhouse.SetCount(entry.ItemID, entry.ItemCount);
                     }
-                    Click(Board + "/Notes/Slot0/OrderNote(Clone)");
-                    Click(Board + "/Detail/CompleteBtnRoot/CompleteBtn");
+                    Garden.Click(Board + "/Notes/Slot0/OrderNote(Clone)");
+                    Garden.Click(Board + "/Detail/CompleteBtnRoot/CompleteBtn");
                     Assert.NotSame(order, player.OrderBoard.GetOrderData(0));
                 }
 
-                Shows(LevelUp, "the level-up dialog shows");
+                Garden.Shows(LevelUp, "the level-up dialog shows");
                 Assert.Equal(2, player.Experience.Level);
-                Assert.Equal("Congratulations! You've just become a level 2 gardener.", Text(LevelUp + "/SubTitle"));
+                Assert.Equal("Congratulations! You've just become a level 2 gardener.", Garden.Text(LevelUp + "/SubTitle"));
                 Assert.Equal("+5", Grid(LevelUp)["gems"]);
-                Click(LevelUp + "/ConfirmBtn");
+                Garden.Click(LevelUp + "/ConfirmBtn");
 
                 Assert.Null(GameObject.Find(LevelUp));
                 Assert.Equal(gems + 5, player.Resources.GetCount("gems"));
                 Assert.True(player.HasCertificate("vanity_gacha_cert"));
-                Assert.Equal("2", Text("HUDScene/Canvas/Experience/Level"));
+                Assert.Equal("2", Garden.Text("HUDScene/Canvas/Experience/Level"));
                 float xp = player.Experience.Experience;
 
-                player = Restart();
+                player = Garden.Restart();
                 Assert.Equal(2, player.Experience.Level);
                 Assert.Equal(xp, player.Experience.Experience);
                 Assert.Equal(30, player.Experience.ExperienceTarget);
-                Assert.Equal("2", Text("HUDScene/Canvas/Experience/Level"));
+                Assert.Equal("2", Garden.Text("HUDScene/Canvas/Experience/Level"));
             }
         }
 
@@ -176,25 +114,25 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden();
-                Click("HUDScene/Canvas/Experience");
-                Shows(Profile, "the sneak peek shows");
-                Assert.Equal("Items unlocked at next level: 2", Text(Profile + "/SubTitle"));
+                Player player = Garden.Boot();
+                Garden.Click("HUDScene/Canvas/Experience");
+                Garden.Shows(Profile, "the sneak peek shows");
+                Assert.Equal("Items unlocked at next level: 2", Garden.Text(Profile + "/SubTitle"));
                 Assert.Equal(new Dictionary<string, string> { { "gems", "+5" } }, Grid(Profile));
 
-                Click(Profile + "/Title/RenameBtn");
+                Garden.Click(Profile + "/Title/RenameBtn");
                 Input.QueueType(Profile + "/Title/Input", "Damn Fine Garden");
-                Shows(Generic, "the game refuses the name");
-                Assert.Equal("Invalid Name", Text(Generic + "/Title"));
-                Click(Generic + "/Confirm/OkBtn");
-                Shows(Profile, "the sneak peek is back");
-                Assert.Equal(string.Empty, Text(Profile + "/Title/Text"));
+                Garden.Shows(Generic, "the game refuses the name");
+                Assert.Equal("Invalid Name", Garden.Text(Generic + "/Title"));
+                Garden.Click(Generic + "/Confirm/OkBtn");
+                Garden.Shows(Profile, "the sneak peek is back");
+                Assert.Equal(string.Empty, Garden.Text(Profile + "/Title/Text"));
                 Assert.Equal(string.Empty, player.Settings.GetTag("garden_name", null));
 
-                Click(Profile + "/Title/RenameBtn");
+                Garden.Click(Profile + "/Title/RenameBtn");
                 Input.QueueType(Profile + "/Title/Input", "Rose Garden");
                 PlayerLoop.RunFrames(10);
-                Assert.Equal("Rose Garden", Text(Profile + "/Title/Text"));
+                Assert.Equal("Rose Garden", Garden.Text(Profile + "/Title/Text"));
                 Assert.Equal("Rose Garden", player.Settings.GetTag("garden_name", null));
                 Assert.Null(GameObject.Find(Generic));
             }
@@ -205,18 +143,18 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden();
-                Tap(Map + "order_board(Clone)");
-                Shows(Board + "/Notes/Slot0/OrderNote(Clone)", "the board shows its orders");
+                Player player = Garden.Boot();
+                Garden.Tap(Map + "order_board(Clone)");
+                Garden.Shows(Board + "/Notes/Slot0/OrderNote(Clone)", "the board shows its orders");
                 Assert.Null(GameObject.Find(Board + "/StandSpeedUpBtn"));
 
                 Assert.Equal(1, LevelTo(player, 3));
                 Assert.True(player.HasCertificate("arng_order_cert"));
                 if (GameObject.Find(Board) == null)
                 {
-                    Tap(Map + "order_board(Clone)");
+                    Garden.Tap(Map + "order_board(Clone)");
                 }
-                Shows(Board + "/StandSpeedUpBtn", "the board shows the way to the stands");
+                Garden.Shows(Board + "/StandSpeedUpBtn", "the board shows the way to the stands");
             }
         }
 
@@ -225,32 +163,32 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden();
+                Player player = Garden.Boot();
                 player.Resources.IncrementCount("gems", 2 - player.Resources.GetCount("gems"));
                 for (int i = 0; i < 3 && GameObject.Find("FanWidgetSelectable(Clone)/peony(Clone)") == null; ++i)
                 {
-                    Tap(Map + "pltr_red(Clone)");
+                    Garden.Tap(Map + "pltr_red(Clone)");
                 }
-                Tap("FanWidgetSelectable(Clone)/peony(Clone)");
-                Click("PurchaseRecipeDlg(Clone)/Buttons/PurchaseBtn");
-                Shows(Missing, "the missing coins are priced in gems");
-                Assert.Equal("50", Text(Missing + "/Items/MissingElementCell(Clone)/Amount"));
-                Assert.Equal("3", Text(Missing + "/ConfirmBtn/Cost"));
-                Assert.Equal("2", Text(Missing + "/Wallet"));
+                Garden.Tap("FanWidgetSelectable(Clone)/peony(Clone)");
+                Garden.Click("PurchaseRecipeDlg(Clone)/Buttons/PurchaseBtn");
+                Garden.Shows(Missing, "the missing coins are priced in gems");
+                Assert.Equal("50", Garden.Text(Missing + "/Items/MissingElementCell(Clone)/Amount"));
+                Assert.Equal("3", Garden.Text(Missing + "/ConfirmBtn/Cost"));
+                Assert.Equal("2", Garden.Text(Missing + "/Wallet"));
 
                 // Two gems don't cover three: the gem store opens and nothing is bought.
-                Click(Missing + "/ConfirmBtn");
-                Shows(Store, "the gem store opens");
-                Assert.Equal("Gems", Text(Store + "/Title"));
+                Garden.Click(Missing + "/ConfirmBtn");
+                Garden.Shows(Store, "the gem store opens");
+                Assert.Equal("Gems", Garden.Text(Store + "/Title"));
                 Assert.False(player.Greenhouse.Contains("peony") && player.Greenhouse["peony"].Data.IsPurchased);
                 Assert.Equal(2, player.Resources.GetCount("gems"));
                 Assert.Equal(200, player.Resources.GetCount("coins"));
 
                 // Back from the store with gems, the same top-up goes through.
-                Click(Store + "/CloseBtn");
+                Garden.Click(Store + "/CloseBtn");
                 Assert.NotNull(GameObject.Find(Missing));
                 player.Resources.IncrementCount("gems", 10);
-                Click(Missing + "/ConfirmBtn");
+                Garden.Click(Missing + "/ConfirmBtn");
                 Assert.True(player.Greenhouse["peony"].Data.IsPurchased);
                 Assert.Equal(9, player.Resources.GetCount("gems"));
                 Assert.Equal(0, player.Resources.GetCount("coins"));
@@ -262,17 +200,17 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden();
-                Click("HUDScene/Canvas/Freemium/Coins");
-                Shows(Store, "the coin store opens");
-                Assert.Equal("Coins", Text(Store + "/Title"));
+                Player player = Garden.Boot();
+                Garden.Click("HUDScene/Canvas/Freemium/Coins");
+                Garden.Shows(Store, "the coin store opens");
+                Assert.Equal("Coins", Garden.Text(Store + "/Title"));
                 Assert.Equal(new[] { "Coin Pouch", "Coin Sack" }, GameObject.Find(Store + "/Packages").GetComponentsInChildren<BeldabexStorePackage>().Select(p => p.PackageData.Name));
 
-                Click(Store + "/Packages/StorePackage(Clone)");
+                Garden.Click(Store + "/Packages/StorePackage(Clone)");
                 Assert.Equal(350, player.Resources.GetCount("coins"));
                 Assert.Equal(10, player.Resources.GetCount("gems"));
-                Assert.Equal("350", Text(Store + "/Wallet/Amount"));
-                Assert.True(PlayerLoop.RunUntil(() => Text("HUDScene/Canvas/Freemium/Coins/Value") == "350", 300), "the counter shows the new coins");
+                Assert.Equal("350", Garden.Text(Store + "/Wallet/Amount"));
+                Assert.True(PlayerLoop.RunUntil(() => Garden.Text("HUDScene/Canvas/Freemium/Coins/Value") == "350", 300), "the counter shows the new coins");
             }
         }
 
@@ -283,19 +221,19 @@ namespace Beldabex.Tests
             BeldabexResources.AdCatalog.Clear();
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden();
+                Player player = Garden.Boot();
                 LevelTo(player, 3);
                 Assert.True(player.HasCertificate("decor_shop_cert"));
-                Tap(Map + "flwr_shop(Clone)");
+                Garden.Tap(Map + "flwr_shop(Clone)");
                 Assert.True(PlayerLoop.RunUntil(() => FlowerShopScene.Instance != null && FlowerShopScene.Instance.FlowerShop.CurrentState is ShowDisplayStandsFlowerShopState && !SceneManager.Instance.IsLoadingScene, 3000), "the flower shop shows");
-                Click("HUDScene/Canvas/Shop/OpenButton");
-                Click("DecorCell(Clone)/Buy");
+                Garden.Click("HUDScene/Canvas/Shop/OpenButton");
+                Garden.Click("DecorCell(Clone)/Buy");
                 DecorShipmentData shipment = player.FlowerShopData.GetDecorShipmentData("box");
                 DateTime created = shipment.creationTime;
 
-                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("DecorCell(Clone)/Shipping/WatchAd/Text") != null && Text("DecorCell(Clone)/Shipping/WatchAd/Text") == "Getting Ad...", 300), "the ad button waits for an ad");
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("DecorCell(Clone)/Shipping/WatchAd/Text") != null && Garden.Text("DecorCell(Clone)/Shipping/WatchAd/Text") == "Getting Ad...", 300), "the ad button waits for an ad");
                 Assert.False(GameObject.Find("DecorCell(Clone)/Shipping/WatchAd").GetComponent<UnityEngine.UI.Button>().interactable);
-                Click("DecorCell(Clone)/Shipping/WatchAd");
+                Garden.Click("DecorCell(Clone)/Shipping/WatchAd");
                 Assert.False(AdManager.Instance.IsRewardedVideoAdAvailable());
                 Assert.False(AdManager.Instance.PlayRewardedVideoAd());
                 PlayerLoop.RunFrames(30);
@@ -309,23 +247,23 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden();
+                Player player = Garden.Boot();
                 player.Experience.IncrementExperience(Mathf.CeilToInt(player.Experience.ExperienceLeft));
-                Shows(LevelUp, "the level-up dialog shows");
-                Click(LevelUp + "/ConfirmBtn");
-                Shows(RateMe, "level 2 asks for a rating");
-                Click(RateMe + "/LaterBtn");
+                Garden.Shows(LevelUp, "the level-up dialog shows");
+                Garden.Click(LevelUp + "/ConfirmBtn");
+                Garden.Shows(RateMe, "level 2 asks for a rating");
+                Garden.Click(RateMe + "/LaterBtn");
                 Assert.Null(GameObject.Find(RateMe));
                 Assert.Equal(0, player.Settings.GetFlag("rate_me", -1));
 
                 player.Experience.IncrementExperience(Mathf.CeilToInt(player.Experience.ExperienceLeft));
-                Click(LevelUp + "/ConfirmBtn");
-                Shows(RateMe, "later asks again at the next configured level");
-                Click(RateMe + "/NoBtn");
+                Garden.Click(LevelUp + "/ConfirmBtn");
+                Garden.Shows(RateMe, "later asks again at the next configured level");
+                Garden.Click(RateMe + "/NoBtn");
                 Assert.Equal(1, player.Settings.GetFlag("rate_me", -1));
 
                 // The answer is kept: level 8 is in the config's loop, and still nothing asks.
-                player = Restart();
+                player = Garden.Restart();
                 Assert.Equal(1, player.Settings.GetFlag("rate_me", -1));
                 Assert.Equal(0, LevelTo(player, 8));
             }
@@ -348,7 +286,7 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden();
+                Player player = Garden.Boot();
                 LevelTo(player, 2);
                 int planters = player.Resources.GetCount("pltr_red");
                 int limit = player.Resources.GetMax("pltr_red");
@@ -371,12 +309,12 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                Player player = BootToGarden();
-                Click("HUDScene/Canvas/Experience");
-                Click(Profile + "/Title/RenameBtn");
+                Player player = Garden.Boot();
+                Garden.Click("HUDScene/Canvas/Experience");
+                Garden.Click(Profile + "/Title/RenameBtn");
                 Input.QueueType(Profile + "/Title/Input", "  Anne's  Rose_Garden! No.2-b ");
                 PlayerLoop.RunFrames(10);
-                Assert.Equal("Anne's RoseGarden No2-b ", Text(Profile + "/Title/Text"));
+                Assert.Equal("Anne's RoseGarden No2-b ", Garden.Text(Profile + "/Title/Text"));
                 Assert.Equal("Anne's RoseGarden No2-b ", player.Settings.GetTag("garden_name", null));
             }
         }
@@ -411,7 +349,7 @@ namespace Beldabex.Tests
         {
             using (GameServer.Start(DataPath))
             {
-                BootToGarden();
+                Garden.Boot();
                 // A wave starts every 1.25 s and the pool holds six: after half a minute every
                 // wave on the sea is one used before.
                 PlayerLoop.RunFrames(1800);
