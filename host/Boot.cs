@@ -11,21 +11,22 @@ namespace Host
     {
         public const string MasterScene = "BeldabexMasterScene";
 
-        public static string ScenesFolder
+        /// <summary>Registers each scene file of a folder beside the program under its file's name.</summary>
+        public static void RegisterScenes(string folder)
         {
-            get { return Path.Combine(System.AppContext.BaseDirectory, "Scenes"); }
+            // The engine loads the game's script assembly before its first scene.
+            System.Reflection.Assembly.Load("Beldabex");
+            foreach (string file in Directory.GetFiles(Path.Combine(System.AppContext.BaseDirectory, folder), "*.json"))
+            {
+                string json = File.ReadAllText(file);
+                SceneManager.RegisterScene(Path.GetFileNameWithoutExtension(file), () => SceneManager.BuildSceneObjects(json));
+            }
         }
 
         /// <summary>Registers the scene files and asks for the master scene; it loads on the first frame.</summary>
         public static void Start()
         {
-            // The engine loads the game's script assembly before its first scene.
-            System.Reflection.Assembly.Load("Beldabex");
-            foreach (string file in Directory.GetFiles(ScenesFolder, "*.json"))
-            {
-                string json = File.ReadAllText(file);
-                SceneManager.RegisterScene(Path.GetFileNameWithoutExtension(file), () => SceneManager.BuildSceneObjects(json));
-            }
+            RegisterScenes("Scenes");
             SceneManager.LoadSceneAsync(MasterScene, LoadSceneMode.Single);
         }
     }

@@ -14,14 +14,8 @@ namespace Host
     {
         public static GameObject Create(string name)
         {
-            // The engine loads the game's script assembly before the scene.
-            System.Reflection.Assembly game = System.Reflection.Assembly.Load("Beldabex");
             // A screen file is also a scene the screen can load by name (DemoScene loads "Demo").
-            foreach (string scene in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Screens"), "*.json"))
-            {
-                string json = File.ReadAllText(scene);
-                SceneManager.RegisterScene(Path.GetFileNameWithoutExtension(scene), () => SceneManager.BuildSceneObjects(json));
-            }
+            Boot.RegisterScenes("Screens");
             string file = Path.Combine(AppContext.BaseDirectory, "Screens", name + ".json");
             if (File.Exists(file))
             {
@@ -32,7 +26,7 @@ namespace Host
             {
                 return UnityEngine.Object.Instantiate(prefab);
             }
-            Type type = game.GetTypes().First(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t));
+            Type type = System.Reflection.Assembly.Load("Beldabex").GetTypes().First(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t));
             return new GameObject(name, type);
         }
 
