@@ -27,12 +27,7 @@ namespace Host
             {
                 case "--tap-on":
                 case "--long-press":
-                    // The finger stays where it went down, even if the object moves or goes away under it.
-                    Func<Vector2?> on = At(a);
-                    Vector2? down = null;
-                    Touch(() => down = on(), TouchPhase.Began, 1);
-                    Touch(() => down, TouchPhase.Stationary, args[i] == "--long-press" ? HoldFrames : 0);
-                    Touch(() => down, TouchPhase.Ended, 1);
+                    Tap(a, args[i] == "--long-press");
                     i += 1;
                     return true;
                 case "--twist":
@@ -46,6 +41,23 @@ namespace Host
                     return true;
             }
             return false;
+        }
+
+        /// <summary>A tap (or a long press) on an object's path or a screen point X,Y; the finger stays
+        /// where it went down, even if the object moves or goes away under it.</summary>
+        public static void Tap(string where, bool longPress = false)
+        {
+            Func<Vector2?> on = At(where);
+            Vector2? down = null;
+            Touch(() => down = on(), TouchPhase.Began, 1);
+            Touch(() => down, TouchPhase.Stationary, longPress ? HoldFrames : 0);
+            Touch(() => down, TouchPhase.Ended, 1);
+        }
+
+        /// <summary>Where a finger touches an object: a UI object's own point on the screen canvas, a world object's through the main camera.</summary>
+        public static Vector2 ScreenPoint(GameObject go)
+        {
+            return go.transform is RectTransform ? (Vector2)go.transform.position : (Vector2)Camera.main.WorldToScreenPoint(go.transform.position);
         }
 
         private static void Drag(string from, string to, bool hold)
@@ -105,11 +117,7 @@ namespace Host
                 {
                     return null;
                 }
-                if (go.transform is RectTransform)
-                {
-                    return (Vector2)go.transform.position;
-                }
-                return (Vector2)Camera.main.WorldToScreenPoint(go.transform.position);
+                return ScreenPoint(go);
             };
         }
 

@@ -1,4 +1,3 @@
-using System;
 using Alvotia.SceneManagement;
 using UnityEngine;
 using Xunit;
@@ -39,27 +38,10 @@ namespace Beldabex.Tests
             return Boot(false);
         }
 
-        /// <summary>Where a finger touches an object: a UI object's own point, a world object's through the main camera.</summary>
-        public static Vector2 On(GameObject go)
-        {
-            return go.transform is RectTransform ? (Vector2)go.transform.position : (Vector2)Camera.main.WorldToScreenPoint(go.transform.position);
-        }
-
-        /// <summary>A finger's tap on the object once it shows, lifted where it went down, and frames for what it sets off.</summary>
+        /// <summary>A finger's tap on the object once it shows, as the start's --tap-on makes it, and frames for what it sets off.</summary>
         public static void Tap(string path, int frames = 30)
         {
-            Vector2? point = null;
-            Func<Vector2?> at = () =>
-            {
-                GameObject go = GameObject.Find(path);
-                if (point == null && go != null)
-                {
-                    point = On(go);
-                }
-                return point;
-            };
-            Input.QueueTouch(at, TouchPhase.Began);
-            Input.QueueTouch(at, TouchPhase.Ended);
+            Host.WorldInput.Tap(path);
             PlayerLoop.RunFrames(frames);
         }
 

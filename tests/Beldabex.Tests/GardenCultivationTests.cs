@@ -20,7 +20,7 @@ namespace Beldabex.Tests
 
         private static void Tap(GameObject go)
         {
-            Vector2 at = Garden.On(go);
+            Vector2 at = Host.WorldInput.ScreenPoint(go);
             Input.QueueTouch(() => at, TouchPhase.Began);
             Input.QueueTouch(() => at, TouchPhase.Ended);
             PlayerLoop.RunFrames(10);
@@ -29,8 +29,8 @@ namespace Beldabex.Tests
         /// <summary>A finger down on one object, moved over 12 frames onto another and lifted there.</summary>
         private static void Drag(GameObject from, GameObject to)
         {
-            Vector2 start = Garden.On(from);
-            Vector2 end = Garden.On(to);
+            Vector2 start = Host.WorldInput.ScreenPoint(from);
+            Vector2 end = Host.WorldInput.ScreenPoint(to);
             Input.QueueTouch(() => start, TouchPhase.Began);
             for (int step = 1; step <= 12; ++step)
             {

@@ -29,11 +29,9 @@ namespace Beldabex.Tests
             PlayerLoop.RunFrames(frames);
         }
 
-        /// <summary>Where a finger touches an object: a UI object's own point, a world object's through the camera.</summary>
         private static Vector2 On(string path)
         {
-            GameObject go = GameObject.Find(path);
-            return go.transform is RectTransform ? (Vector2)go.transform.position : (Vector2)Camera.main.WorldToScreenPoint(go.transform.position);
+            return Host.WorldInput.ScreenPoint(GameObject.Find(path));
         }
 
         private static Vector2 Cell(float x, float y)
@@ -63,16 +61,8 @@ namespace Beldabex.Tests
         {
             for (int i = 0; i < 3 && GameObject.Find("FanWidgetSelectable(Clone)/peony(Clone)") == null; ++i)
             {
-                Tap(Planter);
+                Garden.Tap(Planter);
             }
-        }
-
-        private static void Tap(string path)
-        {
-            Vector2 at = On(path);
-            Input.QueueTouch(() => at, TouchPhase.Began);
-            Input.QueueTouch(() => at, TouchPhase.Ended);
-            PlayerLoop.RunFrames(30);
         }
 
         private static void LongPress(string path)
@@ -249,7 +239,7 @@ namespace Beldabex.Tests
                 Assert.False(player.Greenhouse.Contains("peony"));
 
                 OpenSeeds();
-                Tap("FanWidgetSelectable(Clone)/peony(Clone)");
+                Garden.Tap("FanWidgetSelectable(Clone)/peony(Clone)");
                 Assert.Equal("250", Garden.Text("PurchaseRecipeDlg(Clone)/Buttons/PurchaseBtn/Cost"));
                 Assert.Equal("300", Garden.Text("PurchaseRecipeDlg(Clone)/Wallet/Amount"));
                 Click("PurchaseRecipeDlg(Clone)/Buttons/PurchaseBtn");
@@ -298,7 +288,7 @@ namespace Beldabex.Tests
             {
                 Player player = Garden.Boot(true);
                 OpenSeeds();
-                Tap("FanWidgetSelectable(Clone)/peony(Clone)");
+                Garden.Tap("FanWidgetSelectable(Clone)/peony(Clone)");
                 Click("PurchaseRecipeDlg(Clone)/Buttons/PurchaseBtn");
 
                 // 50 coins short: 50 points of coins are 2.5 gems, rounded up.
