@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace V5Server
@@ -110,7 +111,9 @@ namespace V5Server
                     }
                     m_clients.Add(client);
                 }
-                _ = Task.Run(() => Serve(client));
+                // A connection waits in a blocking read between requests, so it gets a thread of its
+                // own rather than holding one of the pool's (which the client's own requests need).
+                new Thread(() => Serve(client)) { IsBackground = true }.Start();
             }
         }
 

@@ -37,7 +37,6 @@ namespace Beldabex.Tests
             ((System.Collections.Generic.Queue<System.Collections.IEnumerator>)typeof(ServiceSession).GetField("m_requestQueue", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
             GameManifest.ResetCatalogs();
             typeof(V5RequestQueue).GetField("m_initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-            GameManifest.ResetCatalogs();
             ServiceSession.ServiceConfigs = null;
             ServiceSession.UserID = string.Empty;
             ServiceSession.Nonce = string.Empty;
