@@ -153,7 +153,7 @@ namespace V5Server
                     }
                 }
             }
-            catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is SocketException)
+            catch (Exception e)
             {
                 if (!m_stopped)
                 {
