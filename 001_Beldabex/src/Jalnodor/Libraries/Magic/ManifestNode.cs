@@ -68,8 +68,10 @@ namespace Jalnodor.Libraries.Magic
                 m_errorDialog.DialogDestroyedEvent -= OnRetrySelected;
             }
 
-            // The update check is started again; its result decides whether the step goes on.
+            // The update check is started again, and the step is let through at once without
+            // waiting for its result.
             m_Manifest.CheckForUpdate();
+            m_canContinue = true;
         }
 
         private void ManifestCheckInitiated(Manifest manifest)
