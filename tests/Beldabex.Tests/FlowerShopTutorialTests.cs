@@ -373,7 +373,7 @@ namespace Beldabex.Tests
         }
 
         [Fact]
-        public void J28AnArrangementTypesCapacityIsUpgradedForCoins()
+        public void J28AnArrangementTypesCapacityIsUpgradedForCoinsThenForGems()
         {
             using (GameServer.Start(DataPath))
             {
@@ -390,6 +390,21 @@ namespace Beldabex.Tests
                 Assert.Equal(coins - 50, player.Resources.GetCount("coins"));
                 Assert.Equal(7, Shop.arrangementCtrl.FlowerCapacity);
                 Assert.Equal("0/7", Text(Editor + "Tray/Capacity"));
+
+                // The next tier is priced in gems: too few open the gems' top-up, enough are taken.
+                Click(Editor + "Tray/Upgrade");
+                Assert.Equal("2", Text("UpgradeArrangementDlg(Clone)/PurchaseBtn/Cost"));
+                int gems = player.Resources.GetCount("gems");
+                player.Resources.IncrementCount("gems", 1 - gems);
+                Click("UpgradeArrangementDlg(Clone)/PurchaseBtn");
+                Assert.Equal("1", Text("MissingResourcesDialog(Clone)/Items/MissingElementCell(Clone)/Amount"));
+                Click("MissingResourcesDialog(Clone)/CloseBtn");
+                player.Resources.IncrementCount("gems", gems - 1);
+                Click(Editor + "Tray/Upgrade");
+                Click("UpgradeArrangementDlg(Clone)/PurchaseBtn");
+                Assert.Equal(gems - 2, player.Resources.GetCount("gems"));
+                Assert.Equal(coins - 50, player.Resources.GetCount("coins"));
+                Assert.Equal(10, Shop.arrangementCtrl.FlowerCapacity);
                 Settle();
             }
         }

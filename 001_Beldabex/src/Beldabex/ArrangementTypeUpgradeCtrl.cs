@@ -472,7 +472,7 @@ namespace Beldabex
             if(this.upgradeDelta > 0)
             {
                 // Get the relevant cost type to use.
-                string costType = this.gemCost > 0 ? "coins" : "coins";
+                string costType = this.gemCost > 0 ? "gems" : "coins";
                 int cost = this.gemCost > 0 ? this.gemCost : this.coinCost;
 
                 // Check for sufficient currency.
@@ -492,7 +492,7 @@ namespace Beldabex
                             float valueAmount = cost > 0 ? (float)playerCoins / cost : 0.0f;
                             // This runs after the missing currency has been bought, so the full
                             // cost is taken from the topped-up balance.
-                            this.player.Resources.IncrementCount("coins", -cost);
+                            this.player.Resources.IncrementCount(costType, -cost);
                             this.player.Resources.IncrementCount(this.CurrentArrangementType.UpgradeResourceKey, this.upgradeDelta);
                             // The inventory is marked dirty only after both the charge and the
                             // grant have been applied.
@@ -507,7 +507,7 @@ namespace Beldabex
                         }
                     });
 
-                    CurrencyEntry currency = BeldabexResources.CurrencyCatalog["coins"];
+                    CurrencyEntry currency = BeldabexResources.CurrencyCatalog[costType];
                     m_missingResourcesCtrl.PurchaseMissingResource("arrangement_upgrade", currency, cost);
                 }
                 else
