@@ -164,6 +164,12 @@ namespace UnityEngine
         {
             GameObject target = GameObject.Find(path);
             Debug.Log("Input: click " + path);
+            if (target.transform is RectTransform && target.GetComponentInParent<Canvas>() == null)
+            {
+                // A UI object under no Canvas is not drawn, so no pointer reaches it.
+                Debug.Log("Input: the click on " + path + " is refused: it is under no Canvas");
+                return;
+            }
             GameObject blocker = InFront(target);
             if (blocker != null)
             {

@@ -120,7 +120,7 @@ namespace Beldabex.Tests
                 Click("HUDScene/Canvas/Freemium/Gems");
                 Assert.Equal("Gems", Garden.Text("StoreFront(Clone)/Title"));
                 Click("StoreFront(Clone)/Packages/StorePackage(Clone)");
-                Assert.Equal("Connection Error", Garden.Text("BeldabexGenericDlgUD(Clone)(Clone)/SubTitle"));
+                Assert.Equal("Connection Error", Garden.Text("Canvas/DefaultLayer/BeldabexGenericDlgUD(Clone)/SubTitle"));
                 Assert.Equal(15, player.Resources.GetCount("gems"));
             }
         }

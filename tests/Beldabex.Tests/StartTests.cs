@@ -74,19 +74,27 @@ namespace Beldabex.Tests
         [Fact]
         public void AFailedIdentifyShowsTheRetryDialogAndTriesAgainOnOk()
         {
+            const string IdentifyOk = "Canvas/DefaultLayer/GenericDlg(Clone)/OkBtn";
+            const string DownloadOk = "Canvas/DefaultLayer/BeldabexGenericDlgUD(Clone)/Confirm/OkBtn";
             V5Server.Server server = GameServer.Start(DataPath);
             Host.Boot.Start();
             Assert.True(PlayerLoop.RunUntil(() => Jalnodor.Libraries.Magic.Manifest.Instance != null && Jalnodor.Libraries.Magic.Manifest.Instance.hasManifest, 3000));
-            // The servers go away once the manifest is in: identify fails.
+            // The servers go away once the manifest is in: identify fails, and so do the resource
+            // downloads beside it, each with its dialog (the one pushed last is on the screen).
             server.Stop();
-
-            Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("GenericDlg(Clone)/OkBtn") != null, 3000), "the retry dialog shows");
+            Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(IdentifyOk) != null || GameObject.Find(DownloadOk) != null, 3000), "a retry dialog shows");
+            PlayerLoop.RunFrames(300);
             Assert.Equal(string.Empty, ServiceSession.UserID);
 
             using (GameServer.Start(DataPath, false))
             {
-                Input.QueueClick("GenericDlg(Clone)/OkBtn");
-                Assert.True(PlayerLoop.RunUntil(() => ServiceSession.UserID.Length > 0, 3000), "identify is tried again");
+                // The player answers the dialog on the screen until identify's OK has tried it again.
+                Assert.True(PlayerLoop.RunUntil(() =>
+                {
+                    Input.QueueClick(GameObject.Find(IdentifyOk) != null ? IdentifyOk : DownloadOk);
+                    PlayerLoop.RunFrames(300);
+                    return ServiceSession.UserID.Length > 0;
+                }, 5), "identify is tried again");
             }
         }
 

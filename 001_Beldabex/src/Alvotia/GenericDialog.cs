@@ -110,16 +110,14 @@ namespace Alvotia
         }
 
         /// <summary>
-        /// The instantiated object itself is passed as the prefab, so PushDialog spawns a second
-        /// copy. The returned component belongs to this first instance, not the pushed one.
+        /// Pushes the dialog prefab and returns the dialog that PushDialog made.
         /// </summary>
         public static GenericDialog Create(DialogType dialogType, string prefabPath = m_dialogPrefabPath)
         {
-            GameObject dialogObject = GameObject.Instantiate(Resources.Load(prefabPath) as GameObject);
+            GameObject dialogObject = Resources.Load(prefabPath) as GameObject;
 
             // DEFAULT_LAYER is also used as the dialog ID, so every generic dialog shares that ID.
-            DialogManager.Instance.PushDialog(dialogObject, DialogManager.DEFAULT_LAYER, false, DialogManager.DEFAULT_LAYER);
-            GenericDialog genericDialog = dialogObject.GetComponent<GenericDialog>();
+            GenericDialog genericDialog = DialogManager.Instance.PushDialog(dialogObject, DialogManager.DEFAULT_LAYER, false, DialogManager.DEFAULT_LAYER) as GenericDialog;
             genericDialog.Type = dialogType;
 
             return genericDialog;

@@ -162,7 +162,6 @@ namespace Beldabex
                     dialog.SubTitle = "Connection Error";
                     dialog.Description = "Your purchase could not be completed. Please check your internet connection and ensure you are signed into a valid purchasing account.";
                     dialog.OnOkSelectedEvent += OnOkSelected;
-                    Singleton<DialogManager>.Instance.PushDialog(dialog.gameObject, "connection_error_dialog");
 
                     // The store front is hidden so the dialog is not shown over a store that is
                     // still processing.

@@ -11,6 +11,7 @@ using Alvotia.ResourceManagement;
 using Alvotia.RestfulService;
 using Alvotia.Tutorials;
 using Alvotia.Serialization;
+using Nucleus;
 using Nucleus.Hive;
 
 namespace Beldabex
@@ -330,7 +331,6 @@ namespace Beldabex
             dialog.SubTitle = "Connection Error";
             dialog.Description = "There was a problem connecting to the server. \nPlease try again.";
             dialog.OnOkSelectedEvent += handleIdentifyErrorOKSelected;
-            Singleton<DialogManager>.Instance.PushDialog(dialog.gameObject, "generic");
         }
 
         private void handleIdentifyErrorOKSelected(IDialog dialog)
@@ -909,7 +909,6 @@ namespace Beldabex
                     dlg.Title = "Oops";
                     dlg.SubTitle = "Connection Error";
                     dlg.Description = "There was a problem connecting to the server. \nPlease try again.";
-                    Singleton<DialogManager>.Instance.PushDialog(dlg.gameObject, "generic");
 
                     showingDlg = true;
                     // This local flag belongs to this one download, so it cannot clash with

@@ -92,7 +92,6 @@ namespace Beldabex
                 UnityEngine.Object.DestroyObject(dlg.gameObject);
                 canContinue = true;
             };
-            Singleton<DialogManager>.Instance.PushDialog(dlg.gameObject, "generic", false, "default_layer");
 
             yield return new WaitWhile(() => canContinue == false);
 

@@ -92,12 +92,6 @@ namespace Alvotia.Notifications
 				GenericDialog dialog = GenericDialog.Create(GenericDialog.DialogType.Okay, "Prefabs/Alvotia/Dialogs/GenericDlg");
 				dialog.Title       = "Notification Selected";
 				dialog.Description = data.Message;
-				
-				if (DialogManager.Instance.PushDialog (dialog.gameObject) == null)
-				{
-					// Destroy the dialog if it was not shown.
-					DestroyImmediate(dialog.gameObject);
-				}
 			}
 		}
 	}
