@@ -6,6 +6,7 @@ using Alvotia;
 using Alvotia.Inventory;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Detail view for greenhouse storage building.

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Jalnodor.Libraries.Magic;
+using TinyJSON;
 using UnityEngine.UI;
 
 /// <summary>

@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Jalnodor.Libraries;
+using Jalnodor.Libraries.Nucleus;
+using Nucleus;
 using Nucleus.Hive;
+using TinyJSON;
 
 namespace Jalnodor.Libraries.Magic {
     /// <summary>

@@ -1,3 +1,5 @@
+using UnityEngine.Serialization;
+
 namespace Alvotia
 {
 	public class GameInfo

@@ -1,4 +1,7 @@
+using Alvotia.Parsing;
 using System.Collections.Generic;
+
+using SimpleJSON;
 
 namespace Alvotia
 {

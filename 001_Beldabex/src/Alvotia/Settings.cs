@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Alvotia.Parsing;
 using UnityEngine;
 
 using WELRIVEX;

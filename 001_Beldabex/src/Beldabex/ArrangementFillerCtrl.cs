@@ -1,3 +1,4 @@
+using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Alvotia;

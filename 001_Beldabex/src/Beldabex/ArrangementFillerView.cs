@@ -1,5 +1,6 @@
 namespace Beldabex {
   using UnityEngine;
+  using UnityEngine.UI;
 
   /// <summary>
   /// A view for the ArrangementFiller.

@@ -4,6 +4,7 @@ using Alvotia;
 using UnityEngine.EventSystems;
 
 using Alvotia.Ads;
+using Alvotia.EventDispatcher;
 
 namespace Beldabex
 {

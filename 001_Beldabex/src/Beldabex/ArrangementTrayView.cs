@@ -7,6 +7,7 @@ using System.Linq;
 
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Beldabex

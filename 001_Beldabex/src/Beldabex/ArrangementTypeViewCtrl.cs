@@ -1,3 +1,4 @@
+using SimpleJSON;
 using WELRIVEX;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Alvotia.Parsing;
 using Beldabex;
 
 namespace Beldabex

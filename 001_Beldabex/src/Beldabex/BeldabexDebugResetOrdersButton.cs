@@ -1,6 +1,7 @@
 using UnityEngine;
 using Alvotia;
 using UnityEngine.UI;
+using Alvotia.Parsing;
 using Beldabex;
 
 namespace Beldabex

@@ -2,7 +2,9 @@ using Alvotia;
 using Alvotia.Network;
 using System.Collections.Generic;
 using System;
+using UniRx;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace Beldabex
 {

@@ -5,6 +5,7 @@ using Alvotia.Inventory;
 using Alvotia.Parsing;
 using Jalnodor.Libraries;
 using Jalnodor.Libraries.Magic;
+using Nucleus;
 using SimpleJSON;
 using WELRIVEX;
 using System;

@@ -7,6 +7,7 @@ using Alvotia.ResourceManagement;
 using Alvotia.Social;
 using Alvotia.RestfulService;
 using UnityEngine;
+using UnityEngine.UI;
 
 
 namespace Beldabex

@@ -6,6 +6,7 @@ using Alvotia.Store;
 using System.Collections.Generic;
 
 using UnityEngine;
+using UnityEngine.UI;
 
 using TMPro;
 

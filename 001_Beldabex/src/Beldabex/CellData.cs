@@ -2,6 +2,7 @@ namespace Beldabex
 {
     using UnityEngine;
     using System.Collections.Generic;
+    using SimpleJSON;
 
     /// <summary>
     /// Per-cell state. The borders list always has four slots, one per diagonal neighbour, indexed

@@ -1,5 +1,6 @@
 using Alvotia;
 using Alvotia.Parsing;
+using SimpleJSON;
 using System.Diagnostics;
 
 namespace Beldabex

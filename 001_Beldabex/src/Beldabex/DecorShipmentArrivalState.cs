@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
+using UnityEngine.UI;
 using Alvotia;
 using Alvotia.UserInterface;
 using Alvotia.Audio;

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using Beldabex;
+using Nucleus;
 
 using TMPro;
 

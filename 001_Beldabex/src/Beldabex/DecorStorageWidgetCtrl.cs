@@ -3,6 +3,7 @@ using Alvotia.Cataloging;
 using Alvotia.Inventory;
 using Alvotia.ResourceManagement;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Beldabex
 {

@@ -3,7 +3,9 @@ using UnityEngine;
 using Alvotia;
 using Alvotia.UserInterface;
 using Alvotia.ResourceManagement;
+using UnityEngine.UI;
 using TouchScript;
+using TMPro;
 using UnityEngine.Events;
 
 namespace Beldabex

@@ -4,6 +4,7 @@ using Alvotia.Progression.Experience;
 using Jalnodor.Libraries.Magic;
 
 using SimpleJSON;
+using TinyJSON;
 
 using System;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using Alvotia.Parsing;
 
 
 using System.Collections.Generic;

@@ -1,5 +1,6 @@
 using UnityEngine;
 
+using TinyJSON;
 
 using SimpleJSON;
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using SimpleJSON;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Alvotia;
 using TMPro;
 using Beldabex;

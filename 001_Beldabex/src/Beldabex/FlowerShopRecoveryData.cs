@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 
+using Nucleus;
 using Alvotia.Parsing;
 
 

@@ -1,5 +1,6 @@
 using Alvotia;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Beldabex
 {

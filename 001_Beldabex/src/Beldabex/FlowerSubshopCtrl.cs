@@ -4,6 +4,7 @@ using Alvotia.Cataloging;
 using Alvotia.Inventory;
 using System;
 using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using TouchScript;
 using TouchScript.Gestures;
 using UnityEngine;
 using UnityEngine.EventSystems;

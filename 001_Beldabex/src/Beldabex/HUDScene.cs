@@ -1,3 +1,4 @@
+using SimpleJSON;
 using UnityEngine;
 
 namespace Beldabex

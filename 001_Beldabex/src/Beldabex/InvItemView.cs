@@ -1,5 +1,6 @@
 using Alvotia.ResourceManagement;
 using UnityEngine;
+using UnityEngine.UI;
 using System;
 using TMPro;
 using Alvotia;

@@ -1,5 +1,6 @@
 using UnityEngine;using Alvotia.ResourceManagement;
 using Alvotia.Audio;using Alvotia;
+using TMPro;
 
 namespace Beldabex{
 /// <summary>

@@ -1,4 +1,6 @@
 using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
 namespace Beldabex{
 /// <summary>
 /// Inventory widget view.

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Alvotia.Utils;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using TouchScript;
 using TouchScript.Gestures;
 

@@ -1,5 +1,7 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Alvotia;
+using TMPro;
 using Beldabex;
 
 namespace Beldabex

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 
+using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 
 using WELRIVEX;

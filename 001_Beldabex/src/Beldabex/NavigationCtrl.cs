@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using Alvotia;
+using Alvotia.Parsing;
 using Alvotia.Progression;
 using Alvotia.Progression.Experience;
 using MAR;
 using WELRIVEX;
 using TouchScript.Gestures;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace Beldabex
 {

@@ -1,4 +1,5 @@
 using Alvotia;
+using TMPro;
 using Alvotia.Cataloging;
 using UnityEngine;
 

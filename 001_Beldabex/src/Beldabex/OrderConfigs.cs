@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Alvotia;
+using Alvotia.Parsing;
 
 namespace Beldabex
 {

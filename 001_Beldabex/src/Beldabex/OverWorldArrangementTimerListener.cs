@@ -1,5 +1,6 @@
 using Beldabex;
 using Alvotia;
+using TinyJSON;
 using UnityEngine;
 
 namespace Beldabex {

@@ -5,6 +5,7 @@ using System.Collections;
 using TouchScript;
 using TouchScript.Layers;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 using System.Linq;
 

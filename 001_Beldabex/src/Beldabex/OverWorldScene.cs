@@ -4,6 +4,7 @@ using System.Collections;
 using Alvotia;
 using Alvotia.SceneManagement;
 using Alvotia.ResourceManagement;
+using UniRx;
 using UnityEngine;
 
 namespace Beldabex

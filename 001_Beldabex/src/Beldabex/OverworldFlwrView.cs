@@ -1,3 +1,4 @@
+using Core.Plugins.ResorceHolder;
 using Alvotia;
 using System.Collections;
 using UnityEngine;

@@ -7,6 +7,7 @@ namespace Beldabex
     using Alvotia.Store;
     using System;
     using System.Runtime.CompilerServices;
+    using TMPro;
     using TouchScript.Gestures;
     using UnityEngine;
 

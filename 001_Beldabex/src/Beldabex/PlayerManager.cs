@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using SimpleJSON;
 using Alvotia;
 using Alvotia.ResourceManagement;
 using Object = UnityEngine.Object;

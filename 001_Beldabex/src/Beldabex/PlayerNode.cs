@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Alvotia.SceneManagement;
 using Alvotia;
 using Alvotia.Tutorials;

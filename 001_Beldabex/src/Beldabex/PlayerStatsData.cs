@@ -1,3 +1,4 @@
+using SimpleJSON;
 using UnityEngine;
 using Alvotia.Progression.Experience;
 using Alvotia.RestfulService;

@@ -286,6 +286,7 @@ namespace Beldabex
         /// </summary>
         protected IEnumerator RefreshLeaderboard(LeaderboardData prestigeLeaderboard)
         {
+       
             // One frame first, so StartLeaderboardRefresh has stored this routine before it can end.
             yield return null;
             if (m_prestigeLeagueData.AllowDefaultLeague == false 
@@ -398,9 +399,9 @@ namespace Beldabex
                 yield return new WaitWhile(() => { return requestCount > 0; });
             }
             // A refresh requested while this routine was waiting sets the dirty flag again. In
-            // that case the stale rows are not published. m_leaderboardRefreshRoutine is still set
-            // here, so the restart is skipped and the flag is only left set; the routine is cleared
-            // below, so the next refresh runs.
+            // that case the routine restarts with the same leaderboard instead of publishing stale
+            // rows. m_leaderboardRefreshRoutine is still set here, so the restart is skipped and
+            // the flag is only left set.
             if (m_tournamentCellsDirty)
             {
                 StartLeaderboardRefresh(prestigeLeaderboard);
@@ -439,11 +440,11 @@ namespace Beldabex
                     m_view.NextState = PrestigeProfileView.State.Leaderboard;
                     m_view.Show();
                 }
-            }
 
-            if (m_leaderboardRefreshRoutine != null)
-            {
-                m_leaderboardRefreshRoutine = null;
+                if (m_leaderboardRefreshRoutine != null)
+                {
+                    m_leaderboardRefreshRoutine = null;
+                }
             }
         }
 

@@ -2,6 +2,7 @@ using Alvotia;
 using WELRIVEX;
 using System.Collections.Generic;
 using System;
+using UnityEngine.UI;
 using Alvotia.Inventory;
 using UnityEngine;
 

@@ -2,6 +2,7 @@ using Alvotia;
 using Alvotia.Cataloging;
 using WELRIVEX;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Beldabex
 {

@@ -5,6 +5,7 @@ using SimpleJSON;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using TinyJSON;
 
 namespace Beldabex
 {

@@ -2,6 +2,7 @@ using Alvotia;
 using Alvotia.ResourceManagement;
 using MAR;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Beldabex
 {

@@ -1,6 +1,7 @@
 using Jalnodor.Libraries.Magic;
 using SimpleJSON;
 using UnityEngine;
+using TinyJSON;
 using System.Collections.Generic;
 using Alvotia.DataManagement;
 

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Alvotia;
 using UnityEngine;
+using UnityEngine.Serialization;
 using TMPro;
 using UnityEngine.UI;
 

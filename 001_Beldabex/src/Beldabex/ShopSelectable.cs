@@ -4,6 +4,7 @@ using Alvotia;
 using Alvotia.Audio;
 
 using TouchScript;
+using TouchScript.Gestures;
 
 namespace Beldabex
 {

@@ -1,4 +1,6 @@
 using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
 
 using Alvotia;
 using Alvotia.ResourceManagement;using Alvotia.Audio;

@@ -1,6 +1,7 @@
 using Alvotia;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Beldabex
 {

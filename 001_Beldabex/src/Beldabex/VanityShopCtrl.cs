@@ -119,9 +119,9 @@ namespace Beldabex
 						simpleCell.IsNewItem = recentlyVisitedItem != null;
 						var itemGameObject = BeldabexUIFactory.Instance.CreateUI(entry.ID, BeldabexResources.Instance.MapEntityPathCatalog).AddShopSelectable(index, m_dragAndDropCtrl).GetUI();
 						var itemView = itemGameObject.GetComponent<ShopSelectable>();
-						// Vanity items are always shown as usable. Other items with no count
+						// Physical items are always shown as usable. Other items with no count
 						// fall to the greyed branch.
-						if (itemsAvailable > 0 || entry.Tag == (int)BeldabexResources.BeldabexTag.Vanity)
+						if (itemsAvailable > 0 || entry.Tag == (int)WELRIVEX.TagType.Physical)
 						{
 							itemView.Controller = m_dragAndDropCtrl;
 							simpleCell.SetCellItem(itemGameObject);
@@ -231,7 +231,7 @@ namespace Beldabex
 
 		protected void Sort()
 		{
-			// Virtual items are kept only if the player holds them with Min > 0. Vanity items
+			// Virtual items are kept only if the player holds them with Min > 0. Physical items
 			// are always kept. Every other tag is dropped.
 			List<MapEntityEntry> oldList = new List<MapEntityEntry>();
 
@@ -244,7 +244,7 @@ namespace Beldabex
 						oldList.Add(entry);
 					}
 				}
-				else if (entry.Tag == (int)BeldabexResources.BeldabexTag.Vanity)
+				else if (entry.Tag == (int)WELRIVEX.TagType.Physical)
 				{
 					oldList.Add(entry);
 				}

@@ -75,7 +75,7 @@ namespace Beldabex
                 this.m_waveTravelPCT += deltaTime * this.speed;
                 base.transform.position = this.m_globalStartPos + ((this.m_globalTargetPos - this.m_globalStartPos) * this.m_waveTravelPCT);
                 // The event is raised every update once progress reaches 1, since progress is
-                // only reset when MoveTo starts the next trip.
+                // not reset here (MoveTo with a start point resets it for the next trip).
                 if (m_waveTravelPCT >= 1f)
                 {
                     FireTargetReachedEvent();

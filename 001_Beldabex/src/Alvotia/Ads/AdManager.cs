@@ -8,6 +8,8 @@ namespace Alvotia.Ads
     using System.Linq;
 
     using UnityEngine;
+    using UnityEngine.Purchasing;
+    using UnityEngine.SceneManagement;
     using UnityEngine.UI;
 
     /// <summary>

@@ -1,5 +1,6 @@
 namespace Alvotia.Ads
 {
+    using SimpleJSON;
     using System;
     using System.Collections.Generic;
 

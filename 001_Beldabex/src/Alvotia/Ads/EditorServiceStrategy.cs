@@ -2,6 +2,7 @@ namespace Alvotia.Ads
 {
     using System.Collections;
     using UnityEngine;
+    using UnityEngine.UI;
 
     public class EditorServiceStrategy : MonoBehaviour, IServiceStrategy
     {

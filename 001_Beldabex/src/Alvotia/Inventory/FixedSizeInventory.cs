@@ -121,7 +121,7 @@ namespace Alvotia.Inventory
                 }
                 else
                 {
-                    throw CreateItemsCannotFitException(count - entry.Count, "count");
+                    throw CreateItemsCannotFitException(count, "count");
                 }
             }
             else

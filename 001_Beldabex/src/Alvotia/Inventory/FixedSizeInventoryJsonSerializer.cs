@@ -1,6 +1,7 @@
 using UnityEngine;
 using SimpleJSON;
 using Alvotia.DataManagement;
+using Alvotia.Parsing;
 
 namespace Alvotia.Inventory
 {

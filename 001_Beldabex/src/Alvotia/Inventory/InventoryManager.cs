@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Linq;
 using Alvotia.Inventory;
+using Alvotia.Parsing;
 
 namespace Alvotia.Inventory 
 {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using TinyJSON;
 
 namespace Alvotia.Notifications
 {

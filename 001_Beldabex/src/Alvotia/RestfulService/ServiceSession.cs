@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UniRx;
+using SimpleJSON;
 
 namespace Alvotia.RestfulService
 {

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UniRx;
+using SimpleJSON;
 
 namespace Alvotia.RestfulService
 {

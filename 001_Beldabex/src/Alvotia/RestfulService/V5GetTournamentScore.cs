@@ -1,4 +1,5 @@
 using System;
+using SimpleJSON;
 using UnityEngine;
 using UniRx;
 

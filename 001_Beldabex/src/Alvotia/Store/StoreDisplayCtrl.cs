@@ -1,6 +1,7 @@
 using Alvotia.Inventory;
 using Alvotia.Player;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Alvotia.Store
 {

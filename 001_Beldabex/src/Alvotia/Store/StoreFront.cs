@@ -2,6 +2,8 @@ using Alvotia.Store;
 using UnityEngine;
 using TMPro;
 using System.Collections.Generic;
+using UnityEngine.UI;
+using UnityEngine.Purchasing;
 
 namespace Alvotia.Store
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Alvotia;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Beldabex.Deprecated
 {

@@ -1,6 +1,7 @@
 using Alvotia;
 using Alvotia.ResourceManagement;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Beldabex.Deprecated

@@ -2,6 +2,7 @@ using WELRIVEX;
 using Alvotia;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.Purchasing;
 
 
 

@@ -25,6 +25,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Jalnodor.Libraries.Nucleus;
 
 namespace Jalnodor.Libraries.Magic.Analytics {
 
