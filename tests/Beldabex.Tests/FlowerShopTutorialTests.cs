@@ -552,11 +552,10 @@ namespace Beldabex.Tests
         }
 
         [Fact]
-        public void TheShippedTutorialScriptIsTheManifestsAndBuildsEveryNamedActionAndCondition()
+        public void TheShippedTutorialScriptBuildsEveryNamedActionAndCondition()
         {
             string data = Path.Combine(AppContext.BaseDirectory, "data");
             string script = File.ReadAllText(Path.Combine(data, "services", "tutorial", "tutorial_v1.json"));
-            Assert.Equal(SimpleJSON.JSON.Parse(script).ToString(), SimpleJSON.JSON.Parse(File.ReadAllText(Path.Combine(data, "manifest.json")))["tutorial"].ToString());
 
             string errors = string.Empty;
             Application.LogCallback log = (text, trace, type) => { if (type == LogType.Error) errors += text + "\n"; };

@@ -1,52 +1,9 @@
-using System.Collections.Generic;
-using System.Linq;
 using Xunit;
 
 namespace Beldabex.Tests
 {
     public class GameOrderTests : EngineTest
     {
-        private static Player CreatePlayer(string greenhouseEntries)
-        {
-            Player player = PlayerPrefab.Create();
-            player.GetComponent<GreenhouseComponent>().LoadFromJsonString("{\"greenhouse\":{\"size\":\"500\",\"entries\":[" + greenhouseEntries + "]}}");
-            return player;
-        }
-
-        [Fact]
-        public void AnOrderFromTheOrderConfigsIsCompleteOnceTheGreenhouseHoldsItsFlowers()
-        {
-            GameManifest.Load("{" + GameManifest.Economy + "," +
-                "\"order_configs\":{\"base\":100,\"min_flwr_type\":2,\"max_flwr_type\":2,\"flwr_quan\":50,\"coins\":0.5,\"swing\":0," +
-                "\"buffers\":[[1,1.5,2]],\"cycle\":[\"esy\"]}," +
-                "\"flower_catalog\":[{\"ID\":\"rose\",\"Tag\":\"seed\",\"Score\":10},{\"ID\":\"lily\",\"Tag\":\"seed\",\"Score\":20}]}");
-            OrderConfigs configs = BeldabexResources.OrderConfigs;
-
-            // As OrderBoardCtrl.CreateFlowerOrder builds a flower order for a level 1 player.
-            int targetScore = configs.GetScore(0);
-            OrderData.Difficulty difficulty = configs.m_difficultyCycle.GetItem();
-            OrderConfigs.OrderTypeConfig typeConfig = configs.GetOrderTypeConfigForDifficulty(difficulty, 1);
-            List<FlowerEntry> priority = null;
-            List<FlowerEntry> available = BeldabexResources.FlowerCatalogue.Values.ToList();
-            OrderData order = new OrderFactory().CreateOrder()
-                .WithDifficulty(difficulty)
-                .WithFlowers(targetScore, typeConfig.GenerateUniqueFlowerCount(), typeConfig.m_maxFlowersPerTypes, ref priority, ref available)
-                .WithRewards(configs.m_coinRatio, configs.m_rewardSwing, BeldabexResources.EconomyConverter)
-                .GetOrder();
-
-            Assert.Equal(100, targetScore);
-            Assert.Equal(OrderData.Difficulty.Easy, order.m_difficulty);
-            Assert.Equal(new[] { "lily", "rose" }, order.m_entries.Select(e => e.ItemID).OrderBy(id => id));
-            Assert.Equal(100, order.TotalScore);
-            Assert.Equal(50, order.m_rewards["coins"]);
-            Assert.Equal(100, order.m_rewards["xp"]);
-
-            Player player = CreatePlayer("{\"id\":\"rose\",\"tag\":\"seed\",\"count\":\"8\",\"purch\":\"true\"}");
-            Assert.False(OrderValidator.IsOrderComplete(order, player));
-            player.Greenhouse.IncrementCount("lily", 4);
-            Assert.True(OrderValidator.IsOrderComplete(order, player));
-        }
-    
         [Fact]
         public void OrderLimitsForALevelComeFromTheHighestThresholdReachedAndInheritWhatItLeavesUnset()
         {

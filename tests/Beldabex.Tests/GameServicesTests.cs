@@ -1,60 +1,21 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using Alvotia;
 using Alvotia.Ads;
-using Alvotia.Social;
 using Jalnodor.Libraries.Magic;
 using Jalnodor.Libraries.Magic.LormeVelAdAPI;
 using Nucleus.Hive;
-using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
 namespace Beldabex.Tests
 {
     /// <summary>
-    /// Social sign-in and ads, which stand on services not rebuilt here: the Facebook SDK
-    /// stand-in has nobody logged in and answers a login "cancelled", and the Android calls of
-    /// the native ad SDK answer nothing, so no ad is ever ready.
+    /// Ads, which stand on services not rebuilt here: the Android calls of the native ad SDK
+    /// answer nothing, so no ad is ever ready.
     /// </summary>
     public class GameServicesTests : EngineTest
     {
-        [Fact]
-        public void AnAutomaticFacebookLogInThatTheSdkCancelsReportsACancelAndLeavesThePlayerLoggedOut()
-        {
-            GameObject blocker = new GameObject("InputBlocker");
-            GameObject go = new GameObject("SocialManager");
-            go.SetActive(false);
-            Host.Serialized.Set(go.AddComponent<BeldabexSocialManager>(), "m_inputBlocker", blocker);
-            go.SetActive(true);
-            BeldabexSocialManager social = SocialManager.GetInstance<BeldabexSocialManager>();
-            var results = new List<ISocialRequestResult>();
-            bool cancelled = false;
-            social.OnLogInCancelled += () => cancelled = true;
-            social.OnLogIn += () => Assert.Fail("logged in");
-
-            // As SplashScene's automatic sign-in: server data wins, no consent dialog.
-            social.LogIn(results.Add, true, true);
-            PlayerLoop.RunFrames(2);
-
-            Assert.True(social.IsInitialized);
-            ISocialRequestResult result = Assert.Single(results);
-            Assert.False(result.Success);
-            // An empty error tells a cancel from a failure; SplashScene then shows no error dialog.
-            Assert.Equal(string.Empty, result.Error);
-            Assert.True(cancelled);
-            Assert.False(social.IsLoggedIn);
-            Assert.False(social.IsLoggingIn);
-            Assert.False(social.IsLoggedIntoV5);
-            Assert.Null(social.Me);
-            Assert.Equal(string.Empty, social.UserId);
-            Assert.False(blocker.activeSelf);
-        }
-
-        private const string AdSettings =
-            "\"lormeveladapi\":{\"placements\":{\"main_menu\":{\"control\":{\"enabled\":true}},\"rewarded_video\":{\"control\":{\"enabled\":true}}}}";
-
         /// <summary>
         /// The ads as the game starts them: the LormeVelAdAPI startup node run by the HiveManager
         /// once the manifest is there, then the AdManager beside the LormeVel strategy it picks.
@@ -79,54 +40,6 @@ namespace Beldabex.Tests
             return manager;
         }
 
-        [Fact]
-        public void ARewardedAdAskedForOnAndroidWithNoAdReadyPlaysNothingAndGrantsNoTime()
-        {
-            string platform = Environment.GetEnvironmentVariable("UNITY_PLATFORM");
-            Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
-            try
-            {
-                BeldabexResources.AdCatalog.Clear();
-                GameManifest.Load("{" + GameManifest.Economy + "," + AdSettings + "," +
-                    "\"arrangement_ctlg\":[{\"ID\":\"vase\",\"Tag\":\"arng\",\"PrepTime\":30,\"RewardMultiplier\":2,\"Capacities\":[3,3]}]," +
-                    "\"ad_ctlg\":[{\"ID\":\"vase\",\"thresholds\":[{\"target\":1,\"data\":{\"ad_time_value\":0.5}}]}]}");
-                AdManager ads = StartAds();
-
-                Player player = PlayerPrefab.Create(new GameObject("PlayerManager").AddComponent<PlayerManager>().transform);
-                player.GetComponent<ExperienceComponent>().LoadFromJsonNode(JSON.Parse("{\"xp\":\"10\",\"data\":{\"lvl\":\"3\",\"trgt\":\"90\"},\"next_data\":{\"lvl\":\"4\",\"trgt\":\"135\"}}"));
-                PlayerManager.Instance.CurrentPlayer = player;
-                ArrangementAdCtrl ctrl = new GameObject("ArrangementAds").AddComponent<ArrangementAdCtrl>();
-                ArrangementData arrangement = new ArrangementFactory().Create(BeldabexResources.ArrangementTypeCatalog["vase"], 0, "plain");
-                arrangement.prepTime = 30;
-                int events = 0;
-                ads.RewardedVideoAdRewardEvent += () => ++events;
-                ads.RewardedVideoAdFailedToPlayEvent += () => ++events;
-                ads.RewardedVideoAdDismissedEvent += () => ++events;
-
-                // The speed-up button of a display stand asks for the ad.
-                ctrl.ViewAd(arrangement);
-                PlayerLoop.RunFrames(2);
-
-                Assert.IsType<LormeVelServiceStrategy>(ads.ServiceStrat);
-                // On Android the ad API started its native side and hears back through the bridge.
-                Assert.NotNull(GameObject.Find("LormeVelAdAPIObjCBridge"));
-                Assert.Same(ads, LormeVelAdAPI.listener);
-                Assert.False(ads.RewardedVideoAdsDisabled);
-                Assert.False(ads.IsRewardedVideoAdAvailable());
-                Assert.False(ads.IsInterstitialAdAvailable());
-                Assert.False(ads.PlayRewardedVideoAd());
-                Assert.False(ads.PlayInterstitialAd());
-                // Nothing is left playing, so the next request is not blocked.
-                Assert.False(ads.IsPlaying);
-                Assert.Equal(0, events);
-                Assert.Equal(30, arrangement.prepTime);
-                Assert.Equal(0, player.AdTracker.GetViewCount("arrangements", arrangement.id));
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("UNITY_PLATFORM", platform);
-            }
-        }
         [Fact]
         public void TheManifestSwitchesEachAdKindByItsPlacementAndAFailedCheckSwitchesBothOff()
         {

@@ -87,6 +87,9 @@ namespace Beldabex.Tests
                 Assert.False(planter.CanHarvest);
 
                 TapUntil(Planter, "OverWorldScene/Canvas/GrowthWidget(Clone)");
+                // Shears over the flower still growing leave it be.
+                planter.OnEditEntityOnce("shears", Dragged("shears", DragAndDestroyCtrl.Tag.Tool));
+                Assert.Equal("rose", planter.FlowerID);
                 Input.QueueClick("OverWorldScene/Canvas/GrowthWidget(Clone)/Options/Confirm");
                 Assert.True(PlayerLoop.RunUntil(() => planter.CanHarvest, 60), "the flower blooms at once");
                 Assert.Equal(gems - 1, player.Resources.GetCount("gems"));

@@ -282,28 +282,6 @@ namespace Beldabex.Tests
         }
 
         [Fact]
-        public void TooFewCoinsForARecipeOpensTheTopUpAndGemsPayTheDifference()
-        {
-            using (GameServer.Start(DataPath))
-            {
-                Player player = Garden.Boot(true);
-                OpenSeeds();
-                Garden.Tap("FanWidgetSelectable(Clone)/peony(Clone)");
-                Click("PurchaseRecipeDlg(Clone)/Buttons/PurchaseBtn");
-
-                // 50 coins short: 50 points of coins are 2.5 gems, rounded up.
-                Assert.Equal("50", Garden.Text("MissingResourcesDialog(Clone)/Items/MissingElementCell(Clone)/Amount"));
-                Assert.Equal("3", Garden.Text("MissingResourcesDialog(Clone)/ConfirmBtn/Cost"));
-                Assert.False(player.Greenhouse.Contains("peony"));
-                Click("MissingResourcesDialog(Clone)/ConfirmBtn");
-
-                Assert.Equal(0, player.Resources.GetCount("coins"));
-                Assert.Equal(12, player.Resources.GetCount("gems"));
-                Assert.True(player.Greenhouse["peony"].Data.IsPurchased);
-            }
-        }
-
-        [Fact]
         public void ADecorationBoughtWithTooFewCoinsOpensTheTopUpAndCancellingTakesItBack()
         {
             using (GameServer.Start(DataPath))

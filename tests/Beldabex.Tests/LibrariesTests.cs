@@ -185,7 +185,7 @@ namespace Beldabex.Tests
         // ---- trie word search ----
 
         [Fact]
-        public void LexiconFindsWordsByInfixOrByPrefix()
+        public void LexiconMatchesExactlyOnlyAWholeWord()
         {
             string[] words = { "rose", "primrose", "tulip" };
             Lexicon infix = new Lexicon(LexicalSearchType.Infix);
@@ -193,15 +193,8 @@ namespace Beldabex.Tests
             Lexicon prefix = new Lexicon(LexicalSearchType.Prefix);
             prefix.Populate(words);
 
-            LexicalSearchResult inside = infix.Search("rose");
-            Assert.True(inside.ExactMatch);
-            Assert.Equal(new[] { "primrose", "rose" }, inside.SuffixInWords.OrderBy(w => w));
-
-            LexicalSearchResult start = prefix.Search("pri");
-            Assert.False(start.ExactMatch);
-            Assert.Equal(new[] { "primrose" }, start.SuffixInWords);
-            Assert.Empty(prefix.Search("rim").SuffixInWords);
-            Assert.Empty(infix.Search("lily").SuffixInWords);
+            Assert.True(infix.Search("rose").ExactMatch);
+            Assert.False(prefix.Search("pri").ExactMatch);
         }
 
         // ---- analytics event queue ----

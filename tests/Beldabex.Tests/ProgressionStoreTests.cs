@@ -206,6 +206,13 @@ namespace Beldabex.Tests
                 Assert.Equal("Coins", Garden.Text(Store + "/Title"));
                 Assert.Equal(new[] { "Coin Pouch", "Coin Sack" }, GameObject.Find(Store + "/Packages").GetComponentsInChildren<BeldabexStorePackage>().Select(p => p.PackageData.Name));
 
+                // Four gems don't pay for the five-gem package: nothing is bought.
+                player.Resources.IncrementCount("gems", -11);
+                Garden.Click(Store + "/Packages/StorePackage(Clone)");
+                Assert.Equal(200, player.Resources.GetCount("coins"));
+                Assert.Equal(4, player.Resources.GetCount("gems"));
+                player.Resources.IncrementCount("gems", 11);
+
                 Garden.Click(Store + "/Packages/StorePackage(Clone)");
                 Assert.Equal(350, player.Resources.GetCount("coins"));
                 Assert.Equal(10, player.Resources.GetCount("gems"));
