@@ -95,10 +95,7 @@ namespace TouchScript.Layers
             return best != null ? best.transform : null;
         }
     }
-}
 
-namespace TouchScript.Layers
-{
     /// <summary>The last layer: it gives its own object the touches that neither the UI nor an
     /// enabled CameraLayer2D took (a disabled camera layer passes them on to it).</summary>
     public class FullscreenLayer : MonoBehaviour

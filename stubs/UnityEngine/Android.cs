@@ -8,10 +8,7 @@ namespace UnityEngine
     {
         public AndroidJavaObject(string className, params object[] args)
         {
-            this.className = className;
         }
-
-        internal string className { get; private set; }
 
         public void Call(string methodName, params object[] args)
         {

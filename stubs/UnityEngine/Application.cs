@@ -18,7 +18,6 @@ namespace UnityEngine
         Android = 11,
         LinuxPlayer = 13,
         LinuxEditor = 16,
-        WebGLPlayer = 17,
         TizenPlayer = 23
     }
 
@@ -80,7 +79,7 @@ namespace UnityEngine
 
         public static string productName
         {
-            get { return Setting("UNITY_PRODUCT_NAME", "Game"); }
+            get { return "Game"; }
         }
 
         public static string unityVersion

@@ -176,12 +176,9 @@ namespace UnityEngine
             FillSerializedDefaults(c);
             foreach (RequireComponent require in addRequired ? type.GetCustomAttributes(typeof(RequireComponent), true) : new object[0])
             {
-                foreach (Type needed in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
+                if (GetComponent(require.m_Type0) == null)
                 {
-                    if (needed != null && GetComponent(needed) == null)
-                    {
-                        AddComponentRaw(needed);
-                    }
+                    AddComponentRaw(require.m_Type0);
                 }
             }
             return c;

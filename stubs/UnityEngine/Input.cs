@@ -53,10 +53,6 @@ namespace UnityEngine
 
         public Vector2 deltaPosition { get; set; }
 
-        public float deltaTime { get; set; }
-
-        public int tapCount { get; set; }
-
         public TouchPhase phase { get; set; }
     }
 
@@ -290,8 +286,6 @@ namespace UnityEngine
                 touch.fingerId = 0;
                 touch.position = step.pointer.Value;
                 touch.deltaPosition = step.phase == TouchPhase.Began ? Vector2.zero : step.pointer.Value - previous;
-                touch.deltaTime = Time.deltaTime;
-                touch.tapCount = 1;
                 touch.phase = step.phase;
                 s_touches = new[] { touch };
                 if (step.secondAt != null)

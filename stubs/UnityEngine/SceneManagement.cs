@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
@@ -75,12 +74,6 @@ namespace UnityEngine.SceneManagement
         private static int s_activeHandle;
         private static int s_loadingHandle;
 
-        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-
-        public static event UnityAction<Scene> sceneUnloaded;
-
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
-
         static SceneManager()
         {
             Reset();
@@ -139,12 +132,7 @@ namespace UnityEngine.SceneManagement
             {
                 return false;
             }
-            Scene previous = GetActiveScene();
             s_activeHandle = scene.handle;
-            if (activeSceneChanged != null)
-            {
-                activeSceneChanged(previous, scene);
-            }
             return true;
         }
 
@@ -221,10 +209,6 @@ namespace UnityEngine.SceneManagement
             {
                 s_activeHandle = newHandle;
             }
-            if (sceneLoaded != null)
-            {
-                sceneLoaded(new Scene(newHandle), mode);
-            }
         }
 
         private static void Unload(int handle)
@@ -238,10 +222,6 @@ namespace UnityEngine.SceneManagement
             if (s_activeHandle == handle)
             {
                 s_activeHandle = s_scenes.Keys.Where(k => k > 0).DefaultIfEmpty(0).Min();
-            }
-            if (sceneUnloaded != null)
-            {
-                sceneUnloaded(scene);
             }
         }
 

@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.Screen and SleepTimeout, written for this project's build.
 // The screen size comes from settings (environment variables UNITY_SCREEN_WIDTH and
-// UNITY_SCREEN_HEIGHT, default 1080x1920 portrait) and UNITY_SCREEN_DPI (default 0, as Unity
-// answers when it cannot tell).
+// UNITY_SCREEN_HEIGHT, default 1080x1920 portrait); the dpi is 0, as Unity answers when it cannot
+// tell.
 using System;
 using System.Globalization;
 
@@ -28,7 +28,7 @@ namespace UnityEngine
 
         public static float dpi
         {
-            get { return Setting("UNITY_SCREEN_DPI", 0); }
+            get { return 0; }
         }
 
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;

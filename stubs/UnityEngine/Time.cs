@@ -6,8 +6,6 @@ namespace UnityEngine
     {
         public const float Step = 1.0f / 60.0f;
 
-        private static float s_timeScale = 1.0f;
-
         public static float time { get; private set; }
 
         public static float deltaTime { get; private set; }
@@ -28,7 +26,7 @@ namespace UnityEngine
             frameCount++;
             unscaledDeltaTime = Step;
             unscaledTime += Step;
-            deltaTime = Step * s_timeScale;
+            deltaTime = Step;
             time += deltaTime;
         }
 
@@ -36,7 +34,6 @@ namespace UnityEngine
         {
             time = deltaTime = unscaledTime = unscaledDeltaTime = 0.0f;
             frameCount = 0;
-            s_timeScale = 1.0f;
         }
     }
 }

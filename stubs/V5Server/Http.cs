@@ -207,7 +207,6 @@ namespace V5Server
                 case 400: return "Bad Request";
                 case 403: return "Forbidden";
                 case 404: return "Not Found";
-                case 405: return "Method Not Allowed";
                 case 500: return "Internal Server Error";
                 case 501: return "Not Implemented";
                 case 503: return "Service Unavailable";

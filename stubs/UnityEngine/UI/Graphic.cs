@@ -82,10 +82,6 @@ namespace UnityEngine.UI
         public virtual void SetAllDirty()
         {
         }
-
-        public virtual void SetNativeSize()
-        {
-        }
     }
 
     public abstract class MaskableGraphic : Graphic
@@ -115,14 +111,6 @@ namespace UnityEngine.UI
         {
             get { return m_Type; }
             set { m_Type = value; }
-        }
-
-        public override void SetNativeSize()
-        {
-            if (m_Sprite != null)
-            {
-                rectTransform.sizeDelta = new Vector2(m_Sprite.rect.width, m_Sprite.rect.height);
-            }
         }
     }
 
