@@ -2,11 +2,11 @@ using UnityEngine;
 
 namespace Alvotia.Social
 {
-    public interface ISocialUser
-    {
-        string UserID { get; }
-        string Name { get; set; }
-        Texture2D ProfileImage { get; set; }
-        string ProfileImageURL { get; set; }
-    }
+	public interface ISocialUser
+	{
+		string UserID { get; }
+		string Name { get; set; }
+		Texture2D ProfileImage { get; set; }
+		string ProfileImageURL { get; set; }
+	}
 }

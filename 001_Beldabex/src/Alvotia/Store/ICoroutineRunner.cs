@@ -2,8 +2,8 @@ using System.Collections;
 
 namespace Alvotia.Store
 {
-    public interface ICoroutineRunner
-    {
-        void RunCoroutine(IEnumerator coroutine);
-    }
+	public interface ICoroutineRunner
+	{
+		void RunCoroutine(IEnumerator coroutine);
+	}
 }

@@ -1,8 +1,8 @@
 namespace Alvotia.Store
 {
-    public interface IPurchaseLogHandler
-    {
-        void LogMessage(string message);
-        void LogError(string message);
-    }
+	public interface IPurchaseLogHandler
+	{
+		void LogMessage(string message);
+		void LogError(string message);
+	}
 }
