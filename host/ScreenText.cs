@@ -1,6 +1,7 @@
 // The screen as text: each active object with its components, indented by depth, and after it
 // what its texts and input fields say, where its bars stand, whether its toggles are on, where
-// its cameras look, its sprites' colours (when not white) and which buttons are not interactable.
+// its cameras look, its sprites' colours (when not white), which buttons are not interactable and
+// the alpha of a canvas group faded below 1 (at 0 the engine draws nothing under it).
 using System;
 using System.Globalization;
 using System.Linq;
@@ -38,6 +39,7 @@ namespace Host
                 Camera camera = c as Camera;
                 SpriteRenderer sprite = c as SpriteRenderer;
                 UnityEngine.UI.Button button = c as UnityEngine.UI.Button;
+                CanvasGroup group = c as CanvasGroup;
                 if (tmp != null && tmp.text.Length > 0)
                 {
                     shown += " \"" + tmp.text + "\"";
@@ -69,6 +71,10 @@ namespace Host
                 else if (button != null && !button.interactable)
                 {
                     shown += " not interactable";
+                }
+                else if (group != null && group.alpha < 1)
+                {
+                    shown += " alpha=" + group.alpha.ToString("0.##", CultureInfo.InvariantCulture);
                 }
             }
             return shown;
