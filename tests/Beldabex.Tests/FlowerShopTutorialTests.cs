@@ -137,8 +137,14 @@ namespace Beldabex.Tests
             return GameObject.Find(path).GetComponent<TMPro.TMP_Text>().text;
         }
 
+        /// <summary>The text the UI guide's speech bubble shows, typed out in full.</summary>
+        private static string Guide()
+        {
+            return Text("TutorialCanvas/UIGuide/Bubble/SpeechBubble(Clone)/Bubble/Text").Replace("<alpha=#00>", "");
+        }
+
         [Fact]
-        public void J44ANewPlayersTutorialRunsInTheFlowerShopIsSavedAndTheNextStartGoesToTheGarden()
+        public void J44ANewPlayersTutorialRunsInTheFlowerShopIsSavedAndGoesOnInTheGardenToAdasOrder()
         {
             using (GameServer.Start(DataPath))
             {
@@ -152,12 +158,21 @@ namespace Beldabex.Tests
                 ClickInCutout("FlowerShopScene/Canvas/ArrangementTypes/Type(Clone)");
                 Run(60);
                 Drag(FirstShopItem, IntoTheVase);
+                // Done after one flower is refused: the cut-out keeps the player to the flower tray.
+                Input.QueueTap((Vector2)GameObject.Find(Editor + "Done").transform.position);
+                Run(30);
+                Assert.True(Shop.CurrentState is EditArrangementFlowerShopState, "Done waits for three flowers");
                 Drag(FirstShopItem, IntoTheVase + new Vector2(100, 0));
                 Drag(SecondShopItem, IntoTheVase + new Vector2(50, 100));
                 ClickInCutout(Editor + "Done");
                 Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(Stands + "Stand(Clone)/Reward/Bag") != null, Limit), "the tutorial sells the arrangement");
                 ClickInCutout(Stands + "Stand(Clone)/Reward/Bag");
                 Run(300);
+                // The closing guide, tapped, hides: its bubble fades out instead of staying drawn with its text.
+                Assert.Equal("Great work! Now head out to your garden to grow more flowers.", Guide());
+                Input.QueueTap(new Vector2(540, 960));
+                Run(60);
+                Assert.Equal(0, GameObject.Find("TutorialCanvas/UIGuide/Bubble/SpeechBubble(Clone)").GetComponent<CanvasGroup>().alpha);
 
                 Player player = PlayerManager.Instance.LocalPlayer;
                 Assert.True(player.Resources.Contains("TutorialComplete_FlowerShopPart1"));
@@ -170,6 +185,34 @@ namespace Beldabex.Tests
                 Boot(true, false);
                 Assert.True(PlayerLoop.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.IsSceneActive("OverWorldScene"), Limit), "the next start goes to the garden");
                 Assert.Equal(id, PlayerManager.Instance.LocalPlayer.playerID);
+
+                // GardenPlanting: a rose planted (grown already) and harvested; its closing guide is read before GardenOrders begins.
+                player = PlayerManager.Instance.LocalPlayer;
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(Garden.Map + "pltr_red(Clone)") != null && TutorialManager.Instance.GetTutorial("GardenPlanting").IsRunning, Limit), "GardenPlanting starts");
+                PlanterCtrl planter = GameObject.Find(Garden.Map + "pltr_red(Clone)").GetComponent<PlanterCtrl>();
+                planter.PlantFlower("rose", Alvotia.RestfulService.ServiceSession.ServerNow.AddMinutes(-5), 1);
+                Run(300);
+                Input.QueueTap(new Vector2(540, 960));
+                Assert.True(PlayerLoop.RunUntil(() => planter.CanHarvest, Limit));
+                Run(60);
+                planter.HarvestFlower();
+                Run(300);
+                Assert.Equal("Harvested flowers go to your greenhouse.", Guide());
+                Assert.False(TutorialManager.Instance.GetTutorial("GardenOrders").IsRunning);
+                Input.QueueTap(new Vector2(540, 960));
+                Assert.True(PlayerLoop.RunUntil(() => TutorialManager.Instance.GetTutorial("GardenOrders").IsRunning, Limit), "GardenOrders begins after the tap");
+
+                // GardenOrders: Ada's order is on the board's first note and is filled with a rose.
+                Run(300);
+                Assert.Equal("Customers leave orders on the order board. Tap the board to see them.", Guide());
+                const string Board = "Canvas/ObjectLayer/Active/OrderBoardDialog(Clone)";
+                Garden.Tap(Garden.Map + "order_board(Clone)", 0);
+                Garden.Shows(Board + "/Notes/Slot0/OrderNote(Clone)", "the board shows its orders");
+                Assert.Equal("Ada", Garden.Text(Board + "/Notes/Slot0/OrderNote(Clone)/Root/Details/Title"));
+                player.Greenhouse.SetCount("rose", 1);
+                Garden.Click(Board + "/Notes/Slot0/OrderNote(Clone)");
+                Garden.Click(Board + "/Detail/CompleteBtnRoot/CompleteBtn");
+                Assert.True(PlayerLoop.RunUntil(() => player.Resources.Contains("TutorialComplete_GardenOrders"), Limit), "Ada's order completes the tutorial");
                 Settle();
             }
         }
@@ -379,6 +422,8 @@ namespace Beldabex.Tests
             {
                 Player player = ToFlowerShop();
                 OpenEditor();
+                // The HUD's counters are hidden in the editor: the shop's scene hides the XP, the editor the coins.
+                Assert.True(PlayerLoop.RunUntil(() => HUDScene.Instance.experiencePanel.uiCanvasGroup.alpha == 0 && HUDScene.Instance.freemiumPanel.uiCanvasGroup.alpha == 0, Limit), "the HUD's counters fade out");
                 Assert.Equal("0/5", Text(Editor + "Tray/Capacity"));
                 int coins = player.Resources.GetCount("coins");
                 Click(Editor + "Tray/Upgrade");

@@ -324,6 +324,47 @@ namespace Beldabex.Tests
         }
 
         [Fact]
+        public void OnAndroidTheBackKeyAsksBeforeLeaving()
+        {
+            // The Android dispatcher reads the back key (Escape) on an Android player.
+            string platform = Environment.GetEnvironmentVariable("UNITY_PLATFORM");
+            Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
+            try
+            {
+                using (GameServer.Start(DataPath))
+                {
+                    BootToGarden("me", true);
+                    Input.QueueKeys(KeyCode.Escape);
+                    PlayerLoop.RunFrames(5);
+                    Assert.Equal("Leaving So Soon?", Text(Generic + "/Title"));
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("UNITY_PLATFORM", platform);
+            }
+        }
+
+        [Fact]
+        public void SettingsRateUsPrivacyPolicyAndSupportOpenTheirAddresses()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                BootToGarden("me", true);
+                Click("HUDScene/Canvas/Settings", 5);
+                Click(Settings + "/Settings/MoreBtn");
+                Click(Settings + "/ExtraOptions/RateUsBtn");
+                Assert.Contains("Application.OpenURL: http://store.example/apps/details?id=com.example.beldabex", m_log);
+                Click(Settings + "/ExtraOptions/BackBtn");
+                Click(Settings + "/Settings/AdvancedBtn");
+                Click(Settings + "/AdvancedSettings/PrivacyPolicyBtn");
+                Assert.Contains("Application.OpenURL: http://www.studio.example/privacy-policy/", m_log);
+                Click(Settings + "/AdvancedSettings/SupportBtn");
+                Assert.Contains(m_log, l => l.StartsWith("Application.OpenURL: mailto:support%40studio.example?subject=Garden%20help"));
+            }
+        }
+
+        [Fact]
         public void TheLeaderboardShowsTheNewScoreWhenOpenedAgain()
         {
             using (GameServer.Start(DataPath))

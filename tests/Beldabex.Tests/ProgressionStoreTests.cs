@@ -235,7 +235,10 @@ namespace Beldabex.Tests
                 Assert.False(GameObject.Find("DecorCell(Clone)/Shipping/WatchAd").GetComponent<UnityEngine.UI.Button>().interactable);
                 Garden.Click("DecorCell(Clone)/Shipping/WatchAd");
                 Assert.False(AdManager.Instance.IsRewardedVideoAdAvailable());
+                string asked = null;
+                Application.logMessageReceived += (text, trace, type) => { if (text.StartsWith("LormeVelAdAPITest")) asked = text; };
                 Assert.False(AdManager.Instance.PlayRewardedVideoAd());
+                Assert.Equal("LormeVelAdAPITest: OnShowVideoAdButtonPressed - Video Ad is not ready yet.", asked);
                 PlayerLoop.RunFrames(30);
                 Assert.Equal(created, shipment.creationTime);
                 Assert.Equal(0, player.AdTracker.GetViewCount("default_decor_item", shipment.id));
