@@ -1,6 +1,7 @@
 // The screen as text: each active object with its components, indented by depth, and after it
 // what its texts and input fields say, where its bars stand, whether its toggles are on, where
-// its cameras look, its sprites' colours (when not white) and which buttons are not interactable.
+// its cameras look, its sprites' colours (when not white) and which buttons are not interactable;
+// a UI object's line gives its place on the screen.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -18,11 +19,16 @@ namespace Host
             }
             string components = string.Join(", ", t.GetComponents<Component>().Where(c => !(c is Transform))
                 .GroupBy(c => c.GetType().Name).Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key));
-            Console.WriteLine(new string(' ', depth * 2) + t.name + (components.Length > 0 ? " [" + components + "]" : "") + Shown(t));
+            Console.WriteLine(new string(' ', depth * 2) + t.name + (components.Length > 0 ? " [" + components + "]" : "") + Place(t) + Shown(t));
             foreach (Transform child in t)
             {
                 Dump(child, depth + 1);
             }
+        }
+
+        private static string Place(Transform t)
+        {
+            return t is RectTransform ? string.Format(CultureInfo.InvariantCulture, " at ({0:0.##}, {1:0.##})", t.position.x, t.position.y) : "";
         }
 
         private static string Shown(Transform t)

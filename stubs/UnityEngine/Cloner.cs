@@ -51,6 +51,13 @@ namespace UnityEngine
                 }
                 if (parent != null)
                 {
+                    if (worldPositionStays)
+                    {
+                        // The clone starts where the original stands in the world, and keeps that place under its parent.
+                        clone.transform.position = go.transform.position;
+                        clone.transform.rotation = go.transform.rotation;
+                        clone.transform.localScale = go.transform.lossyScale;
+                    }
                     clone.transform.SetParent(parent, worldPositionStays);
                 }
                 clone.FinishConstruction();

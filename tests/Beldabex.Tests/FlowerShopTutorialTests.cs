@@ -251,6 +251,8 @@ namespace Beldabex.Tests
             {
                 Player player = ToFlowerShop();
                 Assert.Equal(1, Shop.displayStands.Count);
+                // The stand's Sign is where the scene puts the template's, on the screen: 300 below its centre.
+                Assert.Equal(new Vector2(540, 660), (Vector2)GameObject.Find(Stands + "Stand(Clone)/Sign").transform.position);
                 Assert.Equal("100", Text(Stands + "Unpurchased/Cost"));
                 int coins = player.Resources.GetCount("coins");
 
