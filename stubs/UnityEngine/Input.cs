@@ -4,8 +4,9 @@
 // mousePosition and the touches read as they would on a device for that frame; a click reaches
 // the object's pointer handlers as the event system sends a tap on it, unless a raycast target on
 // a canvas drawn over the object's covers it (the event system's raycast stops there); typing fills an input
-// field by its path and ends the edit; a drag presses an object by its path and lifts the pointer
-// at a screen point; two fingers can be down together (a pinch or a twist).
+// field by its path and ends the edit; a drag presses an object by its path, moves the pointer to a
+// screen point (the pressed object's drag handler gets each move) and lifts it there; two fingers
+// can be down together (a pinch or a twist).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.EventSystems;
@@ -141,14 +142,26 @@ namespace UnityEngine
 
         /// <summary>
         /// A drag of the object at this path to a screen point: the pointer goes down on the object
-        /// (its pointer-down handler), moves to the point on the next frame and is lifted there on
-        /// the one after (the pointer-up handler of the object pressed), as the event system does.
+        /// (its pointer-down handler), moves to the point over the next 12 frames (the drag handler
+        /// of the object pressed gets each move) and is lifted there on the one after (its pointer-up
+        /// handler), as the event system does.
         /// </summary>
         public static void QueueDrag(string path, Vector2 to)
         {
-            s_queue.Enqueue(new Step { clickPath = path, press = true, pointer = to, phase = TouchPhase.Began });
-            s_queue.Enqueue(new Step { pointer = to, phase = TouchPhase.Moved });
+            Vector2? from = null;
+            s_queue.Enqueue(new Step { clickPath = path, press = true, pointerAt = () => from = ScreenPoint(GameObject.Find(path)), phase = TouchPhase.Began });
+            for (int step = 1; step <= 12; ++step)
+            {
+                float t = step / 12.0f;
+                s_queue.Enqueue(new Step { pointerAt = () => Vector2.Lerp(from.Value, to, t), phase = TouchPhase.Moved });
+            }
             s_queue.Enqueue(new Step { press = true, pointer = to, phase = TouchPhase.Ended });
+        }
+
+        /// <summary>Where the object is on the screen: a UI object's own point on the screen canvas, a world object's through the main camera.</summary>
+        private static Vector2 ScreenPoint(GameObject go)
+        {
+            return go.transform is RectTransform ? (Vector2)go.transform.position : (Vector2)Camera.main.WorldToScreenPoint(go.transform.position);
         }
 
         /// <summary>Frames with no input.</summary>
@@ -268,7 +281,15 @@ namespace UnityEngine
                 {
                     Debug.Log("Input: release at " + step.pointer.Value);
                     Send<IPointerUpHandler>(s_pressed, h => h.OnPointerUp(data));
+                    s_pressed = null;
                 }
+            }
+            else if (s_pressed != null && step.phase == TouchPhase.Moved)
+            {
+                PointerEventData data = new PointerEventData(EventSystem.current);
+                data.position = step.pointer.Value;
+                data.delta = step.pointer.Value - (Vector2)s_mousePosition;
+                Send<IDragHandler>(s_pressed, h => h.OnDrag(data));
             }
             else if (step.clickPath != null)
             {

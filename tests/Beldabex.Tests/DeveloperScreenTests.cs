@@ -119,7 +119,7 @@ namespace Beldabex.Tests
         [Fact]
         public void J61TestComponentsRunOnTheirOwnAndLogTheirResults()
         {
-            foreach (string screen in new[] { "EntityManagementTest", "MapLoadTesting", "TestDraggable", "NameGenDemo", "TweenerTest" })
+            foreach (string screen in new[] { "EntityManagementTest", "MapLoadTesting", "TestDraggable", "NameGenDemo", "TweenerTest", "TestDataSource" })
             {
                 Host.DevScreen.Create(screen);
             }
@@ -128,6 +128,8 @@ namespace Beldabex.Tests
             Input.QueueKeys(KeyCode.LeftControl, KeyCode.Alpha6);
             Input.QueueKeys(KeyCode.F1, KeyCode.Alpha4);
             Input.QueueDrag("TestDraggable/Draggable", new Vector2(924.0f, 960.0f));
+            // The list of 50 scrolled up by 300 px (7.5 cells of 40): its 7 cells now show items 7 to 13.
+            Input.QueueDrag("TestDataSource/ScrollView/Viewport", new Vector2(0.0f, 300.0f));
             PlayerLoop.RunFrames(400);
 
             Assert.Equal(2, m_log.Count(l => l.StartsWith("AddEntity: Adding entity")));
@@ -136,6 +138,7 @@ namespace Beldabex.Tests
             Assert.NotNull(GameObject.Find("TestDraggable/DropTarget/Draggable"));
             Assert.Equal(10, GameObject.Find("NameGenDemo").GetComponent<Text>().text.Trim().Split('\n').Length);
             Assert.Equal("Tweener ProgressionRatio = 1", Text("TweenerTest/Ratio"));
+            Assert.Equal(Enumerable.Range(7, 7), UnityEngine.Object.FindObjectsOfType<TestItemCell>().Select(c => c.index).OrderBy(i => i));
         }
 
         [Fact]
@@ -148,7 +151,7 @@ namespace Beldabex.Tests
                 Directory.CreateDirectory(DataPath);
                 Host.DevScreen.Create("SeedCatalogueCtrl");
                 Host.DevScreen.Create("ArrangementScene");
-                Host.Serialized.Set(Host.DevScreen.Create("MapBuilder").GetComponent<MapBuilder>(), "m_filePath", DataPath + "/");
+                Serialized.Set(Host.DevScreen.Create("MapBuilder").GetComponent<MapBuilder>(), "m_filePath", DataPath + "/");
                 Input.QueueClick("SeedCatalogue/SortByFragrance");
                 Input.QueueClick("MapBuilder/Buttons/AddToMap");
                 Input.QueueClick("MapBuilder/Buttons/Reset");

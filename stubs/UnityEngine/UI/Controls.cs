@@ -4,7 +4,9 @@
 // when their clamped value changes, an InputField when its text changes and when editing ends; a
 // click on a Dropdown opens its list of options. Nothing moves by itself: a ScrollRect has no
 // inertia, and its normalized position is read from and written to where its content stands
-// over its viewport.
+// over its viewport; a drag moves its content with the pointer, and once let go the content is
+// back inside its ends at once (no elastic motion); it raises onValueChanged when its content
+// has moved.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -160,12 +162,20 @@ namespace UnityEngine.UI
         }
     }
 
-    public class ScrollRect : UIBehaviour
+    public class ScrollRect : UIBehaviour, IDragHandler
     {
+        [Serializable]
+        public class ScrollRectEvent : UnityEvent<Vector2>
+        {
+        }
+
         [SerializeField] private RectTransform m_Content;
         [SerializeField] private RectTransform m_Viewport;
         [SerializeField] private bool m_Horizontal = true;
         [SerializeField] private bool m_Vertical = true;
+        [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
+        private Vector3 m_PrevPosition;
+        private bool m_Dragged;
 
         public RectTransform content
         {
@@ -216,6 +226,48 @@ namespace UnityEngine.UI
         /// <summary>Stops the scrolling motion; there is no inertia here, so nothing is moving.</summary>
         public void StopMovement()
         {
+        }
+
+        /// <summary>The content follows the pointer along the axes that scroll (those where it is larger than its viewport).</summary>
+        public void OnDrag(PointerEventData eventData)
+        {
+            if (m_Content == null)
+            {
+                return;
+            }
+            Vector2 move = (Vector2)ViewRect.InverseTransformPoint(eventData.position) - (Vector2)ViewRect.InverseTransformPoint(eventData.position - eventData.delta);
+            Vector3 along = new Vector3(m_Horizontal && Hidden(0) > 0.0f ? move.x : 0.0f, m_Vertical && Hidden(1) > 0.0f ? move.y : 0.0f, 0.0f);
+            m_Content.position += ViewRect.TransformVector(along);
+            m_Dragged = true;
+        }
+
+        private void LateUpdate()
+        {
+            if (m_Dragged && !Input.GetMouseButton(0))
+            {
+                // Let go: the content goes back inside its ends, where the engine's elastic pull settles.
+                m_Dragged = false;
+                for (int axis = 0; axis < 2; ++axis)
+                {
+                    if ((axis == 0 ? m_Horizontal : m_Vertical) && Hidden(axis) > 0.0f)
+                    {
+                        SetNormalizedPosition(Mathf.Clamp01(GetNormalizedPosition(axis)), axis);
+                    }
+                }
+            }
+            if (m_Content != null && m_Content.localPosition != m_PrevPosition)
+            {
+                m_PrevPosition = m_Content.localPosition;
+                m_OnValueChanged.Invoke(normalizedPosition);
+            }
+        }
+
+        /// <summary>How much larger than the viewport the content is along axis.</summary>
+        private float Hidden(int axis)
+        {
+            float contentMin, contentSize;
+            ContentSpan(axis, out contentMin, out contentSize);
+            return contentSize - ViewRect.rect.size[axis];
         }
 
         private RectTransform ViewRect
