@@ -1,6 +1,6 @@
 // The start: does the engine's part and no more. It creates the first scene's objects, runs the
 // player loop of the Unity stand-in and prints the log as it goes, then a text view of the screen.
-//   Host [--frames N] [--key KEY[+KEY...]]... [--tap X,Y]... [--click PATH]... [--wait N]...
+//   Host [--frames N] [--key KEY[+KEY...]]... [--click PATH]... [--wait N]...
 //        [--type PATH TEXT]... [--ui-drag PATH X,Y]... [--screen NAME [--boot]] [world touches, see WorldInput.cs]
 // --ui-drag drags a UI object with the pointer to a screen point; touches on the world are in WorldInput.cs.
 // --screen starts a developer screen on its own (see DevScreen.cs), after the boot with --boot.
@@ -41,17 +41,12 @@ namespace Host
                         Input.QueueWait(int.Parse(value, CultureInfo.InvariantCulture));
                         ++i;
                         break;
-                    case "--tap":
-                        float[] xy = value.Split(',').Select(n => float.Parse(n, CultureInfo.InvariantCulture)).ToArray();
-                        Input.QueueTap(new Vector2(xy[0], xy[1]));
-                        ++i;
-                        break;
                     case "--type":
                         Input.QueueType(value, i + 2 < args.Length ? args[i + 2] : "");
                         i += 2;
                         break;
                     case "--ui-drag":
-                        float[] to = (i + 2 < args.Length ? args[i + 2] : "").Split(',').Select(n => float.Parse(n, CultureInfo.InvariantCulture)).ToArray();
+                        float[] to = WorldInput.Numbers(i + 2 < args.Length ? args[i + 2] : "");
                         Input.QueueDrag(value, new Vector2(to[0], to[1]));
                         i += 2;
                         break;

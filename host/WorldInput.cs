@@ -6,6 +6,7 @@
 //   --drag FROM TO            FROM: PATH or X,Y (screen); TO: DX,DY (screen pixels), cell:X,Y (map cell) or PATH
 //   --press-drag FROM TO      the same, held 1.5 s before it moves (a long press that lifts an item)
 //   --twist AT DEG            two fingers 160 px apart about AT (PATH or X,Y) turn DEG degrees (counterclockwise)
+// The tests make their touches through the same calls.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -36,7 +37,7 @@ namespace Host
                     return true;
                 case "--drag":
                 case "--press-drag":
-                    Drag(a, b, args[i] == "--press-drag");
+                    Drag(At(a), origin => Target(origin, b), args[i] == "--press-drag" ? HoldFrames : 0);
                     i += 2;
                     return true;
             }
@@ -47,7 +48,12 @@ namespace Host
         /// where it went down, even if the object moves or goes away under it.</summary>
         public static void Tap(string where, bool longPress = false)
         {
-            Func<Vector2?> on = At(where);
+            Tap(At(where), longPress);
+        }
+
+        /// <summary>A tap (or a long press) where `on` says when the finger goes down.</summary>
+        public static void Tap(Func<Vector2?> on, bool longPress = false)
+        {
             Vector2? down = null;
             Touch(() => down = on(), TouchPhase.Began, 1);
             Touch(() => down, TouchPhase.Stationary, longPress ? HoldFrames : 0);
@@ -60,25 +66,24 @@ namespace Host
             return go.transform is RectTransform ? (Vector2)go.transform.position : (Vector2)Camera.main.WorldToScreenPoint(go.transform.position);
         }
 
-        private static void Drag(string from, string to, bool hold)
+        /// <summary>A finger down where `from` says, held `hold` frames, moved over 12 frames to where `to`
+        /// says from the point it went down (worked out again each frame) and lifted there.</summary>
+        public static void Drag(Func<Vector2?> from, Func<Vector2, Vector2> to, int hold)
         {
-            Func<Vector2?> start = At(from);
             Vector2? origin = null;
-            Touch(() => origin = start(), TouchPhase.Began, 1);
-            if (hold)
-            {
-                Touch(() => origin, TouchPhase.Stationary, HoldFrames);
-            }
+            Touch(() => origin = from(), TouchPhase.Began, 1);
+            Touch(() => origin, TouchPhase.Stationary, hold);
             // A map cell is looked up again each frame, as the finger follows it while the camera moves.
             for (int step = 1; step <= MoveFrames; ++step)
             {
                 float t = (float)step / MoveFrames;
-                Touch(() => Vector2.Lerp(origin.Value, Target(origin.Value, to), t), TouchPhase.Moved, 1);
+                Touch(() => Vector2.Lerp(origin.Value, to(origin.Value), t), TouchPhase.Moved, 1);
             }
-            Touch(() => Target(origin.Value, to), TouchPhase.Ended, 1);
+            Touch(() => to(origin.Value), TouchPhase.Ended, 1);
         }
 
-        private static void Twist(Func<Vector2?> at, float degrees)
+        /// <summary>Two fingers 160 px apart about `at` turn `degrees` counterclockwise.</summary>
+        public static void Twist(Func<Vector2?> at, float degrees)
         {
             Vector2? centre = null;
             Vector2 side = new Vector2(80, 0);
@@ -137,7 +142,8 @@ namespace Host
             return origin + new Vector2(d[0], d[1]);
         }
 
-        private static float[] Numbers(string text)
+        /// <summary>The numbers of "X,Y" (or more, comma-separated); null when one is not a number.</summary>
+        internal static float[] Numbers(string text)
         {
             string[] parts = text.Split(',');
             float[] n = new float[parts.Length];

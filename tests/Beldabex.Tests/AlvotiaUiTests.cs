@@ -24,7 +24,7 @@ namespace Beldabex.Tests
             m_overlay = new GameObject("Overlay", typeof(RectTransform));
             m_overlay.transform.SetParent(canvas.transform);
             m_overlay.SetActive(false);
-            DialogManager manager = Host.Serialized.Set(canvas.AddComponent<DialogManager>(), "m_overlay", m_overlay);
+            DialogManager manager = Serialized.Set(canvas.AddComponent<DialogManager>(), "m_overlay", m_overlay);
 
             GameObject objects = new GameObject("ObjectLayer", typeof(RectTransform));
             objects.transform.SetParent(canvas.transform);
@@ -33,13 +33,13 @@ namespace Beldabex.Tests
             GameObject inactive = new GameObject("Inactive", typeof(RectTransform));
             inactive.transform.SetParent(objects.transform);
             DialogObjectLayer objectLayer = objects.AddComponent<DialogObjectLayer>();
-            Host.Serialized.Set(objectLayer, "m_layerID", DialogManager.OBJECT_LAYER);
-            Host.Serialized.Set(objectLayer, "m_activeLayer", active.transform);
-            Host.Serialized.Set(objectLayer, "m_inactiveLayer", inactive.transform);
+            Serialized.Set(objectLayer, "m_layerID", DialogManager.OBJECT_LAYER);
+            Serialized.Set(objectLayer, "m_activeLayer", active.transform);
+            Serialized.Set(objectLayer, "m_inactiveLayer", inactive.transform);
 
             GameObject dialogs = new GameObject("DefaultLayer", typeof(RectTransform));
             dialogs.transform.SetParent(canvas.transform);
-            Host.Serialized.Set(dialogs.AddComponent<DialogLayer>(), "m_layerID", DialogManager.DEFAULT_LAYER);
+            Serialized.Set(dialogs.AddComponent<DialogLayer>(), "m_layerID", DialogManager.DEFAULT_LAYER);
 
             canvas.SetActive(true);
             PlayerLoop.RunFrame();
@@ -58,8 +58,8 @@ namespace Beldabex.Tests
             GameObject ok = new GameObject("OkBtn", typeof(RectTransform));
             ok.transform.SetParent(prefab.transform);
             GenericDialog dialog = prefab.AddComponent<GenericDialog>();
-            Host.Serialized.Set(dialog, "m_titleTxt", titleText);
-            Host.Serialized.Set(dialog, "m_okBtn", ok.AddComponent<Button>());
+            Serialized.Set(dialog, "m_titleTxt", titleText);
+            Serialized.Set(dialog, "m_okBtn", ok.AddComponent<Button>());
             return prefab;
         }
 
@@ -166,8 +166,8 @@ namespace Beldabex.Tests
             bar.message = message.AddComponent<Text>();
             bar.animation = view.AddComponent<AnimationEventDispatcher>();
             bar.view = view.AddComponent<NotificationBarView>();
-            Host.Serialized.Set(bar.view, "m_messageTxt", bar.message);
-            Host.Serialized.Set(bar.view, "m_animationDispatcher", bar.animation);
+            Serialized.Set(bar.view, "m_messageTxt", bar.message);
+            Serialized.Set(bar.view, "m_animationDispatcher", bar.animation);
             bar.handler.m_view = bar.view;
 
             root.SetActive(true);

@@ -95,11 +95,7 @@ namespace Beldabex.Tests
                     Input.QueueClick(Menu + "/Menu/CinematicButton");
                     Input.QueueClick(Cinematic + "/View/Add");
                     // A finger pans the garden to the left, then the second point is recorded.
-                    for (int step = 0; step <= 12; ++step)
-                    {
-                        Vector2 at = new Vector2(800 - 25 * step, 1100);
-                        Input.QueueTouch(() => at, step == 0 ? TouchPhase.Began : step == 12 ? TouchPhase.Ended : TouchPhase.Moved);
-                    }
+                    Host.WorldInput.Drag(() => new Vector2(800, 1100), origin => origin + new Vector2(-300, 0), 0);
                     PlayerLoop.RunFrames(120);
                     float second = cam.position.x;
                     Assert.True(second > first + 1, "the camera moved");

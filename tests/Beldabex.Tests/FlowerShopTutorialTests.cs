@@ -5,6 +5,7 @@ using Alvotia.SceneManagement;
 using Alvotia.Tutorials;
 using UnityEngine;
 using Xunit;
+using static Beldabex.Tests.Garden;
 
 namespace Beldabex.Tests
 {
@@ -71,14 +72,6 @@ namespace Beldabex.Tests
             PlayerLoop.RunFrames(frames);
         }
 
-        /// <summary>A click on the object once it is on the screen, then a few frames for what it does.</summary>
-        private static void Click(string path)
-        {
-            Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(path) != null, Limit), path + " shows");
-            Input.QueueClick(path);
-            Run(10);
-        }
-
         /// <summary>A click on what the tutorial asks for, once its cut-out has moved over it (as a player waits for it).</summary>
         private static void ClickInCutout(string path)
         {
@@ -92,20 +85,10 @@ namespace Beldabex.Tests
             Click(path);
         }
 
-        /// <summary>A finger down on a point, held, moved by a distance in twelve steps and lifted (the host's --press-drag).</summary>
+        /// <summary>A finger down on a point, held, moved to another in twelve steps and lifted (the host's drag).</summary>
         private static void Drag(Vector2 from, Vector2 to, int hold = 20)
         {
-            Input.QueueTouch(() => from, TouchPhase.Began);
-            for (int i = 0; i < hold; ++i)
-            {
-                Input.QueueTouch(() => from, TouchPhase.Stationary);
-            }
-            for (int step = 1; step <= 12; ++step)
-            {
-                Vector2 at = Vector2.Lerp(from, to, step / 12.0f);
-                Input.QueueTouch(() => at, TouchPhase.Moved);
-            }
-            Input.QueueTouch(() => to, TouchPhase.Ended);
+            Host.WorldInput.Drag(() => from, origin => to, hold);
             Run(hold + 40);
         }
 
@@ -304,15 +287,7 @@ namespace Beldabex.Tests
                 Assert.True(Vector2.Distance(placed + new Vector2(-50, -50), Arrangement.GetFlowerPosition(first)) < 10, "the flower moves with the finger");
                 Input.QueueTap(IntoTheVase + new Vector2(-50, -50));
                 Run(60);
-                Vector2 centre = new Vector2(540, 1310);
-                Input.QueueTouches(() => centre - new Vector2(80, 0), () => centre + new Vector2(80, 0), TouchPhase.Began);
-                for (int step = 1; step <= 12; ++step)
-                {
-                    float a = 30 * step / 12.0f * Mathf.Deg2Rad;
-                    Vector2 arm = new Vector2(80 * Mathf.Cos(a), 80 * Mathf.Sin(a));
-                    Input.QueueTouches(() => centre - arm, () => centre + arm, TouchPhase.Moved);
-                }
-                Input.QueueTouches(() => centre, () => centre, TouchPhase.Ended);
+                Host.WorldInput.Twist(() => new Vector2(540, 1310), 30);
                 Run(30);
                 Assert.Equal(30.0f, Arrangement.GetFlowerRotation(first), 1);
                 Click(Editor + "Undo");

@@ -23,7 +23,7 @@ namespace Beldabex.Tests
             // The experience provider the component builds from the manifest's player_experience,
             // and the saved experience the profile load hands it.
             ExperienceComponent xp = rig.Player.GetComponent<ExperienceComponent>();
-            Host.Serialized.Set(xp, "m_xpDataProvider", new FactoredXpDataProvider("{\"base_xp\":10,\"level_factors\":[{\"xp_factor\":2}]}"));
+            Serialized.Set(xp, "m_xpDataProvider", new FactoredXpDataProvider("{\"base_xp\":10,\"level_factors\":[{\"xp_factor\":2}]}"));
             xp.LoadFromJsonNode(SimpleJSON.JSON.Parse("{\"xp\":\"4\",\"data\":{\"lvl\":\"12\",\"trgt\":\"100\"},\"next_data\":{\"lvl\":\"13\",\"trgt\":\"200\"}}"));
             PrestigeLeagueConfigs configs = new PrestigeLeagueConfigLoader().CreateConfigFromJson(Configs);
 

@@ -34,16 +34,16 @@ namespace Beldabex.Tests
                 "{\"type\":\"Beldabex.MapEntityCtrl\",\"fields\":{\"m_data\":{\"ref\":\"\",\"component\":\"Beldabex.MapEntityData\"}}}]}");
 
             MapEntityPathCatalog catalog = ScriptableObject.CreateInstance<MapEntityPathCatalog>();
-            Host.Serialized.Set(catalog, "m_directory", Path.GetFileName(folder) + "/");
-            Host.Serialized.Set(catalog, "m_resourcePaths", new List<ResourcePathSet>
+            Serialized.Set(catalog, "m_directory", Path.GetFileName(folder) + "/");
+            Serialized.Set(catalog, "m_resourcePaths", new List<ResourcePathSet>
             {
                 new ResourcePathSet { m_ID = "planter_basic", m_resourcePaths = new List<string> { "", "Planter" } },
                 new ResourcePathSet { m_ID = "bench", m_resourcePaths = new List<string> { "", "Bench" } },
             });
             GameObject managers = new GameObject("Managers");
             managers.SetActive(false);
-            Host.Serialized.Set(managers.AddComponent<Alvotia.ResourceManagement.ResourceManager>(), "m_resourceInventory", managers.AddComponent<Alvotia.ResourceManagement.ResourceInventory>());
-            Host.Serialized.Set(managers.AddComponent<MapEntityFactory>(), "m_catalog", catalog);
+            Serialized.Set(managers.AddComponent<Alvotia.ResourceManagement.ResourceManager>(), "m_resourceInventory", managers.AddComponent<Alvotia.ResourceManagement.ResourceInventory>());
+            Serialized.Set(managers.AddComponent<MapEntityFactory>(), "m_catalog", catalog);
             managers.SetActive(true);
         }
 

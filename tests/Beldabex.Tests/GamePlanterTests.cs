@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Alvotia.Cataloging;
 using Alvotia.RestfulService;
-using Host;
 using UnityEngine;
 using Xunit;
 

@@ -26,7 +26,7 @@ namespace Beldabex.Tests
             GameObject blocker = new GameObject("InputBlocker");
             GameObject go = new GameObject("SocialManager");
             go.SetActive(false);
-            Host.Serialized.Set(go.AddComponent<BeldabexSocialManager>(), "m_inputBlocker", blocker);
+            Serialized.Set(go.AddComponent<BeldabexSocialManager>(), "m_inputBlocker", blocker);
             go.SetActive(true);
             BeldabexSocialManager social = SocialManager.GetInstance<BeldabexSocialManager>();
             var results = new List<ISocialRequestResult>();
@@ -63,10 +63,10 @@ namespace Beldabex.Tests
         {
             typeof(LormeVelAdAPI).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             LormeVelAdAPINode node = ScriptableObject.CreateInstance<LormeVelAdAPINode>();
-            Host.Serialized.Set(node, "m_LormeVelAdAPI", new LormeVelAdAPI());
+            Serialized.Set(node, "m_LormeVelAdAPI", new LormeVelAdAPI());
             GameObject hiveObject = new GameObject("Hive");
             hiveObject.SetActive(false);
-            HiveManager hive = Host.Serialized.Set(hiveObject.AddComponent<HiveManager>(), "m_drones", new List<HiveDrone> { node });
+            HiveManager hive = Serialized.Set(hiveObject.AddComponent<HiveManager>(), "m_drones", new List<HiveDrone> { node });
             hiveObject.SetActive(true);
             Assert.True(PlayerLoop.RunUntil(() => hive.queueComplete, 60));
 
@@ -200,7 +200,7 @@ namespace Beldabex.Tests
         {
             GameObject go = new GameObject("Player");
             go.SetActive(false);
-            AdTrackerComponent component = Host.Serialized.Set(go.AddComponent<AdTrackerComponent>(), "m_serializationKey", "ads");
+            AdTrackerComponent component = Serialized.Set(go.AddComponent<AdTrackerComponent>(), "m_serializationKey", "ads");
             go.SetActive(true);
             return component;
         }

@@ -55,7 +55,7 @@ namespace Beldabex.Tests
             {
                 GameObject layer = new GameObject(id, typeof(RectTransform));
                 layer.transform.SetParent(canvas.transform);
-                Host.Serialized.Set(layer.AddComponent<DialogLayer>(), "m_layerID", id);
+                Serialized.Set(layer.AddComponent<DialogLayer>(), "m_layerID", id);
             }
             canvas.SetActive(true);
             new GameObject("Analytics").AddComponent<BeldabexAnalytics>();
@@ -81,12 +81,12 @@ namespace Beldabex.Tests
 
             GameObject store = new GameObject("Store");
             store.SetActive(false);
-            Host.Serialized.Set(store.AddComponent<BeldabexStoreCtrl>(), "m_storeFrontPrefab", front);
+            Serialized.Set(store.AddComponent<BeldabexStoreCtrl>(), "m_storeFrontPrefab", front);
             store.SetActive(true);
 
             GameObject hive = new GameObject("Hive");
             hive.SetActive(false);
-            HiveManager manager = Host.Serialized.Set(hive.AddComponent<HiveManager>(), "m_drones", new List<HiveDrone> { ScriptableObject.CreateInstance<StoreNode>() });
+            HiveManager manager = Serialized.Set(hive.AddComponent<HiveManager>(), "m_drones", new List<HiveDrone> { ScriptableObject.CreateInstance<StoreNode>() });
             hive.SetActive(true);
             Assert.True(PlayerLoop.RunUntil(() => manager.queueComplete, 60));
             return resources;

@@ -21,8 +21,7 @@ namespace Beldabex.Tests
         private static void Tap(GameObject go)
         {
             Vector2 at = Host.WorldInput.ScreenPoint(go);
-            Input.QueueTouch(() => at, TouchPhase.Began);
-            Input.QueueTouch(() => at, TouchPhase.Ended);
+            Host.WorldInput.Tap(() => at);
             PlayerLoop.RunFrames(10);
         }
 
@@ -31,13 +30,7 @@ namespace Beldabex.Tests
         {
             Vector2 start = Host.WorldInput.ScreenPoint(from);
             Vector2 end = Host.WorldInput.ScreenPoint(to);
-            Input.QueueTouch(() => start, TouchPhase.Began);
-            for (int step = 1; step <= 12; ++step)
-            {
-                Vector2 at = Vector2.Lerp(start, end, step / 12.0f);
-                Input.QueueTouch(() => at, TouchPhase.Moved);
-            }
-            Input.QueueTouch(() => end, TouchPhase.Ended);
+            Host.WorldInput.Drag(() => start, origin => end, 0);
             PlayerLoop.RunFrames(20);
         }
 

@@ -4,6 +4,7 @@ using Alvotia;
 using Alvotia.SceneManagement;
 using UnityEngine;
 using Xunit;
+using static Beldabex.Tests.Garden;
 
 namespace Beldabex.Tests
 {
@@ -22,13 +23,6 @@ namespace Beldabex.Tests
         private const string Planter = "OverWorldScene/Map/pltr_red(Clone)";
         private const string Widget = "EditWidget(Clone)/Options/";
 
-        private static void Click(string path, int frames = 30)
-        {
-            Assert.True(GameObject.Find(path) != null, path + " shows");
-            Input.QueueClick(path);
-            PlayerLoop.RunFrames(frames);
-        }
-
         private static Vector2 On(string path)
         {
             return Host.WorldInput.ScreenPoint(GameObject.Find(path));
@@ -39,20 +33,10 @@ namespace Beldabex.Tests
             return Camera.main.WorldToScreenPoint(MapCtrl.CartesianToIsographicCoord(new Vector2(x, y)));
         }
 
-        /// <summary>A finger down, held a number of frames, moved over 12 frames to where `to` says and lifted there.</summary>
+        /// <summary>The host's drag: a finger down, held a number of frames, moved over 12 frames to where `to` says and lifted there.</summary>
         private static void Touch(Vector2 from, int hold, Func<Vector2> to, int after = 30)
         {
-            Input.QueueTouch(() => from, TouchPhase.Began);
-            for (int k = 0; k < hold; ++k)
-            {
-                Input.QueueTouch(() => from, TouchPhase.Stationary);
-            }
-            for (int step = 1; step <= 12; ++step)
-            {
-                float f = step / 12.0f;
-                Input.QueueTouch(() => Vector2.Lerp(from, to(), f), TouchPhase.Moved);
-            }
-            Input.QueueTouch(() => to(), TouchPhase.Ended);
+            Host.WorldInput.Drag(() => from, origin => to(), hold);
             PlayerLoop.RunFrames(hold + 14 + after);
         }
 

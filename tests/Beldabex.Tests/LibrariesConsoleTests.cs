@@ -48,14 +48,14 @@ namespace Beldabex.Tests
                 m_tabTexts[i].transform.SetParent(tab.transform, false);
             }
 
-            Host.Serialized.Set(console, "mainPanel", root);
-            Host.Serialized.Set(console, "scrollBar", scrollBar);
-            Host.Serialized.Set(console, "scrollBarObject", scrollBar.gameObject);
-            Host.Serialized.Set(console, "textOutput", m_output);
-            Host.Serialized.Set(console, "textOutputObject", m_output.gameObject);
-            Host.Serialized.Set(console, "inputField", m_input);
-            Host.Serialized.Set(console, "tabButtons", m_tabButtons);
-            Host.Serialized.Set(console, "tabTexts", m_tabTexts);
+            Serialized.Set(console, "mainPanel", root);
+            Serialized.Set(console, "scrollBar", scrollBar);
+            Serialized.Set(console, "scrollBarObject", scrollBar.gameObject);
+            Serialized.Set(console, "textOutput", m_output);
+            Serialized.Set(console, "textOutputObject", m_output.gameObject);
+            Serialized.Set(console, "inputField", m_input);
+            Serialized.Set(console, "tabButtons", m_tabButtons);
+            Serialized.Set(console, "tabTexts", m_tabTexts);
             root.SetActive(true);
             PlayerLoop.RunFrame();
         }

@@ -76,8 +76,8 @@ namespace Beldabex.Tests
         private static Machine BuildMachine(int initial, params TestState[] states)
         {
             Machine machine = states[0].gameObject.AddComponent<Machine>();
-            Host.Serialized.Set(machine, "m_states", states.ToList());
-            Host.Serialized.Set(machine, "m_initialStateIndex", initial);
+            Serialized.Set(machine, "m_states", states.ToList());
+            Serialized.Set(machine, "m_initialStateIndex", initial);
             return machine;
         }
 
@@ -86,8 +86,8 @@ namespace Beldabex.Tests
         {
             GameObject go = new GameObject("Machine");
             go.SetActive(false);
-            IdleState idle = Host.Serialized.Set(go.AddComponent<IdleState>(), "id", 10);
-            RunState run = Host.Serialized.Set(go.AddComponent<RunState>(), "id", 20);
+            IdleState idle = Serialized.Set(go.AddComponent<IdleState>(), "id", 10);
+            RunState run = Serialized.Set(go.AddComponent<RunState>(), "id", 20);
             Machine machine = BuildMachine(20, idle, run);
             go.SetActive(true);
 
@@ -111,9 +111,9 @@ namespace Beldabex.Tests
         {
             GameObject go = new GameObject("Machine");
             go.SetActive(false);
-            IdleState first = Host.Serialized.Set(go.AddComponent<IdleState>(), "id", 1);
-            IdleState twin = Host.Serialized.Set(go.AddComponent<IdleState>(), "id", 1);
-            RunState run = Host.Serialized.Set(go.AddComponent<RunState>(), "id", 2);
+            IdleState first = Serialized.Set(go.AddComponent<IdleState>(), "id", 1);
+            IdleState twin = Serialized.Set(go.AddComponent<IdleState>(), "id", 1);
+            RunState run = Serialized.Set(go.AddComponent<RunState>(), "id", 2);
             Machine machine = BuildMachine(1, first, twin, run);
             go.SetActive(true);
             PlayerLoop.RunFrame();

@@ -8,6 +8,7 @@ using Alvotia.SceneManagement;
 using TMPro;
 using UnityEngine;
 using Xunit;
+using static Beldabex.Tests.Garden;
 
 namespace Beldabex.Tests
 {
@@ -65,19 +66,10 @@ namespace Beldabex.Tests
             return PlayerManager.Instance.LocalPlayer;
         }
 
-        private static void Click(string path, int frames = 30)
-        {
-            Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(path) != null, 600), path + " shows");
-            Input.QueueClick(path);
-            PlayerLoop.RunFrames(frames);
-        }
-
         /// <summary>A finger's tap on a world object, or on a point of the map, through the main camera.</summary>
         private static void Tap(Func<Vector3> world)
         {
-            Func<Vector2?> at = () => (Vector2)Camera.main.WorldToScreenPoint(world());
-            Input.QueueTouch(at, TouchPhase.Began);
-            Input.QueueTouch(at, TouchPhase.Ended);
+            Host.WorldInput.Tap(() => (Vector2)Camera.main.WorldToScreenPoint(world()));
             PlayerLoop.RunFrames(20);
         }
 

@@ -139,7 +139,7 @@ namespace Beldabex.Tests
 
             GameObject go = new GameObject("Hive");
             go.SetActive(false);
-            HiveManager hive = Host.Serialized.Set(go.AddComponent<HiveManager>(), "m_drones", new List<HiveDrone> { dependent, slow });
+            HiveManager hive = Serialized.Set(go.AddComponent<HiveManager>(), "m_drones", new List<HiveDrone> { dependent, slow });
             bool completeRaised = false;
             float lastProgress = -1.0f;
             hive.onInitializationComplete += () => completeRaised = true;
