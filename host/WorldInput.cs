@@ -6,6 +6,7 @@
 //   --drag FROM TO            FROM: PATH or X,Y (screen); TO: DX,DY (screen pixels), cell:X,Y (map cell) or PATH
 //   --press-drag FROM TO      the same, held 1.5 s before it moves (a long press that lifts an item)
 //   --twist AT DEG            two fingers 160 px apart about AT (PATH or X,Y) turn DEG degrees (counterclockwise)
+//   --pinch AT FACTOR         two fingers 160 px apart about AT spread to FACTOR times that (below 1: they close)
 // The tests make their touches through the same calls.
 using System;
 using System.Globalization;
@@ -33,6 +34,10 @@ namespace Host
                     return true;
                 case "--twist":
                     Twist(At(a), float.Parse(b, CultureInfo.InvariantCulture));
+                    i += 2;
+                    return true;
+                case "--pinch":
+                    Pinch(At(a), float.Parse(b, CultureInfo.InvariantCulture));
                     i += 2;
                     return true;
                 case "--drag":
@@ -85,18 +90,29 @@ namespace Host
         /// <summary>Two fingers 160 px apart about `at` turn `degrees` counterclockwise.</summary>
         public static void Twist(Func<Vector2?> at, float degrees)
         {
+            TwoFingers(at, degrees, 1.0f);
+        }
+
+        /// <summary>Two fingers 160 px apart about `at` spread to `factor` times that (a factor below 1 closes them).</summary>
+        public static void Pinch(Func<Vector2?> at, float factor)
+        {
+            TwoFingers(at, 0.0f, factor);
+        }
+
+        private static void TwoFingers(Func<Vector2?> at, float degrees, float factor)
+        {
             Vector2? centre = null;
             Vector2 side = new Vector2(80, 0);
             Input.QueueTouches(() => (centre = at()).HasValue ? centre.Value - side : (Vector2?)null, () => centre.Value + side, TouchPhase.Began);
+            Vector2 arm = side;
             for (int step = 1; step <= MoveFrames; ++step)
             {
-                float a = degrees * step / MoveFrames * Mathf.Deg2Rad;
-                Vector2 arm = new Vector2(80 * Mathf.Cos(a), 80 * Mathf.Sin(a));
-                Input.QueueTouches(() => centre.Value - arm, () => centre.Value + arm, TouchPhase.Moved);
+                float t = (float)step / MoveFrames;
+                float a = degrees * t * Mathf.Deg2Rad;
+                Vector2 now = arm = new Vector2(Mathf.Cos(a), Mathf.Sin(a)) * (80 * Mathf.Lerp(1.0f, factor, t));
+                Input.QueueTouches(() => centre.Value - now, () => centre.Value + now, TouchPhase.Moved);
             }
-            float end = degrees * Mathf.Deg2Rad;
-            Vector2 last = new Vector2(80 * Mathf.Cos(end), 80 * Mathf.Sin(end));
-            Input.QueueTouches(() => centre.Value - last, () => centre.Value + last, TouchPhase.Ended);
+            Input.QueueTouches(() => centre.Value - arm, () => centre.Value + arm, TouchPhase.Ended);
         }
 
         private static void Touch(Func<Vector2?> at, TouchPhase phase, int frames)

@@ -12,7 +12,7 @@
 // camera's); a touch the camera layer does not take (disabled, or no collider there) goes to the
 // object with the FullscreenLayer; with no CameraLayer2D in the scene, it takes every touch.
 // Gestures sharing a touch: one that begins or is recognised fails the others still Possible,
-// unless they are friendly (AddFriendlyGesture); Press and Release gestures neither fail others nor
+// unless they are friendly (AddFriendlyGesture, or friendlyGestures as the inspector sets them); Press and Release gestures neither fail others nor
 // are failed. Distances are in centimetres of the stand-in screen (TouchManager.DotsPerCentimeter).
 using System;
 using System.Collections.Generic;
@@ -138,6 +138,7 @@ namespace TouchScript.Gestures
 
         [SerializeField] private int minTouches;
         [SerializeField] private int maxTouches;
+        [SerializeField] private List<Gesture> friendlyGestures = new List<Gesture>();
 
         /// <summary>Touches needed before the gesture acts; 0 means one.</summary>
         public int MinTouches
@@ -227,6 +228,15 @@ namespace TouchScript.Gestures
                 }
             }
             Cancel();
+        }
+
+        private void Awake()
+        {
+            // The gestures made friendly in the inspector.
+            foreach (Gesture gesture in friendlyGestures)
+            {
+                AddFriendlyGesture(gesture);
+            }
         }
 
         protected virtual void OnDisable()

@@ -585,14 +585,7 @@ namespace Beldabex.Tests
                 Input.QueueTap(IntoTheVase);
                 Run(60);
                 Vector2 scale = Arrangement.GetFlowerScale(flower);
-                Vector2 centre = new Vector2(540, 1310);
-                Input.QueueTouches(() => centre - new Vector2(80, 0), () => centre + new Vector2(80, 0), TouchPhase.Began);
-                for (int step = 1; step <= 12; ++step)
-                {
-                    Vector2 arm = new Vector2(80 + 4 * step, 0);
-                    Input.QueueTouches(() => centre - arm, () => centre + arm, TouchPhase.Moved);
-                }
-                Input.QueueTouches(() => centre, () => centre, TouchPhase.Ended);
+                Host.WorldInput.Pinch(() => new Vector2(540, 1310), 1.6f);
                 Run(30);
                 Assert.True(Arrangement.GetFlowerScale(flower).y > scale.y);
                 Click(Editor + "Undo");

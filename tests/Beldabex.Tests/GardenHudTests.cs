@@ -110,7 +110,7 @@ namespace Beldabex.Tests
         }
 
         [Fact]
-        public void ADragOnTheGroundPansTheCameraWithinTheConfiguredBounds()
+        public void ADragPansAndAPinchZoomsTheCameraWithinTheConfiguredBounds()
         {
             using (GameServer.Start(DataPath))
             {
@@ -128,6 +128,15 @@ namespace Beldabex.Tests
                 Touch(new Vector2(100, 1700), 0, () => new Vector2(1000, 200), 300);
                 Assert.Equal(-10.0f + 5.0f * 1080 / 1920, camera.position.x, 2);
                 Assert.Equal(8.0f - 5.0f, camera.position.y, 2);
+
+                // Two fingers spreading zoom in, closing zoom out, each no further than the config's
+                // minZoom 3 and maxZoom 9 once the fingers lift.
+                Host.WorldInput.Pinch(() => new Vector2(540, 960), 2);
+                PlayerLoop.RunFrames(120);
+                Assert.Equal(3.0f, Camera.main.orthographicSize, 2);
+                Host.WorldInput.Pinch(() => new Vector2(540, 960), 0.3f);
+                PlayerLoop.RunFrames(120);
+                Assert.Equal(9.0f, Camera.main.orthographicSize, 2);
             }
         }
 
