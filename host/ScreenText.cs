@@ -1,7 +1,8 @@
 // The screen as text: each active object with its components, indented by depth, and after it
 // what its texts and input fields say, where its bars stand, whether its toggles are on, where
 // its cameras look, its sprites' colours (when not white), which buttons are not interactable and
-// the alpha of a canvas group faded below 1 (at 0 the engine draws nothing under it).
+// the alpha of a canvas group faded below 1 (at 0 the engine draws nothing under it); a UI object's
+// line gives its place on the screen.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -19,11 +20,16 @@ namespace Host
             }
             string components = string.Join(", ", t.GetComponents<Component>().Where(c => !(c is Transform))
                 .GroupBy(c => c.GetType().Name).Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key));
-            Console.WriteLine(new string(' ', depth * 2) + t.name + (components.Length > 0 ? " [" + components + "]" : "") + Shown(t));
+            Console.WriteLine(new string(' ', depth * 2) + t.name + (components.Length > 0 ? " [" + components + "]" : "") + Place(t) + Shown(t));
             foreach (Transform child in t)
             {
                 Dump(child, depth + 1);
             }
+        }
+
+        private static string Place(Transform t)
+        {
+            return t is RectTransform ? string.Format(CultureInfo.InvariantCulture, " at ({0:0.##}, {1:0.##})", t.position.x, t.position.y) : "";
         }
 
         private static string Shown(Transform t)

@@ -4,6 +4,7 @@ using Alvotia;
 using Alvotia.SceneManagement;
 using UnityEngine;
 using Xunit;
+using static Beldabex.Tests.Garden;
 
 namespace Beldabex.Tests
 {
@@ -22,13 +23,6 @@ namespace Beldabex.Tests
         private const string Planter = "OverWorldScene/Map/pltr_red(Clone)";
         private const string Widget = "EditWidget(Clone)/Options/";
 
-        private static void Click(string path, int frames = 30)
-        {
-            Assert.True(GameObject.Find(path) != null, path + " shows");
-            Input.QueueClick(path);
-            PlayerLoop.RunFrames(frames);
-        }
-
         private static Vector2 On(string path)
         {
             return Host.WorldInput.ScreenPoint(GameObject.Find(path));
@@ -39,20 +33,10 @@ namespace Beldabex.Tests
             return Camera.main.WorldToScreenPoint(MapCtrl.CartesianToIsographicCoord(new Vector2(x, y)));
         }
 
-        /// <summary>A finger down, held a number of frames, moved over 12 frames to where `to` says and lifted there.</summary>
+        /// <summary>The host's drag: a finger down, held a number of frames, moved over 12 frames to where `to` says and lifted there.</summary>
         private static void Touch(Vector2 from, int hold, Func<Vector2> to, int after = 30)
         {
-            Input.QueueTouch(() => from, TouchPhase.Began);
-            for (int k = 0; k < hold; ++k)
-            {
-                Input.QueueTouch(() => from, TouchPhase.Stationary);
-            }
-            for (int step = 1; step <= 12; ++step)
-            {
-                float f = step / 12.0f;
-                Input.QueueTouch(() => Vector2.Lerp(from, to(), f), TouchPhase.Moved);
-            }
-            Input.QueueTouch(() => to(), TouchPhase.Ended);
+            Host.WorldInput.Drag(() => from, origin => to(), hold);
             PlayerLoop.RunFrames(hold + 14 + after);
         }
 
@@ -126,7 +110,7 @@ namespace Beldabex.Tests
         }
 
         [Fact]
-        public void ADragOnTheGroundPansTheCameraWithinTheConfiguredBounds()
+        public void ADragPansAndAPinchZoomsTheCameraWithinTheConfiguredBounds()
         {
             using (GameServer.Start(DataPath))
             {
@@ -144,6 +128,15 @@ namespace Beldabex.Tests
                 Touch(new Vector2(100, 1700), 0, () => new Vector2(1000, 200), 300);
                 Assert.Equal(-10.0f + 5.0f * 1080 / 1920, camera.position.x, 2);
                 Assert.Equal(8.0f - 5.0f, camera.position.y, 2);
+
+                // Two fingers spreading zoom in, closing zoom out, each no further than the config's
+                // minZoom 3 and maxZoom 9 once the fingers lift.
+                Host.WorldInput.Pinch(() => new Vector2(540, 960), 2);
+                PlayerLoop.RunFrames(120);
+                Assert.Equal(3.0f, Camera.main.orthographicSize, 2);
+                Host.WorldInput.Pinch(() => new Vector2(540, 960), 0.3f);
+                PlayerLoop.RunFrames(120);
+                Assert.Equal(9.0f, Camera.main.orthographicSize, 2);
             }
         }
 
