@@ -195,6 +195,30 @@ namespace Beldabex.Tests
         }
 
         [Fact]
+        public void APlanterFromThePlantersTabIsConfirmedBoughtAndSavedAndAPlacedOneMoves()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = Garden.Boot(true);
+                Click(Shop + "/OpenButton");
+                Vector2 cell = GameObject.Find(Shop + "/Subshops/Cultivation/View/Scroll/Viewport/Content/ShopItemCell(Clone)/DropTarget/SelectableRoot/ShopSelectable(Clone)/pltr_red(Clone)").transform.position;
+                Touch(cell, 0, () => new Vector2(800, 1500));
+                Click(Widget + "Confirm");
+                Assert.Equal(180, player.Resources.GetCount("coins"));
+
+                // The first planter is lifted onto a free cell and confirmed there.
+                PlanterCtrl first = GameObject.Find(Planter).GetComponent<PlanterCtrl>();
+                Touch(On(Planter), 90, () => Cell(-6, -2));
+                Click(Widget + "Confirm");
+                Assert.Equal(new Vector2(-1, -1), (Vector2)first.transform.position);
+
+                Garden.Restart();
+                Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<PlanterCtrl>().Length);
+                Assert.Contains(UnityEngine.Object.FindObjectsOfType<PlanterCtrl>(), p => (Vector2)p.transform.position == new Vector2(-1, -1));
+            }
+        }
+
+        [Fact]
         public void TheShopOpensItsTabsSwitchAndANewItemsBadgeIsCleared()
         {
             using (GameServer.Start(DataPath))
