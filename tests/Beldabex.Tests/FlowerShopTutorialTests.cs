@@ -336,6 +336,39 @@ namespace Beldabex.Tests
         }
 
         [Fact]
+        public void J26TheColourFilterPicksAColourAutoFillTakesTheGreenhousesFlowersAndBackAsksToDiscard()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = ToFlowerShop();
+                OpenEditor();
+                Click("HUDScene/Canvas/Shop/FilterButton");
+                Click("HUDScene/Canvas/Shop/ColourFilter/Yellow");
+                Click("HUDScene/Canvas/Shop/FilterButton");
+                Assert.Equal(new[] { "Tulip" }, GameObject.Find("HUDScene/Canvas/Shop/Subshops/Flower").GetComponentsInChildren<FlowerShopItemView>().Select(c => c.Name.text));
+
+                Click("HUDScene/Canvas/Shop/AutoFill");
+                Run(180);
+                Assert.Equal(3, Arrangement.GetFlowerCount());
+                Assert.Equal(new[] { "tulip" }, Arrangement.FlowerTypeIds.Distinct());
+
+                Click("HUDScene/Canvas/Shop/BackButton");
+                Assert.Equal("Discard Arrangement?", Text("BeldabexGenericDlgUD(Clone)/Title"));
+                Click("BeldabexGenericDlgUD(Clone)/YesNo/YesBtn");
+                Assert.True(Shop.CurrentState is ShowDisplayStandsFlowerShopState);
+
+                // With no flowers in the greenhouse there is nothing to fill with.
+                player.Greenhouse.SetCount("rose", 0);
+                player.Greenhouse.SetCount("tulip", 0);
+                OpenEditor();
+                Click("HUDScene/Canvas/Shop/AutoFill");
+                Assert.Equal("No Flowers", Text("BeldabexGenericDlgUD(Clone)/Title"));
+                Assert.Equal(0, Arrangement.GetFlowerCount());
+                Settle();
+            }
+        }
+
+        [Fact]
         public void J27ADesignIsSavedInASlotRenamedPastTheWordFilterAndUsedAgain()
         {
             using (GameServer.Start(DataPath))
