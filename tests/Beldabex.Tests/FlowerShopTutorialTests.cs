@@ -494,6 +494,27 @@ namespace Beldabex.Tests
         }
 
         [Fact]
+        public void J30AShipmentIsSpedUpWithGemsFromItsShopCellAndTheItemIsThereAtOnce()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = ToFlowerShop();
+                Click("HUDScene/Canvas/Shop/OpenButton");
+                Click("DecorCell(Clone)/Buy");
+                Assert.Equal("1", Text("DecorCell(Clone)/Inventory/Count"));
+                int gems = player.Resources.GetCount("gems");
+                int cost = player.FlowerShopData.GetDecorShipmentData("box").GetSpeedUpCost();
+
+                Click("DecorCell(Clone)/Shipping/SpeedUp");
+                Assert.True(cost > 0);
+                Assert.Equal(gems - cost, player.Resources.GetCount("gems"));
+                Assert.Null(player.FlowerShopData.GetDecorShipmentData("box"));
+                Assert.Equal("2", Text("DecorCell(Clone)/Inventory/Count"));
+                Settle();
+            }
+        }
+
+        [Fact]
         public void J31AnArrangementLeftByAStoppedProgramIsOfferedAgainAndComesBack()
         {
             using (GameServer.Start(DataPath))
