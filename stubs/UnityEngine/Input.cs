@@ -4,8 +4,9 @@
 // mousePosition and the touches read as they would on a device for that frame; a click reaches
 // the object's pointer handlers as the event system sends a tap on it, unless a raycast target on
 // a canvas drawn over the object's covers it (the event system's raycast stops there); typing fills an input
-// field by its path and ends the edit; a drag presses an object by its path and lifts the pointer
-// at a screen point; two fingers can be down together (a pinch or a twist).
+// field by its path and ends the edit; a drag presses an object by its path, moves the pointer (the
+// object's drag handler following) and lifts it at a screen point; two fingers can be down together
+// (a pinch or a twist).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.EventSystems;
@@ -83,6 +84,7 @@ namespace UnityEngine
         private static Vector3 s_mousePosition;
         private static Vector2? s_previousSecond;
         private static GameObject s_pressed;
+        private const int DragSteps = 12;
 
         /// <summary>Presses the keys together for one frame (for example LeftControl with F1).</summary>
         public static void QueueKeys(params KeyCode[] keys)
@@ -141,14 +143,31 @@ namespace UnityEngine
 
         /// <summary>
         /// A drag of the object at this path to a screen point: the pointer goes down on the object
-        /// (its pointer-down handler), moves to the point on the next frame and is lifted there on
-        /// the one after (the pointer-up handler of the object pressed), as the event system does.
+        /// (its pointer-down handler), moves to the point over the next frames (the object's drag
+        /// handler gets each move) and is lifted there (the pointer-up handler of the object
+        /// pressed), as the event system does.
         /// </summary>
         public static void QueueDrag(string path, Vector2 to)
         {
-            s_queue.Enqueue(new Step { clickPath = path, press = true, pointer = to, phase = TouchPhase.Began });
-            s_queue.Enqueue(new Step { pointer = to, phase = TouchPhase.Moved });
+            Vector2? from = null;
+            s_queue.Enqueue(new Step { clickPath = path, press = true, pointerAt = () => from = PointOn(path), phase = TouchPhase.Began });
+            for (int step = 1; step <= DragSteps; ++step)
+            {
+                float t = (float)step / DragSteps;
+                s_queue.Enqueue(new Step { pointerAt = () => Vector2.Lerp(from.Value, to, t), phase = TouchPhase.Moved });
+            }
             s_queue.Enqueue(new Step { press = true, pointer = to, phase = TouchPhase.Ended });
+        }
+
+        /// <summary>Where a pointer goes down on the object: a UI object's point on the screen canvas, a world object's through the main camera.</summary>
+        private static Vector2? PointOn(string path)
+        {
+            GameObject go = GameObject.Find(path);
+            if (go == null)
+            {
+                return null;
+            }
+            return go.transform is RectTransform || Camera.main == null ? (Vector2)go.transform.position : (Vector2)Camera.main.WorldToScreenPoint(go.transform.position);
         }
 
         /// <summary>Frames with no input.</summary>
@@ -268,6 +287,7 @@ namespace UnityEngine
                 {
                     Debug.Log("Input: release at " + step.pointer.Value);
                     Send<IPointerUpHandler>(s_pressed, h => h.OnPointerUp(data));
+                    s_pressed = null;
                 }
             }
             else if (step.clickPath != null)
@@ -306,6 +326,12 @@ namespace UnityEngine
                 if (step.phase == TouchPhase.Began)
                 {
                     s_down.Add(KeyCode.None);
+                }
+                if (step.phase == TouchPhase.Moved && s_pressed != null)
+                {
+                    PointerEventData drag = new PointerEventData(EventSystem.current);
+                    drag.position = step.pointer.Value;
+                    Send<IDragHandler>(s_pressed, h => h.OnDrag(drag));
                 }
             }
         }
@@ -379,9 +405,10 @@ namespace UnityEngine
             return button == 0 && s_touches.Length > 0 && s_touches[0].phase == TouchPhase.Began;
         }
 
+        /// <summary>Held from the frame it goes down until the frame it is lifted, which reads GetMouseButtonUp instead.</summary>
         public static bool GetMouseButton(int button)
         {
-            return button == 0 && s_touches.Length > 0;
+            return button == 0 && s_touches.Length > 0 && s_touches[0].phase != TouchPhase.Ended && s_touches[0].phase != TouchPhase.Canceled;
         }
 
         public static bool GetMouseButtonUp(int button)

@@ -153,13 +153,16 @@ namespace Beldabex.Tests
                 Input.QueueClick("MapBuilder/Buttons/AddToMap");
                 Input.QueueClick("MapBuilder/Buttons/Reset");
                 Input.QueueClick("MapBuilder/Buttons/Load");
-                PlayerLoop.RunFrames(6);
+                Input.QueueDrag("ArrangementScene/FlowerScrollView/Cells/Cell0/Anchor/InventoryRedRose(Clone)", new Vector2(540, 960));
+                PlayerLoop.RunFrames(20);
 
                 Assert.Equal(new[] { "Lilac", "Rose", "Lily", "Tulip" },
                     GameObject.Find("SeedCatalogue/View/Content").GetComponentsInChildren<SeedEntryView>().Select(v => v.m_nameTxt.text));
                 Assert.Single(GameObject.Find("ArrangementScene/ArrangementRoot").GetComponentsInChildren<Deprecated.Arrangement>());
                 Assert.Equal(9, GameObject.Find("ArrangementScene/FlowerScrollView/Cells").GetComponentsInChildren<Deprecated.ArrangementFlowerCell>().Count(c => c.SeedData != null));
                 Assert.False(GameObject.Find("ArrangementScene/ContinueButton").GetComponent<Button>().interactable);
+                // A flower dragged out of its cell onto the arrangement stands in one of its nodes.
+                Assert.NotNull(GameObject.Find("ArrangementScene/ArrangementRoot").GetComponentInChildren<Deprecated.ArrangementFlower>().transform.parent.GetComponent<Deprecated.ArrangementNode>());
                 Assert.Contains("\"id\":\"bench\"", File.ReadAllText(Path.Combine(DataPath, "map.json")));
                 Assert.NotNull(GameObject.Find("MapBuilder/Map/bench(Clone)"));
             }
