@@ -400,9 +400,10 @@ namespace UnityEngine
             return button == 0 && s_touches.Length > 0 && s_touches[0].phase == TouchPhase.Began;
         }
 
+        /// <summary>Held from the frame it goes down until the frame it is lifted, which reads GetMouseButtonUp instead.</summary>
         public static bool GetMouseButton(int button)
         {
-            return button == 0 && s_touches.Length > 0;
+            return button == 0 && s_touches.Length > 0 && s_touches[0].phase != TouchPhase.Ended && s_touches[0].phase != TouchPhase.Canceled;
         }
 
         public static bool GetMouseButtonUp(int button)

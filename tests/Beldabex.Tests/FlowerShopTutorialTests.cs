@@ -356,6 +356,39 @@ namespace Beldabex.Tests
         }
 
         [Fact]
+        public void J26TheColourFilterPicksAColourAutoFillTakesTheGreenhousesFlowersAndBackAsksToDiscard()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = ToFlowerShop();
+                OpenEditor();
+                Click("HUDScene/Canvas/Shop/FilterButton");
+                Click("HUDScene/Canvas/Shop/ColourFilter/Yellow");
+                Click("HUDScene/Canvas/Shop/FilterButton");
+                Assert.Equal(new[] { "Tulip" }, GameObject.Find("HUDScene/Canvas/Shop/Subshops/Flower").GetComponentsInChildren<FlowerShopItemView>().Select(c => c.Name.text));
+
+                Click("HUDScene/Canvas/Shop/AutoFill");
+                Run(180);
+                Assert.Equal(3, Arrangement.GetFlowerCount());
+                Assert.Equal(new[] { "tulip" }, Arrangement.FlowerTypeIds.Distinct());
+
+                Click("HUDScene/Canvas/Shop/BackButton");
+                Assert.Equal("Discard Arrangement?", Text("BeldabexGenericDlgUD(Clone)/Title"));
+                Click("BeldabexGenericDlgUD(Clone)/YesNo/YesBtn");
+                Assert.True(Shop.CurrentState is ShowDisplayStandsFlowerShopState);
+
+                // With no flowers in the greenhouse there is nothing to fill with.
+                player.Greenhouse.SetCount("rose", 0);
+                player.Greenhouse.SetCount("tulip", 0);
+                OpenEditor();
+                Click("HUDScene/Canvas/Shop/AutoFill");
+                Assert.Equal("No Flowers", Text("BeldabexGenericDlgUD(Clone)/Title"));
+                Assert.Equal(0, Arrangement.GetFlowerCount());
+                Settle();
+            }
+        }
+
+        [Fact]
         public void J27ADesignIsSavedInASlotRenamedPastTheWordFilterAndUsedAgain()
         {
             using (GameServer.Start(DataPath))
@@ -493,6 +526,27 @@ namespace Beldabex.Tests
                 Assert.Equal("Order Arrived", Text("OrderArrivedDlg(Clone)/Title"));
                 Assert.Equal("Wooden Box", Text("OrderArrivedDlg(Clone)/Content/OrderArrivedCell(Clone)/Name"));
                 Assert.Null(player.FlowerShopData.GetDecorShipmentData("box"));
+                Settle();
+            }
+        }
+
+        [Fact]
+        public void J30AShipmentIsSpedUpWithGemsFromItsShopCellAndTheItemIsThereAtOnce()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = ToFlowerShop();
+                Click("HUDScene/Canvas/Shop/OpenButton");
+                Click("DecorCell(Clone)/Buy");
+                Assert.Equal("1", Text("DecorCell(Clone)/Inventory/Count"));
+                int gems = player.Resources.GetCount("gems");
+                int cost = player.FlowerShopData.GetDecorShipmentData("box").GetSpeedUpCost();
+
+                Click("DecorCell(Clone)/Shipping/SpeedUp");
+                Assert.True(cost > 0);
+                Assert.Equal(gems - cost, player.Resources.GetCount("gems"));
+                Assert.Null(player.FlowerShopData.GetDecorShipmentData("box"));
+                Assert.Equal("2", Text("DecorCell(Clone)/Inventory/Count"));
                 Settle();
             }
         }
