@@ -193,7 +193,7 @@ namespace Beldabex.Tests
             using (GameServer.Start(DataPath))
             {
                 Player player = Garden.Boot(true);
-                Click(Shop + "/OpenButton");
+                Click(Shop + "/OpenButton", 30);
                 Vector2 cell = GameObject.Find(Shop + "/Subshops/Cultivation/View/Scroll/Viewport/Content/ShopItemCell(Clone)/DropTarget/SelectableRoot/ShopSelectable(Clone)/pltr_red(Clone)").transform.position;
                 Touch(cell, 0, () => new Vector2(800, 1500));
                 Click(Widget + "Confirm");
