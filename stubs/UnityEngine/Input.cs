@@ -92,13 +92,6 @@ namespace UnityEngine
             s_queue.Enqueue(new Step { keysDown = new[] { keys[keys.Length - 1] }, keysHeld = keys });
         }
 
-        /// <summary>A tap at a screen point: down on one frame, up on the next.</summary>
-        public static void QueueTap(Vector2 position)
-        {
-            s_queue.Enqueue(new Step { pointer = position, phase = TouchPhase.Began });
-            s_queue.Enqueue(new Step { pointer = position, phase = TouchPhase.Ended });
-        }
-
         /// <summary>
         /// A click on the active object at this path (for example "SplashScene/LoginPanel/GuestButton");
         /// the inputs after it wait until that object is on the screen, as a player waits for a button.

@@ -135,14 +135,14 @@ namespace Beldabex.Tests
                 Assert.True(PlayerLoop.RunUntil(() => FlowerShopScene.Instance != null && TutorialManager.Instance.CurrentTutorial == null
                     && GameObject.Find("SpeechBubble(Clone)/Bubble/Text") != null, Limit), "the tutorial starts in the flower shop");
                 Run(300);
-                Input.QueueTap(new Vector2(540, 960));
+                Host.WorldInput.Tap(() => new Vector2(540, 960));
                 Run(60);
                 ClickInCutout(Stands + "Stand(Clone)/Sign");
                 ClickInCutout("FlowerShopScene/Canvas/ArrangementTypes/Type(Clone)");
                 Run(60);
                 Drag(FirstShopItem, IntoTheVase);
                 // Done after one flower is refused: the cut-out keeps the player to the flower tray.
-                Input.QueueTap((Vector2)GameObject.Find(Editor + "Done").transform.position);
+                Host.WorldInput.Tap(() => (Vector2)GameObject.Find(Editor + "Done").transform.position);
                 Run(30);
                 Assert.True(Shop.CurrentState is EditArrangementFlowerShopState, "Done waits for three flowers");
                 Drag(FirstShopItem, IntoTheVase + new Vector2(100, 0));
@@ -153,7 +153,7 @@ namespace Beldabex.Tests
                 Run(300);
                 // The closing guide, tapped, hides: its bubble fades out instead of staying drawn with its text.
                 Assert.Equal("Great work! Now head out to your garden to grow more flowers.", Guide());
-                Input.QueueTap(new Vector2(540, 960));
+                Host.WorldInput.Tap(() => new Vector2(540, 960));
                 Run(60);
                 Assert.Equal(0, GameObject.Find("TutorialCanvas/UIGuide/Bubble/SpeechBubble(Clone)").GetComponent<CanvasGroup>().alpha);
 
@@ -175,14 +175,14 @@ namespace Beldabex.Tests
                 PlanterCtrl planter = GameObject.Find(Garden.Map + "pltr_red(Clone)").GetComponent<PlanterCtrl>();
                 planter.PlantFlower("rose", Alvotia.RestfulService.ServiceSession.ServerNow.AddMinutes(-5), 1);
                 Run(300);
-                Input.QueueTap(new Vector2(540, 960));
+                Host.WorldInput.Tap(() => new Vector2(540, 960));
                 Assert.True(PlayerLoop.RunUntil(() => planter.CanHarvest, Limit));
                 Run(60);
                 planter.HarvestFlower();
                 Run(300);
                 Assert.Equal("Harvested flowers go to your greenhouse.", Guide());
                 Assert.False(TutorialManager.Instance.GetTutorial("GardenOrders").IsRunning);
-                Input.QueueTap(new Vector2(540, 960));
+                Host.WorldInput.Tap(() => new Vector2(540, 960));
                 Assert.True(PlayerLoop.RunUntil(() => TutorialManager.Instance.GetTutorial("GardenOrders").IsRunning, Limit), "GardenOrders begins after the tap");
 
                 // GardenOrders: Ada's order is on the board's first note and is filled with a rose.
@@ -208,7 +208,7 @@ namespace Beldabex.Tests
                 Boot(true);
                 Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("SpeechBubble(Clone)/Bubble/Text") != null, Limit));
                 Run(300);
-                Input.QueueTap(new Vector2(540, 960));
+                Host.WorldInput.Tap(() => new Vector2(540, 960));
                 Run(60);
                 Tutorial tutorial = TutorialManager.Instance.GetTutorial("FlowerShopPart1");
                 Assert.Equal(1, tutorial.CurrentStep);
@@ -251,7 +251,7 @@ namespace Beldabex.Tests
                 Input.QueueClick("FlowerShopScene/Canvas/ExitButton");
                 Run(30);
                 Assert.True(FlowerShopScene.Instance != null && Shop.CurrentState is ShowDisplayStandsFlowerShopState);
-                Input.QueueTap(new Vector2(540, 960));
+                Host.WorldInput.Tap(() => new Vector2(540, 960));
                 Run(60);
                 Assert.Equal("Tap the empty display stand to start an arrangement.", Text("SpeechBubble(Clone)/Bubble/Text").Replace("<alpha=#00>", ""));
 
@@ -328,7 +328,7 @@ namespace Beldabex.Tests
                 // A drag on a flower moves it; a tap picks it and two fingers turn it; undo turns it back.
                 Drag(IntoTheVase, IntoTheVase + new Vector2(-50, -50));
                 Assert.True(Vector2.Distance(placed + new Vector2(-50, -50), Arrangement.GetFlowerPosition(first)) < 10, "the flower moves with the finger");
-                Input.QueueTap(IntoTheVase + new Vector2(-50, -50));
+                Host.WorldInput.Tap(() => IntoTheVase + new Vector2(-50, -50));
                 Run(60);
                 Host.WorldInput.Twist(() => new Vector2(540, 1310), 30);
                 Run(30);
@@ -337,7 +337,7 @@ namespace Beldabex.Tests
                 Assert.Equal(0.0f, Arrangement.GetFlowerRotation(first), 1);
 
                 // Back to building (a tap off the flowers), a gift from the gift shop, then Done.
-                Input.QueueTap(new Vector2(200, 900));
+                Host.WorldInput.Tap(() => new Vector2(200, 900));
                 Run(60);
                 Click("Tab2");
                 Run(30);
@@ -695,7 +695,7 @@ namespace Beldabex.Tests
                 Assert.Equal(placed, Arrangement.GetFlowerPosition(flower));
 
                 // Picked with a tap, the flower grows with two fingers spreading; one undo shrinks it back.
-                Input.QueueTap(IntoTheVase);
+                Host.WorldInput.Tap(() => IntoTheVase);
                 Run(60);
                 Vector2 scale = Arrangement.GetFlowerScale(flower);
                 Host.WorldInput.Pinch(() => new Vector2(540, 1310), 1.6f);
