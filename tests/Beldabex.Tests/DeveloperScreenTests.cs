@@ -144,35 +144,27 @@ namespace Beldabex.Tests
         [Fact]
         public void J62LegacyScreensListSeedsBuildAnArrangementAndSaveAndLoadTheMap()
         {
-            string platform = Environment.GetEnvironmentVariable("UNITY_PLATFORM");
             Environment.SetEnvironmentVariable("UNITY_PLATFORM", "LinuxEditor");
-            try
-            {
-                Directory.CreateDirectory(DataPath);
-                Host.DevScreen.Create("SeedCatalogueCtrl");
-                Host.DevScreen.Create("ArrangementScene");
-                Serialized.Set(Host.DevScreen.Create("MapBuilder").GetComponent<MapBuilder>(), "m_filePath", DataPath + "/");
-                Input.QueueClick("SeedCatalogue/SortByFragrance");
-                Input.QueueClick("MapBuilder/Buttons/AddToMap");
-                Input.QueueClick("MapBuilder/Buttons/Reset");
-                Input.QueueClick("MapBuilder/Buttons/Load");
-                Input.QueueDrag("ArrangementScene/FlowerScrollView/Cells/Cell0/Anchor/InventoryRedRose(Clone)", new Vector2(540, 960));
-                PlayerLoop.RunFrames(20);
+            Directory.CreateDirectory(DataPath);
+            Host.DevScreen.Create("SeedCatalogueCtrl");
+            Host.DevScreen.Create("ArrangementScene");
+            Serialized.Set(Host.DevScreen.Create("MapBuilder").GetComponent<MapBuilder>(), "m_filePath", DataPath + "/");
+            Input.QueueClick("SeedCatalogue/SortByFragrance");
+            Input.QueueClick("MapBuilder/Buttons/AddToMap");
+            Input.QueueClick("MapBuilder/Buttons/Reset");
+            Input.QueueClick("MapBuilder/Buttons/Load");
+            Input.QueueDrag("ArrangementScene/FlowerScrollView/Cells/Cell0/Anchor/InventoryRedRose(Clone)", new Vector2(540, 960));
+            PlayerLoop.RunFrames(20);
 
-                Assert.Equal(new[] { "Lilac", "Rose", "Lily", "Tulip" },
-                    GameObject.Find("SeedCatalogue/View/Content").GetComponentsInChildren<SeedEntryView>().Select(v => v.m_nameTxt.text));
-                Assert.Single(GameObject.Find("ArrangementScene/ArrangementRoot").GetComponentsInChildren<Deprecated.Arrangement>());
-                Assert.Equal(9, GameObject.Find("ArrangementScene/FlowerScrollView/Cells").GetComponentsInChildren<Deprecated.ArrangementFlowerCell>().Count(c => c.SeedData != null));
-                Assert.False(GameObject.Find("ArrangementScene/ContinueButton").GetComponent<Button>().interactable);
-                // A flower dragged out of its cell onto the arrangement stands in one of its nodes.
-                Assert.NotNull(GameObject.Find("ArrangementScene/ArrangementRoot").GetComponentInChildren<Deprecated.ArrangementFlower>().transform.parent.GetComponent<Deprecated.ArrangementNode>());
-                Assert.Contains("\"id\":\"bench\"", File.ReadAllText(Path.Combine(DataPath, "map.json")));
-                Assert.NotNull(GameObject.Find("MapBuilder/Map/bench(Clone)"));
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("UNITY_PLATFORM", platform);
-            }
+            Assert.Equal(new[] { "Lilac", "Rose", "Lily", "Tulip" },
+                GameObject.Find("SeedCatalogue/View/Content").GetComponentsInChildren<SeedEntryView>().Select(v => v.m_nameTxt.text));
+            Assert.Single(GameObject.Find("ArrangementScene/ArrangementRoot").GetComponentsInChildren<Deprecated.Arrangement>());
+            Assert.Equal(9, GameObject.Find("ArrangementScene/FlowerScrollView/Cells").GetComponentsInChildren<Deprecated.ArrangementFlowerCell>().Count(c => c.SeedData != null));
+            Assert.False(GameObject.Find("ArrangementScene/ContinueButton").GetComponent<Button>().interactable);
+            // A flower dragged out of its cell onto the arrangement stands in one of its nodes.
+            Assert.NotNull(GameObject.Find("ArrangementScene/ArrangementRoot").GetComponentInChildren<Deprecated.ArrangementFlower>().transform.parent.GetComponent<Deprecated.ArrangementNode>());
+            Assert.Contains("\"id\":\"bench\"", File.ReadAllText(Path.Combine(DataPath, "map.json")));
+            Assert.NotNull(GameObject.Find("MapBuilder/Map/bench(Clone)"));
         }
     }
 }

@@ -31,6 +31,8 @@ namespace Beldabex.Tests
         public void Dispose()
         {
             PlayerLoop.Reset();
+            // The platform a test chose (UNITY_PLATFORM) goes back to the default.
+            Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
             if (Directory.Exists(DataPath))
             {
                 Directory.Delete(DataPath, true);

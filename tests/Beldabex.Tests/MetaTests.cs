@@ -274,44 +274,42 @@ namespace Beldabex.Tests
             }
         }
 
+        /// <summary>A garden player on the platform (its back-key dispatcher keeps itself at Start) presses the back key and is asked.</summary>
+        private void BackKeyOn(string platform)
+        {
+            Environment.SetEnvironmentVariable("UNITY_PLATFORM", platform);
+            BootToGarden("me", true);
+            Input.QueueKeys(KeyCode.Escape);
+            PlayerLoop.RunFrames(5);
+            Assert.Equal("Leaving So Soon?", Text(Generic + "/Title"));
+        }
+
         [Fact]
         public void TheBackKeyAsksBeforeLeavingNoStaysAndYesQuits()
         {
             // A desktop player: the PC dispatcher reads Escape, and Yes quits.
-            string platform = Environment.GetEnvironmentVariable("UNITY_PLATFORM");
-            Environment.SetEnvironmentVariable("UNITY_PLATFORM", "WindowsPlayer");
-            try
+            using (GameServer.Start(DataPath))
             {
-                using (GameServer.Start(DataPath))
-                {
-                    BootToGarden("me", true);
-                    Input.QueueKeys(KeyCode.Escape);
-                    PlayerLoop.RunFrames(5);
-                    Assert.Equal("Leaving So Soon?", Text(Generic + "/Title"));
-                    Click(Generic + "/YesNo/NoBtn");
-                    Assert.Null(GameObject.Find(Generic));
-                    Assert.False(PlayerLoop.QuitRequested);
+                BackKeyOn("WindowsPlayer");
+                Click(Generic + "/YesNo/NoBtn");
+                Assert.Null(GameObject.Find(Generic));
+                Assert.False(PlayerLoop.QuitRequested);
 
-                    // Over an open dialog it asks the same; a second press (a mistake) asks nothing more.
-                    Click("HUDScene/Canvas/Settings", 5);
-                    Input.QueueKeys(KeyCode.Escape);
-                    Input.QueueKeys(KeyCode.Escape);
-                    PlayerLoop.RunFrames(5);
-                    Assert.Single(UnityEngine.Object.FindObjectsOfType<BeldabexGenericDialog>());
-                    Assert.Null(GameObject.Find(Settings));
-                    Click(Generic + "/YesNo/NoBtn");
-                    Assert.NotNull(GameObject.Find(Settings));
-                    Click(Settings + "/CloseBtn");
+                // Over an open dialog it asks the same; a second press (a mistake) asks nothing more.
+                Click("HUDScene/Canvas/Settings", 5);
+                Input.QueueKeys(KeyCode.Escape);
+                Input.QueueKeys(KeyCode.Escape);
+                PlayerLoop.RunFrames(5);
+                Assert.Single(UnityEngine.Object.FindObjectsOfType<BeldabexGenericDialog>());
+                Assert.Null(GameObject.Find(Settings));
+                Click(Generic + "/YesNo/NoBtn");
+                Assert.NotNull(GameObject.Find(Settings));
+                Click(Settings + "/CloseBtn");
 
-                    Input.QueueKeys(KeyCode.Escape);
-                    PlayerLoop.RunFrames(5);
-                    Click(Generic + "/YesNo/YesBtn", 5);
-                    Assert.True(PlayerLoop.QuitRequested);
-                }
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("UNITY_PLATFORM", platform);
+                Input.QueueKeys(KeyCode.Escape);
+                PlayerLoop.RunFrames(5);
+                Click(Generic + "/YesNo/YesBtn", 5);
+                Assert.True(PlayerLoop.QuitRequested);
             }
         }
 
@@ -319,21 +317,9 @@ namespace Beldabex.Tests
         public void OnAndroidTheBackKeyAsksBeforeLeaving()
         {
             // The Android dispatcher reads the back key (Escape) on an Android player.
-            string platform = Environment.GetEnvironmentVariable("UNITY_PLATFORM");
-            Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
-            try
+            using (GameServer.Start(DataPath))
             {
-                using (GameServer.Start(DataPath))
-                {
-                    BootToGarden("me", true);
-                    Input.QueueKeys(KeyCode.Escape);
-                    PlayerLoop.RunFrames(5);
-                    Assert.Equal("Leaving So Soon?", Text(Generic + "/Title"));
-                }
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("UNITY_PLATFORM", platform);
+                BackKeyOn("Android");
             }
         }
 
