@@ -434,6 +434,32 @@ namespace Beldabex.Tests
         }
 
         [Fact]
+        public void J50WithTheLeagueAnArrangementsPrestigeFliesToTheHudWhenItsBagIsCollectedAndAgainWhenTheGardenBanksIt()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = ToFlowerShop();
+                player.AddCertificate("prestige_league_cert");
+                OpenEditor();
+                Drag(FirstShopItem, IntoTheVase);
+                Click(Editor + "Done");
+                Click(Stands + "Stand(Clone)/Info/Basic");
+                Click(Stands + "Stand(Clone)/Info/SpeedUp/SellNow");
+                Click(Stands + "Stand(Clone)/Reward/Bag");
+                const string Prestige = "HUDScene/Canvas/RewardAnims/RewardCollection(Clone)/RewardRoot/prestige(Clone)";
+                Assert.NotNull(GameObject.Find(Prestige));
+                int banked = player.FlowerShopData.UncollectedPrestige;
+                Assert.True(banked > 0);
+
+                Click("FlowerShopScene/Canvas/ExitButton");
+                Assert.True(PlayerLoop.RunUntil(() => SceneManager.Instance.IsSceneActive("OverWorldScene") && GameObject.Find(Prestige) != null, Limit), "the garden's collection flies");
+                Assert.Equal(banked, player.Resources.GetCount("prestige"));
+                Assert.Equal(0, player.FlowerShopData.UncollectedPrestige);
+                Settle();
+            }
+        }
+
+        [Fact]
         public void J30AVaseBoughtInTheDecorShopArrivesAfterItsShippingTimeWithTheArrivalDialog()
         {
             using (GameServer.Start(DataPath))

@@ -170,6 +170,42 @@ namespace Beldabex.Tests
         }
 
         [Fact]
+        public void AHarvestedFlowerAndTheToolItsRewardCartGivesFlyToTheGreenhouseMeterWhichCountsThemIn()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = Garden.Boot();
+                PlanterCtrl planter = GameObject.Find(Planter).GetComponent<PlanterCtrl>();
+                // Room for two more (7 of 11), the cart one harvest short of its reward, and tools its only loot.
+                player.Greenhouse.SetCount("tulip", 0);
+                player.Resources.IncrementCount("reward_cart_cert", BeldabexResources.CertificateCatalog["reward_cart_cert"].TargetCount - 1);
+                System.Collections.Generic.Dictionary<string, float> loot = null;
+                BeldabexResources.LootCatalog["harvest"].m_categories.GetCopyCategories(ref loot);
+                loot["cash"] = 0;
+                planter.PlantFlower("rose", ServiceSession.ServerNow.AddMinutes(-5), 1);
+                Assert.True(PlayerLoop.RunUntil(() => planter.CanHarvest, 60));
+                // What the meter says as each icon lands (the tool, given inside the harvest's own inventory event, first).
+                var landed = new System.Collections.Generic.List<string>();
+                Func<string> meter = () => GameObject.Find("HUDScene/Canvas/GreenhouseWidget/GreenhouseWidget(Clone)/Label").GetComponent<TMPro.TMP_Text>().text;
+                FlowerRewardAnimCtrl.FlowerRewardEvent flower = (count, origin) => landed.Add("flower, " + meter());
+                ToolRewardAnimCtrl.ToolRewardEvent tool = (count, origin) => landed.Add("tool, " + meter());
+                FlowerRewardAnimCtrl.FlowerRewardAnimFinished += flower;
+                ToolRewardAnimCtrl.ToolRewardAnimFinished += tool;
+
+                GameObject tools = TapUntil(Planter, ToolWidget);
+                Drag(Cell(tools, "shears"), planter.gameObject);
+                Assert.NotNull(GameObject.Find("HUDScene/Canvas/RewardAnims/RewardCollection(Clone)/RewardRoot/rose(Clone)"));
+                Assert.NotNull(GameObject.Find("HUDScene/Canvas/RewardAnims/RewardCollection(Clone)/RewardRoot/pickaxe(Clone)"));
+                Assert.True(PlayerLoop.RunUntil(() => landed.Count == 2, 120), "both land");
+                FlowerRewardAnimCtrl.FlowerRewardAnimFinished -= flower;
+                ToolRewardAnimCtrl.ToolRewardAnimFinished -= tool;
+
+                Assert.Equal(new[] { "tool, Storage: 8 / 11", "flower, Storage: 9 / 11" }, landed);
+                Assert.Equal(2, player.Greenhouse.GetCount("pickaxe"));
+            }
+        }
+
+        [Fact]
         public void ASeedOfAnotherColourThanThePlantersIsNotPlantedAndCostsNothing()
         {
             using (GameServer.Start(DataPath))
