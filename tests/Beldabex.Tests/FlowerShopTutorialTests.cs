@@ -466,9 +466,13 @@ namespace Beldabex.Tests
             {
                 Player player = ToFlowerShop();
                 Click("HUDScene/Canvas/Shop/OpenButton");
+                string storage = "HUDScene/Canvas/Shop/Subshops/DecorBase/Storage/Meter/Label";
+                long held = player.DecorInventory.ItemCount;
+                Assert.Equal("STORAGE: " + held + " / " + player.DecorInventory.Size, Text(storage));
                 int coins = player.Resources.GetCount("coins");
                 Click("DecorCell(Clone)/Buy");
                 Assert.Equal(coins - 50, player.Resources.GetCount("coins"));
+                Assert.Equal("STORAGE: " + (held + 1) + " / " + player.DecorInventory.Size, Text(storage));
                 DecorShipmentData shipment = player.FlowerShopData.GetDecorShipmentData("box");
                 Assert.False(shipment.arrived);
                 Run(600);
