@@ -574,6 +574,12 @@ namespace Beldabex.Tests
                 }
                 Run(61);
                 Assert.Equal("Rose", Text("ToolTipRewards(Clone)/Title"));
+                // Its coins and experience, each by its icon; no league, no prestige row.
+                Assert.NotNull(GameObject.Find("ToolTipRewards(Clone)/Item0/Icon/coins(Clone)"));
+                Assert.Equal("1", Text("ToolTipRewards(Clone)/Item0/Value"));
+                Assert.NotNull(GameObject.Find("ToolTipRewards(Clone)/Item1/Icon/xp(Clone)"));
+                Assert.Equal("1", Text("ToolTipRewards(Clone)/Item1/Value"));
+                Assert.Null(GameObject.Find("ToolTipRewards(Clone)/Item2"));
                 Input.QueueTouch(() => FirstShopItem, TouchPhase.Ended);
                 Run(5);
                 Assert.Null(GameObject.Find("ToolTipRewards(Clone)/Title"));

@@ -67,6 +67,28 @@ namespace Beldabex.Tests
         }
 
         [Fact]
+        public void ALongPressOnAGreenhouseFlowerShowsWhatItsSeedCostsOwnedAgainstNeededAndHidesTheUnusedRows()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = Garden.Boot();
+                Garden.Tap(Map + "greenhouse(Clone)", 0);
+                string rose = Greenhouse + "/Items/Viewport/Content/InvItemRow(Clone)/Slot0/Icon/InventorySelectable(Clone)";
+                Garden.Shows(rose + "/UIRoot/rose(Clone)", "the greenhouse lists its flowers");
+
+                Host.WorldInput.Tap(rose, true);
+                PlayerLoop.RunFrames(70);
+                Assert.Equal("Rose", Garden.Text("ToolTipResource(Clone)/Title"));
+                Assert.NotNull(GameObject.Find("ToolTipResource(Clone)/Item0/Icon/coins(Clone)"));
+                Assert.Equal("<color=#664D1AFF>" + player.Resources.GetCount("coins") + " /" + BeldabexResources.FlowerCatalogue["rose"].CultivationCost, Garden.Text("ToolTipResource(Clone)/Item0/Amount"));
+                Assert.Null(GameObject.Find("ToolTipResource(Clone)/Item1"));
+                Assert.Null(GameObject.Find("ToolTipResource(Clone)/Item2"));
+                PlayerLoop.RunFrames(30);
+                Assert.Null(GameObject.Find("ToolTipResource(Clone)/Title"));
+            }
+        }
+
+        [Fact]
         public void TheDecorStorageOpensAndItsUpgradeRaisesItsCapacity()
         {
             using (GameServer.Start(DataPath))
