@@ -89,6 +89,25 @@ namespace Beldabex.Tests
         }
 
         [Fact]
+        public void TheGreenhousesPlantersOnTheMapFillAsItsFlowersAreStored()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = Garden.Boot();
+                Func<int> planted = () => GameObject.Find(Map + "greenhouse(Clone)/Planters").GetComponentsInChildren<Transform>().Count(t => t.name == "Plant");
+                // 10 of 11: three of its four planters.
+                Assert.Equal(3, planted());
+                player.Greenhouse.IncrementCount("tulip", 1);
+                Assert.Equal(4, planted());
+                foreach (string id in new[] { "rose", "tulip", "shears", "pickaxe" })
+                {
+                    player.Greenhouse.SetCount(id, 0);
+                }
+                Assert.Equal(0, planted());
+            }
+        }
+
+        [Fact]
         public void TheDecorStorageOpensAndItsUpgradeRaisesItsCapacity()
         {
             using (GameServer.Start(DataPath))
