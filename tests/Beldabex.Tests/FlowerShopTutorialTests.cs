@@ -504,15 +504,45 @@ namespace Beldabex.Tests
         }
 
         [Fact]
+        public void J50WithTheLeagueAnArrangementsPrestigeFliesToTheHudWhenItsBagIsCollectedAndAgainWhenTheGardenBanksIt()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = ToFlowerShop();
+                player.AddCertificate("prestige_league_cert");
+                OpenEditor();
+                Drag(FirstShopItem, IntoTheVase);
+                Click(Editor + "Done");
+                Click(Stands + "Stand(Clone)/Info/Basic");
+                Click(Stands + "Stand(Clone)/Info/SpeedUp/SellNow");
+                Click(Stands + "Stand(Clone)/Reward/Bag");
+                const string Prestige = "HUDScene/Canvas/RewardAnims/RewardCollection(Clone)/RewardRoot/prestige(Clone)";
+                Assert.NotNull(GameObject.Find(Prestige));
+                int banked = player.FlowerShopData.UncollectedPrestige;
+                Assert.True(banked > 0);
+
+                Click("FlowerShopScene/Canvas/ExitButton");
+                Assert.True(PlayerLoop.RunUntil(() => SceneManager.Instance.IsSceneActive("OverWorldScene") && GameObject.Find(Prestige) != null, Limit), "the garden's collection flies");
+                Assert.Equal(banked, player.Resources.GetCount("prestige"));
+                Assert.Equal(0, player.FlowerShopData.UncollectedPrestige);
+                Settle();
+            }
+        }
+
+        [Fact]
         public void J30AVaseBoughtInTheDecorShopArrivesAfterItsShippingTimeWithTheArrivalDialog()
         {
             using (GameServer.Start(DataPath))
             {
                 Player player = ToFlowerShop();
                 Click("HUDScene/Canvas/Shop/OpenButton");
+                string storage = "HUDScene/Canvas/Shop/Subshops/DecorBase/Storage/Meter/Label";
+                long held = player.DecorInventory.ItemCount;
+                Assert.Equal("STORAGE: " + held + " / " + player.DecorInventory.Size, Text(storage));
                 int coins = player.Resources.GetCount("coins");
                 Click("DecorCell(Clone)/Buy");
                 Assert.Equal(coins - 50, player.Resources.GetCount("coins"));
+                Assert.Equal("STORAGE: " + (held + 1) + " / " + player.DecorInventory.Size, Text(storage));
                 DecorShipmentData shipment = player.FlowerShopData.GetDecorShipmentData("box");
                 Assert.False(shipment.arrived);
                 Run(600);
@@ -635,6 +665,12 @@ namespace Beldabex.Tests
                 }
                 Run(61);
                 Assert.Equal("Rose", Text("ToolTipRewards(Clone)/Title"));
+                // Its coins and experience, each by its icon; no league, no prestige row.
+                Assert.NotNull(GameObject.Find("ToolTipRewards(Clone)/Item0/Icon/coins(Clone)"));
+                Assert.Equal("1", Text("ToolTipRewards(Clone)/Item0/Value"));
+                Assert.NotNull(GameObject.Find("ToolTipRewards(Clone)/Item1/Icon/xp(Clone)"));
+                Assert.Equal("1", Text("ToolTipRewards(Clone)/Item1/Value"));
+                Assert.Null(GameObject.Find("ToolTipRewards(Clone)/Item2"));
                 Input.QueueTouch(() => FirstShopItem, TouchPhase.Ended);
                 Run(5);
                 Assert.Null(GameObject.Find("ToolTipRewards(Clone)/Title"));

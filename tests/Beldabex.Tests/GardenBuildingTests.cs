@@ -67,6 +67,47 @@ namespace Beldabex.Tests
         }
 
         [Fact]
+        public void ALongPressOnAGreenhouseFlowerShowsWhatItsSeedCostsOwnedAgainstNeededAndHidesTheUnusedRows()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = Garden.Boot();
+                Garden.Tap(Map + "greenhouse(Clone)", 0);
+                string rose = Greenhouse + "/Items/Viewport/Content/InvItemRow(Clone)/Slot0/Icon/InventorySelectable(Clone)";
+                Garden.Shows(rose + "/UIRoot/rose(Clone)", "the greenhouse lists its flowers");
+
+                Host.WorldInput.Tap(rose, true);
+                PlayerLoop.RunFrames(70);
+                Assert.Equal("Rose", Garden.Text("ToolTipResource(Clone)/Title"));
+                Assert.NotNull(GameObject.Find("ToolTipResource(Clone)/Item0/Icon/coins(Clone)"));
+                Assert.Equal("<color=#664D1AFF>" + player.Resources.GetCount("coins") + " /" + BeldabexResources.FlowerCatalogue["rose"].CultivationCost, Garden.Text("ToolTipResource(Clone)/Item0/Amount"));
+                Assert.Null(GameObject.Find("ToolTipResource(Clone)/Item1"));
+                Assert.Null(GameObject.Find("ToolTipResource(Clone)/Item2"));
+                PlayerLoop.RunFrames(30);
+                Assert.Null(GameObject.Find("ToolTipResource(Clone)/Title"));
+            }
+        }
+
+        [Fact]
+        public void TheGreenhousesPlantersOnTheMapFillAsItsFlowersAreStored()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = Garden.Boot();
+                Func<int> planted = () => GameObject.Find(Map + "greenhouse(Clone)/Planters").GetComponentsInChildren<Transform>().Count(t => t.name == "Plant");
+                // 10 of 11: three of its four planters.
+                Assert.Equal(3, planted());
+                player.Greenhouse.IncrementCount("tulip", 1);
+                Assert.Equal(4, planted());
+                foreach (string id in new[] { "rose", "tulip", "shears", "pickaxe" })
+                {
+                    player.Greenhouse.SetCount(id, 0);
+                }
+                Assert.Equal(0, planted());
+            }
+        }
+
+        [Fact]
         public void TheDecorStorageOpensAndItsUpgradeRaisesItsCapacity()
         {
             using (GameServer.Start(DataPath))
