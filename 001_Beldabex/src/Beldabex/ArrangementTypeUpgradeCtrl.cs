@@ -514,7 +514,7 @@ namespace Beldabex
                 {
                     // The ratio is at least 1 on this path because the balance already covers the
                     // cost.
-                    float valueAmount = cost > 0 ? (float)this.player.Resources["coins"].Count / cost : 0.0f;
+                    float valueAmount = cost > 0 ? (float)this.player.Resources[costType].Count / cost : 0.0f;
                     BeldabexAnalytics.Instance.LogArrangemenSoftPurchase(this.CurrentArrangementType.UpgradeResourceKey, cost, valueAmount);
 
                     this.player.Resources.IncrementCount(costType, -cost);
