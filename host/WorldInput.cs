@@ -134,7 +134,7 @@ namespace Host
             return () =>
             {
                 GameObject go = GameObject.Find(where);
-                if (go == null || Camera.main == null)
+                if (go == null || (!(go.transform is RectTransform) && Camera.main == null))
                 {
                     return null;
                 }
