@@ -38,8 +38,7 @@ namespace UnityEngine
             IfNot = 2,
             Greater = 3,
             Less = 4,
-            Equals = 6,
-            NotEqual = 7
+            Equals = 6
         }
 
         /// <summary>From a state ("" = any state) to another, when the condition holds and, if
