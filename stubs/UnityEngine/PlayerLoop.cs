@@ -91,33 +91,27 @@ namespace UnityEngine
             Input.BeginFrame();
             StartNew();
             Physics2D.Simulate();
-            foreach (MonoBehaviour mb in Behaviours())
-            {
-                if (mb.m_started && mb.isActiveAndEnabled)
-                {
-                    CallMessage(mb, "Update");
-                }
-            }
+            CallOnStarted("Update");
             ResumeRoutines(false);
             AdvanceEngineComponents();
-            foreach (MonoBehaviour mb in Behaviours())
-            {
-                if (mb.m_started && mb.isActiveAndEnabled)
-                {
-                    CallMessage(mb, "LateUpdate");
-                }
-            }
+            CallOnStarted("LateUpdate");
             GUI.Labels.Clear();
-            foreach (MonoBehaviour mb in Behaviours())
-            {
-                if (mb.m_started && mb.isActiveAndEnabled)
-                {
-                    CallMessage(mb, "OnGUI");
-                }
-            }
+            CallOnStarted("OnGUI");
             ResumeRoutines(true);
             ProcessDestroyQueue();
             Input.EndFrame();
+        }
+
+        /// <summary>A frame's message to each started, active and enabled behaviour.</summary>
+        private static void CallOnStarted(string name)
+        {
+            foreach (MonoBehaviour mb in Behaviours())
+            {
+                if (mb.m_started && mb.isActiveAndEnabled)
+                {
+                    CallMessage(mb, name);
+                }
+            }
         }
 
         private static void StartNew()
