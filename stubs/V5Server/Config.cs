@@ -1,7 +1,7 @@
 // Stand-in for the game's servers, written for this project: the config folder it serves from.
 // manifest.json is the whole manifest object; services/ holds the static content at the relative
-// paths the manifest's "services" and "tutorial_config" name. The manifest is read again whenever
-// the file changes, and it names the hosts the requests are routed by.
+// paths the manifest's "services" and "tutorial_config" name. The manifest is read when the server
+// starts, and it names the hosts the requests are routed by.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,14 +18,12 @@ namespace V5Server
         private const string DefaultV5Url = "https://api-staging.example/";
         private const string DefaultAnalyticsUrl = "http://events-collector.example/v2/collect.php";
 
-        private DateTime m_stamp;
-        private long m_length = -1;
         private JsonObject m_manifest;
 
         public Config(string folder)
         {
             Folder = Path.GetFullPath(folder);
-            Refresh();
+            Read();
         }
 
         public string Folder { get; private set; }
@@ -48,23 +46,9 @@ namespace V5Server
         public List<Uri> ServiceRoots { get; private set; }
         public List<Uri> AnalyticsUrls { get; private set; }
 
-        /// <summary>Reads the manifest again if the file changed since the last read.</summary>
-        public void Refresh()
+        private void Read()
         {
-            FileInfo file = new FileInfo(ManifestPath);
-            DateTime stamp = file.Exists ? file.LastWriteTimeUtc : DateTime.MinValue;
-            long length = file.Exists ? file.Length : -1;
-            if (stamp == m_stamp && length == m_length && V5Roots != null)
-            {
-                return;
-            }
-            m_stamp = stamp;
-            m_length = length;
-            m_manifest = null;
-            ManifestText = null;
-            ManifestHash = null;
-            ManifestError = null;
-            if (!file.Exists)
+            if (!File.Exists(ManifestPath))
             {
                 ManifestError = "no manifest at " + ManifestPath;
             }

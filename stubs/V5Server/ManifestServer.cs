@@ -15,7 +15,6 @@ namespace V5Server
             {
                 return Response.NotFound("the manifest server answers GET /manifest/<token>/<version>");
             }
-            config.Refresh();
             if (config.ManifestText == null)
             {
                 return Response.Json(503, "{\"error\":" + System.Text.Json.JsonSerializer.Serialize(config.ManifestError) + "}");

@@ -203,7 +203,6 @@ namespace V5Server
             {
                 return ManifestServer.Handle(r, m_config);
             }
-            m_config.Refresh();
             string rest;
             if (Under(r, m_config.V5Roots, out rest))
             {
