@@ -130,7 +130,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// A drag of the object at this path to a screen point: the pointer goes down on the object
+        /// A drag of the UI object at this path to a screen point: the pointer goes down on the object
         /// (its pointer-down handler), moves to the point over the next 12 frames (the drag handler
         /// of the object pressed gets each move) and is lifted there on the one after (its pointer-up
         /// handler), as the event system does.
@@ -138,19 +138,13 @@ namespace UnityEngine
         public static void QueueDrag(string path, Vector2 to)
         {
             Vector2? from = null;
-            s_queue.Enqueue(new Step { clickPath = path, press = true, pointerAt = () => from = ScreenPoint(GameObject.Find(path)), phase = TouchPhase.Began });
+            s_queue.Enqueue(new Step { clickPath = path, press = true, pointerAt = () => from = GameObject.Find(path).transform.position, phase = TouchPhase.Began });
             for (int step = 1; step <= 12; ++step)
             {
                 float t = step / 12.0f;
                 s_queue.Enqueue(new Step { pointerAt = () => Vector2.Lerp(from.Value, to, t), phase = TouchPhase.Moved });
             }
             s_queue.Enqueue(new Step { press = true, pointer = to, phase = TouchPhase.Ended });
-        }
-
-        /// <summary>Where the object is on the screen: a UI object's own point on the screen canvas, a world object's through the main camera.</summary>
-        private static Vector2 ScreenPoint(GameObject go)
-        {
-            return go.transform is RectTransform ? (Vector2)go.transform.position : (Vector2)Camera.main.WorldToScreenPoint(go.transform.position);
         }
 
         /// <summary>Frames with no input.</summary>
