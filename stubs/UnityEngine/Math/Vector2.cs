@@ -38,30 +38,15 @@ namespace UnityEngine
         public float sqrMagnitude { get { return x * x + y * y; } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 
+        /// <summary>As Vector3's: length 1, or zero for a vector too short to have a direction.</summary>
         public Vector2 normalized
         {
-            get
-            {
-                Vector2 v = this;
-                v.Normalize();
-                return v;
-            }
+            get { return ((Vector3)this).normalized; }
         }
 
-        /// <summary>Makes the length 1; a vector too short to have a direction becomes zero.</summary>
         public void Normalize()
         {
-            float m = magnitude;
-            if (m > 1e-5f)
-            {
-                x /= m;
-                y /= m;
-            }
-            else
-            {
-                x = 0f;
-                y = 0f;
-            }
+            this = normalized;
         }
 
         public static float Distance(Vector2 a, Vector2 b)
