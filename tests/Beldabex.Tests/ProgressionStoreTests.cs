@@ -80,6 +80,8 @@ namespace Beldabex.Tests
                 {
                     Assert.True(orders < 6, "a few orders make a level");
                     OrderData order = player.OrderBoard.GetOrderData(0);
+                    // An order's XP is random: it is kept within what the next level needs, so level 3 is not made at once.
+                    order.m_rewards["xp"] = Math.Min(order.m_rewards["xp"], (int)(player.Experience.ExperienceTarget - player.Experience.Experience));
                     foreach (OrderEntry entry in order.m_entries)
                     {
                         player.Greenhouse.SetCount(entry.ItemID, entry.ItemCount);
