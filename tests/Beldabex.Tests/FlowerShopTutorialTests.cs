@@ -50,7 +50,7 @@ namespace Beldabex.Tests
         {
             Boot(false);
             Assert.True(PlayerLoop.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.IsSceneActive("OverWorldScene") && !SceneManager.Instance.IsLoadingScene
-                && HUDScene.Instance != null && GameObject.Find("OverWorldScene/Map/flwr_shop(Clone)") != null, Limit), "the garden shows");
+                && HUDScene.Instance != null && GameObject.Find("OverWorldScene/Map/prize_machine(Clone)") != null, Limit), "the garden shows");
             Player player = PlayerManager.Instance.LocalPlayer;
             player.AddCertificate("decor_shop_cert");
             player.AddCertificate("layout_shop_cert");
@@ -290,7 +290,7 @@ namespace Beldabex.Tests
                 // The third stand costs more than the coins left: the shortfall is offered for gems.
                 player.Resources.IncrementCount("stand_3", 0);
                 Click("FlowerShopScene/Canvas/ExitButton");
-                Assert.True(PlayerLoop.RunUntil(() => SceneManager.Instance.IsSceneActive("OverWorldScene") && !SceneManager.Instance.IsLoadingScene && GameObject.Find("OverWorldScene/Map/flwr_shop(Clone)") != null, Limit), "back in the garden");
+                Assert.True(PlayerLoop.RunUntil(() => SceneManager.Instance.IsSceneActive("OverWorldScene") && !SceneManager.Instance.IsLoadingScene && GameObject.Find("OverWorldScene/Map/prize_machine(Clone)") != null, Limit), "back in the garden");
                 EnterFromGarden();
                 Assert.Equal("300", Text(Stands + "Unpurchased/Cost"));
                 Click(Stands + "Unpurchased");

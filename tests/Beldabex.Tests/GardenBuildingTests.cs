@@ -230,15 +230,37 @@ namespace Beldabex.Tests
 
                 // Without its certificate the shop is locked.
                 player.Resources.RemoveEntry("flower_shop_cert");
-                Garden.Tap(Map + "flwr_shop(Clone)", 0);
-                Garden.Shows(Map + "flwr_shop(Clone)/OnTapMessagePrefab(Clone)/Prompt/Text", "the shop's message shows");
-                Assert.Equal("Closed", Garden.Text(Map + "flwr_shop(Clone)/OnTapMessagePrefab(Clone)/Prompt/Text"));
+                Garden.Tap(Map + "flwr_shop", 0);
+                Garden.Shows(Map + "flwr_shop/OnTapMessagePrefab(Clone)/Prompt/Text", "the shop's message shows");
+                Assert.Equal("Closed", Garden.Text(Map + "flwr_shop/OnTapMessagePrefab(Clone)/Prompt/Text"));
                 PlayerLoop.RunFrames(30);
                 Assert.False(SceneManager.Instance.IsSceneActive("FlowerShopScene"));
 
                 player.Resources.IncrementCount("flower_shop_cert", 1);
-                Garden.Tap(Map + "flwr_shop(Clone)", 0);
+                Garden.Tap(Map + "flwr_shop", 0);
                 Assert.True(PlayerLoop.RunUntil(() => SceneManager.Instance.IsSceneActive("FlowerShopScene"), 3000), "the game switches to the flower shop");
+            }
+        }
+
+        [Fact]
+        public void J24ARewardWaitingWhenTheGardenOpensShowsABagBesideTheFlowerShopWhoseTapCollectsItsCoins()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = Garden.Boot();
+                Assert.Null(GameObject.Find(Map + "RewardBag"));
+                Assert.Null(GameObject.Find(Map + "Package"));
+                // An arrangement sold and not collected from its stand: its reward waits for the garden.
+                player.FlowerShopData.AddArrangementReward(new ArrangementRewardData { id = "sold", coins = 40, prestige = 4 });
+                player.MarkComponentDirty(Player.PlayerComponent.GameState);
+
+                player = Garden.Restart();
+                Garden.Shows(Map + "RewardBag", "the bag shows");
+                int coins = player.Resources.GetCount("coins");
+                Garden.Tap(Map + "RewardBag", 200);
+                Assert.Equal(coins + 40, player.Resources.GetCount("coins"));
+                Assert.Empty(player.FlowerShopData.arrangementRewardData);
+                Assert.Null(GameObject.Find(Map + "RewardBag"));
             }
         }
 
@@ -359,7 +381,7 @@ namespace Beldabex.Tests
                 Host.Boot.Start();
                 Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("SplashScene/DisableTutorials") != null, 3000));
                 Input.QueueClick("SplashScene/DisableTutorials");
-                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(Map + "flwr_shop(Clone)") != null, 3000), "the garden shows");
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(Map + "prize_machine(Clone)") != null, 3000), "the garden shows");
                 player = PlayerManager.Instance.LocalPlayer;
                 Assert.Equal(id, player.playerID);
                 Assert.Equal(12, player.FlowerShopData.UncollectedExperience);

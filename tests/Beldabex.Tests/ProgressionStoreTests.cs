@@ -233,7 +233,7 @@ namespace Beldabex.Tests
                 Player player = Garden.Boot();
                 LevelTo(player, 3);
                 Assert.True(player.HasCertificate("decor_shop_cert"));
-                Garden.Tap(Map + "flwr_shop(Clone)");
+                Garden.Tap(Map + "flwr_shop");
                 Assert.True(PlayerLoop.RunUntil(() => FlowerShopScene.Instance != null && FlowerShopScene.Instance.FlowerShop.CurrentState is ShowDisplayStandsFlowerShopState && !SceneManager.Instance.IsLoadingScene, 3000), "the flower shop shows");
                 Garden.Click("HUDScene/Canvas/Shop/OpenButton");
                 Garden.Click("DecorCell(Clone)/Buy");
