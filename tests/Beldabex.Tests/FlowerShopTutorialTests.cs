@@ -569,6 +569,7 @@ namespace Beldabex.Tests
                 Click("HUDScene/Canvas/Shop/OpenButton");
                 Click("DecorCell(Clone)/Buy");
                 Assert.Equal("1", Text("DecorCell(Clone)/Inventory/Count"));
+                Assert.NotNull(GameObject.Find("DecorCell(Clone)").GetComponent<DecorShopItemView>().m_adCtrl);
                 int gems = player.Resources.GetCount("gems");
                 int cost = player.FlowerShopData.GetDecorShipmentData("box").GetSpeedUpCost();
 
