@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Alvotia.SceneManagement;
@@ -362,15 +363,21 @@ namespace Beldabex.Tests
             {
                 Player player = ToFlowerShop();
                 OpenEditor();
+                Func<IEnumerable<string>> listed = () => GameObject.Find("HUDScene/Canvas/Shop/Subshops/Flower").GetComponentsInChildren<FlowerShopItemView>().Select(c => c.Name.text);
                 Click("HUDScene/Canvas/Shop/FilterButton");
                 Click("HUDScene/Canvas/Shop/ColourFilter/Yellow");
                 Click("HUDScene/Canvas/Shop/FilterButton");
-                Assert.Equal(new[] { "Tulip" }, GameObject.Find("HUDScene/Canvas/Shop/Subshops/Flower").GetComponentsInChildren<FlowerShopItemView>().Select(c => c.Name.text));
+                Assert.Empty(listed());
+                Click("HUDScene/Canvas/Shop/FilterButton");
+                Click("HUDScene/Canvas/Shop/ColourFilter/Yellow");
+                Click("HUDScene/Canvas/Shop/ColourFilter/Red");
+                Click("HUDScene/Canvas/Shop/FilterButton");
+                Assert.Equal(new[] { "Peony", "Rose", "Tulip" }, listed().OrderBy(n => n));
 
                 Click("HUDScene/Canvas/Shop/AutoFill");
                 Run(180);
-                Assert.Equal(3, Arrangement.GetFlowerCount());
-                Assert.Equal(new[] { "tulip" }, Arrangement.FlowerTypeIds.Distinct());
+                Assert.Equal(Shop.arrangementCtrl.FlowerCapacity, Arrangement.GetFlowerCount());
+                Assert.Subset(new HashSet<string> { "rose", "tulip" }, new HashSet<string>(Arrangement.FlowerTypeIds));
 
                 Click("HUDScene/Canvas/Shop/BackButton");
                 Assert.Equal("Discard Arrangement?", Text("BeldabexGenericDlgUD(Clone)/Title"));

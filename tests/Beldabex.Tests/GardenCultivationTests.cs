@@ -70,19 +70,20 @@ namespace Beldabex.Tests
                 PlanterCtrl planter = GameObject.Find(Planter).GetComponent<PlanterCtrl>();
                 int coins = player.Resources.GetCount("coins");
                 int gems = player.Resources.GetCount("gems");
-                int roses = player.Greenhouse.GetCount("rose");
+                int tulips = player.Greenhouse.GetCount("tulip");
                 float xp = player.Experience.Experience;
 
+                // The red planter offers the red flowers: the tulip's seed among them.
                 GameObject seeds = TapUntil(Planter, SeedWidget);
-                Drag(Cell(seeds, "rose"), planter.gameObject);
-                Assert.Equal("rose", planter.FlowerID);
+                Drag(Cell(seeds, "tulip"), planter.gameObject);
+                Assert.Equal("tulip", planter.FlowerID);
                 Assert.True(player.Resources.GetCount("coins") < coins, "the seed costs coins");
                 Assert.False(planter.CanHarvest);
 
                 TapUntil(Planter, "OverWorldScene/Canvas/GrowthWidget(Clone)");
                 // Shears over the flower still growing leave it be.
                 planter.OnEditEntityOnce("shears", Dragged("shears", DragAndDestroyCtrl.Tag.Tool));
-                Assert.Equal("rose", planter.FlowerID);
+                Assert.Equal("tulip", planter.FlowerID);
                 Input.QueueClick("OverWorldScene/Canvas/GrowthWidget(Clone)/Options/Confirm");
                 Assert.True(PlayerLoop.RunUntil(() => planter.CanHarvest, 60), "the flower blooms at once");
                 Assert.Equal(gems - 1, player.Resources.GetCount("gems"));
@@ -90,7 +91,7 @@ namespace Beldabex.Tests
                 GameObject tools = TapUntil(Planter, ToolWidget);
                 Drag(Cell(tools, "shears"), planter.gameObject);
                 Assert.Equal(string.Empty, planter.FlowerID);
-                Assert.Equal(roses + 1, player.Greenhouse.GetCount("rose"));
+                Assert.Equal(tulips + 1, player.Greenhouse.GetCount("tulip"));
                 Assert.True(player.Experience.Experience > xp, "the harvest gives experience");
                 Assert.Equal(1, player.Resources.GetCount("reward_cart_cert"));
             }
