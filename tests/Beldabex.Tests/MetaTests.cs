@@ -314,12 +314,18 @@ namespace Beldabex.Tests
         }
 
         [Fact]
-        public void OnAndroidTheBackKeyAsksBeforeLeaving()
+        public void OnAndroidTheBackKeyAsksBeforeLeavingAndYesMovesTheAppToTheBack()
         {
-            // The Android dispatcher reads the back key (Escape) on an Android player.
+            // The Android dispatcher reads the back key (Escape) on an Android player; Yes asks the
+            // activity to move the app to the back, and the game goes on.
             using (GameServer.Start(DataPath))
             {
                 BackKeyOn("Android");
+                int from = m_log.Count;
+                Click(Generic + "/YesNo/YesBtn", 5);
+                Assert.Contains("AndroidJavaObject: com.unity3d.player.UnityPlayer.currentActivity.moveTaskToBack(True)", m_log.Skip(from));
+                Assert.DoesNotContain(m_log.Skip(from), l => l.Contains("Exception"));
+                Assert.False(PlayerLoop.QuitRequested);
             }
         }
 
