@@ -251,7 +251,7 @@ namespace Beldabex.Tests
                 Assert.Null(GameObject.Find(Map + "RewardBag"));
                 Assert.Null(GameObject.Find(Map + "Package"));
                 // An arrangement sold and not collected from its stand: its reward waits for the garden.
-                player.FlowerShopData.AddArrangementReward(new ArrangementRewardData { id = "sold", coins = 40, prestige = 4 });
+                player.FlowerShopData.AddArrangementReward(new ArrangementRewardData { id = "sold", coins = 40 });
                 player.MarkComponentDirty(Player.PlayerComponent.GameState);
 
                 player = Garden.Restart();
