@@ -22,6 +22,11 @@ public class AdNetworksList : MonoBehaviour
         Manifest.Instance.ManifestCheckCompleted += this.ManifestCheckCompleted;
     }
 
+    void OnDestroy()
+    {
+        Manifest.Instance.ManifestCheckCompleted -= this.ManifestCheckCompleted;
+    }
+
     private void ManifestCheckCompleted(Manifest Manifest, bool error, string errorReason, bool manifestChanged)
     {
         if (!error)
