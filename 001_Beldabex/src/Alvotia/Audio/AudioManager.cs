@@ -213,7 +213,13 @@ namespace Alvotia.Audio
 
             // The delay uses real time, so it still runs when the time scale is 0.
             yield return new WaitForSecondsRealtime(Random.Range(clipInfo.MinDelay, clipInfo.MaxDelay));
-            source.PlayOneShot(clipInfo.m_audioClip);
+            if (clipInfo.m_loop)
+            {
+                source.clip = clipInfo.m_audioClip;
+                source.Play();
+            }
+            else
+                source.PlayOneShot(clipInfo.m_audioClip);
 
             // The source is held until it stops playing, so a looping clip keeps it out of the
             // pool until it is stopped elsewhere.
