@@ -167,6 +167,8 @@ namespace Alvotia.Debugging
 			{
 				uiScrollbar.value = 0.0f;
 			}
+
+			handleScroll(uiScrollbar.value);
 		}
 
 		// Is called when a new log is generated.
