@@ -354,7 +354,10 @@ namespace Alvotia
                 }
             }
 
-            ShowDialog(obj);
+            if (obj != null)
+            {
+                ShowDialog(obj);
+            }
 
             return obj;
         }
@@ -458,9 +461,7 @@ namespace Alvotia
         /// </summary>
         public void ClearDialogs()
         {
-            // The event fires before the coroutine empties m_dialogs, so DialogCount can still be
-            // non-zero here. In that case the overlay is turned on and then switched off below.
-            FireDialogsClearedEvent();
+            // The cleared event fires from the coroutine once m_dialogs is empty.
             StartCoroutine(ClearDialogs_cr());
             if (m_overlay != null)
             {
@@ -497,11 +498,11 @@ namespace Alvotia
 
         private IEnumerator ClearDialogs_cr()
         {
-            // Destroys one dialog per frame. m_dialogs must not be changed during those frames, or
-            // the enumeration throws.
-            foreach (IDialog dlg in m_dialogs.Keys)
+            // Destroys one dialog per frame, iterating over a copy of the keys taken at the start.
+            foreach (IDialog dlg in new List<IDialog>(m_dialogs.Keys))
             {
-                if (dlg.GameObject != null)
+                // A dialog closed meanwhile has left m_dialogs and is not destroyed again.
+                if (dlg.GameObject != null && m_dialogs.ContainsKey(dlg))
                 {
                     // stack is about to change
                     if (DialogClosedEvent != null)
@@ -515,7 +516,7 @@ namespace Alvotia
             }
             m_dialogs.Clear();
             m_currentActiveDialog = null;
-
+            FireDialogsClearedEvent();
         }
 
         /// <summary>
