@@ -155,6 +155,8 @@ namespace Alvotia.EntityManagement {
             for(int i = 0, count = entitiesToRemove.Count; i < count; ++i)
             {
                 Entity entity = entitiesToRemove[i];
+                if (entity == null)
+                    continue;
                 entity.EntityChangedEvent -= OnEntityChanged;
                 RemoveEntity(entity);
             }
@@ -183,11 +185,10 @@ namespace Alvotia.EntityManagement {
 
         public void SendNotificationWithTag<T>(T notificationData, string tag = null)
         {
-            // Null slots left by removals are not skipped here, so a pending null entry is
-            // dereferenced.
+            // Null slots left by removals are skipped here.
             foreach (Entity entity in m_entities)
             {
-                if (entity.IsAlive)
+                if (entity != null && entity.IsAlive)
                 {
                     // A null or empty tag sends to every alive entity.
                     if (string.IsNullOrEmpty(tag) || entity.tag == tag)
@@ -217,6 +218,8 @@ namespace Alvotia.EntityManagement {
             for (int i = 0, count = entitiesToRemove.Count; i < count; ++i)
             {
                 Entity entity = entitiesToRemove[i];
+                if (entity == null)
+                    continue;
                 entity.EntityChangedEvent -= OnEntityChanged;
                 RemoveEntity(entity);
             }
@@ -255,7 +258,7 @@ namespace Alvotia.EntityManagement {
         {
             foreach (Entity entity in m_entities)
             {
-                if (entity.IsAlive)
+                if (entity != null && entity.IsAlive)
                 {
                     // A null or empty ID sends to every alive entity.
                     if (string.IsNullOrEmpty(id) || entity.ID == id)
