@@ -435,7 +435,7 @@ namespace Alvotia.Inventory
 			else if (createMissingEntry) {
 				// With createMissingEntry false and no entry, nothing happens and 0 is returned,
 				// unlike IncrementCount which throws.
-				updatedCount = IncrementCount(id, count, origin, createMissingEntry, missingEntryTag);
+				updatedCount = IncrementCount(id, CommonUtils.ClampInt(count, 0, int.MaxValue), origin, createMissingEntry, missingEntryTag);
 			}
 
 			return updatedCount;
@@ -665,10 +665,15 @@ namespace Alvotia.Inventory
 		/// <returns>A new IEnumerator object for walking through this instance's items.</returns>
 		public IEnumerator GetEnumerator()
 		{
-			// The inventory is its own enumerator, so two nested or overlapping foreach loops over
-			// one instance share and reset one position.
+			// Each call walks the entries with its own index, so nested or overlapping foreach
+			// loops over one instance do not disturb each other.
 			Reset(); // Reset the position counter each time the enumerator object is requested
-			return this;
+			for (int i = 0; i < m_entries.Count; i++)
+			{
+				ReadOnlyInventoryEntry<InventoryEntry<ItemDataType>> readOnlyEntry = new ReadOnlyInventoryEntry<InventoryEntry<ItemDataType>>();
+				readOnlyEntry.SetEntry(m_entries.Values.ElementAt(i));
+				yield return readOnlyEntry;
+			}
 		}
 
 		/// <summary>Advances the <see cref="Inventory{ItemDataType}"/> enumerator to the next element of the collection.</summary>
