@@ -23,12 +23,14 @@ namespace Alvotia.Notifications
 
             //  ************************************************************************************************************************
 
+            void Awake()
+            {
+                // Instance is assigned in Awake so callers reaching it from another Start see it set.
+                Instance = this;
+            }
+
             void Start()
             {
-                // Instance is assigned in Start, not Awake, so callers reaching it from another
-                // Start can see null depending on execution order.
-                Instance = this;
-
                 // With no handler assigned, selection events are never wired and every push or
                 // dismiss below returns without effect.
                 if (m_handler) 
