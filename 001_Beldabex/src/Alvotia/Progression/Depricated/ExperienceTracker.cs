@@ -42,8 +42,8 @@ namespace Alvotia.Progression.Depricated
         {
             // Log progress
 
-            progress = Math.Max (this.Progress, progress);
-            // Adds the larger of the current progress and the amount, not the amount itself.
+            progress = Math.Max (0.0f, progress);
+            // Adds the amount, so progress never decreases.
             SetProgress (Progress + progress, id);
         }
 
@@ -56,12 +56,12 @@ namespace Alvotia.Progression.Depricated
             {
                 // If progress is complete, then we need to roll over the progress.
 
-                float rolledOverProgress = Mathf.Max(0.0f, progress - this.ProgressLeft);
+                float rolledOverProgress = Mathf.Max(0.0f, progress - this.ProgressTarget);
                 // An empty id is passed to the base, so the base call does not require the
                 // verification ID.
                 base.SetProgress (progress, string.Empty);
 
-                if (rolledOverProgress > 0)
+                if (rolledOverProgress > 0 && rolledOverProgress < progress)
                 {
                     // Repeats with the surplus until none remains.
                     SetProgress (rolledOverProgress, id);
