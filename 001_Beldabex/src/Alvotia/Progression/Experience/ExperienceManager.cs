@@ -119,8 +119,8 @@ namespace Alvotia.Progression.Experience
 
         public virtual bool Initialize(int experience, LevelDataType levelData, LevelDataType nextLevelData = null)
         {
-            // Next level data may be null here, but IncrementExperience and IsUnlocked read it
-            // without a check.
+            // Next level data may be null here; IncrementExperience loads it when needed and
+            // IsUnlocked checks for it.
             m_levelData = levelData;
             m_nextLevelData = nextLevelData;
             
@@ -244,6 +244,20 @@ namespace Alvotia.Progression.Experience
                 // Saved because experience is reused below for the rollover of each pass.
                 int experienceGained = experience;
 
+                if (m_nextLevelData == null)
+                {
+                    // Load the next level, or use the current one when no further level exists.
+                    m_nextLevelData = GetLevelData(m_levelData.Level + 1);
+                    if (m_nextLevelData != null)
+                    {
+                        LevelDataMergeTool.MergeStates(m_nextLevelData.StateData, m_levelData.StateData);
+                    }
+                    else
+                    {
+                        m_nextLevelData = m_levelData;
+                    }
+                }
+
                 // Each pass fills the current level and carries the rest, e.g. 300 left and 700
                 // gained gives one level with 400 rolled into the next pass.
                 do
@@ -268,12 +282,18 @@ namespace Alvotia.Progression.Experience
                         
                         if (newLevel > m_nextLevelData.Level)
                         {
-                            // Provider and result are used without null checks here; past the
-                            // provider's last level this dereferences null.
-                            var oldLevelData = m_levelDataProvider.GetLevelData(m_nextLevelData.Level + 1);
-                            LevelDataMergeTool.MergeStates(m_nextLevelData.StateData, oldLevelData.StateData);
-                            m_nextLevelData.Level = oldLevelData.Level;
-                            m_nextLevelData.ExperienceTarget = oldLevelData.ExperienceTarget;
+                            // Past the provider's last level the level stays at the last one found.
+                            var oldLevelData = GetLevelData(m_nextLevelData.Level + 1);
+                            if (oldLevelData == null)
+                            {
+                                newLevel = m_nextLevelData.Level;
+                            }
+                            else
+                            {
+                                LevelDataMergeTool.MergeStates(m_nextLevelData.StateData, oldLevelData.StateData);
+                                m_nextLevelData.Level = oldLevelData.Level;
+                                m_nextLevelData.ExperienceTarget = oldLevelData.ExperienceTarget;
+                            }
                         }
                         
                         // Reset tracker for next level.
@@ -369,7 +389,7 @@ namespace Alvotia.Progression.Experience
         {
             // Items in the next level's states are reported as unlocking at the next level; this
             // line alone does not make them unlocked.
-            if (m_nextLevelData.StateData.ContainsKey(id))
+            if (m_nextLevelData != null && m_nextLevelData.StateData.ContainsKey(id))
             {
                 unlockLevel = Level + 1;
             }
