@@ -115,6 +115,10 @@ namespace Alvotia.Progression
                     // recursive call, will continue to move onto the next tracker until all progress has been logged
                     LogProgress(remainder, id);
                 }
+                else if(nextTracker != null && ActiveTracker.IsComplete)
+                {
+                    ActiveTracker = nextTracker;
+                }
             }
         }
 
