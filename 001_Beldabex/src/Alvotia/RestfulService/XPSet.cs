@@ -36,9 +36,9 @@ namespace Alvotia.RestfulService
 		public static IObservable<XPSetResult> Do(string user, string json)
 		{
 			var requestData = new RequestData(GenerateBody(json), GenerateEndpoint(user), RequestType.Post);
-			// Retry(5) can apply the same XP changes more than once.
+			// Retry(1) subscribes once, so the XP changes are sent a single time.
 			return Request.Do(requestData)
-                .Retry(5)
+                .Retry(1)
                 .Select(r => onResponse(r));
 		}
 
