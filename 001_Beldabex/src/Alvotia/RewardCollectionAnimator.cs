@@ -118,8 +118,8 @@ namespace Alvotia
             OnAnimationStarted?.Invoke(value);
 
             // Taken before the start delay; both are re-read later because the target may move.
-            Vector3 targetPosition = animTarget.position;
             Vector3 originPosition = animOrigin.position;
+            Vector3 targetPosition = animTarget != null ? animTarget.position : originPosition;
 
             if (m_animationStartDelay > 0)
                 yield return new WaitForSecondsRealtime(m_animationStartDelay);
