@@ -133,7 +133,19 @@ namespace Alvotia.SceneManagement
 	    {
 	        if (m_activeScenes.Contains(sceneName))
 	        {
-	            Scene sceneToUnload = GameObject.FindObjectOfType<Scene>();
+	            Scene sceneToUnload = null;
+	            UnityEngine.SceneManagement.Scene unityScene = UnityEngine.SceneManagement.SceneManager.GetSceneByName(sceneName);
+	            if (unityScene.isLoaded == true)
+	            {
+	                foreach (GameObject root in unityScene.GetRootGameObjects())
+	                {
+	                    sceneToUnload = root.GetComponentInChildren<Scene>();
+	                    if (sceneToUnload != null)
+	                    {
+	                        break;
+	                    }
+	                }
+	            }
 	            
 	            if (sceneToUnload != null)
 	            {
