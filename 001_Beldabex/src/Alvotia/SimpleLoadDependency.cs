@@ -53,7 +53,7 @@ namespace Alvotia
 
             if(totalIndexes > 0)
             {
-                return (this.Index / totalIndexes);
+                return ((float)this.Index / totalIndexes);
             }
             else if(this.Index > 0)
             {
@@ -72,7 +72,7 @@ namespace Alvotia
             m_dependenciesRunning = true;
             if(m_dependencies != null && m_dependencies.Count > 0)
             {
-                int remainingDepencyCount = this.Max;
+                int remainingDepencyCount = this.Max = m_dependencies.Count;
                 int count = remainingDepencyCount;
                 for(int i = 0; i < count; i++)
                 {
