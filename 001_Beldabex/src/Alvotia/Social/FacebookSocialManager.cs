@@ -410,8 +410,8 @@ namespace Alvotia.Social
 				m_friends.Clear();
 
 				var dataDictionary = (Dictionary<string, object>)Json.Deserialize(result.RawResult);
-				// Expects a "data" array whose entries each have id, name and profile_pic; a
-				// missing key throws inside the callback.
+				// Expects a "data" array whose entries each have id and name, and may have
+				// profile_pic; a missing id or name throws inside the callback.
 				var friendsList = (List<object>)dataDictionary["data"];
 				
 				foreach (var dict in friendsList)
@@ -419,7 +419,7 @@ namespace Alvotia.Social
 					var friendNode = (Dictionary<string, object>)dict;
 					var id = (string)friendNode["id"];
 					var name = (string)friendNode["name"];
-					var pictureURL = (string)friendNode["profile_pic"];
+					var pictureURL = friendNode.ContainsKey("profile_pic") ? (string)friendNode["profile_pic"] : null;
 					FacebookUser friend = new FacebookUser(id);
 					friend.Name = name;
 					friend.ProfileImageURL = pictureURL;
