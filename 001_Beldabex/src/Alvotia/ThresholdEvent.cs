@@ -33,8 +33,8 @@ namespace Alvotia
         private int m_remainingEvents = -1;
 
         /// <summary>
-        /// The current value starts at -1 and is not set from initAtVal anywhere, so the first
-        /// event increment applies on top of -1.
+        /// The current value starts at -1 and is set from initAtVal when the core values are
+        /// applied.
         /// </summary>
         private float m_currentVal = -1.0f;
 
@@ -103,6 +103,7 @@ namespace Alvotia
 
                     case (int)CoreArgIndex.InitAtVal:
                         m_initAtVal = (float)args[i];
+                        m_currentVal = m_initAtVal;
                         break;
 
                     case (int)CoreArgIndex.MaxEventCount:
@@ -145,23 +146,20 @@ namespace Alvotia
 
         private void CheckThreshold()
         {
-            // Both conditions must hold. If initAtVal is below triggerAtVal, nothing ever fires no
-            // matter how large the current value grows.
-            if (m_currentVal >= m_triggerAtVal && m_initAtVal >= m_triggerAtVal)
+            // Fires while the current value has reached the trigger and events remain.
+            if (m_currentVal >= m_triggerAtVal && m_remainingEvents != 0)
             {
                 if (ThresholdReachedEvent != null)
                 {
                     ThresholdReachedEvent(m_triggerAtVal, m_initAtVal, m_currentVal, m_remainingEvents);
 
-                    // A count of -1 means unlimited: it drops to -2 and stops resetting, yet
-                    // firing continues because there is no count check before firing. At 0 the
-                    // event still fires but the value is no longer reset.
-                    if(m_remainingEvents > 0 || m_remainingEvents == -1)
+                    // A count of -1 means unlimited and is never decremented.
+                    if(m_remainingEvents > 0)
                     {
                         --m_remainingEvents;
-                        // Minor optimization so it doesn't keep dispatching events every tick.
-                        m_currentVal = 0.0f;
                     }
+                    // Minor optimization so it doesn't keep dispatching events every tick.
+                    m_currentVal = 0.0f;
                 }
             }
         }
