@@ -59,12 +59,13 @@ namespace Alvotia.Tutorials {
 		}
 
 		private void SendLoadCallbacks( bool success, string error ) {
-			for( int i=0; i<m_loadCompleteCallbacks.Count; i++ ) {
-				// Callbacks registered while a download runs all get the one result, then the list
-				// is emptied.
-				m_loadCompleteCallbacks[i]( success, error );
-			}
+			List<LoadComplete> callbacks = new List<LoadComplete>( m_loadCompleteCallbacks );
 			m_loadCompleteCallbacks.Clear();
+			for( int i=0; i<callbacks.Count; i++ ) {
+				// Callbacks registered while a download runs all get the one result; the list is
+				// emptied first so callbacks added from here belong to the next load.
+				callbacks[i]( success, error );
+			}
 		}
 
 		public string RootURL = string.Empty;
@@ -87,16 +88,23 @@ namespace Alvotia.Tutorials {
 			WWW www = new WWW( url );
 			yield return www;
 			
+			// Cleared before callbacks run, so a load started from inside a callback starts a
+			// new download.
+			isLoading = false;
+
 			if( !string.IsNullOrEmpty( www.error ) ) {
 				SendLoadCallbacks( false, www.error );
 			} else {
-				LoadFromJSON( www.text, tipLoader, tutorialLoader );
-				SendLoadCallbacks( true, null );
+				bool loaded = false;
+				string loadError = null;
+				try {
+					LoadFromJSON( www.text, tipLoader, tutorialLoader );
+					loaded = true;
+				} catch( System.Exception e ) {
+					loadError = e.Message;
+				}
+				SendLoadCallbacks( loaded, loadError );
 			}
-
-			// Cleared only after callbacks run, so a load started from inside a callback just
-			// queues its callback.
-			isLoading = false;
 		}
 	}
 }
