@@ -567,9 +567,9 @@ namespace Alvotia.Tutorials
       if (EvaluateConditions(m_beginSegment.conditionList)) {
         m_beginSegment.eventListener.StopListening();
 
-        // Unlike the polled path, there is no count check here. With no bypass conditions, an
-        // empty list evaluates to true.
-        if (EvaluateConditions(m_bypassConditions)) {
+        // As in the polled path, bypass needs at least one bypass condition. With no bypass
+        // conditions, an empty list evaluates to true.
+        if (m_bypassConditions.Count > 0 && EvaluateConditions(m_bypassConditions)) {
           m_isComplete = true;
 
           if (OnComplete != null) {
