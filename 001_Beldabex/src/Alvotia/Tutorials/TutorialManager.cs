@@ -209,6 +209,12 @@ namespace Alvotia.Tutorials
 			{
 				DebugLog("TutorialManager.Reload()");
 			}
+			// With no loader stored, the manually added tutorials are reset in place.
+			if (m_loader == null)
+			{
+				Reset();
+				return;
+			}
 			// A null root becomes an empty string before it is passed to the loader.
 			Load(m_loader, m_jsonRoot != null ? m_jsonRoot : string.Empty);
 		}
