@@ -60,7 +60,7 @@ namespace Alvotia.UserInterface
 				}
 
 				// Set the string adding a clamp.
-				uiText.text = uiText.text.Substring(0, endCharacterIndex - 3) + "...";
+				uiText.text = uiText.text.Substring(0, Mathf.Max(0, endCharacterIndex - 3)) + "...";
 			}
 		}
 	}
