@@ -72,6 +72,10 @@ namespace Alvotia.UserInterface {
 
         // Called whenever an action happens which will affect the stack in the future if RecordState is(not) called.
         public void AddItem(IUndoItem<T> item) {
+            // With zero capacity nothing is kept, matching Clear.
+            if(Capacity == 0) {
+                return;
+            }
             // The first item after a record or discard opens a new step. A pooled list is used
             // first, then a new one if there is room, and when full the oldest step is removed and
             // its list reused.
