@@ -38,7 +38,7 @@ namespace Beldabex
             m_player = PlayerManager.Instance.CurrentPlayer;
             m_adManager = AdManager.Instance;
 
-            // Left null when the key is absent; ViewAd then dereferences it whenever the type has
+            // Left null when the key is absent; ViewAd then skips it whenever the type has
             // no own threshold value.
             m_defaultAdCatalogEntry = null;
             if (BeldabexResources.AdCatalog.ContainsKey(m_defaultAdCatalogKey))
@@ -144,7 +144,7 @@ namespace Beldabex
             // giving no time off.
             if (adCatalog != null && adCatalog.HasThresholdValue(m_player.Experience.Level, m_adTimeValueKey))
                 baseRewardTime = adCatalog.GetThresholdValue(m_player.Experience.Level, m_adTimeValueKey);
-            else if (m_defaultAdCatalogEntry.HasThresholdValue(m_player.Experience.Level, m_adTimeValueKey))
+            else if (m_defaultAdCatalogEntry != null && m_defaultAdCatalogEntry.HasThresholdValue(m_player.Experience.Level, m_adTimeValueKey))
                 baseRewardTime = m_defaultAdCatalogEntry.GetThresholdValue(m_player.Experience.Level, m_adTimeValueKey);
 
             // The catalog value is a fraction of the type's prep time, e.g. 0.25 with a prep time
