@@ -466,6 +466,7 @@ namespace Beldabex {
 					break;
 				}
 			}
+			if (i < m_arrangement.GetFlowerCount()) modified = true;
 			if (modified)
 			{
 				RecordState();
