@@ -301,7 +301,7 @@ namespace Beldabex
 				{
 					stockedAds = Mathf.RoundToInt(adCatalogEntry.GetThresholdValue(m_player.Experience.Level, "stocked_ads"));
 				}
-				else if (m_defaultAdCatalogEntry.HasThresholdValue(m_player.Experience.Level, "stocked_ads"))
+				else if (m_defaultAdCatalogEntry != null && m_defaultAdCatalogEntry.HasThresholdValue(m_player.Experience.Level, "stocked_ads"))
 				{
 					stockedAds = Mathf.RoundToInt(m_defaultAdCatalogEntry.GetThresholdValue(m_player.Experience.Level, "stocked_ads"));
 				}
