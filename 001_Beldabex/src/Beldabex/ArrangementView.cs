@@ -627,6 +627,11 @@ namespace Beldabex
 		public void SetFlower(string flowerInstanceId, string flowerTypeId, Vector2 localPosition, float rotation, Vector2 scale, bool animate)
 		{
 			Animator flowerAnimator = null;
+			if(m_flowerAnimatorLookup.ContainsKey(flowerInstanceId) && m_removeAnimators.Contains(m_flowerAnimatorLookup[flowerInstanceId]))
+			{
+				// A pending removal is finished first so the flower is set on a fresh animator.
+				RemoveFlower(flowerInstanceId, false);
+			}
 			if(m_flowerAnimatorLookup.ContainsKey(flowerInstanceId))
 			{
 				flowerAnimator = m_flowerAnimatorLookup[flowerInstanceId];
@@ -671,7 +676,7 @@ namespace Beldabex
 				{
 					m_removeAnimators.Add(flowerAnimatorInstance);
 					// The removal stays in m_flowerAnimatorLookup until the animation finishes, so
-					// SetFlower with the same id reuses this animator during that time.
+					// SetFlower with the same id finishes the removal first during that time.
 					m_removeAnimations.Add(instanceId, StartCoroutine(RemoveAnimateCoroutine(flowerAnimatorInstance)));
 				}
 				else
@@ -691,8 +696,12 @@ namespace Beldabex
 				else
 				{
 					// An animated removal is already running, so a non-animated request finishes
-					// it immediately. The coroutine entry is dropped from m_removeAnimations but
-					// not stopped.
+					// it immediately. The coroutine is stopped and its entry is dropped from
+					// m_removeAnimations.
+					if (m_removeAnimations.ContainsKey(instanceId))
+					{
+						StopCoroutine(m_removeAnimations[instanceId]);
+					}
 					CompleteRemoveAnimation(flowerAnimatorInstance);
 				}
 			}
