@@ -377,6 +377,7 @@ namespace Beldabex
 			Arrow.gameObject.SetActive(false);
 
 			m_dragArrow = false;
+			m_usingWorldCanvas = false;
 
 			SetArrowOffset(offset);
 			SetText(text);
