@@ -425,13 +425,12 @@ namespace Beldabex
 				{
 					m_unityUsesWhitelist = BeldabexResources.AnalyticsConfigs.IsManagedService(AnalyticsConfigs.AnalyticsServices.Unity);
 					m_magicUsesWhitelist = BeldabexResources.AnalyticsConfigs.IsManagedService(AnalyticsConfigs.AnalyticsServices.Magic);
+					m_analyticConfigsSet = true;
 				}
-
-				m_analyticConfigsSet = true;
 			}
 
 			// Handle Unity
-			if (!m_unityUsesWhitelist || BeldabexResources.AnalyticsConfigs.ShouldLogEvent(customEventName))
+			if (!m_unityUsesWhitelist || (BeldabexResources.AnalyticsConfigs != null && BeldabexResources.AnalyticsConfigs.ShouldLogEvent(customEventName)))
 			{
 				AnalyticsResult unityResult = Analytics.CustomEvent(customEventName, eventParameters);
 				if (m_allowDebug)
@@ -666,6 +665,7 @@ namespace Beldabex
 			InitCoreEventData(ref m_sharedParameterDictionary);
 
 			AddEventParameter(ref m_sharedParameterDictionary, k_param_itemID, itemID);
+			AddEventParameter(ref m_sharedParameterDictionary, k_param_prepTime, prepTime);
 			AddEventParameter(ref m_sharedParameterDictionary, k_param_adsWatched, adsWatched);
 			AddEventParameter(ref m_sharedParameterDictionary, k_param_gemsAmount, gemsAmount);
 			AddEventParameter(ref m_sharedParameterDictionary, k_param_gemsUsed, gemsUsed ? 1 : 0);
