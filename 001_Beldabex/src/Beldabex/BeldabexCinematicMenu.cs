@@ -170,9 +170,10 @@ namespace Beldabex
         {
             if(coroutine != null)
             {
-                // Stopping here skips the toggle and the handle reset at the end of Play_cr, so
-                // the menu stays toggled and the stale handle blocks PlayCinematicPath.
+                // Stopping here skips the handle reset at the end of Play_cr, so it is done here.
+                // The menu is not toggled: Stop is on the view, which ToggleMenu has shown again.
                 StopCoroutine(coroutine);
+                coroutine = null;
             }
         }
 
