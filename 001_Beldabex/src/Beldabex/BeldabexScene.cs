@@ -62,12 +62,12 @@ namespace Beldabex
             {
                 if (progressDelegate != null)
                 {
-                    progressDelegate(MAR.MARHub.bundleLoader != null ? MAR.MARHub.bundleLoader.GetBundleDownloadProgress() : 0f, "Loading Assets", 2);
+                    progressDelegate(MAR.MARHub.wasInit && MAR.MARHub.bundleLoader != null ? MAR.MARHub.bundleLoader.GetBundleDownloadProgress() : 0f, "Loading Assets", 2);
                 }
 
                 // Polls every frame until the loader reports the whole download queue complete,
                 // reporting progress meanwhile.
-                return !MARHub.bundleLoader.BundleDownloadQueueComplete();
+                return !MARHub.wasInit || MARHub.bundleLoader == null || !MARHub.bundleLoader.BundleDownloadQueueComplete();
             });
 
             if (progressDelegate != null)
@@ -110,7 +110,11 @@ namespace Beldabex
         /// <returns></returns>
         public override System.Collections.IEnumerator UnloadScene(ProgressDelegate progressDelegate = null)
         {
-            // progressDelegate is invoked without a null check here, unlike in LoadScene.
+            // A missing progressDelegate is replaced with an empty one so the calls below need no null check.
+            if (progressDelegate == null)
+            {
+                progressDelegate = delegate { };
+            }
             progressDelegate(0.1f, "Unloading assets", 2);
             for (int i = 0; i < m_requiredCatalogs.Length; i++)
             {
