@@ -533,6 +533,7 @@ namespace Beldabex
             }
 
             DisableInputBlocker();
+            IsLoggedIntoV5 = true;
 
             // report success to caller
             IsLoggingIn = false;
