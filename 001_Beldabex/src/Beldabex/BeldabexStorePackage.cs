@@ -183,14 +183,14 @@ namespace Beldabex
         }
 
         /// <summary>
-        /// An empty currency ID marks a real-money package. Its icon is the package resource, and
+        /// An empty or monetary currency ID marks a real-money package. Its icon is the package resource, and
         /// its price is shown as local currency with a USD suffix.
         /// </summary>
         protected override void SetupPrice(TextMeshProUGUI priceTxt, float price, Image spriteImg, bool visible)
         {
             if (visible)
             {
-                if (PackageData.CurrencyResourceID == string.Empty)
+                if (PackageData.CurrencyResourceID == string.Empty || PackageData.IsMonetaryPurchase)
                 {
                     var child = BeldabexUIFactory.Instance.CreateUI(PackageData.ResourceID, m_econPathCat).GetUI().transform;
                     if (child != null)
@@ -213,7 +213,7 @@ namespace Beldabex
 
                     if (priceTxt != null)
                     {
-                        priceTxt.text = price.ToString("C", CultureInfo.CurrentCulture) + " USD";
+                        priceTxt.text = price.ToString(CultureInfo.CurrentCulture);
                         priceTxt.gameObject.SetActive(visible);
                     }
 
@@ -223,7 +223,7 @@ namespace Beldabex
                     {
                         // The sprite slot is turned on only when it exists. Without it, the price
                         // text is still set and the method returns early.
-                        child = BeldabexUIFactory.Instance.CreateUI(PackageData.ResourceID, m_econPathCat).GetUI().transform;
+                        child = BeldabexUIFactory.Instance.CreateUI(PackageData.CurrencyResourceID, m_econPathCat).GetUI().transform;
                         spriteImg.gameObject.SetActive(true);
                     }
                     else
