@@ -142,12 +142,12 @@ namespace Beldabex
                     float scaleFactor = ResolutionIdentifier.ScaleFactor;
                     Vector3 pos = transform.position;
             
-                    // Example: with scale 1, a position of (1, 0.5) gives coordinate (0.25,
-                    // 0.0625).
+                    // Example: with scale 1, a position of (1, 0.5) gives coordinate (4,
+                    // 4).
                     Data.Coord = new Vector2()
                     {
-                        x = pos.x * 0.25f * scaleFactor,
-                        y = pos.y * 0.125f * scaleFactor
+                        x = pos.x / (0.25f * scaleFactor),
+                        y = pos.y / (0.125f * scaleFactor)
                     };
                 }
             }
