@@ -64,7 +64,7 @@ namespace Beldabex
                     continue;
                 }
 
-                if(border.Path.State == PathfindingState.Untested)
+                if(border.Path.State == PathfindingState.Open)
                 {
                     float distance = 1.0f;
                     float newDistance = DistanceTravelled + distance;
