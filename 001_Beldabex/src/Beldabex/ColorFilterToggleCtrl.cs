@@ -37,7 +37,7 @@ namespace Beldabex
                 // Toggle index is cast straight to the colour enum, so toggles must be assigned in
                 // enum order.
                 bool isOn = m_flowerSubshopCtrl.ColourSelectionValue > 0 && m_flowerSubshopCtrl.GetColourIsSelected((FlowerEntry.FlowerColour)index);
-                m_colorToggles[index].isOn = isOn;
+                m_colorToggles[index].SetIsOnWithoutNotify(isOn);
 
                 if (allColorsAreOff && isOn)
                 {

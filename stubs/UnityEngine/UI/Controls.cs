@@ -44,6 +44,11 @@ namespace UnityEngine.UI
             }
         }
 
+        public void SetIsOnWithoutNotify(bool value)
+        {
+            m_IsOn = value;
+        }
+
         /// <summary>A click flips the toggle when it is interactable.</summary>
         public virtual void OnPointerClick(PointerEventData eventData)
         {
