@@ -217,7 +217,7 @@ namespace Beldabex
 							cellview.SetResourceAmount(cultivationCell, textscorevalue);
 							cellview.SetDescription(entry.Description, ShopItemView.CellState.Default);
 						} //If player has enough.
-						else 
+						else if ( isResourceUnlocked )
 						{
 							cellview.SetDescription(String.Empty, ShopItemView.CellState.Unavailable);
 						}
@@ -280,7 +280,7 @@ namespace Beldabex
 		
 		private void Sort()
 		{			
-			ILevelDataProvider<BeldabexLevelData> levelDataProvider = m_player.Experience.LevelDataProvider;
+			ILevelDataProvider<BeldabexLevelData> levelDataProvider = m_player != null ? m_player.Experience.LevelDataProvider : null;
 
 			List<MapEntityEntry> tempEntries = new List<MapEntityEntry>();
 
@@ -294,6 +294,11 @@ namespace Beldabex
 			}
 
 			m_entries = tempEntries.ToArray();
+
+			if ( m_player == null )
+			{
+				return;
+			}
 
 			//Sort Shop Entries.
 			Array.Sort( m_entries, delegate( MapEntityEntry a, MapEntityEntry b ) {
