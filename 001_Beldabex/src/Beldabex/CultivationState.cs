@@ -131,10 +131,8 @@ namespace Beldabex
 
 												ToolTipData data = new ToolTipData ();
 												// A flower with no splice data is passed a count of
-												// 1, so the tooltip takes the splice branch and
-												// builds an empty item list rather than the coin
-												// row.
-												int spliceCount = flwrEntry.SpliceData.Count > 0 ? flwrEntry.SpliceData.Count : 1;
+												// 0, so the tooltip shows the coin row.
+												int spliceCount = flwrEntry.SpliceData.Count > 0 ? flwrEntry.SpliceData.Count : 0;
 												SetToolTipData (ref data, flwrEntry, spliceCount);
 											}
 										}
@@ -168,7 +166,7 @@ namespace Beldabex
 											}
 
 											ToolTipData data = new ToolTipData ();
-											int spliceCount = flwrEntry.SpliceData.Count > 0 ? flwrEntry.SpliceData.Count : 1;
+											int spliceCount = flwrEntry.SpliceData.Count > 0 ? flwrEntry.SpliceData.Count : 0;
 											SetToolTipData (ref data, flwrEntry, spliceCount);
 										}
 									}
