@@ -142,6 +142,17 @@ namespace Beldabex
             {
                 flowerShopData.OnDecorShipmentAdded += handleDecorShipmentAdded;
                 flowerShopData.OnDecorShipmentRemoved += handleDecorShipmentRemoved;
+
+                for (int i = 0; i < decorShipmentsArriving.Count; i++)
+                    decorShipmentsArriving[i].OnShipTimeChanged -= handleDecorShipmentShipTimeChanged;
+                decorShipmentsArriving.Clear();
+                for (int i = 0; i < flowerShopData.decorShipmentData.Count; i++)
+                {
+                    flowerShopData.decorShipmentData[i].OnShipTimeChanged += handleDecorShipmentShipTimeChanged;
+                    decorShipmentsArriving.Add(flowerShopData.decorShipmentData[i]);
+                }
+                SortDecorShipments();
+                ResetTimeCheck();
             }
         }
 
