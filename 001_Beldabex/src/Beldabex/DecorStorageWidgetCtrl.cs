@@ -113,6 +113,10 @@ namespace Beldabex
             if (inventory.ItemCount == 0L)
             {
                 m_targetCount = m_currentCount = 0;
+                if (m_view != null)
+                {
+                    OnValueAdded(0);
+                }
             }
 
             // The change since the last event, for example a target of 10 and an inventory now at
@@ -132,9 +136,9 @@ namespace Beldabex
                 OnShow();
                 Transform tr = null;
                 string path = m_decorPathCatalog.GetPath(id, m_decorPathCatalogIndex);
-                // Flies an icon only when there is an origin object and a path exists for this id;
-                // otherwise the count is added at once.
-                if (origin != null && path != string.Empty)
+                // Flies an icon only when items were added, there is an origin object and a path
+                // exists for this id; otherwise the count is added at once.
+                if (origin != null && dif > 0 && path != string.Empty)
                 {
                     tr = ResourceManager.Inventory.CreateResourceAtPath(path).transform;
                     tr.SetParent(transform);
@@ -144,8 +148,9 @@ namespace Beldabex
 
                 if (tr != null && origin != null)
                 {
-                    // Only one icon flies, yet each landing adds 1 (see OnTweenFinished), so a
-                    // difference above 1 ends with the meter short of the full amount.
+                    // Only one icon flies and its landing adds 1 (see OnTweenFinished), so the
+                    // rest of the difference is added at once.
+                    OnValueAdded(dif - 1);
                     OnItemQueued(tr, dif, origin.transform);
                 }
                 else
