@@ -142,7 +142,10 @@ namespace Beldabex
                 BeldabexCatalog.Values.CopyTo(m_entries, 0);
 
                 // Sort reads m_player, so it has to run after the player is fetched.
-                Sort();
+                if (m_player != null)
+                {
+                    Sort();
+                }
             }
             base.Activate();
             m_subshopView.Scroller.RefreshView();
