@@ -195,8 +195,8 @@ namespace Beldabex
 
 					if (teir2){
 	                    // If no row fits the child, index stays 0 and row 0's padding is used;
-	                    // m_rowPadding must have an entry for it.
-	                    zPadding = m_rowPadding[index].space/2;
+	                    // rows without a padding entry get no extra spacing.
+	                    zPadding = (m_rowPadding != null && index < m_rowPadding.Length) ? m_rowPadding[index].space/2 : 0f;
 	                    aRange.min = zPadding;
 	                    aRange.max = zPadding;
 					}
@@ -214,7 +214,8 @@ namespace Beldabex
 	                // high-angle end of the arc.
 	                float angle = rangeMin + (range * (1-t));
 	                if (teir2){
-	                    angle += m_rowPadding[index].HorzOffset;
+	                    if (m_rowPadding != null && index < m_rowPadding.Length)
+	                        angle += m_rowPadding[index].HorzOffset;
 					}
 					else if (children.Length > 1){
 						angle += m_forcedRowPadding.HorzOffset;
