@@ -340,12 +340,13 @@ namespace Beldabex
 		//
 		public void Clear()
 		{
-			// Each call raises the matching removed event for every entry; uncollected prestige is
-			// left as it is.
+			// Each call raises the matching removed event for every entry; uncollected experience
+			// and prestige are reset to zero.
 			RemoveAllArrangements();
 			RemoveAllArrangementRewards();
 			RemoveAllDecorShipments();
 			UncollectedExperience = 0;
+			UncollectedPrestige = 0;
 		}
 		
 		public ArrangementRewardData ConvertArrangementDataToReward( ArrangementData arrangement )
