@@ -56,7 +56,7 @@ namespace Beldabex
             {
                 // Index 0 is always treated as zero, so the first resource slot is never filled.
                 float value = i < values.Length && i > 0 ? values[i] : 0;
-                if (value <= 0 || i > m_resourceIcon.Count)
+                if (value <= 0 || i >= m_resourceIcon.Count)
                     continue;
 
                 string resourceAmount = StringFormatter.Instance.GetFormattedString<float>(value);
