@@ -40,15 +40,15 @@ namespace Beldabex
 
         public bool Evaluate()
         {
-            // These constructors take invert, but no result in this method uses it.
+            // These constructors take invert, which flips every result below.
             if(OverWorldScene.Instance == null)
             {
-                return false;
+                return m_invert;
             }
 
             if(OverWorldScene.Instance.OverWorldCtrl == null)
             {
-                return false;
+                return m_invert;
             }
 
             // The board controller is looked up only when the cached one is null or destroyed.
@@ -59,15 +59,15 @@ namespace Beldabex
 
             if(m_orderBoardCtrl == null)
             {
-                return false;
+                return m_invert;
             }
 
             if(m_index >= 0)
             {
-                return (m_orderBoardCtrl.DetailViewOpen && m_orderBoardCtrl.SelectedOrderIndex.Equals(m_index));
+                return (m_orderBoardCtrl.DetailViewOpen && m_orderBoardCtrl.SelectedOrderIndex.Equals(m_index)) != m_invert;
             }
 
-            return (m_orderBoardCtrl.DetailViewOpen && m_orderBoardCtrl.SelectedOrderIndex >= 0);
+            return (m_orderBoardCtrl.DetailViewOpen && m_orderBoardCtrl.SelectedOrderIndex >= 0) != m_invert;
         }
     }
 }
