@@ -195,7 +195,7 @@ namespace Beldabex
                         curOverlapping.x.min = b.transform.position.x - (b.size.x / 2);
                         curOverlapping.x.max = b.transform.position.x + (b.size.x / 2);
 
-                        if (curOverlapping.y.min < m_overlappingObjects[index].y.min || curOverlapping.y.max > m_overlappingObjects[index].y.max ||
+                        if (m_overlappingObjects[index].isDirty || curOverlapping.y.min < m_overlappingObjects[index].y.min || curOverlapping.y.max > m_overlappingObjects[index].y.max ||
                             curOverlapping.x.min < m_overlappingObjects[index].x.min || curOverlapping.x.max > m_overlappingObjects[index].x.max)
                         {
                             curOverlapping.isDirty = false;
@@ -233,8 +233,8 @@ namespace Beldabex
                     PolygonCollider2D p = curCollider as PolygonCollider2D;
                     if (p != null)
                     {
-                        // isFirstCheck is never set to true, so each point overwrites the bounds
-                        // and they collapse to the last polygon point.
+                        // The first point seeds the bounds and isFirstCheck is then set, so
+                        // later points widen the bounds.
                         bool isFirstCheck = false;
                         if (m_overlappingObjects[index].isDirty)
                         {
@@ -255,18 +255,19 @@ namespace Beldabex
                                     curOverlapping.y.max = m.y;
                                     curOverlapping.x.min = m.x;
                                     curOverlapping.x.max = m.x;
+                                    isFirstCheck = true;
                                 }
                                 else if (m.y < curOverlapping.y.min || m.y > curOverlapping.y.max ||
                                     m.x < curOverlapping.x.min || m.x > curOverlapping.x.max)
                                 {
-                                    curOverlapping.y.min = m.y;
-                                    curOverlapping.y.max = m.y;
-                                    curOverlapping.x.min = m.x;
-                                    curOverlapping.x.max = m.x;
+                                    curOverlapping.y.min = Mathf.Min(curOverlapping.y.min, m.y);
+                                    curOverlapping.y.max = Mathf.Max(curOverlapping.y.max, m.y);
+                                    curOverlapping.x.min = Mathf.Min(curOverlapping.x.min, m.x);
+                                    curOverlapping.x.max = Mathf.Max(curOverlapping.x.max, m.x);
                                 }
                             }
 
-                            if (curOverlapping.y.min < m_overlappingObjects[index].y.min || curOverlapping.y.max > m_overlappingObjects[index].y.max ||
+                            if (m_overlappingObjects[index].isDirty || curOverlapping.y.min < m_overlappingObjects[index].y.min || curOverlapping.y.max > m_overlappingObjects[index].y.max ||
                                 curOverlapping.x.min < m_overlappingObjects[index].x.min || curOverlapping.x.max > m_overlappingObjects[index].x.max)
                             {
                                 curOverlapping.isDirty = false;
@@ -297,14 +298,15 @@ namespace Beldabex
                                     curOverlapping.y.max = m.y;
                                     curOverlapping.x.min = m.x;
                                     curOverlapping.x.max = m.x;
+                                    isFirstCheck = true;
                                 }
                                 else if (m.y < curOverlapping.y.min || m.y > curOverlapping.y.max ||
                                     m.x < curOverlapping.x.min || m.x > curOverlapping.x.max)
                                 {
-                                    curOverlapping.y.min = m.y;
-                                    curOverlapping.y.max = m.y;
-                                    curOverlapping.x.min = m.x;
-                                    curOverlapping.x.max = m.x;
+                                    curOverlapping.y.min = Mathf.Min(curOverlapping.y.min, m.y);
+                                    curOverlapping.y.max = Mathf.Max(curOverlapping.y.max, m.y);
+                                    curOverlapping.x.min = Mathf.Min(curOverlapping.x.min, m.x);
+                                    curOverlapping.x.max = Mathf.Max(curOverlapping.x.max, m.x);
                                 }
                             }
 
