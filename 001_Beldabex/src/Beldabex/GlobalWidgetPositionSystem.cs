@@ -144,7 +144,7 @@ namespace Beldabex
 				if (screenXPosition < canvas.pixelRect.width)
 				{
 					// CONCEPT: object is within canvas screen space.
-					screenXPosition = widgetScreenPos.x + (viewSize.x * (1.0f - widget.pivot.x));
+					screenXPosition = widgetScreenPos.x - (viewSize.x * widget.pivot.x);
 					if (screenXPosition < 0)
 					{
 						// CONCEPT: object's view/render entity is cut off. Therefore compensate an offset for it.
@@ -154,7 +154,7 @@ namespace Beldabex
 				else
 				{
 					// CONCEPT: object's pivot is outside the canvas rect.
-					widgetScreenPos.x += (screenXPosition - canvas.pixelRect.width);
+					widgetScreenPos.x -= (screenXPosition - canvas.pixelRect.width);
 				}
 
 				float screenYPosition = widgetScreenPos.y + (viewSize.y * (1.0f - widget.pivot.y));
@@ -165,7 +165,7 @@ namespace Beldabex
 					if (screenYPosition < 0)
 					{
 						// CONCEPT: object's view/render entity is cut off. Therefore compensate an offset for it.
-						widgetScreenPos.y += screenYPosition;
+						widgetScreenPos.y -= screenYPosition;
 					}
 				}
 				else
