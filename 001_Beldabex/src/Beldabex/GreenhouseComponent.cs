@@ -99,6 +99,8 @@ namespace Beldabex
 				if (m_inventory == null)
 				{
 					m_inventory = m_serializer.Deserialize( json );
+					if (m_inventory == null)
+					{	m_inventory = new FixedSizeInventory<GreenhouseItemData>(); }
 					RegisterInventoryListener();
 				}
 				else
