@@ -65,8 +65,9 @@ namespace Beldabex
 				}
 			} else if (m_currentState == FadeState.FadeOut) {
 				StopAllCoroutines();
-				// This skips Fade_cr's final step, so m_currentState stays FadeOut and IsShowing
+				// This skips Fade_cr's final step, so m_currentState is reset here and IsShowing
 				// is not cleared.
+				m_currentState = FadeState.Idle;
 				m_canvasGrp.alpha = 1f;
 			}
 		}
