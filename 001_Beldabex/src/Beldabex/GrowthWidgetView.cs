@@ -109,7 +109,7 @@ namespace Beldabex
 				{
 					float score = BeldabexResources.GetDecayedScore(m_growthTime, "flwrs", BeldabexResources.EconomyConverter);
 					float ratio = (float)timeRemaining.TotalMinutes / m_growthTime;
-					cost = BeldabexResources.EconomyConverter.PointsToValue("gems", score);
+					cost = BeldabexResources.EconomyConverter.PointsToValue("gems", score) * Mathf.Max(ratio, 0.0f);
 				}
 
 				// Rounded up so a fractional cost never displays lower than it is.
