@@ -23,8 +23,9 @@ namespace Beldabex
                 Destroy( m_uieElement );
             }
 
-            // The image is reparented without keeping it in m_uieElement, so the destroy check
-            // above only acts on whatever that field already holds.
+            // The image is reparented and kept in m_uieElement, so the destroy check
+            // above removes it on the next call.
+            m_uieElement = image.gameObject;
             image.SetParent( m_imageRoot );
             // Scales uniformly so the child's longer side matches the root's shorter side, keeping
             // the image inside the cell on both axes.
