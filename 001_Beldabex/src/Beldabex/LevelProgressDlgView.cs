@@ -37,6 +37,7 @@ namespace Beldabex
         private Button m_titleInputButton = null;
 
         private string m_title = null;
+        private string m_prevTitle = null;
 
         [Space(10)]
         public InfiniteScrollManager m_manager = null;
@@ -114,7 +115,7 @@ namespace Beldabex
             // is then reset.
             if (m_dirtyTitle && DialogCloseEvent != null)
             {
-                DialogCloseEvent(m_titleTMP.text, m_title);
+                DialogCloseEvent(m_prevTitle, m_title);
             }
             m_dirtyTitle = false;
         }
@@ -198,6 +199,10 @@ namespace Beldabex
                 m_titleTMP.gameObject.SetActive(true);
             }
 
+            if (!m_dirtyTitle)
+            {
+                m_prevTitle = m_titleTMP.text;
+            }
             if (DialogTitleChangedEvent != null)
             {
                 // The title label still shows the old name at this point, so it is passed as the
