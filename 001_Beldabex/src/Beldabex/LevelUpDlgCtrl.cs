@@ -50,6 +50,12 @@ namespace Beldabex
         /// </summary>
         private bool m_showAd = false;
 
+        /// <summary>
+        /// True while the dialog waits for blocking UI to clear; further level-ups add their
+        /// rewards to the same lists instead of replacing them.
+        /// </summary>
+        private bool m_activatePending = false;
+
 		public override void Start()
 		{
 			m_player = PlayerManager.Instance.LocalPlayer;
@@ -78,6 +84,7 @@ namespace Beldabex
 		/// </summary>
 		public virtual void Activate()
 		{
+            m_activatePending = false;
             CheckToShowAd();
 
             // A stored flag of 1 or 2 suppresses the rate-me prompt; any other value, including
@@ -381,7 +388,7 @@ namespace Beldabex
 			{
 				m_entries = new List<WELRIVEX.CatalogEntry>();
 			}
-			if(m_entries.Count > 0)
+			if(m_entries.Count > 0 && !m_activatePending)
 			{
 				m_entries.Clear();
 			}
@@ -389,7 +396,7 @@ namespace Beldabex
 			{
 				m_amounts = new List<int>();
 			}
-			if(m_amounts.Count > 0)
+			if(m_amounts.Count > 0 && !m_activatePending)
 			{
 				m_amounts.Clear();
 			}
@@ -455,6 +462,11 @@ namespace Beldabex
 
             // Opening waits for an active drag-and-destroy to finish, or else for open dialogs to
             // clear; each handler unsubscribes itself before calling Activate.
+            if (m_activatePending)
+            {
+                return;
+            }
+            m_activatePending = true;
             if (DragAndDestroyCtrl.Instance != null)
             {
                 DragAndDestroyCtrl.Instance.OnItemDestroyed += OnDragAndDestroyRemoved;
