@@ -58,14 +58,15 @@ namespace Beldabex
 		//-- Public Delegate Methods ---------------------------------------------//
 		public override string SerializeToJsonString()
 		{ 
-			string ret = SerializeToJsonNode().ToString();
+			JSONNode node = SerializeToJsonNode();
+			string ret = node != null ? node.ToString() : null;
 			return ret;
 		}
 
 		public override JSONNode SerializeToJsonNode()
 		{
-			// Stays null while no controller is assigned, so SerializeToJsonString needs a
-			// controller to avoid calling ToString on null.
+			// Stays null while no controller is assigned, so SerializeToJsonString then
+			// returns null as well.
 			JSONNode ret = null;
 			if( m_mapCtrl != null )
 			{ ret = m_serializer.SaveMap( m_mapCtrl ); }
