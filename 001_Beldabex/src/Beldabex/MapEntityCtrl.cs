@@ -147,16 +147,33 @@ namespace Beldabex
         }
 
         /// <summary>
-        /// The old data component is destroyed before the new one is taken. Events subscribed in
-        /// Start stay on the old object and are not moved across.
+        /// The old data component is destroyed before the new one is taken. Change events are
+        /// moved from the old data to the new one.
         /// </summary>
         public virtual void UpdateData(MapEntityData data)
         {
             if (m_data != null)
             {
+                m_data.WorldPositionChangedEvent -= OnRepositioned;
+                m_data.RotationChangedEvent -= OnRotated;
                 Destroy(m_data);
             }
             m_data = data;
+            if (m_data != null)
+            {
+                if (m_data.CanMove)
+                {
+                    m_data.WorldPositionChangedEvent += OnRepositioned;
+                    OnRepositioned(m_data.WorldPosition, m_data);
+                }
+
+                if (m_data.CanRotate)
+                {
+                    m_data.RotationChangedEvent += OnRotated;
+                    OnRotated(m_data.Rotation, m_data);
+                }
+                ID = m_data.m_id;
+            }
         }
 
         public override void UpdateEntity(float deltaTime)
