@@ -136,13 +136,15 @@ namespace Beldabex {
           missingAmount = Mathf.Abs(missingAmount);
 
           uiElement = BeldabexUIFactory.Instance.CreateUI("coins", Singleton<BeldabexResources>.Instance.EconomyPathCatalog).AddInventorySelectable(m_elements.Count, m_dragAndDropCtrl).GetUI();
-          // The coin element is built but hidden. The cost still uses gems derived from the flower
-          // score, multiplied by the number of missing coins.
+          // The coin element is built but hidden. The cost converts the missing coins to gems.
           uiElement.SetActive(false);
 
-          int cost = Mathf.CeilToInt(BeldabexResources.EconomyConverter.PointsToValue("gems", flowerEntry.Score)) * missingAmount;
+          float points = BeldabexResources.EconomyConverter.ValueToPoints("coins", missingAmount);
+          int cost = Mathf.CeilToInt(BeldabexResources.EconomyConverter.PointsToValue("gems", points));
 
-          m_missingResources.Add(flowerEntry, missingAmount);
+          CurrencyEntry coinsEntry = null;
+          BeldabexResources.CurrencyCatalog.TryGetValue("coins", out coinsEntry);
+          m_missingResources.Add(coinsEntry, missingAmount);
           IncludeMissingResource(uiElement, missingAmount, cost);
         }
       }
@@ -244,10 +246,11 @@ namespace Beldabex {
 
       int missingAmount = amount - requiredAmount;
 
-      // When nothing is missing this returns before Show, so the listener is never called for this
-      // request.
-      if (missingAmount >= 0)
+      // When nothing is missing nothing is priced, so Show reports false to the listener.
+      if (missingAmount >= 0) {
+        Show();
         return;
+      }
 
       missingAmount = Mathf.Abs(missingAmount);
 
@@ -289,10 +292,11 @@ namespace Beldabex {
         }
       }
 
-      // If no catalog has a path, a null element and a cost of 0 are recorded. m_items.Add would
-      // then throw on a null key.
-      m_missingResources.Add(decorEntry, missingAmount);
-      IncludeMissingResource(uiElement, missingAmount, cost);
+      // If no catalog has a path, nothing is recorded.
+      if (uiElement != null) {
+        m_missingResources.Add(decorEntry, missingAmount);
+        IncludeMissingResource(uiElement, missingAmount, cost);
+      }
 
       Show();
     }
@@ -368,9 +372,8 @@ namespace Beldabex {
           else if (BeldabexResources.CurrencyCatalog.ContainsKey(catalogEntry.ID)) {
             CurrencyEntry currency = null;
             BeldabexResources.CurrencyCatalog.TryGetValue(catalogEntry.ID, out currency);
-            // Currencies are counted from Greenhouse here, while the single-currency overload
-            // reads Resources.
-            m_player.Greenhouse.TryGetCount(catalogEntry.ID, out playerAmount);
+            // Currencies are counted from Resources, as in the single-currency overload.
+            m_player.Resources.TryGetCount(catalogEntry.ID, out playerAmount);
 
             missingAmount = playerAmount - entries[catalogEntry];
 
@@ -398,6 +401,7 @@ namespace Beldabex {
             missingAmount = Mathf.Abs(missingAmount);
 
             if (decorData != null) {
+              uiElement = null;
               string decorationPath = Singleton<BeldabexResources>.Instance.ArrangementBasePathCatalog.GetPath(decorData.ID, 0);
 
               if (!string.IsNullOrEmpty(decorationPath)) {
