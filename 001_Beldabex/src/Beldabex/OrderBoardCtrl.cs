@@ -242,8 +242,8 @@ namespace Beldabex
 			OrderData generatedOrder = null;
 
 			// This retries until an order scores within (0, targetScore], easing the constraints
-			// each time. If no available flower can ever fit under the target, the loop never ends
-			// and the frame freezes.
+			// each time. If easing can no longer change the config, no order is made and null is
+			// returned.
 			while( generatedOrder == null )
 			{
 				List<FlowerEntry> availableFlowers = GenerateAvailableFlowerList(BeldabexResources.FlowerCatalogue,
@@ -278,7 +278,11 @@ namespace Beldabex
 					if (AllowDebug) {
 						Debug.LogWarningFormat("Failed to create flower order: {0}. Trying again...", generatedOrder != null ? generatedOrder.ToString() : "null");
 					}
+					float previousRatio = orderTypeConfig.m_duplicateRatio;
 					orderTypeConfig = EaseOrderConstraints(orderTypeConfig);
+					if( orderTypeConfig.m_duplicateRatio == previousRatio ) {
+						return null;
+					}
 					generatedOrder = null;
 				}
 			}
@@ -420,7 +424,11 @@ namespace Beldabex
 					if (AllowDebug) {
 						Debug.LogWarningFormat("Failed to create arrangement order: {0}. Trying again...", generatedOrder != null ? generatedOrder.ToString() : "null");
 					}
+					float previousRatio = orderTypeConfig.m_duplicateRatio;
 					orderTypeConfig = EaseOrderConstraints(orderTypeConfig);
+					if( orderTypeConfig.m_duplicateRatio == previousRatio ) {
+						return null;
+					}
 					generatedOrder = null;
 				}
 			}
