@@ -262,11 +262,11 @@ namespace Beldabex
 		public ArrangementUpgradeDistribution GetUpgradeDistribution(string arrangementTypeId, int qualityIndex)
 		{
 			if (m_upgradeDistributions.ContainsKey(arrangementTypeId) &&
-				qualityIndex > 0 && qualityIndex < m_upgradeDistributions[arrangementTypeId].Count)
+				qualityIndex >= 0 && qualityIndex < m_upgradeDistributions[arrangementTypeId].Count)
 			{
 				return m_upgradeDistributions[arrangementTypeId][qualityIndex];
 			}
-			else if (qualityIndex > 0 && qualityIndex < m_defaultUpgradeDistributions.Count)
+			else if (qualityIndex >= 0 && qualityIndex < m_defaultUpgradeDistributions.Count)
 			{
 				return m_defaultUpgradeDistributions[qualityIndex];
 			}
