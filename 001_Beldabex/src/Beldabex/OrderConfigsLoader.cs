@@ -87,9 +87,9 @@ namespace Beldabex
 			int trashCooldown = info[k_trashCooldown].AsInt;
 			int penaltyCost = info[k_penaltyCost].AsInt;
 			// A value of 0 or less (including a missing key) keeps the current field. The minimum
-			// is capped by the current maximum before that maximum is updated, so the order of
-			// these two lines matters.
-			m_globalOrderMinTypes = minTypes > 0 ? Mathf.Min(minTypes, m_globalOrderMaxTypes) : m_globalOrderMinTypes;
+			// is capped by the configured maximum when one is given, else by the current maximum,
+			// and the maximum below then uses that minimum.
+			m_globalOrderMinTypes = minTypes > 0 ? Mathf.Min(minTypes, maxTypes > 0 ? maxTypes : m_globalOrderMaxTypes) : m_globalOrderMinTypes;
 			// This uses the min just computed, so max is never below min.
 			m_globalOrderMaxTypes = maxTypes > 0 ? Mathf.Max(maxTypes, m_globalOrderMinTypes) : m_globalOrderMaxTypes;
 			m_globalOrderMaxQuantityPerType = maxQuantity > 0 ? maxQuantity : m_globalOrderMaxQuantityPerType;
