@@ -47,14 +47,14 @@ namespace Beldabex
         public bool IsCoolDownComplete()
         {
             // False for an untrashed order, so "complete" means trashed and the wait is over.
-            return (m_isTrashed && Alvotia.RestfulService.ServiceSession.ServerNow.Subtract(m_timeTrashed).TotalSeconds >= BeldabexResources.OrderConfigs.m_trashCooldown);
+            return (m_isTrashed && Alvotia.RestfulService.ServiceSession.ServerNow.Subtract(m_timeTrashed).TotalMinutes >= BeldabexResources.OrderConfigs.m_trashCooldown);
         }
         
         public float CoolDownRemaining
         {
             get {
-                // Here the cooldown setting is read as minutes and remaining time is in minutes,
-                // while IsCoolDownComplete reads the same setting as seconds.
+                // Here the cooldown setting is read as minutes, as in IsCoolDownComplete, and
+                // remaining time is in minutes.
                 var deadlineTime  = m_timeTrashed.AddMinutes(BeldabexResources.OrderConfigs.m_trashCooldown);
                 var remainingTime = deadlineTime.Subtract(Alvotia.RestfulService.ServiceSession.ServerNow).TotalMinutes;
                 // Returns zero when not trashed or once the deadline has passed; never negative.
