@@ -107,6 +107,7 @@ namespace Beldabex
 		[SerializeField]
 		private string[] m_onlyUpdateValuesDuring = {"OrderRemovedIdle", "OrderReplaced"};
 		private Coroutine UpdateValuesCoroutine;
+		private Action m_pendingUpdate;
 
 		private void OnEnable()
 		{
@@ -142,6 +143,13 @@ namespace Beldabex
 			{
 				StopCoroutine(UpdateValuesCoroutine);
 				UpdateValuesCoroutine = null;
+			}
+
+			if (m_pendingUpdate != null)
+			{
+				var pending = m_pendingUpdate;
+				m_pendingUpdate = null;
+				pending();
 			}
 		}
 
@@ -206,6 +214,7 @@ namespace Beldabex
 					StopCoroutine(UpdateValuesCoroutine);
 				}
 
+				m_pendingUpdate = () => UpdateValues(title, xp, coins, isArrangement, canComplete);
 				UpdateValuesCoroutine = StartCoroutine(UpdateValueDuringAnimation(title, xp, coins, isArrangement, canComplete));
 			}
 			else
@@ -301,6 +310,7 @@ namespace Beldabex
 
 			// Cleared so OnDisable and Show do not stop a coroutine that has already finished.
 			UpdateValuesCoroutine = null;
+			m_pendingUpdate = null;
 		}
 
 		private void UpdateValues(string title, int xp, int coins, bool isArrangement, bool canComplete)
