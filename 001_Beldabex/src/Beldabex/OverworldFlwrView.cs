@@ -83,7 +83,7 @@ namespace Beldabex
                     GrowthAnimationsCompleteEvent( true );
                 }
             }
-            else if ( m_activeClusterAnim != m_phaseThree )
+            else if ( pct < 1f && m_activeClusterAnim != m_phaseThree )
             {
                 //setting mflowerAnimator to true
                 foreach ( Animator flower in m_flowerAnimator ) {
