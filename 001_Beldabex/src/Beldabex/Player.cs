@@ -798,12 +798,14 @@ namespace Beldabex
                                     if (m_remoteStorageHandler != null) {
                                         m_remoteStorageHandler.Save(m_playerID, storageKey, componentData, (remoteSuccess, remoteError) => {
                                             if (resultHandler != null) {
-                                                // The reported result is the local load's, not the
-                                                // outcome of the remote save.
-                                                resultHandler(success, error, component); // Report on the local storage load result
+                                                // The reported result is the outcome of the remote save.
+                                                resultHandler(remoteSuccess, remoteError, component); // Report on the remote storage save result
                                             }
                                         });
                                     }
+                                }
+                                else if (resultHandler != null) {
+                                    resultHandler(true, null, component); // Nothing cached locally to push
                                 }
                             }
                             else if (resultHandler != null) {
