@@ -141,6 +141,7 @@ namespace Beldabex
         public IEnumerator LoadPlayerID_cr(string id, PlayerSyncResults results)
         {
             m_requestResults = results;
+            m_syncComplete = false;
 
             m_nextPlayer = ResourceManager.Inventory.CreateResourceAtPathParentedTo(PLAYER_RESOURCE_PATH, Instance.transform).GetComponent<Player>();
             // Initialize and Load are deferred until the spawned player is active and enabled.
