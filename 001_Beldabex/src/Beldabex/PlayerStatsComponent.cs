@@ -222,8 +222,11 @@ namespace Beldabex
 				if( m_timeUntilNextAutoSave <= 0 )
 				{
 					TimeSpan timespan = ServiceSession.ServerNow - m_lastLoggedDate;
-					m_playerStatsData.AddPlayTimePassed((float)timespan.TotalSeconds);
-					m_playerStatsData.AddTotalPlayTimePassed((float)timespan.TotalSeconds);
+					if( m_playerStatsData != null )
+					{
+						m_playerStatsData.AddPlayTimePassed((float)timespan.TotalSeconds);
+						m_playerStatsData.AddTotalPlayTimePassed((float)timespan.TotalSeconds);
+					}
 					m_lastLoggedDate = ServiceSession.ServerNow;
 
 					OnDataChanged();
