@@ -279,17 +279,18 @@ namespace Beldabex
         }
 
         /// <summary>
-        /// Only the per-level counter grows; the Total counters are never incremented here and only
-        /// change in Clear.
+        /// Grows both the per-level counter and the Total counter; Totals are only reset in Clear.
         /// </summary>
         public void AddArrangementOrdersCompleted(int count)
         {
             m_arrangementOrdersCompletedThisLevel += count;
+            m_arrangementOrdersCompletedTotal += count;
         }
 
         public void AddPersonalArrangementsCompleted(int count)
         {
             m_personArrangementsCompletedThisLevel += count;
+            m_personArrangementsCompletedTotal += count;
         }
  
         public void SetPlayerSessionStartTime(DateTime startTime)
