@@ -80,8 +80,11 @@ namespace Beldabex
 		public override bool LoadFromJsonString(string json)
 		{
 			ValidateSerializer();
-			// No null check here, unlike LoadFromJsonNode; for a remote player the serializer
-			// stays null.
+			// For a remote player the serializer stays null.
+			if( m_serializer == null )
+			{
+				return false;
+			}
 			m_leagueData = m_serializer.Deserialize(json);
 
 			if( m_leagueData == null )
