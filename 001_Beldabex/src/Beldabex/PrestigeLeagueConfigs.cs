@@ -84,8 +84,8 @@ namespace Beldabex {
         {
             // Picks the available league with the highest RequiredRank not above rank. With
             // thresholds 0, 10 and 25, rank 17 gets the league at 10. If no league qualifies, the
-            // result is empty.
-            string leagueTag = string.Empty;
+            // result is the default league ID, or empty when none is configured.
+            string leagueTag = m_defaultLeagueID ?? string.Empty;
             // Starting at -1 lets a RequiredRank of 0 match. Because the comparison is strict, the
             // first league enumerated wins a tie.
             int topThreshold = -1;
