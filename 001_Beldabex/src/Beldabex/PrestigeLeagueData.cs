@@ -142,11 +142,15 @@ namespace Beldabex {
                 {
                     // The local leaderboard takes the ID and score returned by the server before
                     // the handler and PrestigeChangedEvent run.
-                    m_activeTournament.Leaderboard.SetScoreForPlayer(data.ID,data.Score);
+                    if(result.m_wasSuccess) {
+                        m_activeTournament.Leaderboard.SetScoreForPlayer(data.ID,data.Score);
+                    }
                     if(resultHandler!=null) {
                         resultHandler(result);
                     }
-                    FirePrestigeChangedEvent(data.ID,data.Score);
+                    if(result.m_wasSuccess) {
+                        FirePrestigeChangedEvent(data.ID,data.Score);
+                    }
                 };
                 m_tournamentStrategy.SetScoreForLeaderboard(
                     m_activeTournament.ID,
@@ -202,8 +206,11 @@ namespace Beldabex {
                                     "The active tournament is null and cannot be updated.");
                             }
                         }
-                        if(resultHandler!=null) {
+                        if(resultHandler!=null && m_activeTournament != null) {
                             resultHandler(result,m_activeTournament.Leaderboard);
+                        }
+                        else if(resultHandler!=null) {
+                            resultHandler(new TournamentRequestResult(false,"no tournament available",400),null);
                         }
                     };
                 m_tournamentStrategy.GetTournamentLeaderboardForPlayer(
