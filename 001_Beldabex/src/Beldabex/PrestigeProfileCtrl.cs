@@ -353,7 +353,7 @@ namespace Beldabex
                     requestCount--;
                 };
                 // A failed profile request still adds a placeholder player row with an empty id
-                // and rank 0. This keeps the counter balanced and the row count steady.
+                // and rank -1. This keeps the counter balanced and the row count steady.
                 Action <Exception> RequestFailed = delegate (Exception error)
                 {
                     m_leaderboard.Add(new LeaderboardEntry()
@@ -362,11 +362,12 @@ namespace Beldabex
                         id = string.Empty,
                         name = "Local Garden",
                         score = 0,
-                        rank = 0,
+                        rank = -1,
                         level = 1
                     });
                     requestCount--;
                 };
+                m_leaderboard.RemoveAll(e => e.isPlayer && e.id == string.Empty);
                 foreach (var s in scores)
                 {
                     // Players are matched by id, so one player is never added twice across
@@ -400,10 +401,10 @@ namespace Beldabex
             }
             // A refresh requested while this routine was waiting sets the dirty flag again. In
             // that case the routine restarts with the same leaderboard instead of publishing stale
-            // rows. m_leaderboardRefreshRoutine is still set here, so the restart is skipped and
-            // the flag is only left set.
+            // rows. m_leaderboardRefreshRoutine is cleared first so the restart is not skipped.
             if (m_tournamentCellsDirty)
             {
+                m_leaderboardRefreshRoutine = null;
                 StartLeaderboardRefresh(prestigeLeaderboard);
             }
             else
@@ -646,7 +647,7 @@ namespace Beldabex
         protected void OnDialogOpened()
         {
             PrestigeLeagueConfigs config = BeldabexResources.PrestigeLeagueConfigs;
-            if (m_player != null && m_player.Resources.Contains("prestige_league_cert"))
+            if (m_player != null && m_player.Resources.Contains("prestige_league_cert") && m_player.PrestigeLeague.ActiveTournament != null)
             {
                 int playerRank = PrestigeLeagueRankCalculator.GetRankForPlayer(config, new BeldabexLeagueContestant(m_player));
                 string leagueTag = config.GetTournamentTagForRank(playerRank);
@@ -719,7 +720,8 @@ namespace Beldabex
             {
                 int position = leaderboard[i].rank;
 
-                bracket = BeldabexResources.PrestigeLeagueConfigs.GetBracketForPosition(position, LeagueData.LeagueBracket.Bronze);
+                // Unranked rows (-1) sort last and stay in the last bracket, Bronze.
+                bracket = (position == -1) ? LeagueData.LeagueBracket.Bronze : BeldabexResources.PrestigeLeagueConfigs.GetBracketForPosition(position, LeagueData.LeagueBracket.Bronze);
                 if (bracket != lastBracket)
                 {
                     // Undefined is the starting value, so its numeric distance to the first
