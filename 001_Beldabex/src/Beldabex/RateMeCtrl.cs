@@ -119,8 +119,8 @@ namespace Beldabex
         private Player m_player;
 
         /// <summary>
-        /// The finalizer runs only when the garbage collector collects this object, so the close
-        /// event fires at an unpredictable time.
+        /// The finalizer runs only when the garbage collector collects this object, so a close
+        /// event for a dialog that was never answered fires at an unpredictable time.
         /// </summary>
         ~RateMeCtrl()
         {
@@ -156,8 +156,15 @@ namespace Beldabex
                     RateMeLater();
                     break;
                 default:
-                    break;
+                    return;
             }
+
+            if (m_view != null)
+            {
+                m_view.DialogButtonEvent -= OnDialogResponce;
+                m_view = null;
+            }
+            if (DialogClosedEvent != null) { DialogClosedEvent(); }
         }
 
         void RateMeNow()
