@@ -129,9 +129,8 @@ namespace Beldabex {
                     StringFormatter.Instance.GetFormattedString(costForFlowerRecipe);
                 view.SetButtonValue(costForFlowerRecipe <= 0 ? "Free" : resourceCountStr, 20, true);
 
-                // Dereferences SpliceData directly, so an entry with null SpliceData throws here
-                // even though the count above allowed for null.
-                if(entry.SpliceData.Count <= 0) {
+                // Uses the count above, which treats null SpliceData as zero.
+                if(spliceCount <= 0) {
                     GameObject currencyObj =
                         BeldabexUIFactory.Instance.CreateUI(
                             "coins",
