@@ -219,7 +219,7 @@ public class ResourceSpentCtrl : MonoBehaviour
 
 			// Alpha goes back to 1 because the images are recycled and would otherwise be reused
 			// invisible.
-			foreach (var img in m_uiELements)
+			foreach (var img in m_uiELements ?? new UnityEngine.UI.Image[0])
 			{
 				var color = img.color;
 				color.a = 1;
