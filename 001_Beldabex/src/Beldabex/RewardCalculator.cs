@@ -133,7 +133,7 @@ namespace Beldabex
 
 		private void OnResourceAdded(string id, int count, GameObject origin, Inventory<ItemData> inventory)
 		{
-			if(m_mapEntityIDs.Contains(id))
+			if(!m_mapEntityIDs.Contains(id) && BeldabexResources.MapEntityCatalog.ContainsKey(id) && m_player.Resources.Contains(id))
 			{
 				ItemData data = m_player.Resources[id].Data;
 				if(data.Tag == 3 || data.Tag == 16 || data.Tag == 17)
