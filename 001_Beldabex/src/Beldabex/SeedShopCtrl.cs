@@ -290,11 +290,11 @@ namespace Beldabex {
             FlowerEntry target = BeldabexResources.FlowerCatalogue[selected.ID];
             int cost = 0;
             // Cost counts only for spliced flowers; others are treated as affordable at zero,
-            // while BuyRecipe always charges the score price.
+            // while BuyRecipe always charges the recipe price.
             if(target.SpliceData.Count > 0) {
                 cost = (int)Math.Round(
                     BeldabexResources.EconomyConverter.PointsToValue(
-                        "coins",selected.Score), MidpointRounding.AwayFromZero);
+                        "coins",selected.RecipeCostScore), MidpointRounding.AwayFromZero);
             }
 
             return m_player.Resources["coins"].Count >= cost;
@@ -304,11 +304,10 @@ namespace Beldabex {
 
             FlowerEntry selected = m_entries[view.m_entryIndex];
             FlowerEntry target = BeldabexResources.FlowerCatalogue[selected.ID];
-            // Charges the flower's Score, not RecipeCostScore, so the amount can differ from the
-            // price on the button.
+            // Charges the RecipeCostScore price, the same amount shown on the button.
             int cost = (int)Math.Round(
                 BeldabexResources.EconomyConverter.PointsToValue(
-                    "coins", selected.Score), MidpointRounding.AwayFromZero);
+                    "coins", selected.RecipeCostScore), MidpointRounding.AwayFromZero);
 
             if (m_player.Resources["coins"].Count >= cost) {
                 GreenhouseItemData data = new GreenhouseItemData(
