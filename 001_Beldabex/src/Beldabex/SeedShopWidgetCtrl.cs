@@ -467,8 +467,11 @@ namespace Beldabex
 				// Example: orthographic size 6 and cell scale 1 give 0.02.
 				dragCtrl.transform.localScale = Vector3.one * 0.01f * (Camera.main.orthographicSize / 3.0f) * selectable.transform.localScale.x;
 
-				toolTip.Configure(dragCtrl.transform as RectTransform, null, false);
-				toolTip.Show();
+				if (toolTip != null)
+				{
+					toolTip.Configure(dragCtrl.transform as RectTransform, null, false);
+					toolTip.Show();
+				}
 			}
 
 			this.Hide();
