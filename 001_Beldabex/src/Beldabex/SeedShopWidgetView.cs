@@ -34,6 +34,10 @@ namespace Beldabex
         public override void SetMaxCellCount(int count, int numbOfPages = 1)
         {
             base.SetMaxCellCount(count, numbOfPages);
+            if (m_icons != null)
+                for (int i = 0; i < m_icons.Length; i++)
+                    if (m_icons[i].obj != null)
+                        GameObject.Destroy(m_icons[i].obj);
             // Always reallocated, even for one page, so SetActivePage has an array to walk; with
             // one page its slot stays null.
             m_icons = new PageIndictor[numbOfPages];
