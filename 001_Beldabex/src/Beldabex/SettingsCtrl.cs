@@ -15,8 +15,8 @@ namespace Beldabex
     {
 
         /// <summary>
-        /// Only k_android is read below; the lookup in GoToRateMeSite uses the Android store entry
-        /// on every platform.
+        /// Keys of the store entries; GoToRateMeSite reads k_ios on iOS and k_android on other
+        /// platforms.
         /// </summary>
         private const string k_ios = "ios";
         private const string k_android = "android";
@@ -347,11 +347,12 @@ namespace Beldabex
             string ratingsURL = "";
 
 
-            // A non-empty Address map must contain the "android" key, or the indexer throws
-            // KeyNotFoundException; the fallback is used only when the map is null or empty.
+            // A non-empty Address map is read by the platform's key; a missing key leaves the URL
+            // empty and nothing opens. The fallback is used only when the map is null or empty.
             if (BeldabexResources.RateMeConfigs.Address != null && BeldabexResources.RateMeConfigs.Address.Count > 0)
             {
-                ratingsURL = BeldabexResources.RateMeConfigs.Address[k_android];
+                string platformKey = (Application.platform == RuntimePlatform.IPhonePlayer) ? k_ios : k_android;
+                BeldabexResources.RateMeConfigs.Address.TryGetValue(platformKey, out ratingsURL);
             }
             else
             {
