@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using Beldabex;
 using Alvotia;
 using Alvotia.Parsing;
@@ -82,9 +83,9 @@ namespace Beldabex
             {
                 JSONNode _n = new JSONClass();
                 _n[k_key] = pair.Key;
-                // Every value is stored as its ToString() text. The Create* readers convert it
-                // back with AsBool, AsInt or AsFloat.
-                _n[k_value] = pair.Value.ToString();
+                // Every value is stored as its ToString() text, floats as invariant round-trip
+                // text. The Create* readers convert it back with AsBool, AsInt or a float parse.
+                _n[k_value] = pair.Value is float ? ( (float)(object)pair.Value ).ToString( "R", CultureInfo.InvariantCulture ) : pair.Value.ToString();
 
                 _arrayNode.Add( _n );
             }
@@ -203,7 +204,8 @@ namespace Beldabex
                         JSONNode _j = arrayNodes[i];
                         if ( _j[k_key] != null && _j[k_value] != null )
                         {
-                            _result[_j[k_key]] = _j[k_value].AsFloat;
+                            float _v;
+                            _result[_j[k_key]] = float.TryParse( _j[k_value].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out _v ) ? _v : _j[k_value].AsFloat;
                         }
                     }
                 }
