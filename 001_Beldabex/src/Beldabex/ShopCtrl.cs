@@ -130,12 +130,12 @@ namespace Beldabex
         /// </summary>
         public TabView GetTab(string shopType)
         {
-            for(int i = 0; i < m_subshops.Count; ++i)
+            for(int i = 0; i < m_activeSubshops.Count; ++i)
             {
-                if (m_subshops[i] != null && m_subshops[i].Type.ToString().Equals(shopType))
+                if (m_activeSubshops[i] != null && m_activeSubshops[i].Type.ToString().Equals(shopType))
                 {
-                    // Indexes the lookup by position in m_subshops, while AddSubshop fills it by
-                    // position in m_activeSubshops. The two only line up when the order matches.
+                    // Indexes the lookup by position in m_activeSubshops, the same order in which
+                    // AddSubshop fills it.
                     return m_tabs[m_tabIndexLookup[i]];
                 }
             }
@@ -145,9 +145,9 @@ namespace Beldabex
 
         public TabView GetTab(ShopCtrl.ShopType shopType)
         {
-            for(int i = 0; i < m_subshops.Count; ++i)
+            for(int i = 0; i < m_activeSubshops.Count; ++i)
             {
-                if (m_subshops[i] != null && m_subshops[i].Type == shopType)
+                if (m_activeSubshops[i] != null && m_activeSubshops[i].Type == shopType)
                 {
                     return m_tabs[m_tabIndexLookup[i]];
                 }
