@@ -391,12 +391,13 @@ namespace Beldabex
 				}
 			}
 
-			// Only the icon at index 0 is recycled and the new one is appended, so each call adds
-			// an entry and slot 0 keeps the first icon added since the last reset.
+			// The icon in slot 0 is recycled and replaced by the new one, so the list holds at
+			// most one icon.
 			if( m_resourceIcon.Count > 0 && m_resourceIcon[0] != null )
 			{
 				m_resourceIcon[0].Recycle( );
 			}
+			m_resourceIcon.Clear();
 			m_resourceIcon.Add( uiElement );
 
 			var text = Alvotia.StringFormatter.Instance.GetFormattedString( val );
