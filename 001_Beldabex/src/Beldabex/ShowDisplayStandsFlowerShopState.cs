@@ -517,10 +517,12 @@ namespace Beldabex
 				m_player.MarkComponentDirty(Player.PlayerComponent.GameState);
 				m_player.Save();
 				
-				// Both subshops must exist here; this runs after OnEnter has added them. The base
-				// subshop is added only when it has stock.
-				controller.shopCtrl.GetSubShop(ShopCtrl.ShopType.DecorBase).View.Scroller.RefreshView();
-				controller.shopCtrl.GetSubShop(ShopCtrl.ShopType.DecorGift).View.Scroller.RefreshView();
+				// Either subshop may be missing here; this runs after OnEnter has added those that
+				// apply. The base subshop is added only when it has stock.
+				var baseSubShop = controller.shopCtrl.GetSubShop(ShopCtrl.ShopType.DecorBase);
+				if (baseSubShop != null) baseSubShop.View.Scroller.RefreshView();
+				var giftSubShop = controller.shopCtrl.GetSubShop(ShopCtrl.ShopType.DecorGift);
+				if (giftSubShop != null) giftSubShop.View.Scroller.RefreshView();
 			}
 			else
 			{
