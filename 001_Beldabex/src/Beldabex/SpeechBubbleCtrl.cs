@@ -263,6 +263,7 @@ namespace Beldabex
                 else
                 {
                     m_dialogueText.text = m_text;
+                    m_charCount = m_text.Length;
 					// Fires once per text, on the frame the reveal reaches the end; the instant
 					// path never fires it.
 					if (OnTextComplete != null)
@@ -335,7 +336,7 @@ namespace Beldabex
                 }
                 else if (tagName == null)
                 {
-                    if (text[tagNameEnd] == ' ' || text[tagNameEnd] == '>')
+                    if (text[tagNameEnd] == ' ' || text[tagNameEnd] == '=' || text[tagNameEnd] == '>')
                     {
                         tagName = text.Substring(tagNamePosition + 1, tagNameEnd - tagNamePosition - 1);
                     }
@@ -364,7 +365,7 @@ namespace Beldabex
                     // Inserted just before '>', making the sprite tag transparent; the index is
                     // advanced past the inserted text so the tag isn't processed again.
                     text = text.Insert(markUpEnd, k_hiddenSpriteAttribute);
-                    characterPosition += k_hiddenSpriteAttribute.Length;
+                    characterPosition = markUpEnd + k_hiddenSpriteAttribute.Length;
                 }
             }
             return text;
