@@ -28,10 +28,13 @@ namespace Beldabex
             m_animatedPanel.Hide();
             if(m_guestSelectedCallback != null)
             {
-                m_guestSelectedCallback();
+                SelectionCallback callback = m_guestSelectedCallback;
                 // Both callbacks are cleared after either button fires, so a repeat or late click
                 // does nothing until Show is called again.
                 m_guestSelectedCallback = null;
+                m_facebookSelectedCallback = null;
+                callback();
+                return;
             }
             m_facebookSelectedCallback = null;
         }
@@ -41,8 +44,11 @@ namespace Beldabex
             m_animatedPanel.Hide();
             if (m_facebookSelectedCallback != null)
             {
-                m_facebookSelectedCallback();
+                SelectionCallback callback = m_facebookSelectedCallback;
                 m_facebookSelectedCallback = null;
+                m_guestSelectedCallback = null;
+                callback();
+                return;
             }
             m_guestSelectedCallback = null;
         }
