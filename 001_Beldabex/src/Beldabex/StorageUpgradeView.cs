@@ -311,12 +311,12 @@ public class StorageUpgradeView : BaseDialog
                 cellText.transform.SetAsLastSibling();
             }
 
-            bool isSubPanelFull = false;
+            bool isSubPanelFull = cell.transform.parent != null && m_childRoot.Contains(cell.transform.parent as RectTransform);
 
-            for (int i = 0; i < m_childRoot.Count; i++)
+            for (int i = 0; !isSubPanelFull && i < m_childRoot.Count; i++)
             {
-                // There is no break, so the cell moves through every row with room and ends in the
-                // last one; the flag means a row was found, not that rows are full.
+                // The cell goes into the first row with room and a placed cell stays in its row;
+                // the flag means a row was found, not that rows are full.
                 if (m_childRoot[i].childCount < ElementsPerRow)
                 {
                     cell.transform.SetParent(m_childRoot[i]);
