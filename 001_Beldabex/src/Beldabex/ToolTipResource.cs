@@ -84,7 +84,7 @@ namespace Beldabex
                                     }
                                     else
                                     {
-                                        m_amount[i].text = "<color=#664D1AFF>" + StringFormatter.Instance.GetFormattedString(data.m_itemData[i].m_amount) + " /" + StringFormatter.Instance.GetFormattedString(data.m_itemData[i].m_targetAmount);
+                                        m_amount[i].text = "<color=#664D1AFF>" + StringFormatter.Instance.GetFormattedString(data.m_itemData[i].m_amount) + " /" + StringFormatter.Instance.GetFormattedString(data.m_itemData[i].m_targetAmount) + "</color>";
                                     }
                                 }
                             }
@@ -97,7 +97,7 @@ namespace Beldabex
 
                                 if (i < m_amount.Length && m_amount[i] != null)
                                 {
-                                    m_amount[i].text = "<color=#664D1AFF>" + "Free";
+                                    m_amount[i].text = "<color=#664D1AFF>" + "Free" + "</color>";
                                 }
                             }
 
