@@ -90,7 +90,7 @@ namespace Beldabex
         public Transform OriginRoot { get; set; }
 
 
-        void Start()
+        void Awake()
         {
             // Ensure we have a reference or explode!
             //
@@ -170,7 +170,7 @@ namespace Beldabex
 
         public void PlayAnimTrigger()
         {
-            // Throws if the dispatcher reference was not assigned; Start only logs that case.
+            // Throws if the dispatcher reference was not assigned; Awake only logs that case.
             m_eventDispatcher.TriggerAnimation();
         }
 
