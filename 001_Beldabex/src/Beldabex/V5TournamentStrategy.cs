@@ -121,10 +121,15 @@ public class V5TournamentStrategy : ITournamentStrategy
 		// The leaderboard is read out of the full tournament record for the player.
 		System.Action<TournamentRequestResult, TournamentData> successHandler = (TournamentRequestResult result, TournamentData data) => 
 		{
-			// If the fetch fails or returns no data, this handler is never called.
-			if (resultHandler != null && data != null)
+			// If the fetch fails or returns no data, a failed result and a null leaderboard are
+			// passed on.
+			if (resultHandler != null)
 			{
-				resultHandler(result, data.Leaderboard);
+				if (result == null || data == null)
+				{
+					result = new TournamentRequestResult(false, "no tournament data", 400);
+				}
+				resultHandler(result, data != null ? data.Leaderboard : null);
 			}
 		};
 
