@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Beldabex
 {
@@ -52,25 +53,25 @@ namespace Beldabex
 
 								// Missing weight fields make float.Parse throw, so all three
 								// weights are required whenever "weights" is present.
-								themeData.weightedItems.Add((int)VanityGachaConfigs.WeightedTypes.Basic, float.Parse(weights[k_itemWeight]) );
-								themeData.weightedItems.Add((int)VanityGachaConfigs.WeightedTypes.Gems, float.Parse(weights[k_gemWeight]) );
-								themeData.weightedItems.Add((int)VanityGachaConfigs.WeightedTypes.Featured, float.Parse(weights[k_specialWeight]) );
+								themeData.weightedItems.Add((int)VanityGachaConfigs.WeightedTypes.Basic, float.Parse(weights[k_itemWeight], CultureInfo.InvariantCulture) );
+								themeData.weightedItems.Add((int)VanityGachaConfigs.WeightedTypes.Gems, float.Parse(weights[k_gemWeight], CultureInfo.InvariantCulture) );
+								themeData.weightedItems.Add((int)VanityGachaConfigs.WeightedTypes.Featured, float.Parse(weights[k_specialWeight], CultureInfo.InvariantCulture) );
 							}
 						
 							for( int j = 0; j < package.Count; ++j )
 							{
 								themeData.title[j] = package[j][k_name];
-								// Parsing uses the current culture and throws on a missing or
+								// Parsing uses the invariant culture and throws on a missing or
 								// malformed field, which aborts the whole load.
-								themeData.cost[j]  = Int32.Parse( package[j][k_pkgCost]);
+								themeData.cost[j]  = Int32.Parse( package[j][k_pkgCost], CultureInfo.InvariantCulture);
 								themeData.featuredItemID[j] = package[j][k_ftrID];
 
 								// randItemRange holds structs, so indexing writes into the array
 								// element in place.
-								themeData.randItemRange[j].min = float.Parse(package[j][k_min]);
-								themeData.randItemRange[j].max = float.Parse(package[j][k_max]);
+								themeData.randItemRange[j].min = float.Parse(package[j][k_min], CultureInfo.InvariantCulture);
+								themeData.randItemRange[j].max = float.Parse(package[j][k_max], CultureInfo.InvariantCulture);
 
-								themeData.gemCount[j] = Int32.Parse(package[j][k_gemCount]);
+								themeData.gemCount[j] = Int32.Parse(package[j][k_gemCount], CultureInfo.InvariantCulture);
 							}
 						}
 
