@@ -88,8 +88,8 @@ namespace Beldabex
 				bool currentIsReached = false;
 				string prvTheme = string.Empty;
 				// Single pass over the key order: keys before the current one update the candidate
-				// previous theme; every key after it overwrites next, so next ends as the last
-				// key, not the one right after. If the theme is absent, both stay empty.
+				// previous theme; the key right after it becomes next. If the theme is absent,
+				// both stay empty.
 				foreach (string key in BeldabexResources.GachaConfigs.m_themes.Keys)
 				{
 					if (!currentIsReached)
@@ -105,6 +105,7 @@ namespace Beldabex
 					}
 					else {
 						m_nextTheme = key;
+						break;
 					}
 				}
 			}
@@ -194,6 +195,11 @@ namespace Beldabex
 			{
 				case VanityGachaConfigs.WeightedTypes.Basic:
 					//pick one vanity and show                
+					if (m_vanityItems.Count == 0)
+					{
+						m_playerRewardID = "gems";
+						break;
+					}
 					float min = m_vanityItems.Count * data.randItemRange[index].min;
 					float max = m_vanityItems.Count * data.randItemRange[index].max;
 					float randIndex = Random.Range(min, max);
@@ -231,8 +237,8 @@ namespace Beldabex
 						// raycasts back on when it finishes.
 						image.raycastTarget = false;
 					}
+					m_dialogView.PlayRewardAnimation(vanityPackageReward.transform, special);
 				}
-				m_dialogView.PlayRewardAnimation(vanityPackageReward.transform, special);
 			}
 			// Saved right after the roll so the spent tokens persist even if the dialog is closed
 			// early.
