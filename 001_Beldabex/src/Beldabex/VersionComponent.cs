@@ -70,8 +70,9 @@ namespace Beldabex
 
 			if( jsonNode != null )
 			{
-				// The version is replaced, but the method still returns false even on success.
+				// The version is replaced and the load is reported as successful.
 				m_version = m_serializer.Deserialize(jsonNode);
+				isLoaded = true;
 			}
 			return isLoaded;
 		}
