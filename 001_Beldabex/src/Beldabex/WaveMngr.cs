@@ -44,6 +44,7 @@ namespace Beldabex
                 // position.
                 wave.transform.localPosition = Vector3.zero;
 
+                wave.TargetReachedEvent -= OnWaveReachedTarget;
                 wave.TargetReachedEvent += OnWaveReachedTarget;
                 m_elapse = 0;
             }
