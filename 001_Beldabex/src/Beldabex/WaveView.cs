@@ -23,14 +23,15 @@ namespace Beldabex
         {
             float elapsedTime = 0f;
             Color origColour = this.m_waveSprite.color;
-            // Exits only when the colour matches the target exactly. Lerp clamps at 1, so the last
-            // step lands on the target. A time of 0 divides by zero.
-            while (!this.m_waveSprite.color.Equals(color))
+            // Exits once the elapsed time reaches the fade time, then sets the target exactly.
+            // A time of 0 or less sets the target without waiting a frame.
+            while (elapsedTime < time)
             {
                 elapsedTime += Time.deltaTime;
                 this.m_waveSprite.color = Color.Lerp(origColour, color, elapsedTime / time);
                 yield return null;
             }
+            this.m_waveSprite.color = color;
         }
 
         protected void OnBecameInvisible()
