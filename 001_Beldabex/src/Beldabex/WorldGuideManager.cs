@@ -402,6 +402,7 @@ namespace Beldabex
                     Debug.LogFormat("WorldGuideManager.StartShowAnimation() - stop running move camera animation");
                 }
 
+                StopCoroutine(m_moveCameraAnimation);
                 m_moveCameraAnimation = null;
 
                 if (m_inputBlocker != null)
@@ -450,6 +451,10 @@ namespace Beldabex
                 m_moveCameraAnimation = StartCoroutine(MoveCamera(m_guideInstance.transform));
                 // The speech bubble appears only after the camera has arrived.
                 yield return m_moveCameraAnimation;
+
+                text = m_currentState.text;
+                bubbleOffset = m_currentState.bubbleOffset;
+                bubbleWidth = m_currentState.bubbleWidth;
             }
 
             //* animate the text
@@ -557,6 +562,8 @@ namespace Beldabex
 
                 m_guideInstance = null;
             }
+
+            m_hideAnimation = null;
 
             // Both states are set hidden so LateUpdate does not try to hide again when re-enabled.
             m_currentState.isShowing = m_targetState.isShowing = false;
