@@ -136,7 +136,7 @@ namespace Jalnodor.UnfuddleSystem.SearchFilter
             {
                 for (int i = 0; i < _systems.Count && !meetsConditions; i++)
                 {
-                    meetsConditions = logInfo.systemName == _systems[i];
+                    meetsConditions = string.Equals(logInfo.systemName, _systems[i], StringComparison.OrdinalIgnoreCase);
                 }
             }
             return meetsConditions;
