@@ -404,6 +404,7 @@ namespace Jalnodor.UnfuddleSystem
 
         private static bool _isUnityLoggingRegistered = false;
         private static bool _isAlreadyWarned = false;
+        private static bool _isWritingToUnityConsole = false;
 
         /// <summary>
         /// The flag stops the handler from being subscribed twice, which would record every engine
@@ -429,6 +430,7 @@ namespace Jalnodor.UnfuddleSystem
         
         public static void HandleUnityLog(string msg, string stackTrace, LogType type)
         {
+            if (_isWritingToUnityConsole) { return; }
             MessageFilter msgType = MessageFilter.LOG;
             switch (type)
             {
@@ -458,12 +460,13 @@ namespace Jalnodor.UnfuddleSystem
 
 
         /// <summary>
-        /// When no custom display is registered this writes to the Unity console. Doing that while
-        /// RegisterUnityLogging is active feeds each message back into HandleUnityLog.
+        /// When no custom display is registered this writes to the Unity console. HandleUnityLog
+        /// ignores these writes so they are not fed back into the buffer.
         /// </summary>
         private static void DefaultOutputVisualLog()
         {
             LogInfo latestMsg = _rawMessageBuffer[Unfuddle.MessageBufferSize - 1];
+            _isWritingToUnityConsole = true;
             // The fallback notice is printed only once per session.
             if (!_isAlreadyWarned)
             {
@@ -476,6 +479,7 @@ namespace Jalnodor.UnfuddleSystem
                 case MessageFilter.WARNING : { UnityEngine.Debug.LogWarning(latestMsg.message); break; }
                 default                    : { UnityEngine.Debug.Log(latestMsg.message); break; }
             }
+            _isWritingToUnityConsole = false;
         }
 	}
 }
