@@ -24,13 +24,22 @@ public class PlayerCurrencyCtrl : PlayerCharCtrl
     protected override void Start()
     {
         base.Start();
-        // Both handlers are subscribed here and never removed, so the inventory keeps this
-        // component referenced after it is destroyed.
+        // Both handlers are subscribed here and removed in OnDestroy.
         m_resource.InventoryResetEvent += ResetVals;
         m_resource.InventoryUpdatedEvent += UpdateVals;
 
         // Primes labels immediately, since no event fires for the values already held.
         ResetVals(m_resource);
+    }
+
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        if (m_resource != null)
+        {
+            m_resource.InventoryResetEvent -= ResetVals;
+            m_resource.InventoryUpdatedEvent -= UpdateVals;
+        }
     }
     
     /// <summary>
