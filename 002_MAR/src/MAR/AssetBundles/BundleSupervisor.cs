@@ -263,8 +263,9 @@ namespace MAR.AssetBundles
             {
                 m_CachedAssets[nameHash] = m_AssetBundle.LoadAssetWithSubAssets<Sprite>(assetName + "_" + m_VarentOrPackageName);
             }
-            // This cast throws if the same name was first loaded as a single sprite.
-            return (Sprite[])m_CachedAssets[nameHash];
+            // A name first loaded as a single sprite is loaded from the bundle again without caching.
+            var sprites = m_CachedAssets[nameHash] as Sprite[];
+            return sprites ?? m_AssetBundle.LoadAssetWithSubAssets<Sprite>(assetName + "_" + m_VarentOrPackageName);
         }
         #endregion
         #region Init
@@ -671,9 +672,9 @@ namespace MAR.AssetBundles
 				}
 			}
 			sb.AppendLine("-==- Inside Bundle --==-");
-            // Throws if no manifest has been downloaded yet, for example when only the saved hash
+            // Skipped if no manifest has been downloaded yet, for example when only the saved hash
             // was used.
-            for (int i = 0; i < m_YamlManifest.assets.Count; i++)
+            for (int i = 0; m_YamlManifest != null && i < m_YamlManifest.assets.Count; i++)
             {
                 sb.AppendLine(m_YamlManifest.assets[i]);
             }
