@@ -23,7 +23,15 @@ namespace MAR.Catalogs
 		private string m_BundleName;
 		private string m_Assetpath;
 
-		public int hash { get { return m_Hash; } }
+		public int hash
+		{
+			get
+			{
+				if (m_Hash == 0 && !string.IsNullOrEmpty(m_Name))
+					m_Hash = m_Name.GetHashCode();
+				return m_Hash;
+			}
+		}
 
 		#region Properties
 		public bool isAssetBundleAsset
@@ -46,8 +54,8 @@ namespace MAR.Catalogs
 			{
 				if (!string.IsNullOrEmpty(value))
 				{
-					// The hash is only refreshed through this setter; an empty or null name gives
-					// 0.
+					// The hash is refreshed here, or on first read when serialization set the name;
+					// an empty or null name gives 0.
 					m_Hash = value.GetHashCode();
 				}
 				else { m_Hash = 0; }
@@ -106,8 +114,11 @@ namespace MAR.Catalogs
 				if (!m_BundleHash.HasValue)
 				{
 					// Cached on first use; a later change to bundleName leaves the old hash, and a
-					// null bundle name throws here.
-					m_BundleHash = bundleName.GetHashCode();
+					// null bundle name gives 0 without being cached.
+					string currentBundleName = bundleName;
+					if (currentBundleName == null)
+						return 0;
+					m_BundleHash = currentBundleName.GetHashCode();
 				}
 				return m_BundleHash.Value;
 			}
