@@ -269,13 +269,12 @@ namespace MAR.Catalogs
         {
             string bundleName = MARSettings.instance.bundleManifest.GetBundleNameForCatalog(catalogName);
 
-            return IsBundleAvailable(bundleName);
+            return GetBundleStatus(bundleName) == DownloadStatus.Complete;
         }
 
         public static bool IsBundleAvailable(string catalogName)
         {
-            // The argument is looked up in the manifest as a catalog name, so IsAvailable's bundle
-            // name goes through the manifest a second time.
+            // The argument is looked up in the manifest as a catalog name.
             string bundleName = MARSettings.instance.bundleManifest.GetBundleNameForCatalog(catalogName);
             DownloadStatus status = MARHub.bundleLoader.GetBundleStatus(bundleName);
 
