@@ -53,12 +53,15 @@ namespace MAR
                 return m_UserCallbacks;
             }
             // Swaps the log listener along with the callbacks, so the old callbacks stop receiving
-            // log messages. A null value is added to the list as it stands.
+            // log messages. A null value is not added to the list.
             set
             {
                 MARLogger.RemoveListener(m_UserCallbacks);
                 m_UserCallbacks = value;
-                MARLogger.AddListener(m_UserCallbacks);
+                if (m_UserCallbacks != null)
+                {
+                    MARLogger.AddListener(m_UserCallbacks);
+                }
             }
         }
 
@@ -180,8 +183,17 @@ namespace MAR
         /// </summary>
         public static void ClearCachedAssets(bool unloadBundles = false)
         {
-            // unloadBundles is ignored; only the bundle asset caches are cleared.
-            bundleLoader.ClearCachedAssets();
+            // The resource loader cache and any bundle asset caches are cleared; with unloadBundles
+            // the bundles no substituter uses are unloaded too.
+            ResourceLoader.ClearCache();
+            if (!isBundleLoaderNull)
+            {
+                bundleLoader.ClearCachedAssets();
+                if (unloadBundles)
+                {
+                    bundleLoader.UnloadUnusedBundles(false);
+                }
+            }
         }
 
         /// <summary>
