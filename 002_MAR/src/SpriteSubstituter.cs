@@ -256,6 +256,14 @@ public class SpriteSubstituter : MonoBehaviour
     }
 
     /// <summary>
+    /// Unity fires this event when the object is destroyed
+    /// </summary>
+    private void OnDestroy()
+    {
+        OnDestory();
+    }
+
+    /// <summary>
     /// Unity fires this event on each scritp when each object is loaded
     /// </summary>
     protected virtual void Awake()
