@@ -36,7 +36,7 @@ namespace Alvotia.RestfulService
 			var data = new RequestData(GenerateBody(json), GenerateEndpoint(user), RequestType.Post);
 
 			return Request.Do(data)
-				.Retry(5)
+				.Retry(1)
 				.Select(r => onResponse(r));
 		}
 
