@@ -126,11 +126,12 @@ namespace Beldabex.Tests
             IDialog b = manager.PushDialog(prefab, "b");
             List<string> closed = new List<string>();
             manager.DialogClosedEvent += d => closed.Add(d.ID);
+            manager.DialogsClearedEvent += (count, total, active, inactive) => closed.Add("cleared " + count);
 
             manager.ClearDialogs();
 
             Assert.True(PlayerLoop.RunUntil(() => manager.DialogCount == 0, 10));
-            Assert.Equal(new[] { "a", "b" }, closed);
+            Assert.Equal(new[] { "a", "b", "cleared 0" }, closed);
             Assert.True((Object)a.GameObject == null && (Object)b.GameObject == null);
             Assert.Null(manager.ActiveDialog);
             Assert.False(m_overlay.activeSelf);
