@@ -206,12 +206,12 @@ namespace Alvotia.Social
 			if(m_profilePicDownloads.ContainsKey(socialUser))
 			{
 				ProfilePicDownload download = m_profilePicDownloads[socialUser];
+				m_profilePicDownloads.Remove(socialUser);
 				for(int i=0;i < download.callbacks.Count;++i)
 				{
 					download.callbacks [i] (new SocialRequestResult(success, error, socialUser));
 				}
 				download.callbacks.Clear();
-				m_profilePicDownloads.Remove(socialUser);
 			}
 		}
 
