@@ -78,6 +78,27 @@ namespace Beldabex.Tests
             Assert.Null(TutorialManager.Instance.GetTutorial("Welcome"));
         }
 
+        [Fact]
+        public void ATutorialBegunByItsEventWithNoBypassConditionsRunsItsBeginActions()
+        {
+            Player player = JoinPlayer(Certificate);
+            TutorialManager.Instance.Load(BeldabexTutorialLoader.Get(), @"{
+                ""Shop"": {
+                    ""begin"": { ""event"": { ""name"": ""ShopOpened"" },
+                               ""actions"": [ { ""name"": ""AddResource"", ""id"": ""gems"", ""tag"": ""econ"", ""count"": 3 } ] },
+                    ""steps"": [ { ""conditions"": [ { ""name"": ""ResourceCount"", ""id"": ""coins"", ""min"": 1 } ] } ]
+                }
+            }");
+            Assert.True(TutorialManager.Play());
+            PlayerLoop.RunFrames(3);
+
+            Alvotia.EventDispatcher.EventDispatcher.PushEvent("ShopOpened");
+            PlayerLoop.RunFrames(3);
+
+            Assert.False(TutorialManager.Instance.GetTutorialComplete("Shop"));
+            Assert.Equal(3, player.Resources.GetCount("gems"));
+        }
+
         private static bool Holds(string conditionJson)
         {
             return BeldabexTutorialLoader.Get().CreateCondition(JSON.Parse(conditionJson)).Evaluate();
