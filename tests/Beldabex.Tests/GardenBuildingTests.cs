@@ -132,6 +132,27 @@ namespace Beldabex.Tests
         }
 
         [Fact]
+        public void TheDecorStorageUpgradeBuysOnlyTheNailsTheGreenhouseLacks()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = Garden.Boot();
+                // One of the two nails is in the greenhouse, where the upgrade takes them from.
+                player.Greenhouse.IncrementCount("nails", 1);
+
+                Garden.Tap(Map + "decor_storage(Clone)", 0);
+                Garden.Click(DecorStorage + "/UpgradeBtn");
+                Garden.Shows(DecorUpgrade, "the upgrade dialog shows");
+                Garden.Click(DecorUpgrade + "/ConfirmBtn");
+                Garden.Shows(Missing, "the missing nails, boards and bricks show");
+                Garden.Click(Missing + "/ConfirmBtn");
+
+                Assert.Equal(1, player.Resources.GetCount("decor"));
+                Assert.Equal(0, player.Greenhouse.GetCount("nails"));
+            }
+        }
+
+        [Fact]
         public void AnOrderIsCompletedWithGreenhouseFlowersAnotherTrashedAndRefreshed()
         {
             using (GameServer.Start(DataPath))
