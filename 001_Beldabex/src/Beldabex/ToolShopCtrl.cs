@@ -140,9 +140,10 @@ namespace Beldabex {
 			if(draggable != null) {
 				ShopSelectable shopSelectable = draggable as ShopSelectable;
 				ToolTip tip = ToolTipManager.Instance.ActiveTip;
-				// ActiveTip is used without a null check, so a drag exit with no tip throws.
-				tip.Configure(null, null, true);
-				tip.Hide();
+				if(tip != null) {
+					tip.Configure(null, null, true);
+					tip.Hide();
+				}
 				ToolEntry entry = m_entries[shopSelectable.m_index];
 				FireItemSelectedEvent(entry);
 			}
