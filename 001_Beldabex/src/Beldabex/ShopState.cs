@@ -140,8 +140,11 @@ namespace Beldabex
                 dragCtrl.transform.localScale = Vector3.one * 0.01f;
 
                 ToolTip toolTip = ToolTipManager.Instance.ActiveTip;
-                toolTip.Configure(dragCtrl.transform as RectTransform, null, false);
-                toolTip.Show();
+                if(toolTip != null)
+                {
+                    toolTip.Configure(dragCtrl.transform as RectTransform, null, false);
+                    toolTip.Show();
+                }
 
                 m_controller.SwitchState((int)OverWorldStateID.Cultivation);
                 // Returns the component found on the flower UI object, not dragCtrl, so this may
