@@ -90,6 +90,8 @@ namespace Beldabex
 				if( m_inventory == null )
 				{
 					m_inventory = m_serializer.Deserialize(json);
+					if( m_inventory == null )
+					{	m_inventory = new Inventory<ItemData>(); }
 					RegisterInventoryListener();
 				}
 				else
