@@ -98,6 +98,27 @@ namespace Beldabex.Tests
         }
 
         [Fact]
+        public void AFlowerNearlyGrownIsSpedUpForFewerGemsThanItsWholeGrowth()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                Player player = Garden.Boot();
+                PlanterCtrl planter = GameObject.Find(Planter).GetComponent<PlanterCtrl>();
+                player.Resources.SetCount("gems", 100);
+                // An hour's growth with six minutes of it left.
+                planter.PlantFlower("peony", ServiceSession.ServerNow.AddMinutes(-54), 60);
+                TapUntil(Planter, "OverWorldScene/Canvas/GrowthWidget(Clone)");
+                int cost = int.Parse(Garden.Text("OverWorldScene/Canvas/GrowthWidget(Clone)/Options/Confirm/Cost"));
+                int whole = Mathf.CeilToInt(BeldabexResources.EconomyConverter.PointsToValue("gems", BeldabexResources.GetDecayedScore(60, "flwrs", BeldabexResources.EconomyConverter)));
+                Input.QueueClick("OverWorldScene/Canvas/GrowthWidget(Clone)/Options/Confirm");
+                Assert.True(PlayerLoop.RunUntil(() => planter.CanHarvest, 60), "the flower blooms at once");
+
+                Assert.True(cost < whole, cost + " gems for six minutes of " + whole + " for the hour");
+                Assert.Equal(100 - cost, player.Resources.GetCount("gems"));
+            }
+        }
+
+        [Fact]
         public void TheRightToolDraggedOntoATappedObstacleClearsItForExperience()
         {
             using (GameServer.Start(DataPath))
