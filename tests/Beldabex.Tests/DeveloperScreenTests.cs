@@ -142,6 +142,21 @@ namespace Beldabex.Tests
         }
 
         [Fact]
+        public void J61MapLoadTestingsWalkerFindsItsWayToACellTwoStepsAway()
+        {
+            Host.DevScreen.Create("MapLoadTesting");
+            PlayerLoop.RunFrames(3);
+            Map map = GameObject.Find("MapLoadTesting/map").GetComponent<Map>();
+            CellCtrl from = map.MapCells().Single(c => c.Data.Coord == new Vector2(0, 0));
+            CellCtrl to = map.MapCells().Single(c => c.Data.Coord == new Vector2(2, 0));
+
+            // Cells join their diagonal neighbours: one step to (1, 1), one more to (2, 0).
+            List<CellCtrl> path = map.GetComponent<MapPathfinding>().FindPath(from, to);
+            Assert.Equal(2, path.Count);
+            Assert.Same(to, path[1]);
+        }
+
+        [Fact]
         public void J62LegacyScreensListSeedsBuildAnArrangementAndSaveAndLoadTheMap()
         {
             Environment.SetEnvironmentVariable("UNITY_PLATFORM", "LinuxEditor");
