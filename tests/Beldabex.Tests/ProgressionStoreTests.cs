@@ -108,6 +108,20 @@ namespace Beldabex.Tests
                 Assert.Equal(xp, player.Experience.Experience);
                 Assert.Equal(30, player.Experience.ExperienceTarget);
                 Assert.Equal("2", Garden.Text("HUDScene/Canvas/Experience/Level"));
+
+                // Two levels made while a dialog is open: once it closes, one level-up shows.
+                Garden.Click("HUDScene/Canvas/Experience");
+                Garden.Shows(Profile, "the sneak peek shows");
+                player.Experience.IncrementExperience(Mathf.CeilToInt(player.Experience.ExperienceLeft));
+                player.Experience.IncrementExperience(Mathf.CeilToInt(player.Experience.ExperienceLeft));
+                Assert.Null(GameObject.Find(LevelUp));
+                Garden.Click(Profile + "/ConfirmBtn");
+                Garden.Click(LevelUp + "/ConfirmBtn");
+                if (GameObject.Find(RateMe) != null)
+                {
+                    Garden.Click(RateMe + "/NoBtn");
+                }
+                Assert.False(Alvotia.DialogManager.Instance.DialogOnStack("level_up_dialog"));
             }
         }
 
