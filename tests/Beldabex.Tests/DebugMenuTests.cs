@@ -111,6 +111,17 @@ namespace Beldabex.Tests
                     Assert.InRange(cam.position.x, second - 0.05f, second + 0.05f);
                     Assert.NotNull(GameObject.Find(Menu + "/Buttons/BackButton"));
 
+                    // Stopped midway (the view shown again first, as Stop is on it), the path plays again.
+                    Input.QueueClick(Cinematic + "/View/Play");
+                    Assert.True(PlayerLoop.RunUntil(() => !view.activeSelf, 10), "the view hides while the path plays");
+                    Input.QueueClick(Cinematic + "/ToggleMenu");
+                    Input.QueueClick(Cinematic + "/View/Stop");
+                    PlayerLoop.RunFrames(3);
+                    Assert.True(view.activeSelf, "the view stays shown after a stop");
+                    Input.QueueClick(Cinematic + "/View/Play");
+                    Assert.True(PlayerLoop.RunUntil(() => !view.activeSelf, 10), "a stopped path plays again");
+                    Assert.True(PlayerLoop.RunUntil(() => view.activeSelf, 60), "the view shows again at the end");
+
                     // Hiding turns its own button clear, closes the menus and hides the shop; again shows the shop.
                     Input.QueueClick(Menu + "/Buttons/HideDebugOptions");
                     PlayerLoop.RunFrames(5);
