@@ -357,6 +357,24 @@ namespace Beldabex.Tests
                 Assert.True(player.Resources.GetCount("bench") > benches);
                 Assert.Equal(player.Resources.GetCount("bench") - benches, player.Resources.GetMin("bench"));
                 Assert.True(player.ItemAquisitionData.NewItemData.ContainsKey("bench"));
+
+                // With no coin decoration left to win, a plain prize is the package's gems.
+                foreach (string id in BeldabexResources.MapEntityCatalog.Values.Where(e => e.CostType == "coins").Select(e => e.ID).ToArray())
+                {
+                    player.Resources.RemoveEntry(id);
+                }
+                player.Resources.IncrementCount("tokens", 20);
+                int tokens = player.Resources.GetCount("tokens");
+                int gems = player.Resources.GetCount("gems");
+                Garden.Click(Machine + "/CloseBtn");
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(Machine) == null, 300));
+                Garden.Tap(Map + "prize_machine(Clone)", 0);
+                Garden.Click(Machine + "/Dialog/Items/Item0/PurchaseBtn");
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(Machine + "/RewardRoot/gems(Clone)") != null && GameObject.Find(Machine + "/Dialog") == null, 300), "the gems are revealed");
+                Garden.Click(Machine + "/CloseBtn");
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(Machine + "/Dialog") != null, 300));
+                Assert.Equal(tokens - BeldabexResources.GachaConfigs.m_themes["spring"].cost[0], player.Resources.GetCount("tokens"));
+                Assert.Equal(gems + BeldabexResources.GachaConfigs.m_themes["spring"].gemCount[0], player.Resources.GetCount("gems"));
             }
         }
 
