@@ -205,8 +205,9 @@ namespace Beldabex
             //this asume old configs or configs are empty, so used hard coded value.
             if (BeldabexResources.RateMeConfigs.Address != null && BeldabexResources.RateMeConfigs.Address.Count > 0)
             {
-                // Always uses the android entry; it throws if addresses exist without that key.
-                path = BeldabexResources.RateMeConfigs.Address[k_android];
+                // Reads the platform's entry; a missing key leaves the path empty and nothing opens.
+                string platformKey = (Application.platform == RuntimePlatform.IPhonePlayer) ? k_ios : k_android;
+                BeldabexResources.RateMeConfigs.Address.TryGetValue(platformKey, out path);
             }
             else
             {
