@@ -428,6 +428,14 @@ namespace Beldabex.Tests
                 Assert.Equal(0, Arrangement.GetFlowerCount());
                 Click("LayoutSlotCell(Clone)/Use");
                 Assert.Equal(new[] { "rose", "tulip" }, Arrangement.FlowerTypeIds.OrderBy(f => f).ToArray());
+
+                // Used again over the same flowers and one more, the design takes the extra one out.
+                Click("Tab0");
+                Drag(FirstShopItem, IntoTheVase + new Vector2(200, 0));
+                Assert.Equal(3, Arrangement.GetFlowerCount());
+                Click("Tab4");
+                Click("LayoutSlotCell(Clone)/Use");
+                Assert.Equal(2, Arrangement.GetFlowerCount());
                 Settle();
             }
         }
