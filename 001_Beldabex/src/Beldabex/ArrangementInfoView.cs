@@ -325,7 +325,7 @@ namespace Beldabex
 				{
 					adTimeInterval = adCatalogEntry.GetThresholdValue(m_player.Experience.Level, "ad_time_interval");
 				}
-				else if (m_defaultAdCatalogEntry.HasThresholdValue(m_player.Experience.Level, "ad_time_interval"))
+				else if (m_defaultAdCatalogEntry != null && m_defaultAdCatalogEntry.HasThresholdValue(m_player.Experience.Level, "ad_time_interval"))
 				{
 					adTimeInterval = m_defaultAdCatalogEntry.GetThresholdValue(m_player.Experience.Level, "ad_time_interval");
 				}
@@ -335,7 +335,7 @@ namespace Beldabex
 				{
 					adTimeValue = adCatalogEntry.GetThresholdValue(m_player.Experience.Level, "ad_time_value");
 				}
-				else if (m_defaultAdCatalogEntry.HasThresholdValue(m_player.Experience.Level, "ad_time_value"))
+				else if (m_defaultAdCatalogEntry != null && m_defaultAdCatalogEntry.HasThresholdValue(m_player.Experience.Level, "ad_time_value"))
 				{
 					adTimeValue = m_defaultAdCatalogEntry.GetThresholdValue(m_player.Experience.Level, "ad_time_value");
 				}
