@@ -80,8 +80,8 @@ namespace Beldabex
 				SimpleJSON.JSONArray posNode = new SimpleJSON.JSONArray();
 				Vector3 position = data.WorldPosition;
 				// Only x and y are kept; z is rebuilt as 0 on load.
-				posNode.Add(position.x.ToString());
-				posNode.Add(position.y.ToString());
+				posNode.Add(position.x.ToString(System.Globalization.CultureInfo.InvariantCulture));
+				posNode.Add(position.y.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				node[k_position] = posNode;
 			}
 				
