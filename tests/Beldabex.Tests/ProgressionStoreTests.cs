@@ -11,7 +11,7 @@ using Xunit;
 namespace Beldabex.Tests
 {
     /// <summary>
-    /// Progression and the store from the start (issue 12): the level-up and what it grants (J33),
+    /// Progression and the store from the start: the level-up and what it grants (J33),
     /// the level's sneak peek and the garden's name (J34), a certificate showing what it unlocks
     /// (J35), gems topping up a shortfall (J36), the store (J37), a rewarded ad with none ready
     /// (J38) and the rate-me prompt (J41); then the rules those jobs rest on.
