@@ -70,7 +70,7 @@ namespace V5Server
             return Error(404, "no V5 endpoint " + r.Method + " " + e);
         }
 
-        // V1: an empty or unknown install id makes a new user with a new install id.
+        // An empty or unknown install id makes a new user with a new install id.
         private Response Identify(Request r)
         {
             User user;
@@ -90,7 +90,7 @@ namespace V5Server
             return answer;
         }
 
-        // V8: the device leaves its user; the fresh install id it gets is bound to no user, so the
+        // The device leaves its user; the fresh install id it gets is bound to no user, so the
         // next identify makes a new one ("next login cycle should get a new install ID").
         private Response Logout(Request r)
         {
@@ -105,7 +105,7 @@ namespace V5Server
             return answer;
         }
 
-        // V3, V4: "changes" adds each number to the user's balance of that key.
+        // "changes" adds each number to the user's balance of that key.
         private Response AddChanges(Request r, Dictionary<string, Dictionary<string, long>> table, string userId)
         {
             JsonObject changes = Body(r)["changes"] as JsonObject;
@@ -135,7 +135,7 @@ namespace V5Server
             return Ok(new JsonObject { ["success"] = true, ["user_id"] = userId, ["balances"] = all, ["timestamp"] = Now().ToString() });
         }
 
-        // V5: a never-saved bucket answers 200 with an empty object.
+        // A never-saved bucket answers 200 with an empty object.
         private Response StorageGet(string userId, string bucket)
         {
             JsonNode data;
@@ -154,7 +154,7 @@ namespace V5Server
             });
         }
 
-        // V6: storage_data is kept as the JSON value posted.
+        // storage_data is kept as the JSON value posted.
         private Response StorageSave(Request r, string userId, string bucket)
         {
             JsonObject body = Body(r);
@@ -169,7 +169,7 @@ namespace V5Server
             return Ok(new JsonObject { ["success"] = true, ["user_id"] = userId, ["item_name"] = bucket, ["timestamp"] = Now().ToString() });
         }
 
-        // V9: the running tournaments, one per available league of the manifest's league_configs.
+        // The running tournaments, one per available league of the manifest's league_configs.
         private Response AvailableTournaments()
         {
             long now = Now();
@@ -185,7 +185,7 @@ namespace V5Server
             return Ok(new JsonObject { ["success"] = true, ["tournaments"] = list });
         }
 
-        // V10: the tournament with its leaderboard of the registered users, best score first.
+        // The tournament with its leaderboard of the registered users, best score first.
         private Response TournamentForUser(string tournamentId, string userId)
         {
             Tournament t = m_state.FindTournament(tournamentId);
@@ -217,7 +217,6 @@ namespace V5Server
             });
         }
 
-        // V11
         private Response Register(string tournamentId, string userId)
         {
             Tournament t = m_state.FindTournament(tournamentId);
@@ -233,7 +232,7 @@ namespace V5Server
             return Ok(new JsonObject { ["success"] = true, ["tournament_id"] = t.Id });
         }
 
-        // V12: a user with no score has 0.
+        // A user with no score has 0.
         private Response GetScore(string tournamentId, string userId)
         {
             Tournament t = m_state.FindTournament(tournamentId);
@@ -244,7 +243,7 @@ namespace V5Server
             return Ok(new JsonObject { ["success"] = true, ["score"] = ScoreOf(t, userId), ["user_id"] = userId, ["timestamp"] = Now() });
         }
 
-        // V13: user_score (a string or a number) replaces the user's score; posting registers.
+        // user_score (a string or a number) replaces the user's score; posting registers.
         private Response SetScore(Request r, string tournamentId, string userId)
         {
             Tournament t = m_state.FindTournament(tournamentId);
