@@ -68,7 +68,7 @@ namespace Host
         /// <summary>Where a finger touches an object: a UI object's own point on the screen canvas, a world object's through the main camera.</summary>
         public static Vector2 ScreenPoint(GameObject go)
         {
-            return go.transform is RectTransform ? (Vector2)go.transform.position : (Vector2)Camera.main.WorldToScreenPoint(go.transform.position);
+            return go.transform is RectTransform ? go.transform.position : Camera.main.WorldToScreenPoint(go.transform.position);
         }
 
         /// <summary>A finger down where `from` says, held `hold` frames, moved over 12 frames to where `to`
