@@ -195,7 +195,7 @@ namespace UnityEngine
             Vector3 centre = (corners[0] + corners[2]) * 0.5f;
             PointerEventData data = new PointerEventData(EventSystem.current);
             Canvas root = canvas.rootCanvas;
-            data.position = root.renderMode == RenderMode.ScreenSpaceOverlay || root.worldCamera == null ? (Vector2)centre : (Vector2)root.worldCamera.WorldToScreenPoint(centre);
+            data.position = root.renderMode == RenderMode.ScreenSpaceOverlay || root.worldCamera == null ? centre : root.worldCamera.WorldToScreenPoint(centre);
             List<RaycastResult> hits = new List<RaycastResult>();
             EventSystem.current.RaycastAll(data, hits);
             foreach (RaycastResult hit in hits)

@@ -240,7 +240,7 @@ namespace UnityEngine.UI
             {
                 return;
             }
-            Vector2 move = (Vector2)ViewRect.InverseTransformPoint(eventData.position) - (Vector2)ViewRect.InverseTransformPoint(eventData.position - eventData.delta);
+            Vector2 move = ViewRect.InverseTransformPoint(eventData.position) - ViewRect.InverseTransformPoint(eventData.position - eventData.delta);
             Vector3 along = new Vector3(m_Horizontal && Hidden(0) > 0.0f ? move.x : 0.0f, m_Vertical && Hidden(1) > 0.0f ? move.y : 0.0f, 0.0f);
             m_Content.position += ViewRect.TransformVector(along);
             m_Dragged = true;
