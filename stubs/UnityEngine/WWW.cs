@@ -76,8 +76,7 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                Exception inner = e.InnerException ?? e;
-                m_error = inner.Message;
+                m_error = (e.InnerException ?? e).Message;
             }
         }
 
