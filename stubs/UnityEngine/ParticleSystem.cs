@@ -1,7 +1,7 @@
 // Stand-in for Unity's ParticleSystem, written for this project's build. Nothing is drawn or
 // emitted: a system keeps its settings and the particles given to SetParticles, plays on awake
 // (as the engine's default does), and the player loop runs its time, so a system that does not
-// loop stops by itself after its duration. Play and Stop reach the child systems too.
+// loop stops by itself after its duration. Play reaches the child systems too.
 using System;
 using System.Collections.Generic;
 
