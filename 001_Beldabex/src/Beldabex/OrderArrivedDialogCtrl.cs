@@ -87,7 +87,7 @@ namespace Beldabex
 				itemData.Tag = tag;
 				// Ids found in the base decor catalog go to the base inventory; every other id is
 				// filed as a gift.
-				ItemAquisitionData.NewItemLocation location = (ItemAquisitionData.NewItemLocation)(BeldabexResources.DecorBaseCatalog.ContainsKey(id) ? ItemAquisitionData.NewItemLocation.DecorBase : ItemAquisitionData.NewItemLocation.DecorGift);
+				ItemAquisitionData.NewItemLocation location = BeldabexResources.DecorBaseCatalog.ContainsKey(id) ? ItemAquisitionData.NewItemLocation.DecorBase : ItemAquisitionData.NewItemLocation.DecorGift;
 				itemData.Location = (int)location;
 				player.ItemAquisitionData.AddNewItem(id, ref itemData);
 			}
