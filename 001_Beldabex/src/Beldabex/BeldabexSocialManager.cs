@@ -338,7 +338,7 @@ namespace Beldabex
                 serverPlayer.Initialize(serverUserId.ToString());
                 // The input blocker stays up while the load runs. It is lowered in the completion
                 // handler on both the success and failure paths.
-                serverPlayer.Load(1, handleServerPlayerLoadComplete);
+                serverPlayer.Load(ProfileFlags.Profile, handleServerPlayerLoadComplete);
             }
             else
             {
