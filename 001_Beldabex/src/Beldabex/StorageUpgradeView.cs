@@ -311,23 +311,22 @@ public class StorageUpgradeView : BaseDialog
                 cellText.transform.SetAsLastSibling();
             }
 
-            bool isSubPanelFull = cell.transform.parent != null && m_childRoot.Contains(cell.transform.parent as RectTransform);
+            bool isInRow = cell.transform.parent != null && m_childRoot.Contains(cell.transform.parent as RectTransform);
 
-            for (int i = 0; !isSubPanelFull && i < m_childRoot.Count; i++)
+            for (int i = 0; !isInRow && i < m_childRoot.Count; i++)
             {
-                // The cell goes into the first row with room and a placed cell stays in its row;
-                // the flag means a row was found, not that rows are full.
+                // The cell goes into the first row with room and a placed cell stays in its row.
                 if (m_childRoot[i].childCount < ElementsPerRow)
                 {
                     cell.transform.SetParent(m_childRoot[i]);
                     cell.transform.localScale = Vector3.one;
 
-                    isSubPanelFull = true;
+                    isInRow = true;
                 }
             }
 
             // A new row is added only when no row has room and a row prefab is set.
-            if (!isSubPanelFull && m_childRootPrefab != null)
+            if (!isInRow && m_childRootPrefab != null)
             {
                 RectTransform child = Instantiate(m_childRootPrefab).transform as RectTransform;
                 child.SetParent(m_root);
