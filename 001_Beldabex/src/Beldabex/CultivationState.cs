@@ -132,7 +132,7 @@ namespace Beldabex
 												ToolTipData data = new ToolTipData ();
 												// A flower with no splice data is passed a count of
 												// 0, so the tooltip shows the coin row.
-												int spliceCount = flwrEntry.SpliceData.Count > 0 ? flwrEntry.SpliceData.Count : 0;
+												int spliceCount = flwrEntry.SpliceData.Count;
 												SetToolTipData (ref data, flwrEntry, spliceCount);
 											}
 										}
@@ -166,7 +166,7 @@ namespace Beldabex
 											}
 
 											ToolTipData data = new ToolTipData ();
-											int spliceCount = flwrEntry.SpliceData.Count > 0 ? flwrEntry.SpliceData.Count : 0;
+											int spliceCount = flwrEntry.SpliceData.Count;
 											SetToolTipData (ref data, flwrEntry, spliceCount);
 										}
 									}
