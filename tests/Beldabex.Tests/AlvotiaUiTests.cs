@@ -132,7 +132,7 @@ namespace Beldabex.Tests
 
             Assert.True(PlayerLoop.RunUntil(() => manager.DialogCount == 0, 10));
             Assert.Equal(new[] { "a", "b", "cleared 0" }, closed);
-            Assert.True((Object)a.GameObject == null && (Object)b.GameObject == null);
+            Assert.True(a.GameObject == null && b.GameObject == null);
             Assert.Null(manager.ActiveDialog);
             Assert.False(m_overlay.activeSelf);
         }

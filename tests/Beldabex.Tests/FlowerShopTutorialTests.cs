@@ -143,7 +143,7 @@ namespace Beldabex.Tests
                 Run(60);
                 Drag(FirstShopItem, IntoTheVase);
                 // Done after one flower is refused: the cut-out keeps the player to the flower tray.
-                Host.WorldInput.Tap(() => (Vector2)GameObject.Find(Editor + "Done").transform.position);
+                Host.WorldInput.Tap(() => GameObject.Find(Editor + "Done").transform.position);
                 Run(30);
                 Assert.True(Shop.CurrentState is EditArrangementFlowerShopState, "Done waits for three flowers");
                 Drag(FirstShopItem, IntoTheVase + new Vector2(100, 0));

@@ -69,7 +69,7 @@ namespace Beldabex.Tests
         /// <summary>A finger's tap on a world object, or on a point of the map, through the main camera.</summary>
         private static void Tap(Func<Vector3> world)
         {
-            Host.WorldInput.Tap(() => (Vector2)Camera.main.WorldToScreenPoint(world()));
+            Host.WorldInput.Tap(() => Camera.main.WorldToScreenPoint(world()));
             PlayerLoop.RunFrames(20);
         }
 
