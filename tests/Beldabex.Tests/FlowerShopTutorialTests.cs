@@ -697,8 +697,7 @@ namespace Beldabex.Tests
         [Fact]
         public void TheShippedTutorialScriptBuildsEveryNamedActionAndCondition()
         {
-            string data = Path.Combine(AppContext.BaseDirectory, "data");
-            string script = File.ReadAllText(Path.Combine(data, "services", "tutorial", "tutorial_v1.json"));
+            string script = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "services", "tutorial", "tutorial_v1.json"));
 
             string errors = string.Empty;
             Application.LogCallback log = (text, trace, type) => { if (type == LogType.Error) errors += text + "\n"; };
