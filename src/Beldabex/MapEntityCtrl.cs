@@ -72,6 +72,17 @@ namespace Beldabex
 
             InitGestureValues();
 
+            SubscribeToData();
+
+            SyncWorldPosition ();
+        }
+
+        /// <summary>
+        /// Subscribes to the data's change events and calls each handler once by hand, so the
+        /// transform and view match the stored position and rotation.
+        /// </summary>
+        private void SubscribeToData()
+        {
             if (m_data != null)
             {
                 if (m_data.CanMove)
@@ -87,8 +98,6 @@ namespace Beldabex
                 }
                 ID = m_data.m_id;
             }
-
-            SyncWorldPosition ();
         }
 
         /// <summary>
@@ -159,21 +168,7 @@ namespace Beldabex
                 Destroy(m_data);
             }
             m_data = data;
-            if (m_data != null)
-            {
-                if (m_data.CanMove)
-                {
-                    m_data.WorldPositionChangedEvent += OnRepositioned;
-                    OnRepositioned(m_data.WorldPosition, m_data);
-                }
-
-                if (m_data.CanRotate)
-                {
-                    m_data.RotationChangedEvent += OnRotated;
-                    OnRotated(m_data.Rotation, m_data);
-                }
-                ID = m_data.m_id;
-            }
+            SubscribeToData();
         }
 
         public override void UpdateEntity(float deltaTime)
