@@ -129,23 +129,32 @@ namespace Alvotia.SceneManagement
 	        m_activeScenes.Clear();
 	    }
 	    
+	    private static Scene FindSceneComponent(UnityEngine.SceneManagement.Scene scene)
+	    {
+	        GameObject[] objects = scene.GetRootGameObjects();
+	        
+	        int count = objects.Length;
+	        Scene newScene = null;
+	        // The first root hierarchy with a Scene component wins. Any further Scene
+	        // components are not driven.
+	        for (int i = 0; i < count; ++i)
+	        {
+	            newScene = objects[i].GetComponentInChildren<Scene>();
+	            if (newScene != null)
+	            {
+	                break;
+	            }
+	        }
+	        
+	        return newScene;
+	    }
+	    
 	    private IEnumerator UnloadScene(string sceneName, ProgressDelegate progressDelegate = null)
 	    {
 	        if (m_activeScenes.Contains(sceneName))
 	        {
-	            Scene sceneToUnload = null;
 	            UnityEngine.SceneManagement.Scene unityScene = UnityEngine.SceneManagement.SceneManager.GetSceneByName(sceneName);
-	            if (unityScene.isLoaded == true)
-	            {
-	                foreach (GameObject root in unityScene.GetRootGameObjects())
-	                {
-	                    sceneToUnload = root.GetComponentInChildren<Scene>();
-	                    if (sceneToUnload != null)
-	                    {
-	                        break;
-	                    }
-	                }
-	            }
+	            Scene sceneToUnload = unityScene.isLoaded == true ? FindSceneComponent(unityScene) : null;
 	            
 	            if (sceneToUnload != null)
 	            {
@@ -216,20 +225,7 @@ namespace Alvotia.SceneManagement
 	                
 	                m_activeScenes.Add(sceneName);
 	                
-	                GameObject[] objects = scene.GetRootGameObjects();
-	                
-	                int count = objects.Length;
-	                Scene newScene = null;
-	                // The first root hierarchy with a Scene component wins. Any further Scene
-	                // components are not driven.
-	                for (int i = 0; i < count; ++i)
-	                {
-	                    newScene = objects[i].GetComponentInChildren<Scene>();
-	                    if (newScene != null)
-	                    {
-	                        break;
-	                    }
-	                }	                
+	                Scene newScene = FindSceneComponent(scene);
 	                
 	                if (newScene != null)
 	                {
