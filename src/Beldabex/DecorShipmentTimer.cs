@@ -138,21 +138,11 @@ namespace Beldabex
         {
             BeldabexDebug.OnFastModeChanged += handleDebugFastModeChanged;
 
+            // Shipments added or removed while disabled went unheard, so the list, its handlers
+            // and the shop's events are rebuilt from the player's data and the timing restarts.
             if (flowerShopData != null)
             {
-                flowerShopData.OnDecorShipmentAdded += handleDecorShipmentAdded;
-                flowerShopData.OnDecorShipmentRemoved += handleDecorShipmentRemoved;
-
-                for (int i = 0; i < decorShipmentsArriving.Count; i++)
-                    decorShipmentsArriving[i].OnShipTimeChanged -= handleDecorShipmentShipTimeChanged;
-                decorShipmentsArriving.Clear();
-                for (int i = 0; i < flowerShopData.decorShipmentData.Count; i++)
-                {
-                    flowerShopData.decorShipmentData[i].OnShipTimeChanged += handleDecorShipmentShipTimeChanged;
-                    decorShipmentsArriving.Add(flowerShopData.decorShipmentData[i]);
-                }
-                SortDecorShipments();
-                ResetTimeCheck();
+                handlePlayerSetOrReset(player);
             }
         }
 
