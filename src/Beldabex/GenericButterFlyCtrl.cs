@@ -172,8 +172,8 @@ namespace Beldabex
 
         /// <summary>
         /// Records the bounds of each box or polygon collider under the entered object into the
-        /// given slot. The bounds replace the slot only when they reach past the stored bounds on
-        /// some side.
+        /// given slot. A freed slot takes them; otherwise they replace the slot only when they
+        /// reach past the stored bounds on some side.
         /// </summary>
         private void UpdateLayeredObjectAtIndex(Collider2D other, int index)
         {
@@ -195,19 +195,15 @@ namespace Beldabex
                         curOverlapping.x.min = b.transform.position.x - (b.size.x / 2);
                         curOverlapping.x.max = b.transform.position.x + (b.size.x / 2);
 
-                        if (m_overlappingObjects[index].isDirty || curOverlapping.y.min < m_overlappingObjects[index].y.min || curOverlapping.y.max > m_overlappingObjects[index].y.max ||
-                            curOverlapping.x.min < m_overlappingObjects[index].x.min || curOverlapping.x.max > m_overlappingObjects[index].x.max)
-                        {
-                            curOverlapping.isDirty = false;
-                            curOverlapping.ID = other.GetInstanceID();
-                            curOverlapping.transform = curCollider.transform;
-                            m_overlappingObjects[index] = curOverlapping;
+                        curOverlapping.isDirty = false;
+                        curOverlapping.ID = other.GetInstanceID();
+                        curOverlapping.transform = curCollider.transform;
+                        m_overlappingObjects[index] = curOverlapping;
 
-                            // Only downward contacts re-sync depth here, since slot 1 is the
-                            // object the butterfly passes in front of or behind.
-                            if (index == 1)
-                                transform.position = MapCtrl.SyncZAxis(transform.position);
-                        }
+                        // Only downward contacts re-sync depth here, since slot 1 is the
+                        // object the butterfly passes in front of or behind.
+                        if (index == 1)
+                            transform.position = MapCtrl.SyncZAxis(transform.position);
                     }
                     else
                     {
@@ -267,17 +263,13 @@ namespace Beldabex
                                 }
                             }
 
-                            if (m_overlappingObjects[index].isDirty || curOverlapping.y.min < m_overlappingObjects[index].y.min || curOverlapping.y.max > m_overlappingObjects[index].y.max ||
-                                curOverlapping.x.min < m_overlappingObjects[index].x.min || curOverlapping.x.max > m_overlappingObjects[index].x.max)
-                            {
-                                curOverlapping.isDirty = false;
-                                curOverlapping.ID = other.GetInstanceID();
-                                curOverlapping.transform = curCollider.transform;
-                                m_overlappingObjects[index] = curOverlapping;
+                            curOverlapping.isDirty = false;
+                            curOverlapping.ID = other.GetInstanceID();
+                            curOverlapping.transform = curCollider.transform;
+                            m_overlappingObjects[index] = curOverlapping;
 
-                                if (index == 1)
-                                    transform.position = MapCtrl.SyncZAxis(transform.position);
-                            }
+                            if (index == 1)
+                                transform.position = MapCtrl.SyncZAxis(transform.position);
                         }
                         else
                         {
