@@ -124,6 +124,18 @@ namespace Beldabex.Tests
         }
 
         [Fact]
+        public void SerializerReadsEntriesBackIntoAnItemDataSubclass()
+        {
+            InventoryJsonSerializer<Inventory<GreenhouseItemData>, GreenhouseItemData> serializer = new InventoryJsonSerializer<Inventory<GreenhouseItemData>, GreenhouseItemData>("res");
+
+            Inventory<GreenhouseItemData> loaded = serializer.Deserialize("{\"res\":{\"entries\":[{\"id\":\"rose\",\"tag\":\"3\",\"count\":\"5\"}]}}");
+
+            Assert.Equal("rose", loaded.GetItemData("rose").ID);
+            Assert.Equal(3, loaded.GetItemData("rose").Tag);
+            Assert.Equal(5, loaded.GetCount("rose"));
+        }
+
+        [Fact]
         public void FixedSizeSerializerKeepsTheSizeAndTheSizeCannotShrinkUnderAHardLimit()
         {
             FixedSizeInventory<ItemData> inventory = new FixedSizeInventory<ItemData>(12);

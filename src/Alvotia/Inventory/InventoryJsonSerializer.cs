@@ -160,9 +160,8 @@ namespace Alvotia.Inventory
 			int itemTag = tagConverter != null ? tagConverter.StringToTag(JsonUtil.ValidateString((string)node["tag"], string.Empty)) : node["tag"].AsInt;
 
 			// create item data object
-			ItemType itemData = new ItemData((string)node["id"], itemTag) as ItemType;
-			// Built as a plain ItemData and cast, so for any ItemType subclass the cast yields
-			// null data.
+			// ItemType must provide a public constructor taking a string id and an int tag.
+			ItemType itemData = Activator.CreateInstance(typeof(ItemType), new object[] { (string)node["id"], itemTag }) as ItemType;
 			return itemData;
 		}
 	}
