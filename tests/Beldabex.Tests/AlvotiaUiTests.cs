@@ -138,6 +138,23 @@ namespace Beldabex.Tests
         }
 
         //
+        // Resources
+        //
+        [Fact]
+        public void AResourceGotParentedIsACopyAndTheCachedPrefabKeepsNoParent()
+        {
+            Alvotia.ResourceManagement.ResourceInventory inventory = new GameObject("Resources").AddComponent<Alvotia.ResourceManagement.ResourceInventory>();
+            Transform parent = new GameObject("Icons", typeof(RectTransform)).transform;
+
+            GameObject icon = inventory.GetResourceAtPathParentedTo("Prefabs/Beldabex/Arrangements/Icons/box", parent);
+            GameObject prefab = inventory.GetResourceAtPath("Prefabs/Beldabex/Arrangements/Icons/box");
+
+            Assert.NotSame(prefab, icon);
+            Assert.Same(parent, icon.transform.parent);
+            Assert.Null(prefab.transform.parent);
+        }
+
+        //
         // Notifications
         //
         private sealed class NotificationBar

@@ -51,12 +51,11 @@ namespace Alvotia.ResourceManagement
 	    
 	    public GameObject GetResourceAtPathParentedTo(string resourcePath, Transform parent)
 	    {
-	        GameObject resource = GetResourceAtPath(resourcePath);
+	        GameObject resource = CreateResourceAtPath(resourcePath);
 	        
 	        if (resource != null)
 	        {
-	            // Reparents the cached original itself, not a copy, so later clones start from its
-	            // changed state.
+	            // Parents a new clone; the cached original stays as loaded.
 	            resource.transform.parent = parent;
 	            resource.transform.localPosition = Vector3.zero;
 	        }
