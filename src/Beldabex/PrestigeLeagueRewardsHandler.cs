@@ -128,12 +128,12 @@ namespace Beldabex
                 // the league's current pending state.
                 m_prestigeLeague.GetPendingRewardIDs(out m_pendingRewardIDs);
                 m_prestigeLeague.GetRewards(ref m_pendingRewards);
+            }
 
-                if (m_pendingRewards.Count <= 0)
-                {
-                    // no rewards to show
-                    return;
-                }
+            if (m_pendingRewards.Count <= 0)
+            {
+                // no rewards to show (and none without league data)
+                return;
             }
 
             if (dialog != null)
