@@ -318,8 +318,8 @@ namespace Beldabex
 		/// </summary>
 		public void ShowPrestigeLeaguePg()
 		{
-			m_prestigeLeague.SetActive(false);
-			m_globalLeaderboard.SetActive(true);
+			m_prestigeLeague.SetActive(true);
+			m_globalLeaderboard.SetActive(false);
 		}
 
 		/// <summary>
@@ -327,8 +327,8 @@ namespace Beldabex
 		/// </summary>
 		public void ShowGlobalLeaderboardPg()
 		{
-			m_prestigeLeague.SetActive(true);
-			m_globalLeaderboard.SetActive(false);
+			m_prestigeLeague.SetActive(false);
+			m_globalLeaderboard.SetActive(true);
 		}
 
 		#endregion  // Button callbacks

@@ -367,6 +367,22 @@ namespace Beldabex.Tests
         }
 
         [Fact]
+        public void TheLeaderboardsTabButtonsEachShowTheirOwnTab()
+        {
+            GameObject ranking = new GameObject("PlayerRanking");
+            GameObject global = new GameObject("GlobalLeaderboard");
+            PrestigeProfileView view = Serialized.Set(Serialized.Set(new GameObject("PrestigeDlg").AddComponent<PrestigeProfileView>(), "m_prestigeLeague", ranking), "m_globalLeaderboard", global);
+
+            view.ShowPrestigeLeaguePg();
+            Assert.True(ranking.activeSelf);
+            Assert.False(global.activeSelf);
+
+            view.ShowGlobalLeaderboardPg();
+            Assert.False(ranking.activeSelf);
+            Assert.True(global.activeSelf);
+        }
+
+        [Fact]
         public void AWeeksResultIsPaidOnce()
         {
             PrestigeLeagueData league = new PrestigeLeagueData(null, null);
