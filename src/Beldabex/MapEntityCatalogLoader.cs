@@ -168,7 +168,8 @@ namespace Beldabex
                             Dictionary<string, float> subDictionnary = new Dictionary<string, float>();
                             // Every key except target becomes a float value in the sub-dictionary,
                             // while target, read as an int, keys that configuration, e.g.
-                            // {"target":3,"a":0.5} maps 3 to {a:0.5}.
+                            // {"target":3,"a":0.5} maps 3 to {a:0.5}. Of two configurations with
+                            // the same target, the first is kept.
                             List<string> keys =  new List<string>(configurationsArray[i].Keys);
                             if(keys.Contains(k_target))
                             {
@@ -182,8 +183,8 @@ namespace Beldabex
                                 {
                                     subDictionnary.Add(key, configurationsArray[i][key].AsFloat);
                                 }
+                                customConfigurations.Add(dependantPackageID, subDictionnary);
                             }
-                            customConfigurations.Add(dependantPackageID, subDictionnary);
                         }
                         return CreateScoreProvider(array[1], customConfigurations);
                     }

@@ -43,6 +43,17 @@ namespace Beldabex.Tests
         }
 
         [Fact]
+        public void ACustomScoreKeepsTheFirstOfTwoConfigurationsForOneTarget()
+        {
+            GameManifest.Load("{" + GameManifest.Economy + "," +
+                "\"mapentity_ctlg\":[{\"ID\":\"pltr_red\",\"Tag\":\"pltr\",\"Colour\":1,\"Score\":5,\"score_provider\":\"custom_simple\"," +
+                "\"custom_data\":[{\"target\":1,\"score\":10},{\"target\":1,\"score\":99}],\"value_provider\":\"resource_inventory\"}]}");
+            CreateLocalPlayer("{\"id\":\"pltr_red\",\"tag\":\"pltr\",\"count\":\"1\"}");
+
+            Assert.Equal(10f, BeldabexResources.MapEntityCatalog["pltr_red"].Score);
+        }
+
+        [Fact]
         public void EveryHarvestFillsTheRewardCartAndAFullCartIsEmptiedForALootReward()
         {
             GameManifest.Load("{" + GameManifest.Economy + "," + Garden + "," +
