@@ -62,10 +62,12 @@ namespace Beldabex
 		void Awake() 
 		{
 			m_serializer  = new XpJsonSerializer( m_serializationKey );	
-            // Without a manifest at Awake the provider stays null, and Load, SetXpProvider and the
-            // JSON loaders then dereference it.
+            // Without a manifest at Awake the provider has no config, so each level's target is
+            // the provider's default of 30.
             if (Manifest.Instance != null)
             {   m_xpDataProvider = new FactoredXpDataProvider( TinyJSON.JSON.Dump(Manifest.Instance.GetValue<Dictionary<string, object>>(null, m_experienceKey))); }
+            else
+            {   m_xpDataProvider = new FactoredXpDataProvider( string.Empty ); }
 		}
 		
 		//-- Public Delegate Methods ---------------------------------------------//

@@ -308,6 +308,18 @@ namespace Beldabex.Tests
         }
 
         [Fact]
+        public void WithoutAManifestANewPlayersExperienceStartsAtLevelOneWithTheDefaultTarget()
+        {
+            // The test starts with no manifest, as Awake then finds none.
+            ExperienceComponent xp = PlayerPrefab.Create(new GameObject("PlayerManager").AddComponent<PlayerManager>().transform).GetComponent<ExperienceComponent>();
+
+            Assert.True(xp.Load());
+            Assert.Equal(1, xp.XpManager.Level);
+            Assert.Equal(0f, xp.XpManager.Experience);
+            Assert.Equal(30f, xp.XpManager.ExperienceTarget);
+        }
+
+        [Fact]
         public void ALevelsGrantsLandEachInItsInventoryAPlanterRaisingItsLimitNotItsCount()
         {
             using (GameServer.Start(DataPath))
