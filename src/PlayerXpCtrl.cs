@@ -30,16 +30,16 @@ public class PlayerXpCtrl : PlayerCharCtrl
     protected override void Start()
     {
         base.Start();
-        // Prime values
-        m_level.text = m_experience.LevelData.Level.ToString();
-
         if (m_experience != null) {
+            // Prime values
+            m_level.text = m_experience.LevelData.Level.ToString();
+
             m_experience.LevelReachedEvent += UpdateLevel;
             m_experience.ExperienceGainedEvent += UpdateXP;
-        }
 
-        // Primes the bar and text; the null origin keeps the reward animation event from firing.
-        UpdateXP(m_experience, 0, null);
+            // Primes the bar and text; the null origin keeps the reward animation event from firing.
+            UpdateXP(m_experience, 0, null);
+        }
     }
 
     protected override void OnDestroy()

@@ -337,5 +337,20 @@ namespace Beldabex.Tests
                 Assert.Equal(0, player.Resources.GetMin("gnome_statue"));
             }
         }
+
+        [Fact]
+        public void TheXpCounterStartsWithoutErrorBeforeThePlayersExperienceIsLoaded()
+        {
+            PlayerManager players = new GameObject("PlayerManager").AddComponent<PlayerManager>();
+            players.LocalPlayer = PlayerPrefab.Create(players.transform);
+            string error = null;
+            Application.LogCallback log = (text, trace, type) => { if (type == LogType.Exception && trace.Contains("PlayerXpCtrl")) error = text; };
+            Application.logMessageReceived += log;
+            new GameObject("Experience").AddComponent<PlayerXpCtrl>();
+            PlayerLoop.RunFrame();
+            Application.logMessageReceived -= log;
+
+            Assert.Null(error);
+        }
     }
 }
