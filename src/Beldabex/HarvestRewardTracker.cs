@@ -65,9 +65,9 @@ namespace Beldabex
 
                     //Start Reward Catalog logic
                     var loot = m_rewardHndlr.GetLootInCategory("harvest");
-                    // Random.Range on ints excludes the maximum, so a range of 1 to 3 yields 1 or
-                    // 2. A maximum of 1 is special-cased to always give 1.
-                    var rewardCount = loot.rewardMax == 1 ? 1 : UnityEngine.Random.Range(loot.rewardMin, loot.rewardMax);
+                    // Random.Range on ints excludes its upper end, so it is given rewardMax + 1: a
+                    // range of 1 to 3 yields 1, 2 or 3. A maximum of 1 is special-cased to always give 1.
+                    var rewardCount = loot.rewardMax == 1 ? 1 : UnityEngine.Random.Range(loot.rewardMin, loot.rewardMax + 1);
 
                     // An empty item ID means the roll gave no loot.
                     if (string.IsNullOrEmpty(loot.itemID))

@@ -80,5 +80,30 @@ namespace Beldabex.Tests
             Assert.Equal(3, player.Resources.GetCount("gems"));
             Assert.Equal(2, player.Greenhouse.GetCount("rose"));
         }
+
+        [Fact]
+        public void AHarvestLootRewardRangeIncludesItsMaximum()
+        {
+            GameManifest.Load("{" + GameManifest.Economy + "," + Garden + "," +
+                "\"currency_ctlg\":[{\"ID\":\"gems\",\"Tag\":\"econ\"}]," +
+                "\"certificate_ctlg\":[{\"ID\":\"reward_cart_cert\",\"Tag\":\"certificate\",\"TargetCount\":1}]," +
+                "\"loot_ctlg\":[{\"id\":\"harvest\",\"categories\":[{\"id\":\"cash\",\"weight\":1}]," +
+                "\"entries\":[{\"id\":\"gems\",\"category\":\"cash\",\"weight\":1,\"level\":1,\"rwd_min\":1,\"rwd_max\":2}]}]}");
+            Player player = CreateLocalPlayer("");
+            GameObject rewards = new GameObject("Rewards");
+            rewards.AddComponent<RewardCalculator>();
+            rewards.AddComponent<HarvestRewardTracker>();
+            GameObject planter = new GameObject("Planter");
+            PlayerLoop.RunFrame();
+
+            // Each harvest fills the one-harvest cart, which gives 1 or 2 gems: in 40 harvests a 2
+            // comes up all but surely.
+            for (int i = 0; i < 40; ++i)
+            {
+                player.Greenhouse.IncrementCount("rose", 1, planter);
+                player.Greenhouse.IncrementCount("rose", -1);
+            }
+            Assert.InRange(player.Resources.GetCount("gems"), 41, 80);
+        }
     }
 }
