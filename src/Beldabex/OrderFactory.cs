@@ -920,7 +920,7 @@ namespace Beldabex
 					if (coins >= 0)
 					{
 						// The given amounts are kept as bonus keys, and coins and xp are rebuilt
-						// from the flowers' own rewards.
+						// from the flowers' own rewards plus these bonuses.
 						m_constructedData.m_rewards["coins_bonus"] = coins;
 					}
 					if (xp >= 0)
@@ -953,11 +953,11 @@ namespace Beldabex
 					//go ahead and specify the rewards to be part of the final order
 					if (coins >= 0)
 					{
-						m_constructedData.m_rewards["coins"] = constructedCoins;
+						m_constructedData.m_rewards["coins"] = constructedCoins + coins;
 					}
 					if (xp >= 0)
 					{
-						m_constructedData.m_rewards["xp"] = constructedXp;
+						m_constructedData.m_rewards["xp"] = constructedXp + xp;
 					}
 				}
 				else if (m_allowDebug)

@@ -68,5 +68,29 @@ namespace Beldabex.Tests
             Assert.Equal(order.m_rewards["coins"], paid.coins);
             Assert.Equal(order.m_rewards["xp"], paid.experience);
         }
+
+        [Fact]
+        public void AnArrangementOrdersGivenBonusIsInTheRewardItShowsAndPays()
+        {
+            GameManifest.Load("{" + GameManifest.Economy + "," +
+                "\"order_configs\":{\"coins\":0.5,\"swing\":0}," +
+                "\"flowershop_config\":{\"arng_reward_mult\":0.5}," +
+                "\"flower_catalog\":[{\"ID\":\"rose\",\"Tag\":\"seed\",\"Score\":10}]," +
+                "\"arrangement_ctlg\":[{\"ID\":\"vase\",\"Tag\":\"arng\",\"PrepTime\":30,\"RewardMultiplier\":2,\"Capacities\":[3,3]}]}");
+
+            // As GTA_CreateOrder builds an arrangement order with scripted coins and xp.
+            OrderData order = new OrderFactory().CreateOrder().WithTitle("Ada").WithType("vase")
+                .WithFlowers(BeldabexResources.FlowerCatalogue["rose"], 2)
+                .WithRewards(BeldabexResources.OrderConfigs.m_coinRatio, BeldabexResources.OrderConfigs.m_rewardSwing, BeldabexResources.EconomyConverter, false)
+                .WithRewards(25, 15)
+                .GetOrder();
+            ArrangementRewardFactory rewards = new ArrangementRewardFactory();
+            rewards.CreateRewardData(BeldabexResources.ArrangementTypeCatalog["vase"]).WithFlowers("rose", 2);
+            ArrangementRewardData paid = rewards.GetRewardData(order.m_rewards["coins_bonus"], order.m_rewards["xp_bonus"], 0);
+
+            Assert.Equal(25, order.m_rewards["coins_bonus"]);
+            Assert.Equal(paid.coins, order.m_rewards["coins"]);
+            Assert.Equal(paid.experience, order.m_rewards["xp"]);
+        }
     }
 }
