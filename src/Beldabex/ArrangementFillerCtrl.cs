@@ -60,12 +60,14 @@ namespace Beldabex {
     }
 
     /// <summary>
-    /// Starts hidden and disabled; only an activation of the flower subshop makes the filler
-    /// usable.
+    /// Starts hidden and disabled unless the flower subshop was already activated; only an
+    /// activation of the flower subshop makes the filler usable.
     /// </summary>
     private void Start() {
-      m_view.Hide();
-      m_button.interactable = false;
+      if (!m_flowerSubshop.IsLoaded) {
+        m_view.Hide();
+        m_button.interactable = false;
+      }
     }
 
     #endregion

@@ -396,6 +396,27 @@ namespace Beldabex.Tests
         }
 
         [Fact]
+        public void J26AnAutoFillWhoseStartComesAfterTheFlowersShopOpensStaysUsable()
+        {
+            using (GameServer.Start(DataPath))
+            {
+                ToFlowerShop();
+                OpenEditor();
+                // A filler made (Awake) just before the flowers shop opens again, as a colour filter
+                // change reopens it, gets its Start in the next frame.
+                GameObject autoFill = GameObject.Find("HUDScene/Canvas/Shop/AutoFill");
+                GameObject made = UnityEngine.Object.Instantiate(autoFill, autoFill.transform.parent);
+                FlowerSubshopCtrl flowers = GameObject.Find("HUDScene/Canvas/Shop/Subshops/Flower").GetComponent<FlowerSubshopCtrl>();
+                flowers.Deactivate();
+                flowers.Activate();
+                Run(2);
+                Assert.True(made.activeSelf, "the filler shows");
+                Assert.True(made.GetComponent<UnityEngine.UI.Button>().interactable);
+                Settle();
+            }
+        }
+
+        [Fact]
         public void J27ADesignIsSavedInASlotRenamedPastTheWordFilterAndUsedAgain()
         {
             using (GameServer.Start(DataPath))
