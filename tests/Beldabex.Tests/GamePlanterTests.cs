@@ -15,6 +15,22 @@ namespace Beldabex.Tests
             return player;
         }
 
+        /// <summary>A local player and the harvest reward tracker, with a reward cart of the given size and
+        /// the given harvest loot table (its categories and entries).</summary>
+        private static Player CreateHarvestRewards(int cartSize, string harvestLoot)
+        {
+            GameManifest.Load("{" + GameManifest.Economy + "," + Garden + "," +
+                "\"currency_ctlg\":[{\"ID\":\"gems\",\"Tag\":\"econ\"}]," +
+                "\"certificate_ctlg\":[{\"ID\":\"reward_cart_cert\",\"Tag\":\"certificate\",\"TargetCount\":" + cartSize + "}]," +
+                "\"loot_ctlg\":[{\"id\":\"harvest\"," + harvestLoot + "}]}");
+            Player player = CreateLocalPlayer("");
+            GameObject rewards = new GameObject("Rewards");
+            rewards.AddComponent<RewardCalculator>();
+            rewards.AddComponent<HarvestRewardTracker>();
+            PlayerLoop.RunFrame();
+            return player;
+        }
+
         private const string Garden =
             "\"player_experience\":{\"base_xp\":100,\"level_factors\":[{\"xp_factor\":1}]}," +
             "\"flower_catalog\":[{\"ID\":\"rose\",\"Tag\":\"seed\",\"Colour\":1,\"GrowthTime\":60}]," +
@@ -56,18 +72,11 @@ namespace Beldabex.Tests
         [Fact]
         public void EveryHarvestFillsTheRewardCartAndAFullCartIsEmptiedForALootReward()
         {
-            GameManifest.Load("{" + GameManifest.Economy + "," + Garden + "," +
-                "\"currency_ctlg\":[{\"ID\":\"gems\",\"Tag\":\"econ\"}]," +
-                "\"certificate_ctlg\":[{\"ID\":\"reward_cart_cert\",\"Tag\":\"certificate\",\"TargetCount\":2}]," +
-                "\"loot_ctlg\":[{\"id\":\"harvest\",\"categories\":[{\"id\":\"cash\",\"weight\":1},{\"id\":\"rare\",\"weight\":5}]," +
+            Player player = CreateHarvestRewards(2,
+                "\"categories\":[{\"id\":\"cash\",\"weight\":1},{\"id\":\"rare\",\"weight\":5}]," +
                 "\"entries\":[{\"id\":\"gems\",\"category\":\"cash\",\"weight\":1,\"level\":1,\"rwd_min\":3,\"rwd_max\":3}," +
-                "{\"id\":\"rose\",\"category\":\"rare\",\"weight\":1,\"level\":9}]}]}");
-            Player player = CreateLocalPlayer("");
-            GameObject rewards = new GameObject("Rewards");
-            rewards.AddComponent<RewardCalculator>();
-            rewards.AddComponent<HarvestRewardTracker>();
+                "{\"id\":\"rose\",\"category\":\"rare\",\"weight\":1,\"level\":9}]");
             GameObject planter = new GameObject("Planter");
-            PlayerLoop.RunFrame();
 
             // As CultivationState puts each harvested flower into the greenhouse. The rare
             // category holds only a level 9 item, so a level 1 player draws from cash.
@@ -84,17 +93,10 @@ namespace Beldabex.Tests
         [Fact]
         public void AHarvestLootRewardRangeIncludesItsMaximum()
         {
-            GameManifest.Load("{" + GameManifest.Economy + "," + Garden + "," +
-                "\"currency_ctlg\":[{\"ID\":\"gems\",\"Tag\":\"econ\"}]," +
-                "\"certificate_ctlg\":[{\"ID\":\"reward_cart_cert\",\"Tag\":\"certificate\",\"TargetCount\":1}]," +
-                "\"loot_ctlg\":[{\"id\":\"harvest\",\"categories\":[{\"id\":\"cash\",\"weight\":1}]," +
-                "\"entries\":[{\"id\":\"gems\",\"category\":\"cash\",\"weight\":1,\"level\":1,\"rwd_min\":1,\"rwd_max\":2}]}]}");
-            Player player = CreateLocalPlayer("");
-            GameObject rewards = new GameObject("Rewards");
-            rewards.AddComponent<RewardCalculator>();
-            rewards.AddComponent<HarvestRewardTracker>();
+            Player player = CreateHarvestRewards(1,
+                "\"categories\":[{\"id\":\"cash\",\"weight\":1}]," +
+                "\"entries\":[{\"id\":\"gems\",\"category\":\"cash\",\"weight\":1,\"level\":1,\"rwd_min\":1,\"rwd_max\":2}]");
             GameObject planter = new GameObject("Planter");
-            PlayerLoop.RunFrame();
 
             // Each harvest fills the one-harvest cart, which gives 1 or 2 gems: in 40 harvests a 2
             // comes up all but surely.
